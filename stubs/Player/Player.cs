@@ -1,8 +1,198 @@
-// The player: the host's part that starts the engine stand-in, loads the game's first scene and runs frames.
+// The player: the host's part (what Unity's player does on a device). It starts the engine stand-in, loads the
+// game's first scene (or the one named on the command line, as the editor plays the open scene) and runs frames,
+// taking the device's part from standard input, one command a line:
+//   tap PATH             a tap on the object at that hierarchy path (NGUI's OnPress, OnClick)
+//   press PATH           a finger down on the object (Unity's OnMouseDown, NGUI's OnPress(true))
+//   drag DX DY           the finger moves by that offset (OnMouseDrag, NGUI's OnDrag)
+//   release [PATH]       the finger lifts, over PATH if named (OnMouseUp, NGUI's OnPress(false) and OnClick)
+//   wait SECONDS         lets simulated seconds pass
+//   print [PATH]         prints the hierarchy with each label's text and each sprite's name
+//   quit
+// With no more input it runs frames in real time until the game quits.
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
 public static class Player
 {
+	static GameObject pressed;
+	static Vector3 finger;
+
 	public static int Main(string[] args)
 	{
+		Boot(args.Length > 0 ? args[0] : "title");
+		Run(Console.In, Console.Out);
 		return 0;
+	}
+
+	/// <summary>Joins the engine to the game's scene and prefab builders and loads the first scene.</summary>
+	public static void Boot(string scene)
+	{
+		Engine.sceneBuilder = Scenes.Build;
+		Engine.prefabBuilder = Prefabs.Build;
+		Application.LoadLevel(scene);
+		Engine.Step();
+	}
+
+	public static void Run(TextReader input, TextWriter output)
+	{
+		string line;
+		while (!Engine.quitRequested && (line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			try
+			{
+				if (!Command(line, output))
+				{
+					break;
+				}
+			}
+			catch (Exception e)
+			{
+				output.WriteLine("error: " + e.Message);
+			}
+			output.Flush();
+		}
+		if (line == null)
+		{
+			while (!Engine.quitRequested)
+			{
+				Engine.Step();
+				Thread.Sleep(33);
+			}
+		}
+		PlayerPrefs.Save();
+	}
+
+	static bool Command(string line, TextWriter output)
+	{
+		string[] words = line.Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+		case "tap":
+			{
+				GameObject go = Require(rest);
+				UICamera.Notify(go, "OnPress", true);
+				UICamera.Notify(go, "OnPress", false);
+				UICamera.Notify(go, "OnClick", null);
+				Engine.Step();
+				break;
+			}
+		case "press":
+			pressed = Require(rest);
+			finger = pressed.transform.position;
+			Engine.SetMouse(finger, true);
+			pressed.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			UICamera.Notify(pressed, "OnPress", true);
+			Engine.Step();
+			break;
+		case "drag":
+			{
+				string[] d = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				Vector2 delta = new Vector2(float.Parse(d[0]), float.Parse(d[1]));
+				finger += new Vector3(delta.x, delta.y, 0f);
+				Engine.SetMouse(finger, true);
+				if (pressed != null)
+				{
+					pressed.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+					UICamera.Notify(pressed, "OnDrag", delta);
+				}
+				Engine.Step();
+				break;
+			}
+		case "release":
+			{
+				GameObject over = rest.Length > 0 ? Require(rest) : pressed;
+				Engine.SetMouse(finger, false);
+				if (pressed != null)
+				{
+					pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+					UICamera.lastHit = new RaycastHit { collider = over != null ? over.GetComponent<Collider>() : null };
+					UICamera.Notify(pressed, "OnPress", false);
+					if (over == pressed)
+					{
+						UICamera.Notify(pressed, "OnClick", null);
+					}
+				}
+				pressed = null;
+				Engine.Step();
+				break;
+			}
+		case "wait":
+			Engine.Run(float.Parse(rest));
+			break;
+		case "print":
+			if (rest.Length > 0)
+			{
+				Print(Require(rest).transform, 0, output);
+			}
+			else
+			{
+				output.WriteLine("scene " + Application.loadedLevelName);
+				foreach (GameObject root in Engine.RootObjects())
+				{
+					Print(root.transform, 0, output);
+				}
+			}
+			break;
+		case "quit":
+			return false;
+		default:
+			output.WriteLine("unknown command: " + words[0]);
+			break;
+		}
+		return true;
+	}
+
+	static GameObject Require(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null)
+		{
+			throw new ArgumentException("no active object at " + path);
+		}
+		return go;
+	}
+
+	static void Print(Transform t, int depth, TextWriter output)
+	{
+		StringBuilder line = new StringBuilder();
+		line.Append(' ', depth * 2).Append(t.name);
+		if (!t.gameObject.activeSelf)
+		{
+			line.Append(" (inactive)");
+		}
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null)
+		{
+			line.Append(" [label \"").Append(label.text).Append("\"]");
+		}
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null)
+		{
+			line.Append(" [sprite ").Append(sprite.spriteName).Append("]");
+		}
+		tk2dSprite sprite2d = t.GetComponent<tk2dSprite>();
+		if (sprite2d != null)
+		{
+			line.Append(" [sprite ").Append(sprite2d.CurrentSprite()).Append("]");
+		}
+		tk2dTextMesh text = t.GetComponent<tk2dTextMesh>();
+		if (text != null)
+		{
+			line.Append(" [text \"").Append(text.text).Append("\"]");
+		}
+		output.WriteLine(line.ToString());
+		foreach (Transform child in t)
+		{
+			Print(child, depth + 1, output);
+		}
 	}
 }
