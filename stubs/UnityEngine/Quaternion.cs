@@ -131,7 +131,7 @@ namespace UnityEngine
 				float ex, ey, ez;
 				float sx = Mathf.Clamp(-m12, -1f, 1f);
 				ex = (float)Math.Asin(sx);
-				if (Mathf.Abs(sx) < 0.9999f)
+				if (Mathf.Abs(sx) < 0.999999f)
 				{
 					ey = (float)Math.Atan2(m02, m22);
 					ez = (float)Math.Atan2(m10, m11);
@@ -155,6 +155,7 @@ namespace UnityEngine
 			angle = angle % 360f;
 			if (angle < 0f) angle += 360f;
 			if (angle >= 360f) angle -= 360f;
+			if (angle == 0f) angle = 0f; // no negative zero
 			return angle;
 		}
 
