@@ -1,0 +1,92 @@
+// Stand-in for Unity's UnityEngine.Application: scene loading, quitting, paths, platform and language.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public static string loadedLevelName { get; internal set; } = "";
+		public static bool isLoadingLevel { get; internal set; }
+		public static int targetFrameRate { get; set; } = 30;
+		public static bool runInBackground { get; set; }
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static string version { get { return "1.0"; } }
+		public static string productName { get { return "Game"; } }
+		public static string bundleIdentifier { get { return "com.example.game"; } }
+		public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
+		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+				if (!string.IsNullOrEmpty(env))
+				{
+					return env;
+				}
+				string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+				return Path.Combine(Path.Combine(Path.Combine(home, ".local"), "share"), "unity-player");
+			}
+		}
+
+		// Loads a scene at the end of the frame: the old scene's objects go, then the scene builder runs.
+		public static void LoadLevel(string name)
+		{
+			Engine.RequestLoad(name);
+		}
+
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			Engine.RequestLoad(name);
+			return new AsyncOperation();
+		}
+
+		public static void Quit()
+		{
+			if (Engine.quitRequested)
+			{
+				return;
+			}
+			Engine.quitRequested = true;
+			Engine.Broadcast("OnApplicationQuit", null);
+			PlayerPrefs.Save();
+		}
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL: " + url);
+		}
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone
+		{
+			get { return !Application.isLoadingLevel; }
+		}
+
+		public float progress
+		{
+			get { return isDone ? 1f : 0f; }
+		}
+
+		public bool allowSceneActivation { get; set; } = true;
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13
+	}
+}
