@@ -7,12 +7,41 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material;
-		public Material sharedMaterial;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public Material[] materials = new Material[0];
-		public Material[] sharedMaterials = new Material[0];
+		Material shared;
+		Material own;
+
+		// Like Unity, the first use of material gives this renderer its own copy.
+		public Material material
+		{
+			get
+			{
+				if (own == null)
+				{
+					own = new Material(sharedMaterial);
+				}
+				return own;
+			}
+			set
+			{
+				own = value;
+				shared = value;
+			}
+		}
+
+		public Material sharedMaterial
+		{
+			get
+			{
+				if (shared == null)
+				{
+					shared = new Material(Shader.Find("Standard"));
+				}
+				return shared;
+			}
+			set { shared = value; }
+		}
 
 		public bool isVisible
 		{
@@ -136,6 +165,11 @@ namespace UnityEngine
 		public void SetTrigger(string name)
 		{
 			parameters[name] = true;
+		}
+
+		public void StopPlayback()
+		{
+			currentState = null;
 		}
 
 		public void ResetTrigger(string name)

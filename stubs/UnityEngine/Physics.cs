@@ -135,6 +135,7 @@ namespace UnityEngine
 			names[10] = "Enemy";
 			names[11] = "AttackColliderAlly";
 			names[12] = "AttackColliderEnemy";
+			names[13] = "Field";
 		}
 
 		int mask;
