@@ -159,6 +159,7 @@ public class LeanTween : MonoBehaviour
 		if (driver == null)
 		{
 			var go = new GameObject("~LeanTween");
+			go.hideFlags = HideFlags.HideInHierarchy;
 			DontDestroyOnLoad(go);
 			driver = go.AddComponent<LeanTween>();
 		}
