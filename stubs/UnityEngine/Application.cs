@@ -43,8 +43,7 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
-			Engine.RequestLoad(name);
-			return new AsyncOperation();
+			return new AsyncOperation(Engine.RequestLoad(name));
 		}
 
 		public static void Quit()
@@ -64,11 +63,19 @@ namespace UnityEngine
 		}
 	}
 
+	// Done once the requested scene is loaded; a coroutine can wait for it with a loop on isDone.
 	public class AsyncOperation : YieldInstruction
 	{
+		readonly int loadsWhenDone;
+
+		internal AsyncOperation(int loadsWhenDone)
+		{
+			this.loadsWhenDone = loadsWhenDone;
+		}
+
 		public bool isDone
 		{
-			get { return !Application.isLoadingLevel; }
+			get { return Engine.LoadsDone >= loadsWhenDone; }
 		}
 
 		public float progress

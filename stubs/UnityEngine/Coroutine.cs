@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal float resumeTime = -1f;
 		internal bool endOfFrame;
 		internal Coroutine waitingFor;
-		internal CustomYieldInstruction waitingInstruction;
+		internal System.Func<bool> keepWaiting;
 		internal readonly List<Coroutine> waiters = new List<Coroutine>();
 
 		internal Coroutine()

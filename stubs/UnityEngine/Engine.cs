@@ -270,16 +270,10 @@ namespace UnityEngine
 			{
 				foreach (Component c in go.components.ToArray())
 				{
-					if (c.destroyed || !type.IsInstanceOfType(c))
+					if (!c.destroyed && type.IsInstanceOfType(c))
 					{
-						continue;
+						yield return c;
 					}
-					Behaviour b = c as Behaviour;
-					if (b != null && !b.enabledFlag)
-					{
-						continue;
-					}
-					yield return c;
 				}
 			}
 		}
@@ -547,7 +541,14 @@ namespace UnityEngine
 			{
 				return;
 			}
-			foreach (GameObject g in Subtree(go, false))
+			// The object itself and the descendants whose own flag is on: those changed state.
+			List<GameObject> changed = new List<GameObject>();
+			changed.Add(go);
+			foreach (Transform c in go.transform.children.ToArray())
+			{
+				AddSubtree(c, false, changed);
+			}
+			foreach (GameObject g in changed)
 			{
 				foreach (Component c in g.components.ToArray())
 				{
@@ -756,9 +757,18 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- scenes
 
-		internal static void RequestLoad(string name)
+		static int loadsDone;
+
+		// The number of scene loads completed once the requested one is done.
+		internal static int RequestLoad(string name)
 		{
 			pendingScene = name;
+			return loadsDone + 1;
+		}
+
+		internal static int LoadsDone
+		{
+			get { return loadsDone; }
 		}
 
 		static void LoadScene(string name)
@@ -771,6 +781,7 @@ namespace UnityEngine
 				}
 			}
 			Compact();
+			Time.LevelLoaded();
 			Application.loadedLevelName = name;
 			Application.isLoadingLevel = true;
 			BeginBuild();
@@ -793,6 +804,7 @@ namespace UnityEngine
 			{
 				EndBuild();
 				Application.isLoadingLevel = false;
+				loadsDone++;
 			}
 		}
 

@@ -191,7 +191,7 @@ namespace UnityEngine
 					co.resumeTime = -1f;
 					co.endOfFrame = false;
 					co.waitingFor = null;
-					co.waitingInstruction = null;
+					co.keepWaiting = null;
 					if (current is WaitForSeconds)
 					{
 						co.resumeTime = Time.time + ((WaitForSeconds)current).seconds;
@@ -215,7 +215,13 @@ namespace UnityEngine
 					}
 					else if (current is CustomYieldInstruction)
 					{
-						co.waitingInstruction = (CustomYieldInstruction)current;
+						CustomYieldInstruction instruction = (CustomYieldInstruction)current;
+						co.keepWaiting = () => instruction.keepWaiting;
+					}
+					else if (current is AsyncOperation)
+					{
+						AsyncOperation operation = (AsyncOperation)current;
+						co.keepWaiting = () => !operation.isDone;
 					}
 					else if (current is IEnumerator)
 					{
@@ -259,9 +265,9 @@ namespace UnityEngine
 				{
 					ready = false;
 				}
-				else if (co.waitingInstruction != null)
+				else if (co.keepWaiting != null)
 				{
-					ready = !co.waitingInstruction.keepWaiting;
+					ready = !co.keepWaiting();
 				}
 				else if (co.resumeTime >= 0f)
 				{
