@@ -109,8 +109,19 @@ namespace UnityEngine
 			Broadcast("OnApplicationPause", paused);
 		}
 
-		// Live scene roots, in creation order.
+		// Live scene roots, in creation order, for printing (those with HideFlags.HideInHierarchy left out).
 		public static IEnumerable<GameObject> RootObjects()
+		{
+			foreach (GameObject go in SceneRoots())
+			{
+				if ((go.hideFlags & HideFlags.HideInHierarchy) == 0)
+				{
+					yield return go;
+				}
+			}
+		}
+
+		static IEnumerable<GameObject> SceneRoots()
 		{
 			foreach (GameObject go in objects.ToArray())
 			{
@@ -227,7 +238,7 @@ namespace UnityEngine
 		// Scene objects, pre-order from the roots in creation order.
 		internal static IEnumerable<GameObject> SceneGameObjects(bool includeInactive)
 		{
-			foreach (GameObject root in RootObjects())
+			foreach (GameObject root in SceneRoots())
 			{
 				foreach (GameObject go in Subtree(root, includeInactive))
 				{

@@ -140,6 +140,11 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+					{
+						// Handlers aimed at the original are not the clone's: Unity doesn't copy them either.
+						continue;
+					}
 					object value = f.GetValue(source);
 					if (!IsSerialized(f) && !f.FieldType.IsValueType)
 					{
