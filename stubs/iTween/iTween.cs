@@ -49,7 +49,6 @@ public class iTween : MonoBehaviour
 	static readonly List<iTween> running = new List<iTween>();
 
 	Kind kind;
-	bool additive;
 	Hashtable args;
 	float duration;
 	float delay;
@@ -87,12 +86,12 @@ public class iTween : MonoBehaviour
 
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
-		Launch(target, args, Kind.Move, false);
+		Launch(target, args, Kind.Move);
 	}
 
 	public static void ScaleTo(GameObject target, Hashtable args)
 	{
-		Launch(target, args, Kind.Scale, false);
+		Launch(target, args, Kind.Scale);
 	}
 
 	/// <summary>
@@ -100,7 +99,7 @@ public class iTween : MonoBehaviour
 	/// </summary>
 	public static void RotateAdd(GameObject target, Hashtable args)
 	{
-		Launch(target, args, Kind.Rotate, true);
+		Launch(target, args, Kind.Rotate);
 	}
 
 	/// <summary>
@@ -114,7 +113,7 @@ public class iTween : MonoBehaviour
 		args.Remove("x");
 		args.Remove("y");
 		args.Remove("z");
-		Launch(target, args, Kind.Rotate, true);
+		Launch(target, args, Kind.Rotate);
 	}
 
 	/// <summary>
@@ -123,7 +122,7 @@ public class iTween : MonoBehaviour
 	/// </summary>
 	public static void ShakePosition(GameObject target, Hashtable args)
 	{
-		Launch(target, args, Kind.Shake, false);
+		Launch(target, args, Kind.Shake);
 	}
 
 	/// <summary>
@@ -132,7 +131,7 @@ public class iTween : MonoBehaviour
 	/// </summary>
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
-		Launch(target, args, Kind.Value, false);
+		Launch(target, args, Kind.Value);
 	}
 
 	public static void Stop(GameObject target)
@@ -177,7 +176,7 @@ public class iTween : MonoBehaviour
 		return table;
 	}
 
-	static void Launch(GameObject target, Hashtable args, Kind kind, bool additive)
+	static void Launch(GameObject target, Hashtable args, Kind kind)
 	{
 		if (target == null)
 		{
@@ -185,14 +184,13 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		var tween = target.AddComponent<iTween>();
-		tween.TweenSetup(Clean(args), kind, additive);
+		tween.TweenSetup(Clean(args), kind);
 	}
 
-	void TweenSetup(Hashtable args, Kind kind, bool additive)
+	void TweenSetup(Hashtable args, Kind kind)
 	{
 		this.args = args;
 		this.kind = kind;
-		this.additive = additive;
 		duration = ReadTweenFloat("time", 1.0f);
 		delay = ReadTweenFloat("delay", 0.0f);
 		isLocal = ReadTweenBool("islocal", false);
