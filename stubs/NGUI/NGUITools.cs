@@ -1,0 +1,43 @@
+// Stand-in for NGUI's NGUITools: the helpers the game calls.
+using UnityEngine;
+
+public static class NGUITools
+{
+	// A new empty child of parent, on its layer, with an identity local transform.
+	public static GameObject AddChild(GameObject parent)
+	{
+		GameObject go = new GameObject();
+		Attach(parent, go);
+		return go;
+	}
+
+	// A copy of prefab made a child of parent, on its layer, with an identity local transform.
+	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	{
+		GameObject go = Object.Instantiate(prefab) as GameObject;
+		if (go != null)
+		{
+			go.name = prefab.name;
+			Attach(parent, go);
+		}
+		return go;
+	}
+
+	static void Attach(GameObject parent, GameObject go)
+	{
+		if (parent == null)
+			return;
+		Transform t = go.transform;
+		t.parent = parent.transform;
+		t.localPosition = Vector3.zero;
+		t.localRotation = Quaternion.identity;
+		t.localScale = Vector3.one;
+		go.layer = parent.layer;
+	}
+
+	public static void SetActive(GameObject go, bool state)
+	{
+		if (go != null)
+			go.SetActive(state);
+	}
+}

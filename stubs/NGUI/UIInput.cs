@@ -1,0 +1,58 @@
+// Stand-in for NGUI's UIInput: a text field's value and focus; changing the value runs onChange.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	// The input whose handlers are running.
+	public static UIInput current;
+
+	public UILabel label;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	[SerializeField] string mValue = "";
+	bool mSelected = false;
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			string val = value ?? "";
+			if (mValue == val)
+				return;
+			mValue = val;
+			if (label != null)
+				label.text = val;
+			RunOnChange();
+		}
+	}
+
+	public bool isSelected
+	{
+		get { return mSelected; }
+		set { mSelected = value; }
+	}
+
+	void RunOnChange()
+	{
+		if (current != null)
+			return;
+		current = this;
+		try
+		{
+			EventDelegate.Execute(onChange);
+		}
+		finally
+		{
+			current = null;
+		}
+	}
+
+	// Tapping the field focuses it.
+	void OnPress(bool isPressed)
+	{
+		if (isPressed)
+			mSelected = true;
+	}
+}

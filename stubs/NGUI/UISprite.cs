@@ -1,0 +1,27 @@
+// Stand-in for NGUI's UISprite: an atlas and a sprite name with a fill amount; nothing is drawn.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	[SerializeField] UIAtlas mAtlas;
+	[SerializeField] string mSpriteName = "";
+	[SerializeField] float mFillAmount = 1f;
+
+	public UIAtlas atlas
+	{
+		get { return mAtlas; }
+		set { mAtlas = value; }
+	}
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { mSpriteName = value; }
+	}
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
+}
