@@ -162,6 +162,20 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
+		public int samples { get; private set; }
+		public int channels { get; private set; }
+		public int frequency { get; private set; }
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			AudioClip clip = new AudioClip();
+			clip.name = name;
+			clip.samples = lengthSamples;
+			clip.channels = channels;
+			clip.frequency = frequency;
+			clip.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
+			return clip;
+		}
 	}
 
 	public class TextAsset : Object
