@@ -945,9 +945,20 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The exception and its stack down to the script, without the engine's reflection frames.
 		internal static void LogException(Exception e)
 		{
-			Debug.LogError(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace);
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			sb.Append(e.GetType().FullName).Append(": ").Append(e.Message);
+			foreach (string line in (e.StackTrace ?? "").Split('\n'))
+			{
+				if (line.Contains("System.Reflection.") || line.Contains("(wrapper managed-to-native)") || line.Trim().Length == 0)
+				{
+					continue;
+				}
+				sb.Append('\n').Append(line.TrimEnd('\r'));
+			}
+			Debug.LogError(sb.ToString());
 		}
 
 		// SendMessage to every script on one object; true when one had the method.
