@@ -855,7 +855,7 @@ namespace UnityEngine
 					continue;
 				}
 				MethodInfo m = FindMessage(mb.GetType(), message);
-				if (m != null)
+				if (m != null && m.GetParameters().Length == 0)
 				{
 					Call(mb, m, null);
 				}
@@ -920,11 +920,11 @@ namespace UnityEngine
 		static object CallMessage(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMessage(mb.GetType(), name);
-			if (m == null)
+			if (m == null || m.GetParameters().Length != 0)
 			{
 				return null;
 			}
-			return Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { null });
+			return Call(mb, m, null);
 		}
 
 		// Calls a script's method; an exception is logged, as Unity does, and the frame goes on.
