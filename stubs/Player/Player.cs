@@ -38,7 +38,7 @@ public static class Player
 
 	public static void Run(TextReader input, TextWriter output)
 	{
-		string line;
+		string line = null;
 		while (!Engine.quitRequested && (line = input.ReadLine()) != null)
 		{
 			line = line.Trim();
@@ -77,20 +77,18 @@ public static class Player
 		switch (words[0])
 		{
 		case "tap":
+			if (!UICamera.Tap(Require(rest)))
 			{
-				GameObject go = Require(rest);
-				UICamera.Notify(go, "OnPress", true);
-				UICamera.Notify(go, "OnPress", false);
-				UICamera.Notify(go, "OnClick", null);
-				Engine.Step();
-				break;
+				output.WriteLine("cannot tap " + rest);
 			}
+			Engine.Step();
+			break;
 		case "press":
 			pressed = Require(rest);
 			finger = pressed.transform.position;
 			Engine.SetMouse(finger, true);
 			pressed.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-			UICamera.Notify(pressed, "OnPress", true);
+			UICamera.Press(pressed);
 			Engine.Step();
 			break;
 		case "drag":
@@ -102,7 +100,7 @@ public static class Player
 				if (pressed != null)
 				{
 					pressed.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
-					UICamera.Notify(pressed, "OnDrag", delta);
+					UICamera.Drag(delta);
 				}
 				Engine.Step();
 				break;
@@ -114,8 +112,7 @@ public static class Player
 				if (pressed != null)
 				{
 					pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-					UICamera.lastHit = new RaycastHit { collider = over != null ? over.GetComponent<Collider>() : null };
-					UICamera.Notify(pressed, "OnPress", false);
+					UICamera.Release(over);
 					if (over == pressed)
 					{
 						UICamera.Notify(pressed, "OnClick", null);
@@ -182,7 +179,7 @@ public static class Player
 		tk2dSprite sprite2d = t.GetComponent<tk2dSprite>();
 		if (sprite2d != null)
 		{
-			line.Append(" [sprite ").Append(sprite2d.CurrentSprite()).Append("]");
+			line.Append(" [sprite ").Append(sprite2d.CurrentSprite != null ? sprite2d.CurrentSprite.name : "").Append("]");
 		}
 		tk2dTextMesh text = t.GetComponent<tk2dTextMesh>();
 		if (text != null)
