@@ -1,0 +1,628 @@
+// Stand-in for the game server: the endpoints, reading "inputparam"/"inputarray" and answering JSON as the game parses it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServerStandIn
+{
+	public class GameServer
+	{
+		const int StatusOK = 0;
+		const int StatusError = 1;
+		const int StatusCheckError = 2;
+		const int OpenTypeRuby = 1;
+
+		readonly Dictionary<int, User> users = new Dictionary<int, User>();
+		readonly Dictionary<string, int> costs = new Dictionary<string, int>();
+		readonly List<string> monsterIds = new List<string>();
+		readonly Dictionary<string, JsonData> serials = new Dictionary<string, JsonData>();
+		readonly HashSet<string> usedSerials = new HashSet<string>();
+		readonly Random random = new Random();
+		readonly Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> endpoints;
+
+		public GameServer(string itemCostJson, string boostMonsterJson, string serialsJson)
+		{
+			foreach (JsonData cost in (IList)JsonMapper.ToObject(itemCostJson)["details"])
+			{
+				costs[(string)cost["id"]] = (int)cost["cost"];
+			}
+			foreach (JsonData monster in (IList)JsonMapper.ToObject(boostMonsterJson)["details"])
+			{
+				monsterIds.Add((string)monster["id"]);
+			}
+			foreach (JsonData serial in (IList)JsonMapper.ToObject(serialsJson)["serials"])
+			{
+				serials[(string)serial["serialCode"]] = serial;
+			}
+			endpoints = new Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> {
+				{ "confirm_connection.php", ConfirmConnection },
+				{ "user_register.php", UserRegister },
+				{ "user_verify.php", UserVerify },
+				{ "sync_user.php", SyncUser },
+				{ "recovery_heart.php", RecoveryHeart },
+				{ "use_item_heart.php", UseItemHeart },
+				{ "start_stage.php", StartStage },
+				{ "end_stage.php", EndStage },
+				{ "contenue_stage.php", ContinueStage },
+				{ "sync_stage.php", SyncStage },
+				{ "get_stage_ranking.php", GetStageRanking },
+				{ "open_area.php", OpenArea },
+				{ "wakeup_tutorial.php", WakeupTutorial },
+				{ "send_serial.php", SendSerial },
+				{ "get_friend_info.php", GetFriendInfo },
+				{ "update_in_app_payment.php", UpdateInAppPayment },
+			};
+		}
+
+		/// <summary>
+		/// The JSON answer of an endpoint, or null when there is no such endpoint.
+		/// </summary>
+		public string Handle(string endpoint, Dictionary<string, string> form)
+		{
+			Func<Dictionary<string, string>, Dictionary<string, object>> handler;
+			if (!endpoints.TryGetValue(endpoint, out handler))
+			{
+				return null;
+			}
+			return JsonMapper.ToJson(handler(form));
+		}
+
+		// ---- reading the request
+
+		static JsonData Input(Dictionary<string, string> form, string field)
+		{
+			string json;
+			if (!form.TryGetValue(field, out json) || string.IsNullOrEmpty(json))
+			{
+				return null;
+			}
+			return JsonMapper.ToObject(json);
+		}
+
+		static JsonData Field(JsonData data, string key)
+		{
+			if (data == null || !data.IsObject || !((IDictionary)data).Contains(key))
+			{
+				return null;
+			}
+			return data[key];
+		}
+
+		static string GetString(JsonData data, string key)
+		{
+			var value = Field(data, key);
+			if (value == null)
+			{
+				return null;
+			}
+			return value.IsString ? (string)value : value.ToString();
+		}
+
+		static int GetInt(JsonData data, string key)
+		{
+			var value = Field(data, key);
+			if (value == null)
+			{
+				return 0;
+			}
+			if (value.IsInt)
+			{
+				return (int)value;
+			}
+			if (value.IsLong)
+			{
+				return (int)(long)value;
+			}
+			if (value.IsDouble)
+			{
+				return (int)(double)value;
+			}
+			int number;
+			return value.IsString && int.TryParse((string)value, out number) ? number : 0;
+		}
+
+		User FindUser(JsonData data, string key)
+		{
+			int id;
+			User user;
+			string text = GetString(data, key);
+			if (text != null && int.TryParse(text, out id) && users.TryGetValue(id, out user))
+			{
+				return user;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A check code is made from the one-time value and the login date the game last got;
+		/// a game that has no login date yet makes it from the value alone.
+		/// </summary>
+		static bool Checked(User user, JsonData data)
+		{
+			string verify = GetString(data, "verify") ?? string.Empty;
+			string checkCode = GetString(data, "checkCode");
+			return checkCode == ProtocolCrypto.CheckCode(verify, user.loginDt) || checkCode == ProtocolCrypto.CheckCode(verify, null);
+		}
+
+		// ---- writing the answer
+
+		static Dictionary<string, object> Answer(int status)
+		{
+			return new Dictionary<string, object> { { "serverStatus", status } };
+		}
+
+		static Dictionary<string, object> UserJson(User user, DateTime now)
+		{
+			return new Dictionary<string, object> {
+				{ "userId", user.id.ToString() },
+				{ "userGameId", user.userCode },
+				{ "coin", user.coin },
+				{ "ruby", user.ruby },
+				{ "heart", user.heart },
+				{ "remainingTime", user.RemainingTime(now) },
+				{ "inReview", false },
+				{ "loginDt", user.loginDt },
+				{ "saved", true },
+			};
+		}
+
+		static List<object> StagesJson(User user)
+		{
+			var list = new List<object>();
+			foreach (var stage in user.stages)
+			{
+				list.Add(new Dictionary<string, object> {
+					{ "stageId", stage.stageId },
+					{ "areaId", stage.areaId },
+					{ "star", stage.star },
+					{ "score", stage.score },
+					{ "coin", stage.coin },
+					{ "completed", true },
+					{ "saved", true },
+				});
+			}
+			return list;
+		}
+
+		static List<object> AreasJson(User user)
+		{
+			var list = new List<object>();
+			foreach (var area in user.areas)
+			{
+				list.Add(new Dictionary<string, object> {
+					{ "areaId", area.areaId },
+					{ "openType", area.openType },
+					{ "helpList", new List<object>() },
+					{ "opend", true },
+				});
+			}
+			return list;
+		}
+
+		static Dictionary<string, object> MessageJson(MessageRecord message)
+		{
+			return new Dictionary<string, object> {
+				{ "messageType", message.messageType },
+				{ "messageId", message.messageId },
+				{ "number", message.number },
+			};
+		}
+
+		/// <summary>
+		/// Hands the waiting messages over: from now on the game keeps them.
+		/// </summary>
+		static List<object> HandOverMessages(User user)
+		{
+			var list = new List<object>();
+			foreach (var message in user.messages)
+			{
+				list.Add(MessageJson(message));
+			}
+			user.messages.Clear();
+			return list;
+		}
+
+		Dictionary<string, object> UserAnswer(int status, User user, DateTime now)
+		{
+			var answer = Answer(status);
+			answer["user"] = UserJson(user, now);
+			return answer;
+		}
+
+		// ---- endpoints
+
+		Dictionary<string, object> ConfirmConnection(Dictionary<string, string> form)
+		{
+			return Answer(StatusOK);
+		}
+
+		Dictionary<string, object> UserRegister(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = new User();
+			user.id = users.Count + 1;
+			user.userCode = "U" + user.id.ToString("D7");
+			user.dispCode = ProtocolCrypto.RandomLetters(random, 8).ToUpperInvariant();
+			user.verifyCode = ProtocolCrypto.RandomLetters(random, 16);
+			user.deviceUniqueIdentifier = GetString(input, "device_unique_identifier");
+			user.deviceType = GetInt(input, "deviceType");
+			user.registVer = GetString(input, "Version");
+			users[user.id] = user;
+
+			var answer = Answer(StatusOK);
+			answer["verify"] = VerifyJson(user, ProtocolCrypto.Encrypt(user.verifyCode));
+			return answer;
+		}
+
+		static Dictionary<string, object> VerifyJson(User user, string verifyCode)
+		{
+			return new Dictionary<string, object> {
+				{ "userId", user.id },
+				{ "userCode", user.userCode },
+				{ "verifyCode", verifyCode },
+				{ "registVer", user.registVer },
+				{ "dispCode", user.dispCode },
+				{ "deviceUniqueIdentifier", user.deviceUniqueIdentifier },
+			};
+		}
+
+		/// <summary>
+		/// The game sends its verify code as it decrypted it (zero padding and all) and a check
+		/// code of that code and tryDt.
+		/// </summary>
+		Dictionary<string, object> UserVerify(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			string sent = GetString(input, "verifyCode") ?? string.Empty;
+			string code = sent.TrimEnd('\0');
+			User user = null;
+			foreach (var candidate in users.Values)
+			{
+				if (candidate.verifyCode == code)
+				{
+					user = candidate;
+				}
+			}
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			if (GetString(input, "checkCode") != ProtocolCrypto.CheckCode(sent, GetString(input, "tryDt")))
+			{
+				return Answer(StatusCheckError);
+			}
+			user.loginDt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			var answer = Answer(StatusOK);
+			answer["verify"] = VerifyJson(user, null);
+			return answer;
+		}
+
+		/// <summary>
+		/// Takes the hearts the game used while offline, and the time left to the next one.
+		/// </summary>
+		Dictionary<string, object> SyncUser(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			if (!Checked(user, input))
+			{
+				return UserAnswer(StatusCheckError, user, now);
+			}
+			user.heart = Math.Max(0, GetInt(input, "heart"));
+			int remaining = GetInt(input, "remaining_time");
+			if (user.heart < User.HeartMax && remaining > 0 && remaining <= User.RecoveryTime)
+			{
+				user.heartRecoveredAt = now.AddSeconds(remaining - User.RecoveryTime);
+			}
+			else
+			{
+				user.heartRecoveredAt = now;
+			}
+			return UserAnswer(StatusOK, user, now);
+		}
+
+		Dictionary<string, object> RecoveryHeart(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			user.RecoverHearts(now);
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["message"] = HandOverMessages(user);
+			return answer;
+		}
+
+		/// <summary>
+		/// Fills the hearts for rubies.
+		/// </summary>
+		Dictionary<string, object> UseItemHeart(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			int cost = costs["Cost_HeartMax"];
+			if (user.ruby < cost)
+			{
+				return UserAnswer(StatusError, user, now);
+			}
+			user.ruby -= cost;
+			user.heart = User.HeartMax;
+			user.heartRecoveredAt = now;
+			return UserAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// A stage costs a heart; with none left it cannot start.
+		/// </summary>
+		Dictionary<string, object> StartStage(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			user.RecoverHearts(now);
+			if (user.heart <= 0)
+			{
+				return UserAnswer(StatusError, user, now);
+			}
+			if (user.heart >= User.HeartMax)
+			{
+				user.heartRecoveredAt = now;
+			}
+			user.heart--;
+			return UserAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// A cleared stage: the best result is kept, its coins are added and its heart comes back.
+		/// </summary>
+		Dictionary<string, object> EndStage(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			if (!Checked(user, input))
+			{
+				return UserAnswer(StatusCheckError, user, now);
+			}
+			SaveStage(user, input);
+			user.RecoverHearts(now);
+			if (user.heart < User.HeartMax)
+			{
+				user.heart++;
+			}
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["stage"] = StagesJson(user);
+			return answer;
+		}
+
+		static void SaveStage(User user, JsonData input)
+		{
+			user.SaveStage(GetString(input, "stageId"), GetString(input, "areaId"), GetInt(input, "star"), GetInt(input, "score"), GetInt(input, "coin"));
+			user.coin += Math.Max(0, GetInt(input, "coin"));
+		}
+
+		/// <summary>
+		/// A continue costs rubies.
+		/// </summary>
+		Dictionary<string, object> ContinueStage(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			int cost = costs["Cost_Continue"];
+			if (user.ruby < cost)
+			{
+				return UserAnswer(StatusError, user, now);
+			}
+			user.ruby -= cost;
+			return UserAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Stage results the game kept while offline, each with its coins.
+		/// </summary>
+		Dictionary<string, object> SyncStage(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputarray");
+			var now = DateTime.Now;
+			User user = null;
+			if (input != null && input.IsArray)
+			{
+				foreach (JsonData one in (IList)input)
+				{
+					var owner = FindUser(one, "userId");
+					if (owner == null || !Checked(owner, one))
+					{
+						continue;
+					}
+					user = owner;
+					SaveStage(owner, one);
+				}
+			}
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["stage"] = StagesJson(user);
+			return answer;
+		}
+
+		/// <summary>
+		/// Friends' scores on a stage. Players here are known by user id only, never by a
+		/// Facebook id, so no friend has a score.
+		/// </summary>
+		Dictionary<string, object> GetStageRanking(Dictionary<string, string> form)
+		{
+			var answer = Answer(StatusOK);
+			answer["ranking"] = new List<object>();
+			return answer;
+		}
+
+		/// <summary>
+		/// Opens the gate to an area; opening with rubies costs them.
+		/// </summary>
+		Dictionary<string, object> OpenArea(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			int status = StatusOK;
+			string areaId = GetString(input, "areaId");
+			int openType = GetInt(input, "openType");
+			if (!Checked(user, input))
+			{
+				status = StatusCheckError;
+			}
+			else if (user.areas.Find(a => a.areaId == areaId) == null)
+			{
+				int cost = openType == OpenTypeRuby ? costs["Cost_GateOpen"] : 0;
+				if (user.ruby < cost)
+				{
+					status = StatusError;
+				}
+				else
+				{
+					user.ruby -= cost;
+					user.areas.Add(new AreaRecord { areaId = areaId, openType = openType });
+				}
+			}
+			var answer = UserAnswer(status, user, now);
+			answer["area"] = AreasJson(user);
+			return answer;
+		}
+
+		/// <summary>
+		/// The tutorial wakes a boost monster for free; the answer lists the monsters, awake.
+		/// </summary>
+		Dictionary<string, object> WakeupTutorial(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			string monsterId = GetString(input, "monsterId");
+			if (!monsterIds.Contains(monsterId))
+			{
+				return UserAnswer(StatusError, user, now);
+			}
+			if (!user.wokenMonsters.Contains(monsterId))
+			{
+				user.wokenMonsters.Add(monsterId);
+			}
+			var monsters = new List<object>();
+			foreach (var id in monsterIds)
+			{
+				monsters.Add(new Dictionary<string, object> {
+					{ "monsterId", id },
+					{ "remainingTime", -1 },
+					{ "recoveredDt", null },
+				});
+			}
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["monster"] = monsters;
+			return answer;
+		}
+
+		/// <summary>
+		/// A serial code, good once, answers with its gift as a message. resultStatus is 0 when
+		/// accepted, 1 for an unknown code, 2 for a used one.
+		/// </summary>
+		Dictionary<string, object> SendSerial(Dictionary<string, string> form)
+		{
+			string code = GetString(Input(form, "inputparam"), "serialCode") ?? string.Empty;
+			var answer = Answer(StatusOK);
+			var messages = new List<object>();
+			int result = 0;
+			JsonData serial;
+			if (!serials.TryGetValue(code, out serial))
+			{
+				result = 1;
+			}
+			else if (usedSerials.Contains(code))
+			{
+				result = 2;
+			}
+			else
+			{
+				usedSerials.Add(code);
+				messages.Add(MessageJson(new MessageRecord {
+					messageType = (int)serial["messageType"],
+					messageId = (string)serial["messageId"],
+					number = (int)serial["number"],
+				}));
+			}
+			answer["serial"] = new Dictionary<string, object> { { "serialCode", code }, { "resultStatus", result } };
+			answer["message"] = messages;
+			return answer;
+		}
+
+		/// <summary>
+		/// What the player may do for each friend. Sends are not counted here, so each is allowed;
+		/// a friend's stage is unknown.
+		/// </summary>
+		Dictionary<string, object> GetFriendInfo(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputarray");
+			var infos = new List<object>();
+			if (input != null && input.IsArray)
+			{
+				foreach (JsonData one in (IList)input)
+				{
+					infos.Add(new Dictionary<string, object> {
+						{ "fbId", GetString(one, "fbId") },
+						{ "stageId", null },
+						{ "send_hert", 1 },
+						{ "send_give_heart", 1 },
+						{ "send_area", 1 },
+					});
+				}
+			}
+			var answer = Answer(StatusOK);
+			answer["friendInfo"] = infos;
+			return answer;
+		}
+
+		/// <summary>
+		/// A purchase to credit. There is no store key here, so no receipt passes the check:
+		/// code 1, and the rubies stay as they are.
+		/// </summary>
+		Dictionary<string, object> UpdateInAppPayment(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "user_id");
+			var answer = Answer(StatusOK);
+			answer["code"] = 1;
+			answer["ruby"] = user != null ? user.ruby : 0;
+			return answer;
+		}
+	}
+}

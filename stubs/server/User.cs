@@ -1,0 +1,109 @@
+// Stand-in for the game server: one player's data as the server keeps it in memory.
+using System;
+using System.Collections.Generic;
+
+namespace GameServerStandIn
+{
+	public class StageRecord
+	{
+		public string stageId;
+		public string areaId;
+		public int star;
+		public int score;
+		public int coin;
+	}
+
+	public class AreaRecord
+	{
+		public string areaId;
+		public int openType;
+	}
+
+	public class MessageRecord
+	{
+		public int messageType;
+		public string messageId;
+		public int number;
+	}
+
+	public class User
+	{
+		public const int HeartMax = 5;
+		/// <summary>
+		/// Seconds for one heart to come back.
+		/// </summary>
+		public const int RecoveryTime = 1800;
+
+		public int id;
+		public string userCode;
+		public string dispCode;
+		public string verifyCode;
+		public string deviceUniqueIdentifier;
+		public string registVer;
+		public int deviceType;
+		public string loginDt;
+		public int coin;
+		public int ruby;
+		public int heart = HeartMax;
+		/// <summary>
+		/// When the heart now coming back started to.
+		/// </summary>
+		public DateTime heartRecoveredAt = DateTime.Now;
+		public List<StageRecord> stages = new List<StageRecord>();
+		public List<AreaRecord> areas = new List<AreaRecord>();
+		/// <summary>
+		/// Messages not yet handed to the game.
+		/// </summary>
+		public List<MessageRecord> messages = new List<MessageRecord>();
+		/// <summary>
+		/// Boost monsters woken by the tutorial.
+		/// </summary>
+		public List<string> wokenMonsters = new List<string>();
+
+		/// <summary>
+		/// Adds the hearts that came back since heartRecoveredAt, one every RecoveryTime seconds,
+		/// up to HeartMax.
+		/// </summary>
+		public void RecoverHearts(DateTime now)
+		{
+			if (heart >= HeartMax || heartRecoveredAt > now)
+			{
+				heartRecoveredAt = now;
+				return;
+			}
+			int recovered = (int)((now - heartRecoveredAt).TotalSeconds / RecoveryTime);
+			heart = Math.Min(HeartMax, heart + recovered);
+			heartRecoveredAt = heart >= HeartMax ? now : heartRecoveredAt.AddSeconds(recovered * RecoveryTime);
+		}
+
+		/// <summary>
+		/// Seconds until the next heart; 0 when full.
+		/// </summary>
+		public int RemainingTime(DateTime now)
+		{
+			if (heart >= HeartMax)
+			{
+				return 0;
+			}
+			return RecoveryTime - (int)(now - heartRecoveredAt).TotalSeconds % RecoveryTime;
+		}
+
+		/// <summary>
+		/// Keeps the best star, score and coin of a cleared stage.
+		/// </summary>
+		public void SaveStage(string stageId, string areaId, int star, int score, int coin)
+		{
+			var stage = stages.Find(s => s.stageId == stageId);
+			if (stage == null)
+			{
+				stage = new StageRecord();
+				stage.stageId = stageId;
+				stage.areaId = areaId;
+				stages.Add(stage);
+			}
+			stage.star = Math.Max(stage.star, star);
+			stage.score = Math.Max(stage.score, score);
+			stage.coin = Math.Max(stage.coin, coin);
+		}
+	}
+}
