@@ -1,0 +1,9 @@
+namespace AssemblyCSharp
+{
+	/// <summary>
+	/// The game names this namespace in using lines and uses nothing in it.
+	/// </summary>
+	internal static class AssemblyCSharpNamespace
+	{
+	}
+}

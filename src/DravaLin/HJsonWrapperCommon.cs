@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace DravaLin
+{
+	/// <summary>
+	/// The common answer: each part is null when the endpoint does not send it.
+	/// </summary>
+	public class HJsonWrapperCommon : HJsonWrapperBase
+	{
+		public HUser user;
+		public List<HStage> stage;
+		public List<HArea> area;
+		public List<HMessage> message;
+		public List<HMonster> monster;
+		public HAdvancedRegistration serial;
+	}
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using LitJson;
+
+namespace DravaLin
+{
+	/// <summary>
+	/// The mailbox, kept in PlayerPrefs. The server hands each message over once (in the answers
+	/// of recovery_heart and send_serial); from then on it lives here until the player takes it,
+	/// and taking it adds its gift to the user data.
+	/// </summary>
+	public class HMessageData : Singleton<HMessageData>
+	{
+		private const string PlayerPrefsKey = "message";
+		private const string ShareRewardKey = "shareReward";
+		private const string ShareRewardMessageId = "Loc_Reward_Share";
+
+		private static List<HMessage> messages;
+
+		/// <summary>
+		/// The messages in the mailbox. Setting it adds the given messages, just handed over by
+		/// the server, to the ones already kept.
+		/// </summary>
+		public static List<HMessage> list
+		{
+			get
+			{
+				if (messages == null)
+				{
+					load();
+				}
+				return messages;
+			}
+			set
+			{
+				if (messages == null)
+				{
+					load();
+				}
+				if (value != null)
+				{
+					messages.AddRange(value);
+				}
+				save();
+			}
+		}
+
+		private static void load()
+		{
+			messages = new List<HMessage>();
+			string json = HUtil.GetEncryptPlayerPrefs(PlayerPrefsKey);
+			if (json != string.Empty)
+			{
+				var saved = JsonMapper.ToObject<List<HMessage>>(json);
+				if (saved != null)
+				{
+					messages = saved;
+				}
+			}
+		}
+
+		private static void save()
+		{
+			HUtil.SetEncryptPlayerPrefs(PlayerPrefsKey, JsonMapper.ToJson(messages));
+		}
+
+		/// <summary>
+		/// Takes one message.
+		/// </summary>
+		public static void Receive(Action<HResult> completed, HMessage message)
+		{
+			ReceiveSelect(completed, new List<HMessage> { message });
+		}
+
+		/// <summary>
+		/// Takes the given messages: gifts go into the user data, friends' requests are answered.
+		/// An empty selection takes nothing and leaves the list as it is.
+		/// </summary>
+		public static void ReceiveSelect(Action<HResult> completed, List<HMessage> selection)
+		{
+			var result = new HResult();
+			try
+			{
+				foreach (HMessage message in new List<HMessage>(selection))
+				{
+					if (!list.Remove(message))
+					{
+						continue;
+					}
+					Take(message);
+				}
+				if (selection.Count > 0)
+				{
+					save();
+					HUserData.save();
+				}
+			}
+			catch (Exception e)
+			{
+				Debug.LogError(e);
+				result.successful = false;
+				result.status = HResultStatus.Error;
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+
+		private static void Take(HMessage message)
+		{
+			int number = message.number > 0 ? message.number : 1;
+			switch (message.messageType)
+			{
+				case HMessageType.HEART:
+				case HMessageType.SHARE:
+				case HMessageType.COMPENSATION_HEART:
+					HUserData.detail.heart += number;
+					break;
+				case HMessageType.COMPENSATION_RUBY:
+					HUserData.detail.ruby += number;
+					break;
+				case HMessageType.COMPENSATION_COIN:
+					HUserData.detail.coin += number;
+					break;
+				case HMessageType.GIVE_HEART:
+					// A friend asked for a heart: taking the request sends one back.
+					var heart = new HMessage();
+					heart.messageType = HMessageType.HEART;
+					heart.fromFbId = message.toFbId;
+					heart.toFbId = message.fromFbId;
+					Send(null, new List<HMessage> { heart }, false);
+					break;
+				case HMessageType.AREA:
+					Debug.Log("helped " + message.fromFbId + " open area " + message.areaId);
+					break;
+			}
+			// Kept as unsent so the next sync tells the server.
+			HUserData.detail.saved = false;
+		}
+
+		/// <summary>
+		/// Sends messages to friends. Friends live on Facebook, not on this game server, so the
+		/// messages go out as the app requests already made and are only logged here.
+		/// </summary>
+		public static void Send(Action<HResult> completed, List<HMessage> sendList, bool alert)
+		{
+			var result = new HResult();
+			foreach (HMessage message in sendList)
+			{
+				Debug.Log("message " + message.messageType + " from " + message.fromFbId + " to " + message.toFbId);
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+
+		/// <summary>
+		/// A share earns one heart a day, put in the mailbox.
+		/// </summary>
+		public static void ShareReward(Action<HResult> completed)
+		{
+			var result = new HResult();
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			if (HUtil.GetEncryptPlayerPrefs(ShareRewardKey) == today)
+			{
+				result.successful = false;
+			}
+			else
+			{
+				var message = new HMessage();
+				message.messageType = HMessageType.SHARE;
+				message.messageId = ShareRewardMessageId;
+				message.number = 1;
+				list = new List<HMessage> { message };
+				HUtil.SetEncryptPlayerPrefs(ShareRewardKey, today);
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+	}
+}

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using LitJson;
+
+namespace DravaLin
+{
+	/// <summary>
+	/// The player's boost monsters and the unit of three taken into a stage, kept in PlayerPrefs.
+	/// A used monster sleeps for its recovery minutes; it can be woken early for its cost.
+	/// A new player has every monster awake but BM_04, which the stage 11 tutorial wakes.
+	/// </summary>
+	public class HMonsterData : Singleton<HMonsterData>
+	{
+		private const string ListKey = "monster";
+		private const string UnitKey = "monsterUnit";
+		private const string TutorialMonsterId = "BM_04";
+		private static readonly string[] DefaultUnit = { "BM_01", "BM_02", TutorialMonsterId };
+
+		public static List<HMonster> list;
+		private static List<string> unit;
+
+		/// <summary>
+		/// Loads the saved monsters, or makes a new player's.
+		/// </summary>
+		public static void Initialize()
+		{
+			list = null;
+			unit = null;
+			string json = HUtil.GetEncryptPlayerPrefs(ListKey);
+			if (json != string.Empty)
+			{
+				list = JsonMapper.ToObject<List<HMonster>>(json);
+			}
+			if (list == null)
+			{
+				list = new List<HMonster>();
+			}
+			// Every monster of the master data has a record.
+			foreach (var master in MasterData.BoostMonster.details)
+			{
+				if (list.Find(m => m.monsterId == master.id) == null)
+				{
+					var monster = new HMonster();
+					monster.monsterId = master.id;
+					if (master.id == TutorialMonsterId)
+					{
+						monster.Sleep(DateTime.Now, master.recoveryMinutes * 60);
+					}
+					list.Add(monster);
+				}
+			}
+
+			json = HUtil.GetEncryptPlayerPrefs(UnitKey);
+			if (json != string.Empty)
+			{
+				unit = JsonMapper.ToObject<List<string>>(json);
+			}
+			if (unit == null || unit.Count != DefaultUnit.Length)
+			{
+				unit = new List<string>(DefaultUnit);
+			}
+			save();
+		}
+
+		private static void save()
+		{
+			HUtil.SetEncryptPlayerPrefs(ListKey, JsonMapper.ToJson(list));
+			HUtil.SetEncryptPlayerPrefs(UnitKey, JsonMapper.ToJson(unit));
+		}
+
+		private static void Refresh()
+		{
+			if (list == null || unit == null)
+			{
+				Initialize();
+			}
+			var now = DateTime.Now;
+			foreach (var monster in list)
+			{
+				monster.Refresh(now);
+			}
+		}
+
+		/// <summary>
+		/// The player's record of a monster, its remaining time worked out now; null if unknown.
+		/// </summary>
+		public static HMonster Find(string monsterId)
+		{
+			Refresh();
+			return list.Find(m => m.monsterId == monsterId);
+		}
+
+		/// <summary>
+		/// The three monsters of the unit, in slot order.
+		/// </summary>
+		public static List<HMonster> FindUnit()
+		{
+			Refresh();
+			var monsters = new List<HMonster>();
+			foreach (var id in unit)
+			{
+				var monster = list.Find(m => m.monsterId == id);
+				if (monster != null)
+				{
+					monsters.Add(monster);
+				}
+			}
+			return monsters;
+		}
+
+		/// <summary>
+		/// Keeps the given monsters as the unit.
+		/// </summary>
+		public static void SaveUnit(Action<HResult> completed, List<HMonster> monsters)
+		{
+			var result = new HResult();
+			Refresh();
+			if (monsters == null || monsters.Count != DefaultUnit.Length || monsters.Contains(null))
+			{
+				result.successful = false;
+				result.status = HResultStatus.Error;
+			}
+			else
+			{
+				unit = monsters.ConvertAll(m => m.monsterId);
+				save();
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+
+		/// <summary>
+		/// Brings the remaining times up to date: monsters whose time has passed are awake.
+		/// </summary>
+		public static void RecoveryMonster(Action<HResult> completed, string monsterId = null)
+		{
+			var result = new HResult();
+			Refresh();
+			save();
+			if (monsterId != null && list.Find(m => m.monsterId == monsterId) == null)
+			{
+				result.successful = false;
+				result.status = HResultStatus.Error;
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+
+		/// <summary>
+		/// Wakes a sleeping monster for its cost in coins or rubies.
+		/// </summary>
+		public static void WakeUpMonster(Action<HResult> completed, string monsterId)
+		{
+			var result = new HResult();
+			result.successful = false;
+			var master = MasterData.BoostMonster.Find(monsterId);
+			var monster = Find(monsterId);
+			if (master != null && monster != null)
+			{
+				var user = HUserData.detail;
+				bool paid = false;
+				if (master.currency == Currency.Coin && user.coin >= master.cost)
+				{
+					user.coin -= master.cost;
+					paid = true;
+				}
+				else if (master.currency == Currency.Jewel && user.ruby >= master.cost)
+				{
+					user.ruby -= master.cost;
+					paid = true;
+				}
+				if (paid)
+				{
+					monster.recoveredDt = null;
+					monster.remainingTime = -1;
+					user.saved = false;
+					HUserData.save();
+					save();
+					KPI.WakeupMonster(master.currency, master.cost, monsterId);
+					result.successful = true;
+				}
+			}
+			if (!result.successful)
+			{
+				result.status = HResultStatus.Error;
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+
+		/// <summary>
+		/// A monster used in a stage goes to sleep for its recovery minutes.
+		/// </summary>
+		public static void UseMonster(Action<HResult> completed, string stageId, string monsterId)
+		{
+			var result = new HResult();
+			var master = MasterData.BoostMonster.Find(monsterId);
+			var monster = Find(monsterId);
+			if (master == null || monster == null || monster.remainingTime >= 0)
+			{
+				result.successful = false;
+				result.status = HResultStatus.Error;
+			}
+			else
+			{
+				monster.Sleep(DateTime.Now, master.recoveryMinutes * 60);
+				save();
+				Debug.Log("used " + monsterId + " in " + stageId);
+			}
+			if (completed != null)
+			{
+				completed(result);
+			}
+		}
+	}
+}

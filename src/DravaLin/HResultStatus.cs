@@ -1,0 +1,8 @@
+namespace DravaLin
+{
+	public enum HResultStatus
+	{
+		OK,
+		Error,
+	}
+}
