@@ -1,9 +1,4 @@
+// The game names this namespace in using lines and uses nothing in it.
 namespace AssemblyCSharp
 {
-	/// <summary>
-	/// The game names this namespace in using lines and uses nothing in it.
-	/// </summary>
-	internal static class AssemblyCSharpNamespace
-	{
-	}
 }

@@ -126,8 +126,9 @@ namespace GameServerStandIn
 		{
 			int id;
 			User user;
+			// The game may send an id as it decrypted it, zero padding and all.
 			string text = GetString(data, key);
-			if (text != null && int.TryParse(text, out id) && users.TryGetValue(id, out user))
+			if (text != null && int.TryParse(text.TrimEnd('\0'), out id) && users.TryGetValue(id, out user))
 			{
 				return user;
 			}
