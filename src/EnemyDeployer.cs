@@ -119,7 +119,7 @@ public class EnemyDeployer : SingletonMonoBehaviour<EnemyDeployer> {
 		var pairL = enemySetList.Count - 1;
 		for(var i = 0; i < enemySetList.Count; i++) {
 			var info = enemySetList[i];
-			if(info.type == EnemySet.Type.Enemy) {
+			if(info.type == EnemySet.EnemyType.Normal) {
 				var instances = InstantiateEnemy(info);
 				deployEnemyList.AddRange(instances);
 				// Only the enemy group at the final entry of the stage data is tracked as the last

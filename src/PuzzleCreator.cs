@@ -443,7 +443,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 					// 成立条件の判定用ギミックがある場合は評価から除外.
 					if ( matrix.cube.releasableGimmick != null )
 					{
-						if ( matrix.cube.releasableGimmick.type != ReleasableGimmick.GimmickType.None )
+						if ( matrix.cube.releasableGimmick.type != ReleasableGimmick.Type.None )
 						{
 							continue;
 						}
@@ -490,7 +490,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 				// 成立条件の判定用ギミックがある場合は評価から除外.
 				if ( matrix.cube.releasableGimmick != null )
 				{
-					if ( matrix.cube.releasableGimmick.type != ReleasableGimmick.GimmickType.None )
+					if ( matrix.cube.releasableGimmick.type != ReleasableGimmick.Type.None )
 					{
 						continue;
 					}

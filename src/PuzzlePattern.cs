@@ -60,47 +60,47 @@ public class PuzzlePattern : ScriptableObject
 		string returnVal = string.Empty;
 		foreach(string text in viewString1)
 		{
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick1).ToString()) && !returnVal.Contains("G1"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickStone1).ToString()) && !returnVal.Contains("G1"))
 			{
 				returnVal += "G1 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick2).ToString()) && !returnVal.Contains("G2"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickStone2).ToString()) && !returnVal.Contains("G2"))
 			{
 				returnVal += "G2 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick3).ToString()) && !returnVal.Contains("G3"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickStone3).ToString()) && !returnVal.Contains("G3"))
 			{
 				returnVal += "G3 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick4).ToString()) && !returnVal.Contains("G4"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickJailCell1).ToString()) && !returnVal.Contains("G4"))
 			{
 				returnVal += "G4 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick5).ToString()) && !returnVal.Contains("G5"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickTomb1).ToString()) && !returnVal.Contains("G5"))
 			{
 				returnVal += "G5 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick6).ToString()) && !returnVal.Contains("G6"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickTomb2).ToString()) && !returnVal.Contains("G6"))
 			{
 				returnVal += "G6 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick7).ToString()) && !returnVal.Contains("G7"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickTomb3).ToString()) && !returnVal.Contains("G7"))
 			{
 				returnVal += "G7 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick8).ToString()) && !returnVal.Contains("G8"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickCurse).ToString()) && !returnVal.Contains("G8"))
 			{
 				returnVal += "G8 ";
 			}
 			
-			if(text.Contains(((int)CubeMatrix.Type.Gimmick9).ToString()) && !returnVal.Contains("G9"))
+			if(text.Contains(((int)CubeMatrix.Type.GimmickDeath).ToString()) && !returnVal.Contains("G9"))
 			{
 				returnVal += "G9 ";
 			}

@@ -6,6 +6,7 @@ public class ReleasableGimmick : MonoBehaviour {
 	public enum Type {
 		Match,
 		Around,
+		None,
 	};
 
 	public Type type = Type.Match;

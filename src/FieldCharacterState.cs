@@ -1,0 +1,13 @@
+/// <summary>
+/// フィールド上のキャラの状態.
+/// </summary>
+public enum FieldCharacterState
+{
+	Nop,
+	Walk,
+	Attack,
+	WaitAttack,
+	Crisis,
+	Win,
+	Die,
+}

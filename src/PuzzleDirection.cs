@@ -1,0 +1,11 @@
+/// <summary>
+/// パズル上の方向. Up is toward a higher row (row 0 is the floor), Right toward a higher column.
+/// </summary>
+public enum PuzzleDirection
+{
+	Nop,
+	Up,
+	Bottom,
+	Left,
+	Right,
+}
