@@ -9,7 +9,7 @@ public class BreakManager : SingletonMonoBehaviour<BreakManager>
 
 	public static bool isBreak
 	{
-		get { return !IsNullInstance() && Instance.withinBreak; }
+		get { return (Instance != null) && Instance.withinBreak; }
 	}
 
 	/// <summary>

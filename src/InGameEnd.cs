@@ -18,7 +18,7 @@ public class InGameEnd : SingletonMonoBehaviour<InGameEnd>
 
 	public static bool isEnd
 	{
-		get { return !IsNullInstance() && Instance.end; }
+		get { return (Instance != null) && Instance.end; }
 	}
 
 	void Awake()

@@ -26,7 +26,7 @@ public class InGameScore : SingletonMonoBehaviour<InGameScore>
 	{
 		get
 		{
-			if (IsNullInstance())
+			if (Instance == null)
 			{
 				return 0;
 			}
@@ -42,7 +42,7 @@ public class InGameScore : SingletonMonoBehaviour<InGameScore>
 	public static int Get(Type type)
 	{
 		int score;
-		if (IsNullInstance() || !Instance.scores.TryGetValue(type, out score))
+		if ((Instance == null) || !Instance.scores.TryGetValue(type, out score))
 		{
 			return 0;
 		}
@@ -51,11 +51,11 @@ public class InGameScore : SingletonMonoBehaviour<InGameScore>
 
 	public static void Add(Type type, int point)
 	{
-		if (IsNullInstance())
+		if (Instance == null)
 		{
 			return;
 		}
-		if (!BoostData.IsNullInstance() && BoostData.HasKey(BoostData.Key.ScoreUp))
+		if (BoostData.Instance != null && BoostData.HasKey(BoostData.Key.ScoreUp))
 		{
 			point += point * BoostData.GetDetail(BoostData.Key.ScoreUp).value / 100;
 		}

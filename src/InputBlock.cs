@@ -31,7 +31,7 @@ public class InputBlock : SingletonMonoBehaviour<InputBlock>
 	public static void On(bool showMask = true)
 	{
 		blocking = true;
-		if (!IsNullInstance())
+		if (Instance != null)
 		{
 			Instance.SetObjects(true, showMask);
 		}
@@ -40,7 +40,7 @@ public class InputBlock : SingletonMonoBehaviour<InputBlock>
 	public static void Off()
 	{
 		blocking = false;
-		if (!IsNullInstance())
+		if (Instance != null)
 		{
 			Instance.SetObjects(false, false);
 		}

@@ -18,7 +18,7 @@ public class LastBonus : SingletonMonoBehaviour<LastBonus>
 
 	public static bool withinLastBonus
 	{
-		get { return !IsNullInstance() && Instance.within; }
+		get { return (Instance != null) && Instance.within; }
 	}
 
 	void Awake()

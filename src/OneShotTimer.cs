@@ -22,7 +22,7 @@ public class OneShotTimer : SingletonMonoBehaviour<OneShotTimer>
 		{
 			return;
 		}
-		if (IsNullInstance())
+		if (Instance == null)
 		{
 			new GameObject("OneShotTimer").AddComponent<OneShotTimer>();
 		}
@@ -31,7 +31,7 @@ public class OneShotTimer : SingletonMonoBehaviour<OneShotTimer>
 
 	public static void Release(Action callback)
 	{
-		if (IsNullInstance())
+		if (Instance == null)
 		{
 			return;
 		}

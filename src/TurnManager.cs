@@ -30,7 +30,7 @@ public class TurnManager : SingletonMonoBehaviour<TurnManager>
 
 	public static State GetState()
 	{
-		if (IsNullInstance())
+		if (Instance == null)
 		{
 			return State.None;
 		}
@@ -55,7 +55,7 @@ public class TurnManager : SingletonMonoBehaviour<TurnManager>
 	/// </summary>
 	public static void StartTurn()
 	{
-		if (IsNullInstance() || Instance.state != State.WaitPuzzleStable)
+		if ((Instance == null) || Instance.state != State.WaitPuzzleStable)
 		{
 			return;
 		}

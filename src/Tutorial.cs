@@ -11,7 +11,7 @@ public class Tutorial : SingletonMonoBehaviour<Tutorial>
 
 	public static bool IsActive
 	{
-		get { return !IsNullInstance() && Instance.active; }
+		get { return (Instance != null) && Instance.active; }
 	}
 
 	void Awake()
