@@ -377,7 +377,7 @@ public class CubeNormal : CubeBase {
 		hintEffect.Show();
 	}
 
-	public virtual void SetSprite( CubeColor color, int level ) {
+	public virtual void SetSprite( CubeColor color, int level = 1 ) {
 		var spriteName = color.ToTextureName ();
 		this.sprite.SetSprite ( spriteName );
 		this.color = color;

@@ -48,7 +48,7 @@ public class GimmickJailCell1 : CubeNormal
 		matrixType = CubeMatrix.Type.GimmickJailCell1;
 	}
 
-	public override void SetSprite( CubeColor color, int level )
+	public override void SetSprite( CubeColor color, int level = 1 )
 	{
 		this.color = color;
 		// The cage's colour is passed to the child at level 1; the cage itself has no coloured

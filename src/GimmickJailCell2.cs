@@ -58,7 +58,7 @@ public class GimmickJailCell2 : CubeNormal
 		matrixType = CubeMatrix.Type.GimmickJailCell2;
 	}
 
-	public override void SetSprite( CubeColor color, int level )
+	public override void SetSprite( CubeColor color, int level = 1 )
 	{
 		this.color = color;
 		child.SetSprite( this.color, 1 );
