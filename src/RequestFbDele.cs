@@ -1,0 +1,4 @@
+/// <summary>
+/// Panel_Need_Heart's request button: asks Facebook friends for hearts.
+/// </summary>
+public delegate void RequestFbDele();

@@ -1,0 +1,4 @@
+/// <summary>
+/// SearchBar's submit handler; receives the text entered.
+/// </summary>
+public delegate void SubmitDelegate(string text);
