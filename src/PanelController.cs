@@ -35,7 +35,7 @@ public class PanelController : SingletonMonoBehaviour<PanelController>{
 	/// Scale 1 pops in over 0.5 s with an elastic ease; scale 0 shrinks in 0.25 s with an
 	/// exponential ease. Scale is an int, so only whole sizes are possible.
 	/// </summary>
-	public void ChangeScale( GameObject target,int scale,float delay,string onComplete , GameObject onCompleteTarget){
+	public void ChangeScale( GameObject target,int scale,float delay = 0f,string onComplete = null, GameObject onCompleteTarget = null){
 		Vector3 scaleVec = new Vector3(scale,scale,1);
 		
 		Hashtable hash = new Hashtable();
@@ -66,7 +66,7 @@ public class PanelController : SingletonMonoBehaviour<PanelController>{
 	/// <summary>
 	/// Position is local to the parent; moving in takes 0.5 s, moving out 0.25 s.
 	/// </summary>
-	public void MovePosition(GameObject target,Vector3 position,float delay,bool isIn ,string onComplete , GameObject onCompleteTarget){
+	public void MovePosition(GameObject target,Vector3 position,float delay,bool isIn ,string onComplete = null, GameObject onCompleteTarget = null){
 		
 		Hashtable hash = new Hashtable();
 		
