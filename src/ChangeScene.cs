@@ -44,9 +44,13 @@ public class ChangeScene : MonoBehaviour
 		{
 			if (!result.successful)
 			{
+				// Not started: the need-heart panel only when the hearts turned out spent.
 				starting = false;
 				PanelController.Instance.invisibleCollider.SetActive(false);
-				OpenNeedHeart();
+				if (HUserData.detail.heart <= 0)
+				{
+					OpenNeedHeart();
+				}
 				return;
 			}
 			HeartManager.instance.Refresh();
