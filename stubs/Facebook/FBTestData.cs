@@ -1,0 +1,156 @@
+// Stand-in for Facebook's servers behind the SDK: the local test profile, its friends and its received app requests, read from friends.json beside the program.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+	internal static class FBTestData
+	{
+		public const string FileName = "friends.json";
+
+		static Dictionary<string, object> data;
+
+		/// <summary>
+		/// The test profile ("me" in the file).
+		/// </summary>
+		public static Dictionary<string, object> Me
+		{
+			get { return Section("me") as Dictionary<string, object> ?? new Dictionary<string, object>(); }
+		}
+
+		/// <summary>
+		/// Friends who play the game (Graph's /me/friends).
+		/// </summary>
+		public static List<Dictionary<string, object>> Friends
+		{
+			get { return Users("friends"); }
+		}
+
+		/// <summary>
+		/// Friends who don't play it yet (Graph's /me/invitable_friends).
+		/// </summary>
+		public static List<Dictionary<string, object>> InvitableFriends
+		{
+			get { return Users("invitable_friends"); }
+		}
+
+		/// <summary>
+		/// App requests sent to the test profile (Graph's /me/apprequests).
+		/// </summary>
+		public static List<Dictionary<string, object>> AppRequests
+		{
+			get { return Users("apprequests"); }
+		}
+
+		public static string MyId
+		{
+			get { return Me.ContainsKey("id") ? Me["id"] as string : null; }
+		}
+
+		static List<Dictionary<string, object>> Users(string key)
+		{
+			var list = new List<Dictionary<string, object>>();
+			var section = Section(key) as List<object>;
+			if (section == null)
+			{
+				return list;
+			}
+			foreach (var one in section)
+			{
+				var user = one as Dictionary<string, object>;
+				if (user != null)
+				{
+					list.Add(user);
+				}
+			}
+			return list;
+		}
+
+		static object Section(string key)
+		{
+			if (data == null)
+			{
+				data = Load();
+			}
+			object value;
+			return data.TryGetValue(key, out value) ? value : null;
+		}
+
+		static Dictionary<string, object> Load()
+		{
+			var path = FindFile();
+			if (path == null)
+			{
+				Debug.LogWarning("[Facebook stand-in] " + FileName + " not found: no profile, no friends");
+				return new Dictionary<string, object>();
+			}
+			var parsed = MiniJSON.Json.Deserialize(File.ReadAllText(path)) as Dictionary<string, object>;
+			if (parsed == null)
+			{
+				Debug.LogWarning("[Facebook stand-in] " + path + " is not a JSON object");
+				return new Dictionary<string, object>();
+			}
+			return parsed;
+		}
+
+		/// <summary>
+		/// Looks beside the program, then beside this assembly, in a Facebook folder or at the top.
+		/// </summary>
+		static string FindFile()
+		{
+			var folders = new List<string>();
+			folders.Add(AppDomain.CurrentDomain.BaseDirectory);
+			var location = Assembly.GetExecutingAssembly().Location;
+			if (!string.IsNullOrEmpty(location))
+			{
+				folders.Add(Path.GetDirectoryName(location));
+			}
+			foreach (var folder in folders)
+			{
+				foreach (var candidate in new[] { Path.Combine(Path.Combine(folder, "Facebook"), FileName), Path.Combine(folder, FileName) })
+				{
+					if (File.Exists(candidate))
+					{
+						return candidate;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A user as Graph returns it: id always, then each field asked for that the user has.
+		/// The picture comes as {"data": {"url": ...}} like Graph's picture field.
+		/// </summary>
+		public static Dictionary<string, object> Fields(Dictionary<string, object> user, List<string> fields)
+		{
+			var answer = new Dictionary<string, object>();
+			answer["id"] = user.ContainsKey("id") ? user["id"] : null;
+			foreach (var field in fields)
+			{
+				if (field == "id" || !user.ContainsKey(field))
+				{
+					continue;
+				}
+				if (field == "picture")
+				{
+					var picture = new Dictionary<string, object> { { "url", user["picture"] }, { "is_silhouette", false } };
+					answer["picture"] = new Dictionary<string, object> { { "data", picture } };
+				}
+				else
+				{
+					answer[field] = user[field];
+				}
+			}
+			return answer;
+		}
+
+		public static Dictionary<string, object> FindUser(List<Dictionary<string, object>> users, string id)
+		{
+			return users.Find(user => user.ContainsKey("id") && user["id"] as string == id);
+		}
+	}
+}

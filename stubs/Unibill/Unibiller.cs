@@ -1,0 +1,186 @@
+// Stand-in for Unibill's Unibiller (the app store): lists the products of unibillInventory.json beside the program and answers every purchase unpaid (failed); only a test's own SucceedNextPurchaseForTest call lets one through.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public static class Unibiller
+{
+	public const string InventoryFileName = "unibillInventory.json";
+
+	public static event Action<UnibillState> onBillerReady;
+	public static event Action<PurchasableItem> onPurchaseCancelled;
+	public static event Action<PurchasableItem> onPurchaseFailed;
+	public static event Action<PurchasableItem> onPurchaseComplete;
+
+	static PurchasableItem[] items = new PurchasableItem[0];
+	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
+	static bool succeedNextPurchase;
+	static string nextReceipt;
+	static int receiptCount;
+
+	public static PurchasableItem[] AllPurchasableItems
+	{
+		get { return items; }
+	}
+
+	/// <summary>
+	/// Reads the inventory, then reports on the next frame whether the store is ready.
+	/// </summary>
+	public static void Initialise()
+	{
+		var loaded = LoadInventory();
+		UnibillRunner.Later(() => {
+			UnibillState state;
+			if (loaded == null)
+			{
+				state = UnibillState.CRITICAL_ERROR;
+			}
+			else
+			{
+				items = loaded.ToArray();
+				state = UnibillState.SUCCESS;
+			}
+			Debug.Log("[Unibill stand-in] ready: " + state + ", " + items.Length + " products");
+			if (onBillerReady != null)
+			{
+				onBillerReady(state);
+			}
+		});
+	}
+
+	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
+	{
+		UnibillRunner.Later(() => {
+			if (purchasable == null)
+			{
+				Debug.LogWarning("[Unibill stand-in] purchase of nothing");
+				return;
+			}
+			if (!succeedNextPurchase)
+			{
+				Debug.Log("[Unibill stand-in] " + purchasable.Id + ": no payment can be made here, purchase failed");
+				if (onPurchaseFailed != null)
+				{
+					onPurchaseFailed(purchasable);
+				}
+				return;
+			}
+			succeedNextPurchase = false;
+			receiptCount++;
+			purchasable.receipt = nextReceipt ?? TestReceipt(purchasable);
+			nextReceipt = null;
+			int count;
+			purchaseCounts.TryGetValue(purchasable.Id, out count);
+			purchaseCounts[purchasable.Id] = count + 1;
+			Debug.Log("[Unibill stand-in] " + purchasable.Id + ": purchase let through by the test");
+			if (onPurchaseComplete != null)
+			{
+				onPurchaseComplete(purchasable);
+			}
+		});
+	}
+
+	public static void initiatePurchase(string purchasableId, string developerPayload = "")
+	{
+		initiatePurchase(Array.Find(items, item => item.Id == purchasableId), developerPayload);
+	}
+
+	public static int GetPurchaseCount(PurchasableItem item)
+	{
+		int count;
+		return item != null && purchaseCounts.TryGetValue(item.Id, out count) ? count : 0;
+	}
+
+	/// <summary>
+	/// For tests only: the next purchase completes, with this receipt or else a test receipt in
+	/// Google Play's form. Nothing in the game calls it.
+	/// </summary>
+	public static void SucceedNextPurchaseForTest(string receipt = null)
+	{
+		succeedNextPurchase = true;
+		nextReceipt = receipt;
+	}
+
+	/// <summary>
+	/// Google Play's receipt as Unibill gives it: {"json": "<the order as JSON text>", "signature": ...}.
+	/// </summary>
+	static string TestReceipt(PurchasableItem purchasable)
+	{
+		var order = new Dictionary<string, object> {
+			{ "orderId", "unibill-test-order-" + receiptCount },
+			{ "productId", purchasable.Id },
+			{ "purchaseToken", "unibill-test-token-" + receiptCount },
+		};
+		return MiniJSON.Json.Serialize(new Dictionary<string, object> {
+			{ "json", MiniJSON.Json.Serialize(order) },
+			{ "signature", "unibill-test-signature-" + receiptCount },
+		});
+	}
+
+	/// <summary>
+	/// {"items": [{"id", "name", "description", "price", "currency", "priceString"}, ...]}; null when
+	/// the file is missing or broken.
+	/// </summary>
+	static List<PurchasableItem> LoadInventory()
+	{
+		var path = FindFile();
+		if (path == null)
+		{
+			Debug.LogWarning("[Unibill stand-in] " + InventoryFileName + " not found");
+			return null;
+		}
+		var root = MiniJSON.Json.Deserialize(File.ReadAllText(path)) as Dictionary<string, object>;
+		if (root == null || !(root.ContainsKey("items") && root["items"] is List<object>))
+		{
+			Debug.LogWarning("[Unibill stand-in] " + path + " has no items");
+			return null;
+		}
+		var list = new List<PurchasableItem>();
+		foreach (var one in (List<object>)root["items"])
+		{
+			var item = one as Dictionary<string, object>;
+			if (item == null)
+			{
+				continue;
+			}
+			list.Add(new PurchasableItem(
+				Text(item, "id"),
+				Text(item, "name"),
+				Text(item, "description"),
+				item.ContainsKey("price") ? Convert.ToDecimal(item["price"], CultureInfo.InvariantCulture) : 0m,
+				Text(item, "currency"),
+				Text(item, "priceString")));
+		}
+		return list;
+	}
+
+	static string Text(Dictionary<string, object> item, string key)
+	{
+		return item.ContainsKey(key) && item[key] != null ? item[key].ToString() : string.Empty;
+	}
+
+	static string FindFile()
+	{
+		var folders = new List<string>();
+		folders.Add(AppDomain.CurrentDomain.BaseDirectory);
+		var location = Assembly.GetExecutingAssembly().Location;
+		if (!string.IsNullOrEmpty(location))
+		{
+			folders.Add(Path.GetDirectoryName(location));
+		}
+		foreach (var folder in folders)
+		{
+			foreach (var candidate in new[] { Path.Combine(Path.Combine(folder, "Unibill"), InventoryFileName), Path.Combine(folder, InventoryFileName) })
+			{
+				if (File.Exists(candidate))
+				{
+					return candidate;
+				}
+			}
+		}
+		return null;
+	}
+}
