@@ -108,10 +108,6 @@ namespace Facebook.Unity
 			{
 				return FBResult.Failure("An active access token must be used to query information about the current user.");
 			}
-			if (method != HttpMethod.GET)
-			{
-				return FBResult.Failure("Only GET is answered by the stand-in: " + query);
-			}
 			var path = query;
 			var fields = new List<string>();
 			var mark = query.IndexOf('?');

@@ -4,7 +4,5 @@ namespace Facebook.Unity
 	public enum HttpMethod
 	{
 		GET,
-		POST,
-		DELETE,
 	}
 }

@@ -83,11 +83,6 @@ public static class Unibiller
 		});
 	}
 
-	public static void initiatePurchase(string purchasableId, string developerPayload = "")
-	{
-		initiatePurchase(Array.Find(items, item => item.Id == purchasableId), developerPayload);
-	}
-
 	public static int GetPurchaseCount(PurchasableItem item)
 	{
 		int count;
