@@ -855,7 +855,7 @@ namespace UnityEngine
 					continue;
 				}
 				MethodInfo m = FindMessage(mb.GetType(), message);
-				if (m != null)
+				if (m != null && m.GetParameters().Length == 0)
 				{
 					Call(mb, m, null);
 				}
@@ -920,11 +920,11 @@ namespace UnityEngine
 		static object CallMessage(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMessage(mb.GetType(), name);
-			if (m == null)
+			if (m == null || m.GetParameters().Length != 0)
 			{
 				return null;
 			}
-			return Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { null });
+			return Call(mb, m, null);
 		}
 
 		// Calls a script's method; an exception is logged, as Unity does, and the frame goes on.
@@ -945,9 +945,20 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The exception and its stack down to the script, without the engine's reflection frames.
 		internal static void LogException(Exception e)
 		{
-			Debug.LogError(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace);
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			sb.Append(e.GetType().FullName).Append(": ").Append(e.Message);
+			foreach (string line in (e.StackTrace ?? "").Split('\n'))
+			{
+				if (line.Contains("System.Reflection.") || line.Contains("(wrapper managed-to-native)") || line.Trim().Length == 0)
+				{
+					continue;
+				}
+				sb.Append('\n').Append(line.TrimEnd('\r'));
+			}
+			Debug.LogError(sb.ToString());
 		}
 
 		// SendMessage to every script on one object; true when one had the method.
