@@ -22,6 +22,14 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// True when the scene holds no live instance.
+	/// </summary>
+	public static bool IsNullInstance()
+	{
+		return Instance == null;
+	}
+
 	protected void Awake()
 	{
 		// The newest object wins: the scene that is being built replaces the one going away.
