@@ -33,7 +33,7 @@ public sealed class PlayRun
 		}
 	}
 
-	static int FreePort()
+	internal static int FreePort()
 	{
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();

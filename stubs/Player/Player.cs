@@ -23,7 +23,15 @@ public static class Player
 	public static int Main(string[] args)
 	{
 		Boot(args.Length > 0 ? args[0] : "title");
-		Run(Console.In, Console.Out);
+		if (Run(Console.In, Console.Out))
+		{
+			while (!Engine.quitRequested)
+			{
+				Engine.Step();
+				Thread.Sleep(33);
+			}
+		}
+		PlayerPrefs.Save();
 		return 0;
 	}
 
@@ -36,9 +44,10 @@ public static class Player
 		Engine.Step();
 	}
 
-	public static void Run(TextReader input, TextWriter output)
+	/// <summary>Carries out the commands; true when the input ran out before a quit.</summary>
+	public static bool Run(TextReader input, TextWriter output)
 	{
-		string line = null;
+		string line;
 		while (!Engine.quitRequested && (line = input.ReadLine()) != null)
 		{
 			line = line.Trim();
@@ -50,7 +59,7 @@ public static class Player
 			{
 				if (!Command(line, output))
 				{
-					break;
+					return false;
 				}
 			}
 			catch (Exception e)
@@ -59,15 +68,7 @@ public static class Player
 			}
 			output.Flush();
 		}
-		if (line == null)
-		{
-			while (!Engine.quitRequested)
-			{
-				Engine.Step();
-				Thread.Sleep(33);
-			}
-		}
-		PlayerPrefs.Save();
+		return !Engine.quitRequested;
 	}
 
 	static bool Command(string line, TextWriter output)

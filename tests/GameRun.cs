@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the game inside the test process as the player does: the engine reset, a PlayerPrefs file of its own, and
+// the game-server stand-in (started once for the whole run on its own port) unless the test goes offline.
+public sealed class GameRun
+{
+	static Process server;
+	static readonly int port = PlayRun.FreePort();
+
+	public readonly StringWriter output = new StringWriter();
+	public readonly string prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	public GameRun(string scene = "title", bool online = true)
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", online ? StartServer().ToString() : "1");
+		Engine.Reset();
+		Engine.playerPrefsPath = prefsPath;
+		Player.Boot(scene);
+	}
+
+	/// <summary>Carries out player commands (one a line) and returns what they printed.</summary>
+	public string Do(string commands)
+	{
+		int start = output.GetStringBuilder().Length;
+		Player.Run(new StringReader(commands), output);
+		return output.ToString().Substring(start);
+	}
+
+	/// <summary>Quits and starts the program again on the same saved data.</summary>
+	public void Restart(string scene = "title")
+	{
+		PlayerPrefs.Save();
+		Engine.Reset();
+		Engine.playerPrefsPath = prefsPath;
+		Player.Boot(scene);
+	}
+
+	static int StartServer()
+	{
+		if (server == null)
+		{
+			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/server/bin/Debug/Server.exe");
+			server = Process.Start(new ProcessStartInfo("mono", exe + " " + port) { UseShellExecute = false, RedirectStandardOutput = true });
+			server.OutputDataReceived += (sender, e) => { };
+			server.BeginOutputReadLine();
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill();
+			for (int i = 0; i < 50 && !Listening(); i++)
+			{
+				System.Threading.Thread.Sleep(100);
+			}
+		}
+		return port;
+	}
+
+	static bool Listening()
+	{
+		try
+		{
+			using (new System.Net.Sockets.TcpClient("127.0.0.1", port))
+			{
+				return true;
+			}
+		}
+		catch (System.Net.Sockets.SocketException)
+		{
+			return false;
+		}
+	}
+}
