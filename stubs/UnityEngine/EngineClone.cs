@@ -136,6 +136,13 @@ namespace UnityEngine
 		// own objects. A field Unity doesn't serialize keeps the fresh object its initializer made (a new list, say).
 		static void CopyFields(Component source, Component target, Dictionary<object, object> map)
 		{
+			CopyMembers(source, target, map, new List<object>());
+		}
+
+		// Serialized fields also deep-copy the [Serializable] plain class instances they hold; others stay shared.
+		// 'open' holds the plain objects being copied: a cycle back into one of them gives null instead of looping.
+		static void CopyMembers(object source, object target, Dictionary<object, object> map, List<object> open)
+		{
 			for (Type t = source.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -146,7 +153,8 @@ namespace UnityEngine
 						continue;
 					}
 					object value = f.GetValue(source);
-					if (!IsSerialized(f) && !f.FieldType.IsValueType)
+					bool serialized = IsSerialized(f);
+					if (!serialized && !f.FieldType.IsValueType)
 					{
 						object fresh = f.GetValue(target);
 						if (fresh != null && !(fresh is string))
@@ -154,12 +162,21 @@ namespace UnityEngine
 							continue;
 						}
 					}
-					f.SetValue(target, Remap(value, map));
+					f.SetValue(target, Remap(value, map, serialized ? open : null));
 				}
 			}
 		}
 
-		static object Remap(object value, Dictionary<object, object> map)
+		// A user class Unity serializes by value: [Serializable], not an engine object, delegate or system type.
+		static bool IsPlainSerializable(Type type)
+		{
+			return type.IsClass && !type.IsArray && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false)
+				&& !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+				&& type.Assembly != typeof(object).Assembly && !type.IsGenericTypeDefinition;
+		}
+
+		// 'open' is null where plain objects are shared (a field Unity doesn't serialize), else they are deep-copied.
+		static object Remap(object value, Dictionary<object, object> map, List<object> open)
 		{
 			if (value == null)
 			{
@@ -180,7 +197,7 @@ namespace UnityEngine
 				Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
 				for (int i = 0; i < array.Length; i++)
 				{
-					copy.SetValue(Remap(array.GetValue(i), map), i);
+					copy.SetValue(Remap(array.GetValue(i), map, open), i);
 				}
 				return copy;
 			}
@@ -191,8 +208,27 @@ namespace UnityEngine
 				IList copy = (IList)Activator.CreateInstance(type, list.Count);
 				foreach (object item in list)
 				{
-					copy.Add(Remap(item, map));
+					copy.Add(Remap(item, map, open));
 				}
+				return copy;
+			}
+			if (open != null && IsPlainSerializable(type))
+			{
+				foreach (object o in open)
+				{
+					if (ReferenceEquals(o, value))
+					{
+						return null;
+					}
+				}
+				// Like Unity: the default constructor runs (so unserialized fields get their initial values), then the
+				// serialized fields are filled in.
+				object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true)
+					: System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+				open.Add(value);
+				CopyMembers(value, copy, map, open);
+				open.RemoveAt(open.Count - 1);
 				return copy;
 			}
 			return value;
