@@ -1,12 +1,57 @@
 using UnityEngine;
+using DravaLin;
 
 /// <summary>
-/// The start: sets up what lives for the whole run, then goes on to the world map.
+/// The start: checks the connection, registers on the first launch and verifies, loads the player's saved data,
+/// syncs what offline play left unsent, and goes on to the world map. Without the server it goes on offline.
 /// </summary>
 public class Title : MonoBehaviour
 {
 	void Start()
 	{
+		HUtil.ConfirmConnection(OnConfirmConnection);
+	}
+
+	void OnConfirmConnection(bool onlined)
+	{
+		HUtil.Onlined = onlined;
+		HUserVerifyData.Initialize();
+		HUserVerifyData.detail.deviceUniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
+		if (onlined)
+		{
+			HUserData.Register(() => HUserVerifyData.Verify(OnVerified));
+			return;
+		}
+		LoadSavedData();
+		HUserData.Recovery(GoToMap);
+	}
+
+	void OnVerified()
+	{
+		LoadSavedData();
+		HUserData.Sync(() => HStageData.Sync(() => HUserData.Recovery(GoToMap)));
+	}
+
+	static void GoToMap(HResult result)
+	{
 		Application.LoadLevel("ui");
+	}
+
+	/// <summary>
+	/// The server answers the stage list only to a sync of unsent results, so every launch starts from the saved
+	/// copy; a player with none yet starts as a new user.
+	/// </summary>
+	static void LoadSavedData()
+	{
+		bool newUser = !PlayerPrefs.HasKey("user");
+		HUserData.Initialize(false);
+		if (newUser)
+		{
+			HUserData.detail = new HUser(HUtil.Onlined);
+		}
+		HStageData.Initialize(false);
+		HAreaData.Initialize(false);
+		HTutorialData.Initialize();
+		HMonsterData.Initialize();
 	}
 }

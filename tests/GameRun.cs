@@ -18,10 +18,7 @@ public sealed class GameRun
 
 	public GameRun(string scene = "title", bool online = true)
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", online ? StartServer().ToString() : "1");
-		Engine.Reset();
-		Engine.playerPrefsPath = prefsPath;
-		Player.Boot(scene);
+		Restart(scene, online);
 	}
 
 	/// <summary>Carries out player commands (one a line) and returns what they printed.</summary>
@@ -32,10 +29,11 @@ public sealed class GameRun
 		return output.ToString().Substring(start);
 	}
 
-	/// <summary>Quits and starts the program again on the same saved data.</summary>
-	public void Restart(string scene = "title")
+	/// <summary>Quits and starts the program again on the same saved data, with or without the server.</summary>
+	public void Restart(string scene = "title", bool online = true)
 	{
 		PlayerPrefs.Save();
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", online ? StartServer().ToString() : "1");
 		Engine.Reset();
 		Engine.playerPrefsPath = prefsPath;
 		Player.Boot(scene);

@@ -6,7 +6,7 @@ public class StartTest
 	public void TitleLoadsTheWorldMap()
 	{
 		string output = new PlayRun().Play("print\nwait 1\nprint\nquit\n");
-		Assert.Contains("scene title\nTitle\n", output);
+		Assert.Contains("scene title\nStageData\nTitle\n", output);
 		Assert.Contains("scene ui\n", output);
 	}
 }

@@ -77,7 +77,7 @@ namespace DravaLin
 			// The whole list is written under the "stage" key, including the saved flags that Sync
 			// reads to pick unsent stages.
 			var dataJson = JsonMapper.ToJson(list);
-			PlayerPrefs.SetString ("stage", HUtil.Encrypt(dataJson, "STAGE_KEY_PLACEHOLDER", "STAGE_IV_PLACEHOLDER" ));
+			PlayerPrefs.SetString ("stage", HUtil.Encrypt(dataJson, "STAGE_KEY_PLACEHOLDER_32_BYTES__", "STAGE_IV_PLACEHOLDER_32_BYTES___" ));
 
 		}
 
@@ -92,7 +92,7 @@ namespace DravaLin
 			Initialize(true);
 
 			if (PlayerPrefs.HasKey("stage")) {
-				string stageJson = HUtil.Decrypt (PlayerPrefs.GetString ("stage"), "STAGE_KEY_PLACEHOLDER", "STAGE_IV_PLACEHOLDER" );
+				string stageJson = HUtil.Decrypt (PlayerPrefs.GetString ("stage"), "STAGE_KEY_PLACEHOLDER_32_BYTES__", "STAGE_IV_PLACEHOLDER_32_BYTES___" );
 				Debug.Log(stageJson);
 				// Trailing null characters left by decryption are trimmed before parsing.
 				List<HStage> stageList = JsonMapper.ToObject<List<HStage>> (stageJson.TrimEnd('\0'));
@@ -449,7 +449,7 @@ namespace DravaLin
 			var targetList = new List<HStage>();
 			var stageJson = "";
 			if (PlayerPrefs.HasKey("stage")) {
-				stageJson = HUtil.Decrypt(PlayerPrefs.GetString("stage"), "STAGE_KEY_PLACEHOLDER", "STAGE_IV_PLACEHOLDER" );
+				stageJson = HUtil.Decrypt(PlayerPrefs.GetString("stage"), "STAGE_KEY_PLACEHOLDER_32_BYTES__", "STAGE_IV_PLACEHOLDER_32_BYTES___" );
 				var cacheList = JsonMapper.ToObject<List<HStage>>(stageJson.TrimEnd('\0'));
 				if (cacheList != null) {
 					targetList = cacheList;

@@ -1,0 +1,62 @@
+using System;
+using DravaLin;
+using UnityEngine;
+using Xunit;
+
+public class OutGameDataTest
+{
+	[Fact]
+	public void FirstLaunchRegistersAndLaterLaunchesKeepTheUser()
+	{
+		var game = new GameRun();
+		game.Do("wait 1\n");
+		Assert.Equal("ui", Application.loadedLevelName);
+		string verifyCode = HUserVerifyData.GetVerify();
+		string userId = HUserData.GetId();
+		Assert.False(string.IsNullOrEmpty(verifyCode));
+		Assert.False(string.IsNullOrEmpty(userId));
+
+		game.Restart();
+		game.Do("wait 1\n");
+		Assert.Equal("ui", Application.loadedLevelName);
+		Assert.Equal(verifyCode, HUserVerifyData.GetVerify());
+		Assert.Equal(userId, HUserData.GetId());
+	}
+
+	[Fact]
+	public void HeartSpentOfflineIsSyncedOnTheNextOnlineLaunch()
+	{
+		var game = new GameRun();
+		game.Do("wait 1\n");
+		Assert.Equal(5, HUserData.detail.heart);
+
+		game.Restart(online: false);
+		game.Do("wait 1\n");
+		Assert.Equal("ui", Application.loadedLevelName);
+		HStageData.Start(result => { }, "ST001");
+		Assert.Equal(4, HUserData.detail.heart);
+		Assert.False(HUserData.detail.saved);
+
+		game.Restart();
+		game.Do("wait 1\n");
+		Assert.Equal(4, HUserData.detail.heart);
+		Assert.True(HUserData.detail.saved);
+	}
+
+	[Theory]
+	[InlineData(-65, 2, 4)]	// a heart each 30 minutes
+	[InlineData(-600, 2, 5)]	// never past the maximum
+	[InlineData(10, 3, 0)]	// a recovery time in the future (the clock turned back) loses every heart
+	public void HeartsRecoverOfflineWithTime(int minutesSinceRecovered, int hearts, int expected)
+	{
+		var game = new GameRun(online: false);
+		game.Do("wait 1\n");
+		HUserData.detail.heart = hearts;
+		HUserData.save();
+		PlayerPrefs.SetString("recovered", HUtil.Encrypt(DateTime.Now.AddMinutes(minutesSinceRecovered).ToBinary().ToString(), HUtil.sKy, HUtil.sIV));
+
+		game.Restart(online: false);
+		game.Do("wait 1\n");
+		Assert.Equal(expected, HUserData.detail.heart);
+	}
+}
