@@ -44,7 +44,9 @@ public sealed class GameRun
 		if (server == null)
 		{
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/server/bin/Debug/Server.exe");
-			server = Process.Start(new ProcessStartInfo("mono", exe + " " + port) { UseShellExecute = false, RedirectStandardOutput = true });
+			var start = new ProcessStartInfo("mono", exe + " " + port) { UseShellExecute = false, RedirectStandardOutput = true };
+			start.EnvironmentVariables["GAME_SERVER_DATA"] = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N") + ".json");
+			server = Process.Start(start);
 			server.OutputDataReceived += (sender, e) => { };
 			server.BeginOutputReadLine();
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill();

@@ -23,6 +23,7 @@ public sealed class PlayRun
 		start.EnvironmentVariables["PLAYERPREFS_PATH"] = prefsPath;
 		start.EnvironmentVariables["GAME_SERVER_PORT"] = port.ToString();
 		start.EnvironmentVariables["GAME_SERVER_LOG"] = prefsPath + ".server.log";
+		start.EnvironmentVariables["GAME_SERVER_DATA"] = prefsPath + ".server.json";
 		using (Process process = Process.Start(start))
 		{
 			process.StandardInput.Write(input);
