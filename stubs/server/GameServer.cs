@@ -13,16 +13,33 @@ namespace GameServerStandIn
 		const int StatusCheckError = 2;
 		const int OpenTypeRuby = 1;
 
+		const int PaymentCredited = 0;
+		const int PaymentRefused = 1;
+		const int PaymentAlreadyCredited = 2;
+		const string PlatformGoogle = "Google";
+		const string PlatformAmazon = "Amazon";
+
+		readonly ServerState state;
 		readonly Dictionary<int, User> users = new Dictionary<int, User>();
 		readonly Dictionary<string, int> costs = new Dictionary<string, int>();
 		readonly List<string> monsterIds = new List<string>();
 		readonly Dictionary<string, JsonData> serials = new Dictionary<string, JsonData>();
-		readonly HashSet<string> usedSerials = new HashSet<string>();
+		readonly Dictionary<string, int> productRubies = new Dictionary<string, int>();
+		readonly Dictionary<string, string> friendStages = new Dictionary<string, string>();
 		readonly Random random = new Random();
 		readonly Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> endpoints;
 
-		public GameServer(string itemCostJson, string boostMonsterJson, string serialsJson)
+		/// <summary>
+		/// The masters, the server's own data files and the saved state to go on from; the state
+		/// is changed in place.
+		/// </summary>
+		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string serialsJson, string friendsProgressJson)
 		{
+			this.state = state;
+			foreach (var user in state.users)
+			{
+				users[user.id] = user;
+			}
 			foreach (JsonData cost in (IList)JsonMapper.ToObject(itemCostJson)["details"])
 			{
 				costs[(string)cost["id"]] = (int)cost["cost"];
@@ -34,6 +51,14 @@ namespace GameServerStandIn
 			foreach (JsonData serial in (IList)JsonMapper.ToObject(serialsJson)["serials"])
 			{
 				serials[(string)serial["serialCode"]] = serial;
+			}
+			foreach (JsonData item in (IList)JsonMapper.ToObject(billingItemJson))
+			{
+				productRubies[(string)item["product_id"]] = (int)item["amount"] + (int)item["bonus_amount"];
+			}
+			foreach (JsonData friend in (IList)JsonMapper.ToObject(friendsProgressJson)["friends"])
+			{
+				friendStages[(string)friend["fbId"]] = (string)friend["stageId"];
 			}
 			endpoints = new Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> {
 				{ "confirm_connection.php", ConfirmConnection },
@@ -58,6 +83,11 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The JSON answer of an endpoint, or null when there is no such endpoint.
 		/// </summary>
+		public ServerState State
+		{
+			get { return state; }
+		}
+
 		public string Handle(string endpoint, Dictionary<string, string> form)
 		{
 			Func<Dictionary<string, string>, Dictionary<string, object>> handler;
@@ -242,7 +272,7 @@ namespace GameServerStandIn
 		{
 			var input = Input(form, "inputparam");
 			var user = new User();
-			user.id = users.Count + 1;
+			user.id = state.nextUserId++;
 			user.userCode = "U" + user.id.ToString("D7");
 			user.dispCode = ProtocolCrypto.RandomLetters(random, 8).ToUpperInvariant();
 			user.verifyCode = ProtocolCrypto.RandomLetters(random, 16);
@@ -250,6 +280,7 @@ namespace GameServerStandIn
 			user.deviceType = GetInt(input, "deviceType");
 			user.registVer = GetString(input, "Version");
 			users[user.id] = user;
+			state.users.Add(user);
 
 			var answer = Answer(StatusOK);
 			answer["verify"] = VerifyJson(user, ProtocolCrypto.Encrypt(user.verifyCode));
@@ -569,13 +600,13 @@ namespace GameServerStandIn
 			{
 				result = 1;
 			}
-			else if (usedSerials.Contains(code))
+			else if (state.usedSerials.Contains(code))
 			{
 				result = 2;
 			}
 			else
 			{
-				usedSerials.Add(code);
+				state.usedSerials.Add(code);
 				messages.Add(MessageJson(new MessageRecord {
 					messageType = (int)serial["messageType"],
 					messageId = (string)serial["messageId"],
@@ -588,8 +619,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// What the player may do for each friend. Sends are not counted here, so each is allowed;
-		/// a friend's stage is unknown.
+		/// What the player may do for each friend, and the friend's furthest stage: from the
+		/// friend's own play here when a user has that Facebook id, else from
+		/// friends-progress.json, else null. Sends are not counted here, so each is allowed.
 		/// </summary>
 		Dictionary<string, object> GetFriendInfo(Dictionary<string, string> form)
 		{
@@ -599,9 +631,10 @@ namespace GameServerStandIn
 			{
 				foreach (JsonData one in (IList)input)
 				{
+					string fbId = GetString(one, "fbId");
 					infos.Add(new Dictionary<string, object> {
-						{ "fbId", GetString(one, "fbId") },
-						{ "stageId", null },
+						{ "fbId", fbId },
+						{ "stageId", FriendStage(fbId) },
 						{ "send_hert", 1 },
 						{ "send_give_heart", 1 },
 						{ "send_area", 1 },
@@ -613,17 +646,113 @@ namespace GameServerStandIn
 			return answer;
 		}
 
+		string FriendStage(string fbId)
+		{
+			if (string.IsNullOrEmpty(fbId))
+			{
+				return null;
+			}
+			foreach (var user in users.Values)
+			{
+				if (user.fbId == fbId)
+				{
+					return user.FurthestStage();
+				}
+			}
+			string stageId;
+			return friendStages.TryGetValue(fbId, out stageId) ? stageId : null;
+		}
+
 		/// <summary>
-		/// A purchase to credit. There is no store key here, so no receipt passes the check:
-		/// code 1, and the rubies stay as they are.
+		/// A purchase the store made, reported with its receipt: credited once when the receipt is
+		/// well formed for the named platform and is for a product of the billing master.
+		/// code 0 credited (ruby the new count), 1 refused, 2 that purchase was already credited.
 		/// </summary>
 		Dictionary<string, object> UpdateInAppPayment(Dictionary<string, string> form)
 		{
-			var user = FindUser(Input(form, "inputparam"), "user_id");
-			var answer = Answer(StatusOK);
-			answer["code"] = 1;
-			answer["ruby"] = user != null ? user.ruby : 0;
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "user_id");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				var refused = Answer(StatusError);
+				refused["code"] = PaymentRefused;
+				refused["ruby"] = 0;
+				return refused;
+			}
+			string productId = GetString(input, "product_id");
+			string transaction = ReceiptTransaction(input, productId);
+			int rubies;
+			int code;
+			if (transaction == null || productId == null || !productRubies.TryGetValue(productId, out rubies))
+			{
+				code = PaymentRefused;
+			}
+			else if (state.payments.Exists(p => p.transaction == transaction))
+			{
+				code = PaymentAlreadyCredited;
+			}
+			else
+			{
+				user.ruby += rubies;
+				state.payments.Add(new PaymentRecord {
+					transaction = transaction,
+					userId = user.id,
+					productId = productId,
+					ruby = rubies,
+					creditedAt = now.ToString("yyyy-MM-dd HH:mm:ss"),
+				});
+				code = PaymentCredited;
+			}
+			Console.WriteLine("payment " + productId + " for user " + user.id + ": " + (code == PaymentCredited ? "credited" : code == PaymentAlreadyCredited ? "already credited" : "refused"));
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["code"] = code;
+			answer["ruby"] = user.ruby;
 			return answer;
+		}
+
+		/// <summary>
+		/// The store's transaction id of a well-formed receipt, platform first; null when the
+		/// receipt is not one. Google: the order as JSON (orderId, productId the product reported,
+		/// purchaseToken) and a signature. Amazon: the receipt id and the store's user id.
+		/// </summary>
+		static string ReceiptTransaction(JsonData input, string productId)
+		{
+			string platform = GetString(input, "platform");
+			string receipt = GetString(input, "receipt");
+			if (string.IsNullOrEmpty(receipt))
+			{
+				return null;
+			}
+			if (platform == PlatformGoogle)
+			{
+				JsonData order;
+				try
+				{
+					order = JsonMapper.ToObject(receipt);
+				}
+				catch (JsonException)
+				{
+					return null;
+				}
+				string orderId = GetString(order, "orderId");
+				string signature = (GetString(input, "signature") ?? string.Empty).Trim('"');
+				if (string.IsNullOrEmpty(orderId) || string.IsNullOrEmpty(GetString(order, "purchaseToken"))
+					|| GetString(order, "productId") != productId || signature.Length == 0)
+				{
+					return null;
+				}
+				return PlatformGoogle + ":" + orderId;
+			}
+			if (platform == PlatformAmazon)
+			{
+				if (string.IsNullOrEmpty(GetString(input, "platform_user_id")))
+				{
+					return null;
+				}
+				return PlatformAmazon + ":" + receipt;
+			}
+			return null;
 		}
 	}
 }

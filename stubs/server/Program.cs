@@ -1,4 +1,4 @@
-// Stand-in for the game server: answers the game's *.php endpoints on 127.0.0.1, keeping every user in memory.
+// Stand-in for the game server: answers the game's *.php endpoints on 127.0.0.1, keeping every user in memory and in its data file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,8 @@ namespace GameServerStandIn
 	/// <summary>
 	/// Listens on http://127.0.0.1:PORT/ with PORT from the first argument, else GAME_SERVER_PORT,
 	/// else 8765 (the game's default). Requests are answered one at a time until the process is
-	/// stopped.
+	/// stopped. The state is loaded from the data file (ServerStore) at start and written back
+	/// after each request that changed it.
 	/// </summary>
 	public static class Program
 	{
@@ -26,16 +27,30 @@ namespace GameServerStandIn
 				return 2;
 			}
 
+			var store = new ServerStore(ServerStore.DefaultPath());
+			ServerState state;
+			try
+			{
+				state = store.Load();
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("cannot read the server data file " + store.path + ": " + e.Message);
+				return 1;
+			}
 			string folder = AppDomain.CurrentDomain.BaseDirectory;
 			var server = new GameServer(
+				state,
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/ItemCost.json")),
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BoostMonster.json")),
-				File.ReadAllText(Path.Combine(folder, "serials.json")));
+				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BillingItem.json")),
+				File.ReadAllText(Path.Combine(folder, "serials.json")),
+				File.ReadAllText(Path.Combine(folder, "friends-progress.json")));
 
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			Console.WriteLine("game server stand-in listening on http://127.0.0.1:" + port + "/");
+			Console.WriteLine("game server stand-in listening on http://127.0.0.1:" + port + "/, data in " + store.path + " (" + state.users.Count + " users)");
 
 			while (true)
 			{
@@ -47,6 +62,7 @@ namespace GameServerStandIn
 				{
 					var form = ReadForm(context.Request);
 					answer = server.Handle(endpoint, form);
+					store.Save(server.State);
 					if (answer == null)
 					{
 						status = 404;

@@ -1,4 +1,4 @@
-// Stand-in for the game server: one player's data as the server keeps it in memory.
+// Stand-in for the game server: one player's data as the server keeps it, in memory and in its data file.
 using System;
 using System.Collections.Generic;
 
@@ -28,11 +28,11 @@ namespace GameServerStandIn
 
 	public class User
 	{
-		public const int HeartMax = 5;
+		internal const int HeartMax = 5;
 		/// <summary>
 		/// Seconds for one heart to come back.
 		/// </summary>
-		public const int RecoveryTime = 1800;
+		internal const int RecoveryTime = 1800;
 
 		public int id;
 		public string userCode;
@@ -42,6 +42,10 @@ namespace GameServerStandIn
 		public string registVer;
 		public int deviceType;
 		public string loginDt;
+		/// <summary>
+		/// The player's Facebook id, when the server knows it; friends see this player's stage by it.
+		/// </summary>
+		public string fbId;
 		public int coin;
 		public int ruby;
 		public int heart = HeartMax;
@@ -86,6 +90,39 @@ namespace GameServerStandIn
 				return 0;
 			}
 			return RecoveryTime - (int)(now - heartRecoveredAt).TotalSeconds % RecoveryTime;
+		}
+
+		/// <summary>
+		/// The cleared stage with the highest number ("ST12" is 12), as the map places players;
+		/// null when none is cleared.
+		/// </summary>
+		public string FurthestStage()
+		{
+			string furthest = null;
+			int furthestNumber = 0;
+			foreach (var stage in stages)
+			{
+				int number = StageNumber(stage.stageId);
+				if (number > furthestNumber)
+				{
+					furthest = stage.stageId;
+					furthestNumber = number;
+				}
+			}
+			return furthest;
+		}
+
+		static int StageNumber(string stageId)
+		{
+			int number = 0;
+			foreach (char c in stageId ?? string.Empty)
+			{
+				if (char.IsDigit(c))
+				{
+					number = number * 10 + (c - '0');
+				}
+			}
+			return number;
 		}
 
 		/// <summary>
