@@ -503,8 +503,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Friends' scores on a stage. Players here are known by user id only, never by a
-		/// Facebook id, so no friend has a score.
+		/// Friends' scores on a stage. The game never tells the server its Facebook id, so no
+		/// friend has a score.
 		/// </summary>
 		Dictionary<string, object> GetStageRanking(Dictionary<string, string> form)
 		{
