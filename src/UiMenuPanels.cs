@@ -1,0 +1,156 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The "ui" scene's menu panels: the daily bonus roulette, the mail box, the settings and the coin
+/// shop with its buy panel.
+/// </summary>
+public static class UiMenuPanels
+{
+	public static GameObject BuildDaily(GameObject panels)
+	{
+		GameObject blackBG;
+		GameObject container;
+		GameObject panel = UiKit.Panel(panels, "Panel_Daily", out blackBG, out container);
+		Panel_Daily daily = panel.AddComponent<Panel_Daily>();
+		daily.blackBG = blackBG;
+		daily.container = container;
+		daily.maxSpeed = 720f;
+		daily.duration = 1f;
+		daily.bgTex = UiKit.Texture(container, "BG");
+		daily.boardTex = UiKit.Texture(container, "BoardTexture");
+		daily.board = daily.boardTex.transform;
+		daily.itemSpriteList = new List<UISprite>();
+		for (int i = 1; i <= DravaLin.HBonusData.list.Count; i++)
+		{
+			daily.itemSpriteList.Add(UiKit.Sprite(daily.boardTex.gameObject, "Item" + i, ""));
+		}
+		daily.centerImage = UiKit.Sprite(container, "Center", "roulette_center");
+		daily.niddle = UiKit.Sprite(container, "Needle", "roulette_needle");
+		daily.descLabel = UiKit.Label(container, "Desc");
+		daily.whiteBox = UiKit.Sprite(container, "WhiteBox", "white").gameObject;
+		daily.beam = UiKit.Sprite(container, "Beam", "roulette_beam").gameObject;
+		daily.beam.SetActive(false);
+		daily.greyPanel = UiKit.Sprite(container, "GreyPanel", "grey").gameObject;
+		daily.prizeImage = UiKit.Sprite(container, "Prize", "").gameObject;
+		daily.prizeImage.SetActive(false);
+		daily.startButton = UiKit.Button(container, "Start", "button_start", daily, "OnStartButtonClicked").gameObject;
+		daily.stopButton = UiKit.Button(container, "Stop", "button_stop", daily, "OnStopButtonClicked").gameObject;
+		daily.stopButton.SetActive(false);
+		daily.getButton = UiKit.Button(container, "Get", "button_get", daily, "OnGetButtonClicked").gameObject;
+		daily.getButton.SetActive(false);
+		daily.backButton = UiKit.Button(container, "Back", "button_close", daily, "ClosePanel").gameObject;
+		return panel;
+	}
+
+	public static GameObject BuildMailBox(GameObject panels)
+	{
+		GameObject blackBG;
+		GameObject container;
+		GameObject panel = UiKit.Panel(panels, "Panel_MailBox", out blackBG, out container);
+		Panel_MailBox mail = panel.AddComponent<Panel_MailBox>();
+		mail.blackBG = blackBG;
+		mail.container = container;
+		GameObject scroll = UiKit.Go(container, "ScrollView");
+		scroll.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		mail.scrollViewTransform = scroll.transform;
+		GameObject grid = UiKit.Go(scroll, "Grid");
+		grid.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
+		mail.gridTransform = grid.transform;
+		mail.containerMailPrefab = Engine.BuildAsset(BuildMailRow);
+		mail.getAllButton = UiKit.Button(container, "GetAll", "button_get_all", mail, "GetAll");
+		mail.requestAllButton = UiKit.Button(container, "RequestAll", "button_request_all", mail, "RequestAll");
+		mail.tab1Button = UiKit.Button(container, "TabGet", "tab_get", mail, "ChangeToGetTab");
+		mail.tab2Button = UiKit.Button(container, "TabRequest", "tab_request", mail, "ChangeToRequestTab");
+		mail.getBadge = UiKit.Label(mail.tab1Button.gameObject, "Badge", "0");
+		mail.requestBadge = UiKit.Label(mail.tab2Button.gameObject, "Badge", "0");
+		UiKit.Button(container, "Refresh", "button_refresh", mail, "onRefreshButtonClicked");
+		UiKit.Button(container, "Close", "button_close", mail, "ClosePanel");
+		return panel;
+	}
+
+	static GameObject BuildMailRow()
+	{
+		GameObject row = new GameObject("Container_Mail");
+		Container_Mail mail = row.AddComponent<Container_Mail>();
+		mail.descLabel = UiKit.Label(row, "Desc");
+		mail.itemImage = UiKit.Sprite(row, "Item", "");
+		mail.friendPicture = UiKit.Texture(row, "Picture");
+		mail.button = UiKit.Button(row, "Get", "button_get", mail, "OnGetButtonClicked");
+		return row;
+	}
+
+	public static GameObject BuildSetting(GameObject panels)
+	{
+		GameObject blackBG;
+		GameObject container;
+		GameObject panel = UiKit.Panel(panels, "Panel_Setting", out blackBG, out container);
+		Panel_Setting setting = panel.AddComponent<Panel_Setting>();
+		setting.blackBG = blackBG;
+		setting.container = container;
+		setting.sliderSE = UiKit.Go(container, "SE").AddComponent<UISlider>();
+		setting.sliderBGM = UiKit.Go(container, "BGM").AddComponent<UISlider>();
+		setting.version = UiKit.Label(container, "Version");
+		setting.userIDLabel = UiKit.Label(container, "UserID");
+		setting.fbDisconnetButton = UiKit.Button(container, "FBDisconnect", "button_fb_logout", setting, "OnClickDisconnectFB");
+		setting.fbIcon = UiKit.Sprite(container, "FBIcon", "icon_fb").gameObject;
+		setting.serialButton = UiKit.Button(container, "Serial", "button_serial").gameObject;
+		setting.allButtonList = new List<UIButton>
+		{
+			UiKit.Button(container, "FAQ", "button_faq", setting, "OpenFAQ"),
+			UiKit.Button(container, "HowToPlay", "button_howtoplay", setting, "OpenHowToPlay"),
+			UiKit.Button(container, "PrivacyPolicy", "button_privacy", setting, "OpenPrivacyPolicy"),
+			UiKit.Button(container, "Rules", "button_rules", setting, "OpenRules"),
+			UiKit.Button(container, "Close", "button_close", setting, "ClosePanel"),
+		};
+		return panel;
+	}
+
+	public static GameObject BuildCoin(GameObject panels)
+	{
+		GameObject blackBG;
+		GameObject container;
+		GameObject panel = UiKit.Panel(panels, "Panel_Coin", out blackBG, out container);
+		Panel_Coin coin = panel.AddComponent<Panel_Coin>();
+		coin.container = container;
+		container.AddComponent<BoxCollider>();
+		coin.titleLabel = UiKit.Label(container, "Title");
+		coin.scrollContent = UiKit.Go(container, "ScrollContent");
+		coin.scrollContent.SetActive(false);
+		coin.containerGroup = UiKit.Go(coin.scrollContent, "Group");
+		for (int i = 1; i <= 3; i++)
+		{
+			UIButton button = UiKit.Button(coin.containerGroup, "Item" + i, "coin_container");
+			CoinContainer item = button.gameObject.AddComponent<CoinContainer>();
+			item.descLabel = UiKit.Label(button.gameObject, "Desc");
+			item.priceLabel = UiKit.Label(button.gameObject, "Price");
+			EventDelegate.Add(button.onClick, () => OpenBuyCoin(item));
+		}
+		UiKit.Button(container, "Close", "button_close", coin, "ClosePanel");
+		return panel;
+	}
+
+	static void OpenBuyCoin(CoinContainer item)
+	{
+		GameObject panel = UiPanels.panelBuyCoin;
+		panel.SetActive(true);
+		panel.SendMessage("Set", item, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static GameObject BuildBuyCoin(GameObject panels)
+	{
+		GameObject blackBG;
+		GameObject container;
+		GameObject panel = UiKit.Panel(panels, "Panel_Buy_Coin", out blackBG, out container);
+		Panel_Buy_Coin buy = panel.AddComponent<Panel_Buy_Coin>();
+		buy.blackBG = blackBG;
+		buy.container = container;
+		buy.titleLabel = UiKit.Label(container, "Title");
+		buy.countLabel = UiKit.Label(container, "Count");
+		buy.priceLabel = UiKit.Label(container, "Price");
+		buy.descLabel = UiKit.Label(container, "Desc");
+		buy.button_ok = UiKit.Button(container, "OK", "button_ok").gameObject;
+		buy.button_cancel = UiKit.Button(container, "Cancel", "button_cancel", buy, "ClosePanel").gameObject;
+		return panel;
+	}
+}
