@@ -1,0 +1,59 @@
+using DravaLin;
+using UnityEngine;
+using Xunit;
+
+// The gate after area 1, from the saved results of its stages.
+public class GateTest
+{
+	const string Gate = "UI Root/Map/Map01/Stages/Area01/Gate01";
+
+	static GameRun ClearedArea1(int star)
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		for (int i = 1; i <= 17; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("000"), areaId = "AR01", star = star });
+		}
+		HStageData.save();
+		game.Restart();
+		game.Do("wait 3\n");
+		return game;
+	}
+
+	static bool Active(string panel)
+	{
+		return GameObject.Find("UI Root/Panels").transform.Find(panel).gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void StarGateOpensWithEnoughStarsAndRefusesWithout()
+	{
+		var game = ClearedArea1(3);
+		Assert.Contains("18 [sprite button_stage_noplay]", game.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+		game.Do("tap " + Gate + "\nwait 1\n");
+		Assert.True(Active("Panel_Gate"));
+		game.Do("tap UI Root/Panels/Panel_Gate/Container/Open\nwait 12\n");
+		Assert.NotNull(HAreaData.Find("AR01"));
+		game.Restart();
+		Assert.Contains("18 [sprite button_stage_star0]", game.Do("wait 3\nprint UI Root/Map/Map01/Stages/Area02\n"));
+
+		game = ClearedArea1(1);
+		game.Do("tap " + Gate + "\nwait 1\n");
+		Assert.False(Active("Panel_Gate"));
+		Assert.True(Active("Panel_Gate_Require"));
+		Assert.Null(HAreaData.Find("AR01"));
+	}
+
+	[Fact]
+	public void RubyGateRefusesWhenShortAndOpensWhenPaid()
+	{
+		var game = ClearedArea1(1);
+		HUserData.detail.ruby = 0;
+		game.Do("tap " + Gate + "\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/OpenUsingGem\nwait 1\n");
+		game.Do("tap UI Root/Panels/Panel_GateConfirm/Container/OK\nwait 2\n");
+		Assert.Null(HAreaData.Find("AR01"));
+		Assert.NotNull(GameObject.Find("UI Root/Common/Dialog_LackOfJewel"));
+	}
+}
