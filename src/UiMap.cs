@@ -45,11 +45,10 @@ public static class UiMap
 		stageManager.stageList = new List<Transform>();
 		stageManager.selectedEffect = UiKit.Sprite(content01, "SelectedEffect", "effect_select").transform;
 
-		// Line prefab: NGUITools.AddChild keeps the prefab's name, and the gate panels look the line up
-		// as "StagelinePrefab(Clone)", the name a copy of "StagelinePrefab" gets.
+		// The gate panels look a line up as "StagelinePrefab(Clone)", the name a copy gets.
 		GameObject linePrefab = Engine.BuildAsset(() =>
 		{
-			GameObject line = new GameObject("StagelinePrefab(Clone)");
+			GameObject line = new GameObject("StagelinePrefab");
 			line.AddComponent<UISprite>().spriteName = "map_line_OFF";
 			line.AddComponent<StageLine>();
 			return line;

@@ -14,7 +14,7 @@ public class GateTest
 		HStageData.list.Clear();
 		for (int i = 1; i <= 17; i++)
 		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("000"), areaId = "AR01", star = star });
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = star });
 		}
 		HStageData.save();
 		game.Restart();

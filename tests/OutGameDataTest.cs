@@ -33,7 +33,7 @@ public class OutGameDataTest
 		game.Restart(online: false);
 		game.Do("wait 1\n");
 		Assert.Equal("ui", Application.loadedLevelName);
-		HStageData.Start(result => { }, "ST001");
+		HStageData.Start(result => { }, "ST01");
 		Assert.Equal(4, HUserData.detail.heart);
 		Assert.False(HUserData.detail.saved);
 

@@ -26,7 +26,7 @@ public class WorldMapTest
 		Assert.Contains("STAGE 1", game.Do("print UI Root/Panels/Panel_Prepare/Top/StageNumber\n"));
 		HUserData.detail.heart = 0;
 		game.Do("tap UI Root/Panels/Panel_Prepare/Bottom/Start\nwait 1\n");
-		Assert.NotNull(GameObject.Find("UI Root/Panels/Panel_Need_Heart"));
+		Assert.NotNull(GameObject.Find("UI Root/Panels/Panel_Need_Heart(Clone)"));
 
 		game.Restart();
 		game.Do("wait 3\ntap " + Stages + "Area01/1\nwait 2\n");

@@ -11,13 +11,12 @@ public static class NGUITools
 		return go;
 	}
 
-	// A copy of prefab made a child of parent, on its layer, with an identity local transform.
+	// A copy of prefab (named "<name>(Clone)" as Instantiate names it) made a child of parent, on its layer, with an identity local transform.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab) as GameObject;
 		if (go != null)
 		{
-			go.name = prefab.name;
 			Attach(parent, go);
 		}
 		return go;

@@ -978,7 +978,12 @@ namespace UnityEngine
 					continue;
 				}
 				received = true;
-				Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { value });
+				// A message method that is a coroutine runs as one, as in Unity.
+				IEnumerator routine = Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { value }) as IEnumerator;
+				if (routine != null)
+				{
+					StartCoroutine(mb, routine, null);
+				}
 			}
 			return received;
 		}
