@@ -8,6 +8,11 @@ public static class Prefabs
 {
 	public static GameObject Build(string path)
 	{
+		const string boostMonster = "BoostMonster/";
+		if (path.StartsWith(boostMonster))
+		{
+			return BoostMonsterPrefabs.Build(path.Substring(boostMonster.Length));
+		}
 		switch (path)
 		{
 		default:

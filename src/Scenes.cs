@@ -13,6 +13,9 @@ public static class Scenes
 		case "title":
 			TitleScene.Build();
 			break;
+		case "ingame":
+			InGameScene.Build();
+			break;
 		case "ui":
 			UiScene.Build();
 			break;
