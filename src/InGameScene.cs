@@ -9,6 +9,11 @@ public static class InGameScene
 {
 	public static void Build()
 	{
+		// The channels belong to a stage: pooled cubes and characters leave them on Despawn, which
+		// the previous stage's objects never got, so a new stage starts with none.
+		EventChannel.inGameEventReceiver = null;
+		EventChannel.puzzleEventReceiver = null;
+		EventChannel.fieldEventReceiver = null;
 		GameObject inGame = BuildManagers();
 		GameObject field = BuildField();
 		BuildPuzzle();

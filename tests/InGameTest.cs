@@ -50,12 +50,57 @@ public sealed class InGameRun
 		return path;
 	}
 
+	/// <summary>The first cube of this type on the board, or null.</summary>
+	public static CubeNormal Find(CubeType type)
+	{
+		foreach (CubeNormal cube in Object.FindObjectsOfType<CubeNormal>())
+		{
+			if (cube.type == type && cube.gameObject.activeInHierarchy)
+			{
+				return cube;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Repaints the board without a run of three (no red), then the given cells red.
+	/// </summary>
+	public static void Paint(params int[] redCells)
+	{
+		CubeColor[] colors = { CubeColor.Green, CubeColor.Blue, CubeColor.Yellow, CubeColor.Pink };
+		for (int y = 0; y < PuzzleSettings.CountRow; y++)
+		{
+			for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+			{
+				CubeNormal cube = Cube(x, y);
+				if (cube != null && cube.type == CubeType.Normal)
+				{
+					cube.SetSprite(colors[(x + 2 * y) % 4]);
+				}
+			}
+		}
+		for (int i = 0; i < redCells.Length; i += 2)
+		{
+			Cube(redCells[i], redCells[i + 1]).SetSprite(CubeColor.Red);
+		}
+	}
+
+	/// <summary>Touches a cube (the pointer put on it first, as in Drag).</summary>
+	public string Touch(CubeBase cube)
+	{
+		cube.name = "Touched";
+		return Do("press " + PathOf(cube) + "\nrelease\nwait 0.1\npress " + PathOf(cube) + "\nrelease\n");
+	}
+
 	/// <summary>Drags the cube at (x, y) by a cell in the given direction.</summary>
 	public string Drag(int x, int y, int dx, int dy)
 	{
 		CubeNormal cube = Cube(x, y);
 		cube.name = "Drag" + x + "_" + y;
-		return Do("press " + PathOf(cube) + "\ndrag " + (dx * 60) + " " + (dy * 60) + "\nrelease\nwait 2\n");
+		// The player's pointer reaches Input a frame after a press or drag: a first tap puts it on the
+		// cube, and a still drag reads where it went.
+		return Do("press " + PathOf(cube) + "\nrelease\npress " + PathOf(cube) + "\ndrag " + (dx * 70) + " " + (dy * 70) + "\ndrag 0 0\nrelease\nwait 2\n");
 	}
 
 	/// <summary>The world map's stage list, or a list of its own while Resources has none.</summary>
@@ -96,11 +141,62 @@ public sealed class InGameRun
 public class InGameTest
 {
 	[Fact]
-	public void IntroRunsToStart()
+	public void IntroRunsToStartOnTheStagesBoard()
 	{
 		var run = new InGameRun("ST001");
 		run.WaitForInput();
+		// ST001's bottom rows hold fixed colours.
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(0, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Green, InGameRun.Cube(1, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(1, 1).GetCubeColor());
 		string output = run.Do("print\n");
-		Assert.Contains("PuzzleBase", output);
+		Assert.Contains("LabelGo (inactive)", output);
+		Assert.Contains("Ally(Clone)", run.Drag(1, 1, 0, -1) + run.Do("print Field\n"));
+	}
+
+	[Fact]
+	public void SwapsMatchRemoveAndRefillOrGoBack()
+	{
+		var run = new InGameRun("ST001");
+		run.WaitForInput();
+		// (5,0) red and (6,0) green: swapped they line up nothing, so they go back.
+		run.Drag(5, 0, 1, 0);
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(5, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Green, InGameRun.Cube(6, 0).GetCubeColor());
+		Assert.Equal(0, InGameScore.scoreAll);
+		Assert.Equal(TurnManager.State.UserInput, TurnManager.GetState());
+
+		// (1,1) down: three reds in the bottom row go, the columns refill.
+		run.Drag(1, 1, 0, -1);
+		Assert.True(InGameScore.scoreAll > 0);
+		for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+		{
+			for (int y = 0; y < PuzzleSettings.CountRow; y++)
+			{
+				Assert.NotNull(InGameRun.Cube(x, y));
+			}
+		}
+	}
+
+	[Theory]
+	[InlineData(CubeType.Cross, new[] { 0, 0, 1, 0, 3, 0, 2, 1 }, 2, 1, 0, -1)]
+	[InlineData(CubeType.Color, new[] { 0, 0, 1, 0, 3, 0, 4, 0, 2, 1 }, 2, 1, 0, -1)]
+	[InlineData(CubeType.Area, new[] { 0, 0, 1, 0, 2, 1, 2, 2, 3, 0 }, 3, 0, -1, 0)]
+	public void LongLinesAndCornersMakeSpecialCubes(CubeType special, int[] reds, int x, int y, int dx, int dy)
+	{
+		var run = new InGameRun("ST006");
+		run.WaitForInput();
+		InGameRun.Paint(reds);
+		run.Drag(x, y, dx, dy);
+		CubeNormal made = InGameRun.Find(special);
+		Assert.NotNull(made);
+
+		// Touching it fires it: it goes with the cubes it reaches.
+		int score = InGameScore.scoreAll;
+		run.Do("wait 3\n");
+		run.Touch(made);
+		run.Do("wait 3\n");
+		Assert.True(InGameScore.scoreAll > score);
+		Assert.NotEqual(made, InGameRun.Find(special));
 	}
 }
