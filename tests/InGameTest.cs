@@ -199,4 +199,18 @@ public class InGameTest
 		Assert.True(InGameScore.scoreAll > score);
 		Assert.NotEqual(made, InGameRun.Find(special));
 	}
+
+	[Fact]
+	public void ALostStageOffersAContinueAndGoesBackToTheMap()
+	{
+		var run = new InGameRun("ST001");
+		run.WaitForInput();
+		EventChannel.SendNotification(InGameEvent.End);
+		EventChannel.SendNotification(InGameEvent.UserLose);
+		Assert.True(InGameEnd.isEnd);
+		Assert.False(InGame.result.completed);
+		Assert.Contains("ContinueWindow [", run.Do("wait 0.5\nprint UI Root\n"));
+		run.Do("tap UI Root/ContinueWindow/BackToMap\nwait 1\n");
+		Assert.Equal("ui", Application.loadedLevelName);
+	}
 }
