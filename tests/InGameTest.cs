@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Starts a stage the way the world map does (StageData.CacheStageDetail, then "ingame") and drives
+// it through the player's commands.
+public sealed class InGameRun
+{
+	public readonly GameRun game;
+
+	public InGameRun(string stageId, bool online = true)
+	{
+		game = new GameRun("title", online);
+		game.Do("wait 2\n");
+		EnsureStageData();
+		StageData.CacheStageDetail(stageId);
+		Application.LoadLevel("ingame");
+	}
+
+	public string Do(string commands)
+	{
+		return game.Do(commands);
+	}
+
+	/// <summary>Lets the intro run until the player may move.</summary>
+	public void WaitForInput(float seconds = 20f)
+	{
+		for (float waited = 0f; waited < seconds && TurnManager.GetState() != TurnManager.State.UserInput; waited += 0.5f)
+		{
+			game.Do("wait 0.5\n");
+		}
+		Assert.Equal(TurnManager.State.UserInput, TurnManager.GetState());
+		// The cubes finish their drop.
+		game.Do("wait 1.5\n");
+	}
+
+	public static CubeNormal Cube(int x, int y)
+	{
+		return CubeMatrix.Get(x, y).cube as CubeNormal;
+	}
+
+	public static string PathOf(Component component)
+	{
+		Transform t = component.transform;
+		string path = t.name;
+		for (t = t.parent; t != null; t = t.parent)
+		{
+			path = t.name + "/" + path;
+		}
+		return path;
+	}
+
+	/// <summary>The first cube of this type on the board, or null.</summary>
+	public static CubeNormal Find(CubeType type)
+	{
+		foreach (CubeNormal cube in Object.FindObjectsOfType<CubeNormal>())
+		{
+			if (cube.type == type && cube.gameObject.activeInHierarchy)
+			{
+				return cube;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Repaints the board without a run of three (no red), then the given cells red.
+	/// </summary>
+	public static void Paint(params int[] redCells)
+	{
+		CubeColor[] colors = { CubeColor.Green, CubeColor.Blue, CubeColor.Yellow, CubeColor.Pink };
+		for (int y = 0; y < PuzzleSettings.CountRow; y++)
+		{
+			for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+			{
+				CubeNormal cube = Cube(x, y);
+				if (cube != null && cube.type == CubeType.Normal)
+				{
+					cube.SetSprite(colors[(x + 2 * y) % 4]);
+				}
+			}
+		}
+		for (int i = 0; i < redCells.Length; i += 2)
+		{
+			Cube(redCells[i], redCells[i + 1]).SetSprite(CubeColor.Red);
+		}
+	}
+
+	/// <summary>Touches a cube (the pointer put on it first, as in Drag).</summary>
+	public string Touch(CubeBase cube)
+	{
+		cube.name = "Touched";
+		return Do("press " + PathOf(cube) + "\nrelease\nwait 0.1\npress " + PathOf(cube) + "\nrelease\n");
+	}
+
+	/// <summary>Drags the cube at (x, y) by a cell in the given direction.</summary>
+	public string Drag(int x, int y, int dx, int dy)
+	{
+		CubeNormal cube = Cube(x, y);
+		cube.name = "Drag" + x + "_" + y;
+		// The player's pointer reaches Input a frame after a press or drag: a first tap puts it on the
+		// cube, and a still drag reads where it went.
+		return Do("press " + PathOf(cube) + "\nrelease\npress " + PathOf(cube) + "\ndrag " + (dx * 70) + " " + (dy * 70) + "\ndrag 0 0\nrelease\nwait 2\n");
+	}
+
+	/// <summary>The world map's stage list, or a list of its own while Resources has none.</summary>
+	static void EnsureStageData()
+	{
+		if (StageData.Instance.stageList == null)
+		{
+			StageData.Instance.stageList = TestStageList();
+		}
+	}
+
+	static StageList TestStageList()
+	{
+		StageList list = ScriptableObject.CreateInstance<StageList>();
+		list.details = new List<StageList.Detail>();
+		for (int i = 1; i <= 12; i++)
+		{
+			StageList.Detail stage = new StageList.Detail();
+			stage.stageId = "ST" + i.ToString("000");
+			stage.areaId = "AR0" + ((i - 1) / 6 + 1);
+			stage.puzzlePattern = "PuzzlePattern/" + stage.stageId;
+			stage.enemySet = stage.stageId;
+			stage.existsBoss = true;
+			stage.fieldSize = 1f;
+			stage.star1 = 100;
+			stage.star2 = 1000;
+			stage.star3 = 3000;
+			foreach (StageList.CubeRate rate in new[] { stage.cubeRate1st, stage.cubeRate2nd })
+			{
+				rate.red = rate.blue = rate.yellow = rate.green = rate.pink = 20f;
+			}
+			list.details.Add(stage);
+		}
+		return list;
+	}
+}
+
+public class InGameTest
+{
+	[Fact]
+	public void IntroRunsToStartOnTheStagesBoard()
+	{
+		var run = new InGameRun("ST001");
+		run.WaitForInput();
+		// ST001's bottom rows hold fixed colours.
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(0, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Green, InGameRun.Cube(1, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(1, 1).GetCubeColor());
+		string output = run.Do("print\n");
+		Assert.Contains("LabelGo (inactive)", output);
+		Assert.Contains("Ally(Clone)", run.Drag(1, 1, 0, -1) + run.Do("print Field\n"));
+	}
+
+	[Fact]
+	public void SwapsMatchRemoveAndRefillOrGoBack()
+	{
+		var run = new InGameRun("ST001");
+		run.WaitForInput();
+		// (5,0) red and (6,0) green: swapped they line up nothing, so they go back.
+		run.Drag(5, 0, 1, 0);
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(5, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Green, InGameRun.Cube(6, 0).GetCubeColor());
+		Assert.Equal(0, InGameScore.scoreAll);
+		Assert.Equal(TurnManager.State.UserInput, TurnManager.GetState());
+
+		// (1,1) down: three reds in the bottom row go, the columns refill.
+		run.Drag(1, 1, 0, -1);
+		Assert.True(InGameScore.scoreAll > 0);
+		for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+		{
+			for (int y = 0; y < PuzzleSettings.CountRow; y++)
+			{
+				Assert.NotNull(InGameRun.Cube(x, y));
+			}
+		}
+	}
+
+	[Theory]
+	[InlineData(CubeType.Cross, new[] { 0, 0, 1, 0, 3, 0, 2, 1 }, 2, 1, 0, -1)]
+	[InlineData(CubeType.Color, new[] { 0, 0, 1, 0, 3, 0, 4, 0, 2, 1 }, 2, 1, 0, -1)]
+	[InlineData(CubeType.Area, new[] { 0, 0, 1, 0, 2, 1, 2, 2, 3, 0 }, 3, 0, -1, 0)]
+	public void LongLinesAndCornersMakeSpecialCubes(CubeType special, int[] reds, int x, int y, int dx, int dy)
+	{
+		var run = new InGameRun("ST006");
+		run.WaitForInput();
+		InGameRun.Paint(reds);
+		run.Drag(x, y, dx, dy);
+		CubeNormal made = InGameRun.Find(special);
+		Assert.NotNull(made);
+
+		// Touching it fires it: it goes with the cubes it reaches.
+		int score = InGameScore.scoreAll;
+		run.Do("wait 3\n");
+		run.Touch(made);
+		run.Do("wait 3\n");
+		Assert.True(InGameScore.scoreAll > score);
+		Assert.NotEqual(made, InGameRun.Find(special));
+	}
+
+	[Fact]
+	public void ALostStageOffersAContinueAndGoesBackToTheMap()
+	{
+		var run = new InGameRun("ST001");
+		run.WaitForInput();
+		EventChannel.SendNotification(InGameEvent.End);
+		EventChannel.SendNotification(InGameEvent.UserLose);
+		Assert.True(InGameEnd.isEnd);
+		Assert.False(InGame.result.completed);
+		Assert.Contains("ContinueWindow [", run.Do("wait 0.5\nprint UI Root\n"));
+		run.Do("tap UI Root/ContinueWindow/BackToMap\nwait 1\n");
+		Assert.Equal("ui", Application.loadedLevelName);
+	}
+}
