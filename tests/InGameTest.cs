@@ -12,7 +12,6 @@ public sealed class InGameRun
 	{
 		game = new GameRun("title", online);
 		game.Do("wait 2\n");
-		EnsureStageData();
 		StageData.CacheStageDetail(stageId);
 		Application.LoadLevel("ingame");
 	}
@@ -86,11 +85,11 @@ public sealed class InGameRun
 		}
 	}
 
-	/// <summary>Touches a cube (the pointer put on it first, as in Drag).</summary>
+	/// <summary>Touches a cube.</summary>
 	public string Touch(CubeBase cube)
 	{
 		cube.name = "Touched";
-		return Do("press " + PathOf(cube) + "\nrelease\nwait 0.1\npress " + PathOf(cube) + "\nrelease\n");
+		return Do("press " + PathOf(cube) + "\nrelease\n");
 	}
 
 	/// <summary>Drags the cube at (x, y) by a cell in the given direction.</summary>
@@ -98,43 +97,7 @@ public sealed class InGameRun
 	{
 		CubeNormal cube = Cube(x, y);
 		cube.name = "Drag" + x + "_" + y;
-		// The player's pointer reaches Input a frame after a press or drag: a first tap puts it on the
-		// cube, and a still drag reads where it went.
-		return Do("press " + PathOf(cube) + "\nrelease\npress " + PathOf(cube) + "\ndrag " + (dx * 70) + " " + (dy * 70) + "\ndrag 0 0\nrelease\nwait 2\n");
-	}
-
-	/// <summary>The world map's stage list, or a list of its own while Resources has none.</summary>
-	static void EnsureStageData()
-	{
-		if (StageData.Instance.stageList == null)
-		{
-			StageData.Instance.stageList = TestStageList();
-		}
-	}
-
-	static StageList TestStageList()
-	{
-		StageList list = ScriptableObject.CreateInstance<StageList>();
-		list.details = new List<StageList.Detail>();
-		for (int i = 1; i <= 12; i++)
-		{
-			StageList.Detail stage = new StageList.Detail();
-			stage.stageId = "ST" + i.ToString("000");
-			stage.areaId = "AR0" + ((i - 1) / 6 + 1);
-			stage.puzzlePattern = "PuzzlePattern/" + stage.stageId;
-			stage.enemySet = stage.stageId;
-			stage.existsBoss = true;
-			stage.fieldSize = 1f;
-			stage.star1 = 100;
-			stage.star2 = 1000;
-			stage.star3 = 3000;
-			foreach (StageList.CubeRate rate in new[] { stage.cubeRate1st, stage.cubeRate2nd })
-			{
-				rate.red = rate.blue = rate.yellow = rate.green = rate.pink = 20f;
-			}
-			list.details.Add(stage);
-		}
-		return list;
+		return Do("press " + PathOf(cube) + "\ndrag " + (dx * 70) + " " + (dy * 70) + "\nrelease\nwait 2\n");
 	}
 }
 
@@ -143,9 +106,9 @@ public class InGameTest
 	[Fact]
 	public void IntroRunsToStartOnTheStagesBoard()
 	{
-		var run = new InGameRun("ST001");
+		var run = new InGameRun("ST01");
 		run.WaitForInput();
-		// ST001's bottom rows hold fixed colours.
+		// ST01's bottom rows hold fixed colours.
 		Assert.Equal(CubeColor.Red, InGameRun.Cube(0, 0).GetCubeColor());
 		Assert.Equal(CubeColor.Green, InGameRun.Cube(1, 0).GetCubeColor());
 		Assert.Equal(CubeColor.Red, InGameRun.Cube(1, 1).GetCubeColor());
@@ -157,7 +120,7 @@ public class InGameTest
 	[Fact]
 	public void SwapsMatchRemoveAndRefillOrGoBack()
 	{
-		var run = new InGameRun("ST001");
+		var run = new InGameRun("ST01");
 		run.WaitForInput();
 		// (5,0) red and (6,0) green: swapped they line up nothing, so they go back.
 		run.Drag(5, 0, 1, 0);
@@ -184,7 +147,7 @@ public class InGameTest
 	[InlineData(CubeType.Area, new[] { 0, 0, 1, 0, 2, 1, 2, 2, 3, 0 }, 3, 0, -1, 0)]
 	public void LongLinesAndCornersMakeSpecialCubes(CubeType special, int[] reds, int x, int y, int dx, int dy)
 	{
-		var run = new InGameRun("ST006");
+		var run = new InGameRun("ST06");
 		run.WaitForInput();
 		InGameRun.Paint(reds);
 		run.Drag(x, y, dx, dy);
@@ -203,7 +166,7 @@ public class InGameTest
 	[Fact]
 	public void ALostStageOffersAContinueAndGoesBackToTheMap()
 	{
-		var run = new InGameRun("ST001");
+		var run = new InGameRun("ST01");
 		run.WaitForInput();
 		EventChannel.SendNotification(InGameEvent.End);
 		EventChannel.SendNotification(InGameEvent.UserLose);

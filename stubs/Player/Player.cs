@@ -8,6 +8,7 @@
 //   wait SECONDS         lets simulated seconds pass
 //   print [PATH]         prints the hierarchy with each label's text and each sprite's name
 //   quit
+// A finger's move is seen by Input from the next frame, so each one lets a frame pass before its messages.
 // With no more input it runs frames in real time until the game quits.
 using System;
 using System.IO;
@@ -88,6 +89,7 @@ public static class Player
 			pressed = Require(rest);
 			finger = pressed.transform.position;
 			Engine.SetMouse(finger, true);
+			Engine.Step();
 			pressed.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 			UICamera.Press(pressed);
 			Engine.Step();
@@ -98,6 +100,7 @@ public static class Player
 				Vector2 delta = new Vector2(float.Parse(d[0]), float.Parse(d[1]));
 				finger += new Vector3(delta.x, delta.y, 0f);
 				Engine.SetMouse(finger, true);
+				Engine.Step();
 				if (pressed != null)
 				{
 					pressed.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
@@ -110,6 +113,7 @@ public static class Player
 			{
 				GameObject over = rest.Length > 0 ? Require(rest) : pressed;
 				Engine.SetMouse(finger, false);
+				Engine.Step();
 				if (pressed != null)
 				{
 					pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
