@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// デリゲート呼び出しの拡張機能.
+/// Extensions for calling delegates.
 /// </summary>
 public static class ActionExtension
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// キューブの色.
+/// A cube's colour.
 /// The plain colours share their numbers with FieldCharacterColor (None to Princess, Random with
 /// Rainbow, Invalid with Invalid), since enemy colours are cast to cube colours.
 /// </summary>
@@ -13,7 +13,7 @@ public enum CubeColor
 	Yellow,
 	Orange,
 	Princess,
-	/// <summary>どの色ともつながらない.</summary>
+	/// <summary>Matches no colour.</summary>
 	Random,
 	Invalid,
 	ZombieGray,

@@ -1,5 +1,5 @@
 /// <summary>
-/// キューブの種別（通常、特殊、ギミック）.
+/// The kind of a cube (normal, special, gimmick).
 /// </summary>
 public enum CubeType
 {

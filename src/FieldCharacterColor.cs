@@ -1,10 +1,10 @@
 /// <summary>
-/// フィールド上のキャラの属性色. None to Princess share their numbers with CubeColor, Rainbow with
+/// A field character's colour. None to Princess share their numbers with CubeColor, Rainbow with
 /// CubeColor.Random and Invalid with CubeColor.Invalid. Stored as integers in EnemySet data.
 /// </summary>
 public enum FieldCharacterColor
 {
-	/// <summary>色を持たない（相性なし）.</summary>
+	/// <summary>No colour (no affinity).</summary>
 	None,
 	Red,
 	Blue,
@@ -13,7 +13,7 @@ public enum FieldCharacterColor
 	Yellow,
 	Orange,
 	Princess,
-	/// <summary>全色.</summary>
+	/// <summary>Every colour.</summary>
 	Rainbow,
 	Invalid,
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// フィールド上のキャラの状態.
+/// A field character's state.
 /// </summary>
 public enum FieldCharacterState
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// フィールド上のキャラの陣営.
+/// A field character's side.
 /// </summary>
 public enum FieldCharacterType
 {

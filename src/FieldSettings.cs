@@ -1,26 +1,26 @@
 using UnityEngine;
 
 /// <summary>
-/// バトルフィールドの設定値. Positions are local to Field, in pixels.
+/// The battle field's settings. Positions are local to Field, in pixels.
 /// </summary>
 public static class FieldSettings
 {
-	/// <summary>フィールド全体の幅（味方の拠点から最後の敵まで）.</summary>
+	/// <summary>Width of the whole field (from the allies' base to the last enemy).</summary>
 	public const float FieldWidth = 1120f;
 
-	/// <summary>味方の拠点が立つ位置（登場後）.</summary>
+	/// <summary>Where the allies' base stands (after it appears).</summary>
 	public static Vector2 FieldBaseAllyPosition
 	{
 		get { return new Vector2(-270f, 240f); }
 	}
 
-	/// <summary>味方を出す拠点からの距離.</summary>
+	/// <summary>Distance from the base where allies are deployed.</summary>
 	public const float DeployPosition = 120f;
 
-	/// <summary>出現位置を散らす幅.</summary>
+	/// <summary>Spread of deploy positions.</summary>
 	public const float DeployAreaWidth = 100f;
 
-	/// <summary>ボスがのけぞって下がる距離.</summary>
+	/// <summary>Distance a boss is knocked back.</summary>
 	public const float KnockBackDistance = 100f;
 
 	public static float GetFieldWidth()

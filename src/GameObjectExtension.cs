@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// GameObject の拡張機能.
+/// Extensions for GameObject.
 /// </summary>
 public static class GameObjectExtension
 {

@@ -1,8 +1,8 @@
 /// <summary>
-/// インゲームの操作の設定値.
+/// In-game input settings.
 /// </summary>
 public static class InGameSettings
 {
-	/// <summary>キューブを動かしたと見なすドラッグ距離（ワールド座標, 約半マス）.</summary>
+	/// <summary>Drag distance that counts as moving a cube (world units, about half a cell).</summary>
 	public const float CubeMoveThreshold = 30f;
 }

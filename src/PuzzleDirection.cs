@@ -1,5 +1,5 @@
 /// <summary>
-/// パズル上の方向. Up is toward a higher row (row 0 is the floor), Right toward a higher column.
+/// A direction on the board. Up is toward a higher row (row 0 is the floor), Right toward a higher column.
 /// </summary>
 public enum PuzzleDirection
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 方向に関する拡張機能.
+/// Extensions for directions.
 /// </summary>
 public static class PuzzleDirectionExtension
 {

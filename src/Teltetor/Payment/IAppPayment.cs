@@ -4,17 +4,17 @@ using System.Collections.Generic;
 namespace Teltetor.Payment
 {
 	/// <summary>
-	/// アプリ内課金: the store's product list, a purchase, and resending an unreported one.
+	/// In-app payment: the store's product list, a purchase, and resending an unreported one.
 	/// </summary>
 	public interface IAppPayment
 	{
 		/// <summary>
-		/// プロダクト一覧を取得し、完了時にcompleteCallbackを呼ぶ
+		/// Gets the product list and calls completeCallback when done
 		/// </summary>
 		void Initialize(Action completeCallback);
 
 		/// <summary>
-		/// 表示するプロダクト一覧（値段順）
+		/// The products to show (in price order)
 		/// </summary>
 		List<PaymentItem> GetAllProducts();
 
@@ -23,7 +23,7 @@ namespace Teltetor.Payment
 		void PurchaseProduct(string productIdentifier, Action<PaymentResult> completeCallback);
 
 		/// <summary>
-		/// サーバへ未反映の購入を送り直す
+		/// Sends again a purchase the server has not recorded
 		/// </summary>
 		void Recovery(Action onCompleted);
 	}

@@ -6,19 +6,19 @@ namespace Teltetor.Payment
 	public enum InAppPaymentProgress
 	{
 		/// <summary>
-		/// 待機中
+		/// Idle
 		/// </summary>
 		Nop,
 		/// <summary>
-		/// プロダクト一覧の取得中
+		/// Getting the product list
 		/// </summary>
 		Prepare,
 		/// <summary>
-		/// プロダクト一覧の取得完了
+		/// Product list received
 		/// </summary>
 		Completed,
 		/// <summary>
-		/// 購入リクエスト中
+		/// A purchase is in progress
 		/// </summary>
 		Request,
 	}

@@ -9,22 +9,22 @@ namespace Teltetor.Payment
 	public class PaymentItem
 	{
 		/// <summary>
-		/// プロダクトID
+		/// Product id
 		/// </summary>
 		public string productId;
 
 		/// <summary>
-		/// ストアの表示用価格（例: $0.99）
+		/// The store's price for display (e.g. $0.99)
 		/// </summary>
 		public string formattedPriceString;
 
 		/// <summary>
-		/// ルビー数
+		/// Rubies
 		/// </summary>
 		public int amount;
 
 		/// <summary>
-		/// ボーナスルビー数
+		/// Bonus rubies
 		/// </summary>
 		public int bonusAmount;
 
@@ -33,7 +33,7 @@ namespace Teltetor.Payment
 		public bool popular;
 
 		/// <summary>
-		/// セール中のベース商品ID
+		/// Id of the base product of a sale item
 		/// </summary>
 		public string originalProductId;
 
@@ -42,7 +42,7 @@ namespace Teltetor.Payment
 		public string description;
 
 		/// <summary>
-		/// ストアのアイテム
+		/// The store's item
 		/// </summary>
 		public PurchasableItem original;
 

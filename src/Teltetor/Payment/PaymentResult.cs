@@ -19,22 +19,22 @@ namespace Teltetor.Payment
 		}
 
 		/// <summary>
-		/// 結果コード
+		/// Result code
 		/// </summary>
 		public PaymentResultCode ResultCode { get; private set; }
 
 		/// <summary>
-		/// メッセージ
+		/// Message
 		/// </summary>
 		public string Message { get; private set; }
 
 		/// <summary>
-		/// 購入したプロダクト。購入完了時のみ
+		/// The product bought; only when completed
 		/// </summary>
 		public PaymentItem Product { get; private set; }
 
 		/// <summary>
-		/// 購入完了かどうか
+		/// Whether the purchase completed
 		/// </summary>
 		public bool IsSuccessful
 		{

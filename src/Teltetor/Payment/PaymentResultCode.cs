@@ -6,31 +6,31 @@ namespace Teltetor.Payment
 	public enum PaymentResultCode
 	{
 		/// <summary>
-		/// 購入完了（サーバへの反映済み）
+		/// Completed (recorded by the server)
 		/// </summary>
 		Successful,
 		/// <summary>
-		/// ユーザーによるキャンセル
+		/// Cancelled by the user
 		/// </summary>
 		Canceled,
 		/// <summary>
-		/// 購入失敗
+		/// Purchase failed
 		/// </summary>
 		PurchaseFailed,
 		/// <summary>
-		/// 課金できない状態
+		/// Payments unavailable
 		/// </summary>
 		FailedMakePayment,
 		/// <summary>
-		/// プロダクト一覧の取得待ち
+		/// Waiting for the product list
 		/// </summary>
 		WaitProductList,
 		/// <summary>
-		/// 別の購入リクエスト中
+		/// Another purchase is in progress
 		/// </summary>
 		InPurchaseRequest,
 		/// <summary>
-		/// パラメータエラー
+		/// Parameter error
 		/// </summary>
 		ParameterError,
 	}
