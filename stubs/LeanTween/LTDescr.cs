@@ -78,12 +78,6 @@ public class LTDescr
 		return this;
 	}
 
-	public LTDescr setOnCompleteParam(object onCompleteParam)
-	{
-		this.onCompleteParam = onCompleteParam;
-		return this;
-	}
-
 	/// <summary>
 	/// Called each frame with the tweened value (its x for single numbers).
 	/// </summary>

@@ -18,16 +18,4 @@ public class UIAtlas : MonoBehaviour
 		get { return mSprites; }
 		set { mSprites = value ?? new List<UISpriteData>(); }
 	}
-
-	public UISpriteData GetSprite(string name)
-	{
-		if (string.IsNullOrEmpty(name))
-			return null;
-		for (int i = 0; i < mSprites.Count; ++i)
-		{
-			if (mSprites[i] != null && mSprites[i].name == name)
-				return mSprites[i];
-		}
-		return null;
-	}
 }

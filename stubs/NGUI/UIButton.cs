@@ -8,7 +8,6 @@ public class UIButton : MonoBehaviour
 	{
 		Normal,
 		Hover,
-		Pressed,
 		Disabled,
 	}
 

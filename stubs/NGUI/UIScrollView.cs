@@ -7,12 +7,10 @@ public class UIScrollView : MonoBehaviour
 	{
 		Horizontal,
 		Vertical,
-		Unrestricted,
 	}
 
 	public enum DragEffect
 	{
-		None,
 		Momentum,
 		MomentumAndSpring,
 	}

@@ -7,7 +7,6 @@ public class UITable : MonoBehaviour
 	public enum Direction
 	{
 		Down,
-		Up,
 	}
 
 	// Children per row; 0 puts them all in one row.

@@ -8,18 +8,9 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isLoadingLevel { get; internal set; }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string version { get { return "1.0"; } }
-		public static string productName { get { return "Game"; } }
-		public static string bundleIdentifier { get { return "com.example.game"; } }
-		public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		public static string persistentDataPath
 		{
@@ -39,11 +30,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			Engine.RequestLoad(name);
-		}
-
-		public static AsyncOperation LoadLevelAsync(string name)
-		{
-			return new AsyncOperation(Engine.RequestLoad(name));
 		}
 
 		public static void Quit()
@@ -82,18 +68,10 @@ namespace UnityEngine
 		{
 			get { return isDone ? 1f : 0f; }
 		}
-
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13
 	}
 }

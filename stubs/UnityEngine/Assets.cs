@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 	}
 
@@ -66,42 +65,15 @@ namespace UnityEngine
 		{
 		}
 
-		public void SetPixel(int x, int y, Color color)
-		{
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			return new Color(0f, 0f, 0f, 0f);
-		}
-
-		public bool LoadImage(byte[] data)
-		{
-			return data != null && data.Length > 0;
-		}
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5,
-		RGB565 = 7
-	}
-
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
 	}
 
 	public enum TextureWrapMode
 	{
-		Repeat = 0,
-		Clamp = 1
 	}
 
 	public class Shader : Object

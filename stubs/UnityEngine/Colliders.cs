@@ -31,14 +31,5 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
-		public bool isKinematic;
-		public float gravityScale = 1f;
-		public Vector2 velocity = Vector2.zero;
-	}
-
-	public class Rigidbody : Component
-	{
-		public bool isKinematic;
-		public bool useGravity = true;
 	}
 }

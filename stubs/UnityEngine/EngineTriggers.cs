@@ -10,7 +10,6 @@ namespace UnityEngine
 		{
 			public BoxCollider2D a;
 			public BoxCollider2D b;
-			public bool touching;
 		}
 
 		static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();

@@ -95,14 +95,6 @@ namespace UnityEngine
 			Engine.SetActive(this, value);
 		}
 
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in GetComponentsInChildren<Transform>(true))
-			{
-				t.gameObject.SetActive(state);
-			}
-		}
-
 		// Components
 
 		public T AddComponent<T>() where T : Component
@@ -367,55 +359,11 @@ namespace UnityEngine
 			return Engine.FindGameObject(name);
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.SceneGameObjects(false))
-			{
-				if (go.tag == tag)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneGameObjects(false))
-			{
-				if (go.tag == tag)
-				{
-					list.Add(go);
-				}
-			}
-			return list.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			return new GameObject(type.ToString());
-		}
 	}
 
 	public enum SendMessageOptions
 	{
 		RequireReceiver = 0,
 		DontRequireReceiver = 1
-	}
-
-	public enum PrimitiveType
-	{
-		Sphere = 0,
-		Capsule = 1,
-		Cylinder = 2,
-		Cube = 3,
-		Plane = 4,
-		Quad = 5
 	}
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
-		public static bool multiTouchEnabled { get; set; }
-		public static bool simulateMouseWithTouches { get; set; } = true;
 
 		internal static void SetMouse(Vector3 position, bool down)
 		{
@@ -88,21 +86,6 @@ namespace UnityEngine
 			get { return mouse; }
 		}
 
-		public static bool GetMouseButton(int index)
-		{
-			return index == 0 && button;
-		}
-
-		public static bool GetMouseButtonDown(int index)
-		{
-			return index == 0 && buttonDown;
-		}
-
-		public static bool GetMouseButtonUp(int index)
-		{
-			return index == 0 && buttonUp;
-		}
-
 		public static bool GetKey(KeyCode key)
 		{
 			return keys.Contains(key);
@@ -111,11 +94,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return keysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return keysUp.Contains(key);
 		}
 
 		public static bool anyKey
@@ -183,32 +161,15 @@ namespace UnityEngine
 		Moved = 1,
 		Stationary = 2,
 		Ended = 3,
-		Canceled = 4
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48,
-		Alpha1 = 49,
-		Alpha2 = 50,
-		Alpha3 = 51,
 		A = 97,
 		D = 100,
 		R = 114,
-		S = 115,
-		W = 119,
-		UpArrow = 273,
-		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		Menu = 319,
-		Mouse0 = 323,
-		Mouse1 = 324
 	}
 }

@@ -84,11 +84,6 @@ namespace UnityEngine
 			Values.Remove(key);
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-		}
-
 		public static void Save()
 		{
 			string path = Engine.playerPrefsPath;

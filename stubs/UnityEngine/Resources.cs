@@ -50,14 +50,6 @@ namespace UnityEngine
 			return Placeholder(path, type);
 		}
 
-		public static void UnloadUnusedAssets()
-		{
-		}
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
-		}
-
 		internal static void ClearCache()
 		{
 			assets = new Dictionary<string, Object>();

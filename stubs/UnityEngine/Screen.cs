@@ -5,20 +5,6 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 1136;
-		public static float dpi { get { return 326f; } }
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-	}
-
-	public enum ScreenOrientation
-	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
 	}
 
 	public static class SystemInfo
@@ -32,9 +18,5 @@ namespace UnityEngine
 			}
 		}
 
-		public static string deviceModel { get { return "StandIn Phone"; } }
-		public static string deviceName { get { return "stand-in"; } }
-		public static string operatingSystem { get { return "Android OS 4.4"; } }
-		public static int systemMemorySize { get { return 2048; } }
 	}
 }

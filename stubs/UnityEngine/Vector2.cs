@@ -94,14 +94,6 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 diff = target - current;
-			float dist = diff.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f) return target;
-			return current + diff / dist * maxDistanceDelta;
-		}
-
 		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
 		public void Scale(Vector2 scale)

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		readonly string address;
 		byte[] data = new byte[0];
@@ -90,23 +90,6 @@ namespace UnityEngine
 			get { return new Dictionary<string, string>(); }
 		}
 
-		public void LoadImageIntoTexture(Texture2D target)
-		{
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return Uri.EscapeDataString(s ?? "");
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return Uri.UnescapeDataString((s ?? "").Replace('+', ' '));
-		}
-
-		public void Dispose()
-		{
-		}
 	}
 
 	// Form fields, sent as application/x-www-form-urlencoded.
