@@ -65,19 +65,6 @@ public class LTDescr
 		return this;
 	}
 
-	public LTDescr setOnComplete(Action<object> onComplete)
-	{
-		onCompleteObject = onComplete;
-		return this;
-	}
-
-	public LTDescr setOnComplete(Action<object> onComplete, object onCompleteParam)
-	{
-		onCompleteObject = onComplete;
-		this.onCompleteParam = onCompleteParam;
-		return this;
-	}
-
 	/// <summary>
 	/// Called each frame with the tweened value (its x for single numbers).
 	/// </summary>

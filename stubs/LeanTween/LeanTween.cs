@@ -120,18 +120,6 @@ public class LeanTween : MonoBehaviour
 		tweens.RemoveAll(tween => tween.removed);
 	}
 
-	public static void cancel(GameObject gameObject, int id)
-	{
-		foreach (var tween in tweens)
-		{
-			if (tween.gameObject == gameObject && tween.id == id)
-			{
-				tween.removed = true;
-			}
-		}
-		tweens.RemoveAll(tween => tween.removed);
-	}
-
 	public static void pause(GameObject gameObject)
 	{
 		foreach (var tween in tweens)

@@ -14,10 +14,6 @@ public class EventDelegate
 
 	public bool oneShot = false;
 
-	public EventDelegate()
-	{
-	}
-
 	public EventDelegate(Callback call)
 	{
 		mCallback = call;

@@ -3,14 +3,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	// A new empty child of parent, on its layer, with an identity local transform.
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Attach(parent, go);
-		return go;
-	}
-
 	// A copy of prefab (named "<name>(Clone)" as Instantiate names it) made a child of parent, on its layer, with an identity local transform.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{

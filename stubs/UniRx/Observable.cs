@@ -18,16 +18,6 @@ namespace UniRx
 			return source.Subscribe(new ActionObserver<T>(onNext, null, null));
 		}
 
-		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-		{
-			return source.Subscribe(new ActionObserver<T>(onNext, null, onCompleted));
-		}
-
-		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-		{
-			return source.Subscribe(new ActionObserver<T>(onNext, onError, onCompleted));
-		}
-
 		sealed class WhereObservable<T> : IObservable<T>
 		{
 			readonly IObservable<T> source;

@@ -25,12 +25,6 @@ namespace UnityEngine
 			this.format = format;
 		}
 
-		// Places the textures side by side on one row (a stand-in for packing): their rectangles in 0..1 units.
-		public Rect[] PackTextures(Texture2D[] textures, int padding)
-		{
-			return PackTextures(textures, padding, 2048);
-		}
-
 		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
 		{
 			int w = 0;
@@ -56,15 +50,6 @@ namespace UnityEngine
 			}
 			return rects;
 		}
-
-		public void Apply()
-		{
-		}
-
-		public void Apply(bool updateMipmaps)
-		{
-		}
-
 	}
 
 	public enum TextureFormat
@@ -183,12 +168,6 @@ namespace UnityEngine
 		public static T CreateInstance<T>() where T : ScriptableObject
 		{
 			return (T)CreateInstance(typeof(T));
-		}
-
-		public static ScriptableObject CreateInstance(string className)
-		{
-			System.Type t = Engine.FindType(className);
-			return t == null ? null : CreateInstance(t);
 		}
 	}
 }

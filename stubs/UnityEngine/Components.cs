@@ -118,11 +118,6 @@ namespace UnityEngine
 			Play(stateName, -1, 0f);
 		}
 
-		public void Play(string stateName, int layer)
-		{
-			Play(stateName, layer, 0f);
-		}
-
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			currentState = stateName;
@@ -206,6 +201,5 @@ namespace UnityEngine
 		{
 			return position;
 		}
-
 	}
 }

@@ -413,18 +413,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool TypeHasName(Type t, string name)
-		{
-			for (; t != null; t = t.BaseType)
-			{
-				if (t.Name == name || t.FullName == name)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		// ---------------------------------------------------------------- building
 
 		internal static void BeginBuild()

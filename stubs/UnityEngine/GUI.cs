@@ -5,10 +5,6 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 
-		public static void Label(Rect position, string text)
-		{
-		}
-
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
 		}

@@ -19,7 +19,6 @@ namespace UnityEngine
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
-
 		internal static void SetMouse(Vector3 position, bool down)
 		{
 			hostMouse = position;

@@ -4,18 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public struct Ray
-	{
-		public Vector3 origin;
-		public Vector3 direction;
-
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			this.origin = origin;
-			this.direction = direction.normalized;
-		}
-	}
-
 	public struct RaycastHit
 	{
 		public Vector3 point;
@@ -64,16 +52,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
 
 		// The slab test against the box's world rectangle (center and size scaled, rotation ignored).
@@ -173,6 +151,5 @@ namespace UnityEngine
 			}
 			return -1;
 		}
-
 	}
 }

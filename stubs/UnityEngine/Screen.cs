@@ -17,6 +17,5 @@ namespace UnityEngine
 				return string.IsNullOrEmpty(env) ? "0123456789abcdef0123456789abcdef01234567" : env;
 			}
 		}
-
 	}
 }

@@ -30,18 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		public WWW(string url, WWWForm form) : this(url)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url)
-		{
-		}
-
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url)
-		{
-		}
-
 		public string url
 		{
 			get { return address; }
@@ -89,7 +77,6 @@ namespace UnityEngine
 		{
 			get { return new Dictionary<string, string>(); }
 		}
-
 	}
 
 	// Form fields, sent as application/x-www-form-urlencoded.
@@ -100,11 +87,6 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value)
 		{
 			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		// The fields in the order they were added (not Unity's API; for the HTTP stand-in and tests).

@@ -41,11 +41,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		set { _scale = value; }
 	}
 
-	public void SetSprite(int newSpriteId)
-	{
-		spriteId = newSpriteId;
-	}
-
 	public bool SetSprite(string spriteName)
 	{
 		if (string.IsNullOrEmpty(spriteName))
