@@ -52,6 +52,7 @@ public static class UiMenuPanels
 		mail.blackBG = blackBG;
 		mail.container = container;
 		GameObject scroll = UiKit.Go(container, "ScrollView");
+		scroll.AddComponent<UIPanel>();
 		scroll.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
 		mail.scrollViewTransform = scroll.transform;
 		GameObject grid = UiKit.Go(scroll, "Grid");
@@ -130,11 +131,38 @@ public static class UiMenuPanels
 		return panel;
 	}
 
+	// The row whose coins the buy panel offers.
+	static CoinContainer coinOnOffer;
+
 	static void OpenBuyCoin(CoinContainer item)
 	{
+		coinOnOffer = item;
 		GameObject panel = UiPanels.panelBuyCoin;
 		panel.SetActive(true);
 		panel.SendMessage("Set", item, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// The buy panel's OK: the row's count of coins for its price in rubies. Short of rubies, the
+	/// panel closes and the lack-of-rubies dialog offers the shop.
+	/// </summary>
+	static void BuyCoin(Panel_Buy_Coin panel)
+	{
+		int price = int.Parse(coinOnOffer.price);
+		int count = int.Parse(coinOnOffer.desc);
+		panel.ClosePanel();
+		if (DravaLin.HUserData.detail.ruby < price)
+		{
+			Common.DialogLackOfJewel.Show(PanelController.Instance.OpenShopPanel, null, null);
+			return;
+		}
+		DravaLin.HUserData.detail.ruby -= price;
+		DravaLin.HUserData.detail.coin += count;
+		DravaLin.HUserData.detail.saved = false;
+		DravaLin.HUserData.save();
+		Ruby.instance.RefreshRuby();
+		Coin.instance.RefreshCoin();
+		Coin.instance.MakeEffectAndSound();
 	}
 
 	public static GameObject BuildBuyCoin(GameObject panels)
@@ -149,7 +177,8 @@ public static class UiMenuPanels
 		buy.countLabel = UiKit.Label(container, "Count");
 		buy.priceLabel = UiKit.Label(container, "Price");
 		buy.descLabel = UiKit.Label(container, "Desc");
-		buy.button_ok = UiKit.Button(container, "OK", "button_ok").gameObject;
+		container.AddComponent<BoxCollider>();
+		buy.button_ok = UiKit.Button(container, "OK", "button_ok", () => BuyCoin(buy)).gameObject;
 		buy.button_cancel = UiKit.Button(container, "Cancel", "button_cancel", buy, "ClosePanel").gameObject;
 		return panel;
 	}

@@ -55,6 +55,42 @@ public static class UiPanels
 		panelCoin.GetComponent<Panel_Coin>().Set();
 	}
 
+	public static void OpenSetting()
+	{
+		TopMenuButtonManager.instance.DisableButtons();
+		panelSetting.SetActive(true);
+		panelSetting.GetComponent<Panel_Setting>().Set();
+	}
+
+	/// <summary>
+	/// The daily bonus roulette; once today's prize is taken it only says so.
+	/// </summary>
+	public static void OpenDaily()
+	{
+		GameObject panel = PanelController.Instance.panelDaily;
+		panel.SetActive(true);
+		panel.GetComponent<Panel_Daily>().Set();
+	}
+
+	public static void OpenWorldMap()
+	{
+		GameObject panel = panelWorldMap;
+		panel.SetActive(true);
+		panel.GetComponent<Panel_WorldMap>().Set();
+	}
+
+	public static void OpenInvite()
+	{
+		PanelController.Instance.panelFBRequest.SetActive(true);
+		Panel_FBRequest.instance.SetInvite();
+	}
+
+	public static void OpenSendHeart()
+	{
+		PanelController.Instance.panelFBRequest.SetActive(true);
+		Panel_FBRequest.instance.SetSendHeart();
+	}
+
 	/// <summary>
 	/// A panel opened and closed by PanelProperty (Open / Close), with a close button.
 	/// </summary>

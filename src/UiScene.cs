@@ -76,6 +76,15 @@ public static class UiScene
 	{
 		GameObject bottom = UiKit.Go(root, "Bottom");
 		BottomMenuManager menu = bottom.AddComponent<BottomMenuManager>();
-		menu.socialButtonList = new System.Collections.Generic.List<UIButton>();
+		UiKit.Button(bottom, "Setting", "button_setting", UiPanels.OpenSetting);
+		UiKit.Button(bottom, "Daily", "button_daily", UiPanels.OpenDaily);
+		UiKit.Button(bottom, "WorldMap", "button_worldmap", UiPanels.OpenWorldMap);
+		UiKit.Button(bottom, "Monster", "button_monster", UiMonsterPanels.OpenMonster);
+		// The social buttons go off when offline.
+		menu.socialButtonList = new System.Collections.Generic.List<UIButton>
+		{
+			UiKit.Button(bottom, "Invite", "button_invite", UiPanels.OpenInvite),
+			UiKit.Button(bottom, "SendHeart", "button_send_heart", UiPanels.OpenSendHeart),
+		};
 	}
 }
