@@ -28,7 +28,9 @@ public static class UiMonsterPanels
 		UiKit.Sprite(wakeup.gameObject, "coin", "icon_coin");
 		UiKit.Sprite(wakeup.gameObject, "ruby", "icon_ruby");
 		info.wakeupButton = wakeup.gameObject;
-		info.freeWakeupButton = UiKit.Button(container, "FreeWakeup", "button_wakeup_free", info, "WakeupMonster").gameObject;
+		// The stage 11 tutorial's free wake-up goes through Panel_Tutorial_Prepare's own button.
+		info.freeWakeupButton = UiKit.Button(container, "FreeWakeup", "button_wakeup_free").gameObject;
+		info.freeWakeupButton.SetActive(false);
 		info.useButton = UiKit.Button(container, "Use", "button_use", info, "ClosePanel").gameObject;
 		UiKit.Button(container, "Close", "button_close", info, "ClosePanel");
 		return panel;
@@ -47,9 +49,10 @@ public static class UiMonsterPanels
 		change.bm3DescLabelList = new List<UILabel>();
 		change.selectEffectList = new List<GameObject>();
 		GameObject top3 = UiKit.Go(container, "Top3");
+		// The three slots are named "1" to "3": a drag over one lights its select effect by that name.
 		for (int i = 1; i <= 3; i++)
 		{
-			MyMonster slot = UiPrepare.BuildMonsterSlot(top3, "Slot" + i, i, true);
+			MyMonster slot = UiPrepare.BuildMonsterSlot(top3, i.ToString(), i, true);
 			slot.canDrag = true;
 			change.bm3List.Add(slot);
 			change.bm3NameLabelList.Add(slot.monsterName_top3);
@@ -66,7 +69,12 @@ public static class UiMonsterPanels
 			slot.canDrag = true;
 			change.bmAllList.Add(slot);
 		}
-		change.cursor = UiKit.Sprite(container, "Cursor", "cursor").gameObject;
+		// The monster under the finger while dragging: its frame, then the icon UICursor shows
+		// (made while active, so UICursor wakes and takes the icons it is given).
+		GameObject cursor = UiKit.Go(panels, "MonsterCursor");
+		UiKit.Sprite(cursor, "Frame", "button_BM_ingame_ON");
+		UiKit.Sprite(cursor, "Icon", "").gameObject.AddComponent<UICursor>();
+		change.cursor = cursor;
 		change.cursor.SetActive(false);
 		UiKit.Button(container, "Close", "button_close", change, "ClosePanel");
 		return panel;

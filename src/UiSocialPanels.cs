@@ -102,7 +102,9 @@ public static class UiSocialPanels
 		ruby.container = container;
 		ruby.titleLabel = UiKit.Label(container, "Title");
 		ruby.scrollContent = UiKit.Go(container, "ScrollContent");
+		ruby.scrollContent.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
 		ruby.containerGroup = UiKit.Go(ruby.scrollContent, "Group");
+		ruby.containerGroup.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
 		ruby.rubyContainerPrefab = Engine.BuildAsset(BuildRubyRow);
 		UiKit.Button(container, "Close", "button_close", ruby, "ClosePanel");
 
@@ -112,6 +114,7 @@ public static class UiSocialPanels
 		Panel_Buy_Ruby buy = buyPanel.AddComponent<Panel_Buy_Ruby>();
 		buy.blackBG = buyBlack;
 		buy.container = buyContainer;
+		buyContainer.AddComponent<BoxCollider>();
 		buy.titleLabel = UiKit.Label(buyContainer, "Title");
 		buy.countLabel = UiKit.Label(buyContainer, "Count");
 		buy.priceLabel = UiKit.Label(buyContainer, "Price");
