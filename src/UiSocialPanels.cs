@@ -9,6 +9,13 @@ public static class UiSocialPanels
 {
 	public static void Build(GameObject panels, PanelController controller)
 	{
+		// The friends who brought a key for a gate: none yet this run (the gates read it once
+		// Facebook is connected).
+		if (DravaLin.HAreaData.helper == null)
+		{
+			DravaLin.HAreaData.InitializeHelper();
+		}
+		UiKit.Go(panels, "FacebookRequestMail").AddComponent<FacebookRequestMail>();
 		controller.panelConnectFB = BuildConnectFB(panels);
 		controller.panelFBRequest = BuildFBRequest(panels);
 		controller.panelShare = BuildShare(panels);
@@ -43,8 +50,9 @@ public static class UiSocialPanels
 		request.scrollContent = UiKit.Go(container, "ScrollContent");
 		request.scrollContent.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
 		request.containerGroup = UiKit.Go(request.scrollContent, "Group");
-		request.containerGroup.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
+		request.containerGroup.AddComponent<UITable>().columns = 1;
 		request.contentContainerPrefab = Engine.BuildAsset(BuildInviteRow);
+		request.checkedFbIdList = new List<string>();
 		request.checkAllButton = UiKit.Button(container, "CheckAll", "button_check_all", request, "ToggleSelectAllButton").gameObject;
 		request.inviteButton = UiKit.Button(container, "Invite", "button_invite", request, "SendRequest").gameObject;
 		request.sendHeartButton = UiKit.Button(container, "SendHeart", "button_send_heart", request, "SendRequest").gameObject;
@@ -84,10 +92,15 @@ public static class UiSocialPanels
 		share.container = container;
 		share.texture = UiKit.Texture(container, "Image");
 		share.descLabel = UiKit.Label(container, "Desc");
+		// Twitter only shows for a beaten boss area; the connect button replaces the share button
+		// while logged out.
 		share.twitterImage = UiKit.Sprite(container, "TwitterImage", "icon_twitter").gameObject;
+		share.twitterImage.SetActive(false);
 		share.twitterButton = UiKit.Button(container, "Twitter", "button_twitter", share, "ShareTwitter").gameObject;
+		share.twitterButton.SetActive(false);
 		share.fbShareButton = UiKit.Button(container, "FBShare", "button_fb_share", share, "ShareFB").gameObject;
 		share.fbConnectButton = UiKit.Button(container, "FBConnect", "button_fb_connect", share, "FBConnectClicked").gameObject;
+		share.fbConnectButton.SetActive(false);
 		UiKit.Button(container, "Close", "button_close", share, "ClosePanel");
 		return panel;
 	}
@@ -200,12 +213,18 @@ public static class UiSocialPanels
 	}
 
 	/// <summary>
-	/// A face on the map: the player's or a friend's picture.
+	/// A face on the map: the player's or a friend's picture. A friend's face opens the share panel
+	/// when tapped.
 	/// </summary>
 	public static GameObject FaceIcon(string name)
 	{
 		GameObject icon = new GameObject(name);
 		icon.AddComponent<UITexture>();
+		if (name == "FriendIcon")
+		{
+			icon.AddComponent<BoxCollider>();
+			icon.AddComponent<FriendFaceShare>();
+		}
 		return icon;
 	}
 }
