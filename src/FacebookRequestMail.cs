@@ -15,7 +15,7 @@ public class FacebookRequestMail : MonoBehaviour
 
 	void Start()
 	{
-		if (FacebookManager.IsLoggedIn)
+		if (FacebookManager.IsLoggedIn && FacebookManager.Friends != null)
 		{
 			FB.API("/me/apprequests", HttpMethod.GET, ReceiveAppRequests);
 		}

@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using DravaLin;
+using UnityEngine;
+using Xunit;
+
+// Facebook on the world map (connecting, friends, requests, mail, sharing) and the ruby shop.
+public class FacebookShopTest : IDisposable
+{
+	const string Request = "UI Root/Panels/Panel_FBRequest/Container/";
+	const string Bea = "100000000000002";
+
+	// The Facebook session outlives a run like the SDK's token; each test starts logged out.
+	public void Dispose()
+	{
+		Facebook.Unity.FB.LogOut();
+	}
+
+	static GameRun Connected(GameRun game = null)
+	{
+		game = game ?? new GameRun();
+		game.Do("wait 3\ntap UI Root/Top/Facebook/Connect\nwait 1\ntap UI Root/Panels/Panel_ConnectFB/Container/Connect\nwait 5\n");
+		Assert.True(FacebookManager.IsLoggedIn);
+		return game;
+	}
+
+	// What the program logs while it carries out the commands.
+	static string Logged(GameRun game, string commands)
+	{
+		TextWriter console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			game.Do(commands);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	static bool Active(string path)
+	{
+		return GameObject.Find(path) != null;
+	}
+
+	[Fact]
+	public void ConnectingShowsFriendsOnTheMapAndInTheRequestPanelsAndTheirRequestsAsMail()
+	{
+		var game = Connected();
+		Assert.False(Active("UI Root/Top/Facebook/Connect"));
+		// Friends stand at their furthest stages (Bea ST04, Carl ST02); Dana has played none.
+		string map = game.Do("print UI Root/Map/Map01/Stages/Area01\n");
+		Assert.Contains("  " + Bea + "\n", map);
+		Assert.Contains("  100000000000003\n", map);
+		Assert.DoesNotContain("100000000000004", map);
+
+		// Bea sent a heart, Dana asks for a gate key.
+		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.HEART && m.fromFbId == Bea);
+		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.AREA && m.fromFbId == "100000000000004");
+		int mail = HMessageData.list.Count;
+		Assert.Contains("Count [label \"" + mail + "\"]", game.Do("print UI Root/Top/Mail\n"));
+		Assert.Contains("A friend sent you a heart!", game.Do("tap UI Root/Top/Mail\nwait 2\nprint UI Root/Panels/Panel_MailBox\n"));
+		game.Do("tap UI Root/Panels/Panel_MailBox/Container/Close\nwait 1\n");
+		string hearts = game.Do("tap UI Root/Bottom/SendHeart\nwait 2\nprint " + Request + "ScrollContent\n");
+		foreach (string name in new[] { "Bea", "Carl", "Dana", "Eli", "Fay", "Moreau" })
+		{
+			Assert.Contains("Name [label \"" + name + "\"]", hearts);
+		}
+		game.Do("tap " + Request + "Close\nwait 1\n");
+		string invite = game.Do("tap UI Root/Bottom/Invite\nwait 2\nprint " + Request + "ScrollContent\n");
+		Assert.Contains("Name [label \"Hana\"]", invite);
+		Assert.Contains("Name [label \"Kim\"]", invite);
+		Assert.DoesNotContain("Bea", invite);
+	}
+
+	[Fact]
+	public void SendingHeartsInvitingAndAskingForAGateKeySendRequests()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		for (int i = 1; i <= 17; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 1 });
+		}
+		HStageData.save();
+		game.Restart();
+		Connected(game);
+
+		// Every friend starts checked; Bea is unchecked before sending.
+		string log = Logged(game, "tap UI Root/Bottom/SendHeart\nwait 2\ntap " + Request + "ScrollContent/Group/Container_Invite(Clone)/Check\ntap " + Request + "SendHeart\nwait 4\n");
+		Assert.Contains("app request 9", log);
+		Assert.Contains("to 100000000000003,100000000000004,100000000000005,100000000000006,100000000000007", log);
+		Assert.True(FacebookManager.FindFriend(Bea).canSendHeart);
+		Assert.False(FacebookManager.FindFriend("100000000000003").canSendHeart);
+		Assert.False(Active("UI Root/Panels/Panel_FBRequest"));
+
+		log = Logged(game, "tap UI Root/Bottom/Invite\nwait 2\ntap " + Request + "Invite\nwait 2\n");
+		Assert.Contains("to AVinvite0000000101,AVinvite0000000102,AVinvite0000000103,AVinvite0000000104", log);
+
+		// The gate after area 1 lacks stars: its friends can bring a key.
+		log = Logged(game, "tap UI Root/Map/Map01/Stages/Area01/Gate01\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/Request\nwait 2\ntap " + Request + "HelpGate\nwait 4\n");
+		Assert.Contains("to " + Bea + ",", log);
+		Assert.Contains("message AREA from 100000000000001 to " + Bea, log);
+		Assert.False(FacebookManager.FindFriend(Bea).canRequestAreaKey);
+	}
+
+	[Fact]
+	public void SharingPutsItsHeartInTheMailOnceADay()
+	{
+		var game = Connected();
+		const string Share = "UI Root/Panels/Panel_Share/Container/";
+		game.Do("tap UI Root/Map/Map01/Stages/Area01/" + Bea + "\nwait 1\n");
+		Assert.Contains("You passed Bea Miller!", Logged(game, "tap " + Share + "FBShare\nwait 3\n"));
+		Assert.False(Active("UI Root/Panels/Panel_Share"));
+		Assert.Single(HMessageData.list, m => m.messageType == HMessageType.SHARE);
+
+		game.Do("tap UI Root/Map/Map01/Stages/Area01/" + Bea + "\nwait 1\ntap " + Share + "FBShare\nwait 3\n");
+		Assert.Single(HMessageData.list, m => m.messageType == HMessageType.SHARE);
+	}
+
+	[Fact]
+	public void TheRubyShopListsItsProductsAndAnUnpaidPurchaseGivesNothing()
+	{
+		var game = new GameRun();
+		string shop = game.Do("wait 3\ntap UI Root/Top/Ruby/Plus\nwait 2\nprint UI Root/Panels/Panel_Ruby\n");
+		Assert.Contains("Amount [label \"5\"]\n          Price [label \"$0.99\"]", shop);
+		Assert.Contains("Amount [label \"620\"]\n          Price [label \"$99.99\"]\n          Profit [label \"+120 bonus\"]", shop);
+
+		game.Do("tap UI Root/Panels/Panel_Ruby/Container/ScrollContent/Group/RubyContainer(Clone)/Buy\nwait 1\n");
+		Assert.Contains("Price [label \"$0.99\"]", game.Do("print UI Root/Panels/Panel_Buy_Ruby/Container\n"));
+		game.Do("tap UI Root/Panels/Panel_Buy_Ruby/Container/OK\nwait 2\n");
+		Assert.Equal(0, HUserData.detail.ruby);
+		Assert.Contains("Message [label \"Payment Error\"]", game.Do("print UI Root/Common/Dialog\n"));
+		Assert.Contains("Count [label \"0\"]", game.Do("print UI Root/Top/Ruby\n"));
+	}
+
+	[Fact]
+	public void APurchaseLetThroughAddsTheServersRubiesWhichBuyHeartsUntilShort()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\ntap UI Root/Top/Ruby/Plus\nwait 2\ntap UI Root/Panels/Panel_Ruby/Container/ScrollContent/Group/RubyContainer(Clone)/Buy\nwait 1\n");
+		Unibiller.SucceedNextPurchaseForTest();
+		string log = Logged(game, "tap UI Root/Panels/Panel_Buy_Ruby/Container/OK\nwait 2\n");
+		Assert.Contains("update_in_app_payment.php", log);
+		Assert.Contains("\"code\":0", log);
+		Assert.Equal(5, HUserData.detail.ruby);
+		Assert.False(PlayerPrefs.HasKey("requestData"));
+		Assert.Contains("Count [label \"5\"]", game.Do("print UI Root/Top/Ruby\n"));
+
+		// A stage spends a heart; back on the map the hearts fill for 3 rubies, the server's count.
+		game.Do("tap UI Root/Panels/Panel_Ruby/Container/Close\nwait 1\ntap UI Root/Map/Map01/Stages/Area01/1\nwait 2\ntap UI Root/Panels/Panel_Prepare/Bottom/Start\nwait 4\n");
+		game.Restart();
+		game.Do("wait 3\ntap UI Root/Panels/Panel_Daily/Container/Back\nwait 1\n");
+		Assert.Equal(4, HUserData.detail.heart);
+		Assert.Equal(5, HUserData.detail.ruby);
+		game.Do("tap UI Root/Top/Heart/Plus\nwait 1\ntap UI Root/Panels/Panel_Buy_Heart/Container/Recovery\nwait 2\n");
+		Assert.Equal(5, HUserData.detail.heart);
+		Assert.Equal(2, HUserData.detail.ruby);
+
+		game.Do("tap UI Root/Map/Map01/Stages/Area01/1\nwait 2\ntap UI Root/Panels/Panel_Prepare/Bottom/Start\nwait 4\n");
+		game.Restart();
+		game.Do("wait 3\ntap UI Root/Panels/Panel_Daily/Container/Back\nwait 1\ntap UI Root/Top/Heart/Plus\nwait 1\ntap UI Root/Panels/Panel_Buy_Heart/Container/Recovery\nwait 2\n");
+		Assert.Equal(4, HUserData.detail.heart);
+		Assert.Equal(2, HUserData.detail.ruby);
+		Assert.True(Active("UI Root/Common/Dialog_LackOfJewel"));
+	}
+}
