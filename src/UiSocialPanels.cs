@@ -181,15 +181,27 @@ public static class UiSocialPanels
 		{
 			GameObject group = new GameObject("FB_FriendGroup");
 			FB_FriendGroup friendGroup = group.AddComponent<FB_FriendGroup>();
-			friendGroup.mainIcon = UiKit.Texture(group, "MainIcon").gameObject;
+			// Friends' faces are sprites of an atlas made from their pictures, named by friend id;
+			// a tap on the group fans the faces out.
+			group.AddComponent<BoxCollider>();
+			UIButton open = group.AddComponent<UIButton>();
+			EventDelegate.Add(open.onClick, new EventDelegate(friendGroup, "OpenGroup"));
+			friendGroup.mainIcon = UiKit.Sprite(group, "MainIcon", "").gameObject;
 			friendGroup.mainFrame = UiKit.Sprite(group, "MainFrame", "frame");
 			friendGroup.frame2 = UiKit.Sprite(group, "Frame2", "frame");
 			friendGroup.friendIconList = new List<GameObject>();
 			friendGroup.friendIDList = new List<string>();
+			friendGroup.friendIconPrefab = Engine.BuildAsset(() =>
+			{
+				GameObject face = new GameObject("FriendIcon");
+				face.AddComponent<UISprite>();
+				UiKit.Sprite(face, "Frame", "frame");
+				return face;
+			});
 			return group;
 		});
-		worldMap.myIconPrefab = Engine.BuildAsset(() => FaceIcon("MyIcon"));
-		worldMap.friendIconPrefab = Engine.BuildAsset(() => FaceIcon("FriendIcon"));
+		worldMap.myIconPrefab = Engine.BuildAsset(() => FramedFace("MyIcon"));
+		worldMap.friendIconPrefab = Engine.BuildAsset(() => FramedFace("FriendIcon"));
 		worldMap.frame = new Texture2D(64, 64);
 		UiKit.Button(container, "Close", "button_close", worldMap, "ClosePanel");
 		return panel;
@@ -210,6 +222,17 @@ public static class UiSocialPanels
 		item.starCountLabel = UiKit.Label(area, "StarCount");
 		item.startLine = UiKit.Sprite(area, "StartLine", "map_line_OFF").gameObject;
 		return area;
+	}
+
+	/// <summary>
+	/// A face on the world map: the picture with its frame as first child.
+	/// </summary>
+	static GameObject FramedFace(string name)
+	{
+		GameObject icon = new GameObject(name);
+		icon.AddComponent<UITexture>();
+		UiKit.Sprite(icon, "Frame", "frame_face");
+		return icon;
 	}
 
 	/// <summary>
