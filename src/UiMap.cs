@@ -94,10 +94,11 @@ public static class UiMap
 		}
 
 		// The warp gates: the end of map 1 and the start of map 2; the end of the last stage.
-		Transform warpIcon = UiKit.Sprite(content01, "WarpGateIcon", "map_warpgate").transform;
+		// Tapping either warp gate moves to the other map.
+		Transform warpIcon = UiKit.Button(content01, "WarpGateIcon", "map_warpgate", WarpClicked).transform;
 		warpIcon.localPosition = stageManager.stageList[Map01LastStageNumber - 1].localPosition + new Vector3(0f, StageStep, 0f);
 		stageManager.warpGate01 = warpIcon;
-		stageManager.warpGate02 = UiKit.Sprite(content02, "WarpGate", "map_warpgate").transform;
+		stageManager.warpGate02 = UiKit.Button(content02, "WarpGate", "map_warpgate", WarpClicked).transform;
 		stageManager.warpGate02.localPosition = new Vector3(0f, -StageStep, 0f);
 		Transform underConstruction = UiKit.Sprite(content02, "UnderConstruction", "map_under_construction").transform;
 		underConstruction.localPosition = new Vector3(0f, y + StageStep, 0f);
@@ -108,6 +109,11 @@ public static class UiMap
 		warpGateIcon = warpIcon;
 		underConstructionIcon = underConstruction;
 		stageLinePrefab = linePrefab;
+	}
+
+	static void WarpClicked()
+	{
+		Panel_Warp.instance.WarpClicked();
 	}
 
 	// Handed on to the gate panels: the line prefab, map 1's warp gate icon and the sign after the last stage.
