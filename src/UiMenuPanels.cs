@@ -89,6 +89,7 @@ public static class UiMenuPanels
 		Panel_Setting setting = panel.AddComponent<Panel_Setting>();
 		setting.blackBG = blackBG;
 		setting.container = container;
+		container.AddComponent<BoxCollider>();
 		setting.sliderSE = UiKit.Go(container, "SE").AddComponent<UISlider>();
 		setting.sliderBGM = UiKit.Go(container, "BGM").AddComponent<UISlider>();
 		setting.version = UiKit.Label(container, "Version");
