@@ -55,5 +55,24 @@ public class GateTest
 		game.Do("tap UI Root/Panels/Panel_GateConfirm/Container/OK\nwait 2\n");
 		Assert.Null(HAreaData.Find("AR01"));
 		Assert.NotNull(GameObject.Find("UI Root/Common/Dialog_LackOfJewel"));
+
+		// Rubies bought in the shop (the store lets this one purchase through), then the gate paid.
+		game.Do("tap UI Root/Common/Dialog_LackOfJewel/Container/Cancel\ntap UI Root/Panels/Panel_Gate_Require/Container/Close\nwait 1\ntap UI Root/Top/Ruby/Plus\nwait 2\n");
+		Unibiller.SucceedNextPurchaseForTest();
+		Transform pack = GameObject.Find("UI Root/Panels/Panel_Ruby/Container/ScrollContent/Group").transform.GetChild(1);
+		Assert.Equal("26", pack.Find("Amount").GetComponent<UILabel>().text);
+		UICamera.Tap(pack.Find("Buy").gameObject);
+		game.Do("wait 1\ntap UI Root/Panels/Panel_Buy_Ruby/Container/OK\nwait 3\n");
+		int ruby = HUserData.detail.ruby;
+		Assert.True(ruby >= 26);
+		Assert.Equal(ruby.ToString(), GameObject.Find("UI Root/Top/Ruby/Count").GetComponent<UILabel>().text);
+		game.Do("tap UI Root/Panels/Panel_Ruby/Container/Close\nwait 1\ntap " + Gate + "\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/OpenUsingGem\nwait 1\n");
+		game.Do("tap UI Root/Panels/Panel_GateConfirm/Container/OK\nwait 15\n");
+		Assert.Equal(ruby - MasterData.ItemCost.Find("Cost_GateOpen").cost, HUserData.detail.ruby);
+		Assert.NotNull(HAreaData.Find("AR01"));
+		Assert.Contains("18 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+		Assert.True(Active("Panel_Congratulations"));
+		game.Do("tap UI Root/Panels/Panel_Congratulations/Container/Close\nwait 1\n");
+		Assert.False(Active("Panel_Congratulations"));
 	}
 }

@@ -36,4 +36,69 @@ public class WorldMapTest
 		Assert.Equal(hearts - 1, HUserData.detail.heart);
 		Assert.Equal("ingame", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void PreparePanelShowsTheStageData()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		HStageData.list.Add(new HStage { stageId = "ST01", areaId = "AR01", star = 1 });
+		HStageData.save();
+		game.Restart();
+		string shown = game.Do("wait 3\ntap " + Stages + "Area01/1\nwait 2\nprint UI Root/Panels/Panel_Prepare/Top\n");
+		Assert.Contains("StageNumber [label \"STAGE 1\"]", shown);
+		// One star won, the score for the second shown.
+		Assert.Contains("Star1 [sprite icon_star]\n    Score1", shown);
+		Assert.Contains("Star2 (inactive) [sprite icon_star]\n    Score2 [sprite WIN_star_score]\n      Label [label \"3000\"]", shown);
+		Assert.Equal(0.15f, GameObject.Find("UI Root/Panels/Panel_Prepare/Top/ProgressBar").GetComponent<UISlider>().value);
+	}
+
+	[Fact]
+	public void WarpGatesMoveBetweenTheMaps()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\ntap " + Stages + "WarpGateIcon\nwait 1\n");
+		Assert.NotNull(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
+		game.Do("wait 6\n");
+		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/180"));
+		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
+		game.Do("tap UI Root/Map/Map02/Stages/WarpGate\nwait 7\n");
+		Assert.NotNull(GameObject.Find(Stages + "Area01/1"));
+		Assert.Null(GameObject.Find("UI Root/Map/Map02"));
+
+		// The world map panel warps to an area of the other map.
+		game.Do("tap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/88/Image\nwait 8\n");
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/180"));
+	}
+
+	// Saves the hearts and when the one now coming back started, secondsAgo before now.
+	static void SaveHearts(int heart, int secondsAgo)
+	{
+		HUserData.detail.heart = heart;
+		HUserData.detail.saved = false;
+		HUserData.save();
+		PlayerPrefs.SetString("recovered", HUtil.Encrypt(System.DateTime.Now.AddSeconds(-secondsAgo).ToBinary().ToString(), HUtil.sKy, HUtil.sIV));
+	}
+
+	[Fact]
+	public void HeartsRecoverOverTimeOfflineAndOnline()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		// Offline: two hearts came back in the hour away, the next one in 28 minutes.
+		SaveHearts(1, 2 * 1800 + 100);
+		game.Restart(online: false);
+		Assert.Contains("Count [label \"3\"]\n  Time [label \"28:", game.Do("wait 3\nprint UI Root/Top/Heart\n"));
+		Assert.Equal(3, HUserData.detail.heart);
+
+		// Online: the server is told, and when the timer runs out the next heart comes.
+		SaveHearts(2, 1797);
+		game.Restart();
+		Assert.Contains("Count [label \"2\"]", game.Do("wait 1\nprint UI Root/Top/Heart\n"));
+		System.Threading.Thread.Sleep(3000);
+		Assert.Contains("Count [label \"3\"]", game.Do("wait 6\nprint UI Root/Top/Heart\n"));
+		Assert.Equal(3, HUserData.detail.heart);
+	}
 }
