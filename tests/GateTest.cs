@@ -75,4 +75,30 @@ public class GateTest
 		game.Do("tap UI Root/Panels/Panel_Congratulations/Container/Close\nwait 1\n");
 		Assert.False(Active("Panel_Congratulations"));
 	}
+
+	[Fact]
+	public void OpeningMap1sLastGateWarpsToMap2()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		var stages = StageData.GetStageList();
+		for (int i = 0; i < 174; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = stages[i].stageId, areaId = stages[i].areaId, star = 3 });
+		}
+		HStageData.save();
+		HAreaData.list.Clear();
+		for (int a = 1; a <= 9; a++)
+		{
+			HAreaData.list.Add(new HArea { areaId = "AR" + a.ToString("00") });
+		}
+		HAreaData.save();
+		game.Restart();
+		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area10/Gate10\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
+		Assert.NotNull(HAreaData.Find("AR10"));
+		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
+		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
+	}
 }
