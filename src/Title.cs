@@ -51,6 +51,7 @@ public class Title : MonoBehaviour
 		}
 		HStageData.Initialize(false);
 		HAreaData.Initialize(false);
+		HAreaData.InitializeHelper();
 		HTutorialData.Initialize();
 		HMonsterData.Initialize();
 	}

@@ -9,12 +9,6 @@ public static class UiSocialPanels
 {
 	public static void Build(GameObject panels, PanelController controller)
 	{
-		// The friends who brought a key for a gate: none yet this run (the gates read it once
-		// Facebook is connected).
-		if (DravaLin.HAreaData.helper == null)
-		{
-			DravaLin.HAreaData.InitializeHelper();
-		}
 		UiKit.Go(panels, "FacebookRequestMail").AddComponent<FacebookRequestMail>();
 		controller.panelConnectFB = BuildConnectFB(panels);
 		controller.panelFBRequest = BuildFBRequest(panels);
