@@ -72,9 +72,9 @@ public class CubeSpecialCross : CubeSpecialBase
             if (CanAffectCube (x, y, matchedCubeList) == false) {
                 continue;
             }
-            // Locked cells are not added to affectCubes. Only the bomb's own cell goes into the
-            // event list.
+            // Each locked cell goes into the event list with the bomb's own.
             CubeMatrix.Lock (x, y, true);
+            affectCubes.Add (CubeMatrix.Get (x, y));
             if (InGameEnd.isEnd) {
                 var cubeData = CubeMatrix.Get (x, y);
                 var bonus = cubeData.cube.gameObject.AddComponent <BonusScore> ();
@@ -88,6 +88,7 @@ public class CubeSpecialCross : CubeSpecialBase
                 continue;
             }
             CubeMatrix.Lock (x, y, true);
+            affectCubes.Add (CubeMatrix.Get (x, y));
             if (InGameEnd.isEnd) {
                 var cubeData = CubeMatrix.Get (x, y);
                 var bonus = cubeData.cube.gameObject.AddComponent <BonusScore> ();

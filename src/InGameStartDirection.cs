@@ -26,6 +26,7 @@ public class InGameStartDirection : SingletonMonoBehaviour<InGameStartDirection>
     public static void Play()
     {
         EventChannel.inGameEventReceiver += Instance.ReceiveInGameEvent;
+        Instance.Initialize();
         EventChannel.SendNotification(InGameEvent.Initialize);
         EventChannel.SendNotification(InGameEvent.AppearFieldBaseAllyStart);
     }
@@ -78,5 +79,12 @@ public class InGameStartDirection : SingletonMonoBehaviour<InGameStartDirection>
 
     private void Initialize()
     {
+        // The unit taken from the prepare panel fills the boost monster slots; locked ones stay off.
+        BMUserData.Initialize(DravaLin.HMonsterData.FindUnit().ConvertAll(monster => monster.monsterId));
+        foreach (var button in BoostMonsterMenu.Instance.buttonList)
+        {
+            button.Initialize();
+            if (BMUserData.IsLockedBoostMonster()) button.SetForceDisable(true);
+        }
     }
 }
