@@ -69,13 +69,15 @@ public class BoostMonsterTest
 			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
 		}
 		HStageData.save();
+		// The unit as the prepare panel's change window saves it.
+		HMonsterData.SaveUnit(null, new[] { "BM_05", "BM_01", "BM_04" }.Select(HMonsterData.Find).ToList());
 		game.Restart();
 		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/13\nwait 2\ntap UI Root/Panels/Panel_Prepare/Bottom/Start\nwait 10\n");
 		Assert.Equal("ingame", Application.loadedLevelName);
-		// The new player's unit: score-up and coin awake, the cross bomb asleep until stage 11's tutorial.
+		// The colour bomb and score-up awake, the cross bomb asleep (a new player's, until stage 11's tutorial).
 		string menu = game.Do("print UI Root/BoostMonsterMenu\n");
-		Assert.Contains("Button1 [sprite frame_BM]\n    Icon [sprite icon_BM_01]", menu);
-		Assert.Contains("Button2 [sprite frame_BM]\n    Icon [sprite icon_BM_02]", menu);
+		Assert.Contains("Button1 [sprite frame_BM]\n    Icon [sprite icon_BM_05]", menu);
+		Assert.Contains("Button2 [sprite frame_BM]\n    Icon [sprite icon_BM_01]", menu);
 		Assert.Contains("Button3 [sprite frame_BM]\n    Icon [sprite icon_BM_04]\n    CurrencyBadge [sprite badge_BM_ruby]", menu);
 		Assert.Equal("1", Count(1));
 		Assert.Equal("0", Count(3));
