@@ -154,6 +154,8 @@ public class BoostMonsterTest
 	{
 		var run = Stage("ST12", id, "BM_01", "BM_02");
 		Assert.Null(InGameRun.Find(type));
+		// A board of normal cubes with no run of three, so that nothing but the bomb clears.
+		InGameRun.Paint();
 		Use(run, 1);
 		CubeNormal bomb = InGameRun.Find(type);
 		Assert.NotNull(bomb);
