@@ -65,6 +65,7 @@ namespace UnityEngine
 				RunCoroutines(false);
 				RunMessage("LateUpdate");
 				CheckTriggers();
+				RunMessage("OnGUI");
 				RunCoroutines(true);
 				ProcessDestroys();
 				if (pendingScene != null)
