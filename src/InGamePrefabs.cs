@@ -139,6 +139,11 @@ public static class InGamePrefabs
 			death.effectAppear = Sprite(go, "EffectAppear", "effect_death_appear");
 			death.backEffect = Sprite(go, "BackEffect", "effect_death_back").GetComponent<tk2dExtention>();
 			death.deathSprite = Sprite(go, "Death", "gimmick_death");
+			// The appear clip: the corpse takes its cell halfway through, then idles.
+			AnimationEvents appear = go.AddComponent<AnimationEvents>();
+			appear.Add(0f, "StartAppearDirection");
+			appear.Add(0.55f, "OnStartedAppearDirection");
+			appear.Add(1.1f, "OnCompletedAppearDirection");
 			return go;
 		});
 	}

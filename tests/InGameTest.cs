@@ -85,6 +85,56 @@ public sealed class InGameRun
 		}
 	}
 
+	/// <summary>Paints the given cells (x, y pairs) in one colour.</summary>
+	public static void Paint(CubeColor color, params int[] cells)
+	{
+		for (int i = 0; i < cells.Length; i += 2)
+		{
+			Cube(cells[i], cells[i + 1]).SetSprite(color);
+		}
+	}
+
+	/// <summary>A swap that makes a match (x, y, dx, dy), as the player would find it, or null.</summary>
+	public static int[] FindMove()
+	{
+		int[][] directions = { new[] { 1, 0 }, new[] { -1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } };
+		for (int y = 0; y < PuzzleSettings.CountRow; y++)
+		{
+			for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+			{
+				CubeMatrix.Data cell = CubeMatrix.Get(x, y);
+				if (!cell.CanMove() || !(cell.cube is CubeNormal) || cell.cube.type != CubeType.Normal)
+				{
+					continue;
+				}
+				foreach (int[] d in directions)
+				{
+					CubeMatrix.Data other = CubeMatrix.Get(x + d[0], y + d[1]);
+					if (other != null && other.CanMove() && CubeMatrix.FindMatch(cell.cube.GetCubeColor(), other.position, cell.position).Count > 0)
+					{
+						return new[] { x, y, d[0], d[1] };
+					}
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Plays found moves (letting each turn run out) until the stage ends or the moves run out;
+	/// returns what the player printed.
+	/// </summary>
+	public string PlayUntilEnd(int moves = 60)
+	{
+		string output = "";
+		for (int i = 0; i < moves && !InGameEnd.isEnd; i++)
+		{
+			int[] move = TurnManager.GetState() == TurnManager.State.UserInput ? FindMove() : null;
+			output += move != null ? Drag(move[0], move[1], move[2], move[3]) : Do("wait 1\n");
+		}
+		return output;
+	}
+
 	/// <summary>Touches a cube.</summary>
 	public string Touch(CubeBase cube)
 	{
