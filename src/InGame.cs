@@ -176,6 +176,8 @@ public class InGame : SingletonMonoBehaviour<InGame>
 		{
 			DravaLin.HStageData.End(OnCompletedEnd, result);
 		}
+		InitUI.isExistResult = result != null;
+		InitUI.isWin = result != null && result.completed;
 		Application.LoadLevel(Instance.mapSceneName);
 	}
 

@@ -117,6 +117,16 @@ public static class InGameUi
 
 		end.resultWindow = Widget<UISprite>(root, "ResultWindow").gameObject;
 		Label(end.resultWindow, "Message", "Stage Clear!");
+		InGameResultWindow result = end.resultWindow.AddComponent<InGameResultWindow>();
+		result.labelScore = Label(end.resultWindow, "Score", "0");
+		result.labelStar = Label(end.resultWindow, "StarCount", "0");
+		result.stars = new GameObject[3];
+		for (int i = 0; i < result.stars.Length; i++)
+		{
+			result.stars[i] = Widget<UISprite>(end.resultWindow, "Star" + (i + 1)).gameObject;
+			result.stars[i].GetComponent<UISprite>().spriteName = "result_star";
+			result.stars[i].SetActive(false);
+		}
 		Button(end.resultWindow, "BackToMap", "OK", game, "OnClickBackToMap");
 		end.resultWindow.SetActive(false);
 

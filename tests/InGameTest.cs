@@ -8,10 +8,14 @@ public sealed class InGameRun
 {
 	public readonly GameRun game;
 
-	public InGameRun(string stageId, bool online = true)
+	public InGameRun(string stageId, bool online = true, System.Action<GameRun> onMap = null)
 	{
 		game = new GameRun("title", online);
 		game.Do("wait 2\n");
+		if (onMap != null)
+		{
+			onMap(game);
+		}
 		StageData.CacheStageDetail(stageId);
 		Application.LoadLevel("ingame");
 	}
@@ -91,6 +95,27 @@ public sealed class InGameRun
 		for (int i = 0; i < cells.Length; i += 2)
 		{
 			Cube(cells[i], cells[i + 1]).SetSprite(color);
+		}
+	}
+
+	/// <summary>Paints every plain cube on the board but the given cells (x, y pairs).</summary>
+	public static void PaintAllBut(CubeColor color, params int[] keep)
+	{
+		for (int y = 0; y < PuzzleSettings.CountRow; y++)
+		{
+			for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+			{
+				bool kept = false;
+				for (int i = 0; i < keep.Length; i += 2)
+				{
+					kept |= keep[i] == x && keep[i + 1] == y;
+				}
+				CubeNormal cube = Cube(x, y);
+				if (!kept && cube != null && cube.type == CubeType.Normal)
+				{
+					cube.SetSprite(color);
+				}
+			}
 		}
 	}
 
