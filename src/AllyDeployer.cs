@@ -10,7 +10,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AllyDeployer : SingletonMonoBehaviour<AllyDeployer>
 {
-	/// <summary>キューブから拠点へ飛ぶ演出の秒数.</summary>
+	/// <summary>Seconds of the flight from the cube to the base.</summary>
 	public float effectTime = 0.3f;
 
 	private int effectCount;

@@ -12,7 +12,7 @@ public class AttackCollider : MonoBehaviour
 	public Action<GameObject> onAttackTargetStay;
 	public Action<GameObject> onAttackTargetExit;
 
-	/// <summary>攻撃範囲の幅.</summary>
+	/// <summary>Width of the attack range.</summary>
 	public float colliderWidth = 40f;
 
 	private int targetLayerId = -1;

@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class EffectCurseSmoke : MonoBehaviour
 {
-	/// <summary>呪いで出る敵のパラメータ.</summary>
+	/// <summary>Parameters of the enemy a curse sends.</summary>
 	public string enemyId = "Zombie";
 	public int health = 3;
 	public int attack = 1;

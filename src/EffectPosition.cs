@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class EffectPosition : SingletonMonoBehaviour<EffectPosition>
 {
-	/// <summary>モンスターキューブから拠点への経路（2点）.</summary>
+	/// <summary>Path from a monster cube to the base (2 points).</summary>
 	public List<Transform> deployPath = new List<Transform>();
-	/// <summary>召喚演出の経路（4点）.</summary>
+	/// <summary>Path of the summon effect (4 points).</summary>
 	public List<Transform> summonMonsterPath = new List<Transform>();
 
 	public static List<Transform> DeployPath

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class EnemyCounter : SingletonMonoBehaviour<EnemyCounter>
 {
-	/// <summary>表示部分（この子）. Hiding this object itself would lose the singleton.</summary>
+	/// <summary>The shown part (a child). Hiding this object itself would lose the singleton.</summary>
 	public GameObject root;
 	public UILabel labelEnemy;
 	public UILabel labelWave;

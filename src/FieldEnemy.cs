@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class FieldEnemy : FieldCharacter
 {
-	/// <summary>倒したときの得点.</summary>
+	/// <summary>Score for defeating it.</summary>
 	public const int PointDefeated = 100;
 
 	public EnemySet.Detail detail { get; private set; }

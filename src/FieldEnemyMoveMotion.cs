@@ -7,9 +7,9 @@ using System;
 /// </summary>
 public class FieldEnemyMoveMotion : MonoBehaviour
 {
-	/// <summary>移動の速さ（毎秒）.</summary>
+	/// <summary>Moving speed (per second).</summary>
 	public float speed = 400f;
-	/// <summary>ボス警告の秒数.</summary>
+	/// <summary>Seconds of the boss warning.</summary>
 	public float bossWaitTime = 1.5f;
 
 	public bool boss;

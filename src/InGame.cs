@@ -21,10 +21,10 @@ public class InGame : SingletonMonoBehaviour<InGame>
 		public int coin;
 	}
 
-	/// <summary>ブーストモンスターのプレハブ（名前がモンスターID）.</summary>
+	/// <summary>Boost monster prefabs (each named after its monster id).</summary>
 	public List<GameObject> boostMonsterPrefabs = new List<GameObject>();
 
-	/// <summary>キャッシュ済みステージが無いときのステージ（デバッグ用）.</summary>
+	/// <summary>The stage when none is cached (for debugging).</summary>
 	public string defaultStageId;
 
 	/// <summary>Sent to the map when the player leaves.</summary>

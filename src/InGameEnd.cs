@@ -7,11 +7,11 @@ using System.Collections;
 /// </summary>
 public class InGameEnd : SingletonMonoBehaviour<InGameEnd>
 {
-	/// <summary>勝利時の結果ウィンドウ.</summary>
+	/// <summary>The result window of a win.</summary>
 	public GameObject resultWindow;
-	/// <summary>敗北時のコンティニューウィンドウ.</summary>
+	/// <summary>The continue window of a loss.</summary>
 	public GameObject continueWindow;
-	/// <summary>結果ウィンドウを出すまでの秒数.</summary>
+	/// <summary>Seconds before the result window shows.</summary>
 	public float resultDelay = 1.5f;
 
 	private bool end;

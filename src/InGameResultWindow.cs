@@ -7,7 +7,7 @@ public class InGameResultWindow : MonoBehaviour
 {
 	public UILabel labelScore;
 	public UILabel labelStar;
-	/// <summary>星1〜3（獲得した数だけ表示）.</summary>
+	/// <summary>Stars 1 to 3 (as many shown as were won).</summary>
 	public GameObject[] stars = new GameObject[0];
 
 	void OnEnable()

@@ -9,15 +9,15 @@ public class InGameScore : SingletonMonoBehaviour<InGameScore>
 {
 	public enum Type
 	{
-		/// <summary>キューブを消した.</summary>
+		/// <summary>Cubes cleared.</summary>
 		RemovedCube,
-		/// <summary>敵を倒した.</summary>
+		/// <summary>An enemy defeated.</summary>
 		DefeatedEnemy,
-		/// <summary>ラストボーナス.</summary>
+		/// <summary>The last bonus.</summary>
 		LastBonus,
 	}
 
-	/// <summary>キューブ1個の得点.</summary>
+	/// <summary>Score of one cube.</summary>
 	public const int PointRemovedCube = 10;
 
 	private Dictionary<Type, int> scores = new Dictionary<Type, int>();

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class LastBonus : SingletonMonoBehaviour<LastBonus>
 {
-	/// <summary>特殊キューブ1個のボーナス.</summary>
+	/// <summary>Bonus of one special cube.</summary>
 	public const int PointSpecialCube = 1000;
 
 	public float interval = 0.5f;

@@ -8,9 +8,9 @@ using System.Collections.Generic;
 /// </summary>
 public class PuzzleEffect : SingletonMonoBehaviour<PuzzleEffect>
 {
-	/// <summary>エフェクトの奥行き（キューブより手前）.</summary>
+	/// <summary>Depth of the effects (in front of the cubes).</summary>
 	private const float EffectPositionZ = -50f;
-	/// <summary>プレハブが自分で消えない場合に消すまでの秒数.</summary>
+	/// <summary>Seconds before an effect that does not remove itself is removed.</summary>
 	public float effectLifeTime = 1.0f;
 
 	public GameObject prefabTouchEffect;

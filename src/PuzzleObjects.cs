@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PuzzleObjects : SingletonMonoBehaviour<PuzzleObjects>
 {
-	/// <summary>盤面の基準（PuzzleBase）. Unset means this object itself.</summary>
+	/// <summary>The board's anchor (PuzzleBase). Unset means this object itself.</summary>
 	public GameObject puzzleAnchor;
 
 	public static GameObject PuzzleAnchor

@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class TraceCamera : SingletonMonoBehaviour<TraceCamera>
 {
-	/// <summary>FieldCamera が無いときの表示幅.</summary>
+	/// <summary>Shown width when there is no FieldCamera.</summary>
 	public float viewWidth = 640f;
 	public float panTime = 1.5f;
 	public float holdTime = 0.8f;

@@ -19,10 +19,10 @@ public class TurnManager : SingletonMonoBehaviour<TurnManager>
 		End,
 	}
 
-	/// <summary>フィールドが動く秒数.</summary>
+	/// <summary>Seconds the field moves in a turn.</summary>
 	public float turnTime = 2.0f;
 
-	/// <summary>パズルだけを試すとき、ターンを進めない.</summary>
+	/// <summary>When only the puzzle is tried, turns do not advance.</summary>
 	public bool puzzleDebug;
 
 	private State state = State.None;

@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public class TweenSpline : MonoBehaviour
 {
-	/// <summary>到達点（PuzzleBase のローカル座標）.</summary>
+	/// <summary>Where it ends (PuzzleBase's local coordinates).</summary>
 	public Vector3 target = new Vector3(0f, 900f, 0f);
 	public float time = 0.5f;
 
