@@ -94,7 +94,9 @@ public static class UiKit
 		black.alpha = 0f;
 		black.gameObject.AddComponent<BoxCollider>();
 		blackBG = black.gameObject;
+		// The panels' scripts switch their container's collider while they open and close.
 		container = Go(panel, "Container");
+		container.AddComponent<BoxCollider>();
 		container.transform.localScale = new Vector3(0f, 0f, 1f);
 		panel.SetActive(false);
 		return panel;

@@ -89,7 +89,6 @@ public static class UiMenuPanels
 		Panel_Setting setting = panel.AddComponent<Panel_Setting>();
 		setting.blackBG = blackBG;
 		setting.container = container;
-		container.AddComponent<BoxCollider>();
 		setting.sliderSE = UiKit.Go(container, "SE").AddComponent<UISlider>();
 		setting.sliderBGM = UiKit.Go(container, "BGM").AddComponent<UISlider>();
 		setting.version = UiKit.Label(container, "Version");
@@ -115,7 +114,6 @@ public static class UiMenuPanels
 		GameObject panel = UiKit.Panel(panels, "Panel_Coin", out blackBG, out container);
 		Panel_Coin coin = panel.AddComponent<Panel_Coin>();
 		coin.container = container;
-		container.AddComponent<BoxCollider>();
 		coin.titleLabel = UiKit.Label(container, "Title");
 		coin.scrollContent = UiKit.Go(container, "ScrollContent");
 		coin.scrollContent.SetActive(false);
@@ -178,7 +176,6 @@ public static class UiMenuPanels
 		buy.countLabel = UiKit.Label(container, "Count");
 		buy.priceLabel = UiKit.Label(container, "Price");
 		buy.descLabel = UiKit.Label(container, "Desc");
-		container.AddComponent<BoxCollider>();
 		buy.button_ok = UiKit.Button(container, "OK", "button_ok", () => BuyCoin(buy)).gameObject;
 		buy.button_cancel = UiKit.Button(container, "Cancel", "button_cancel", buy, "ClosePanel").gameObject;
 		return panel;
