@@ -93,60 +93,9 @@ public static class BoostMonsterUi
 		detail.wakeupButton = UiKit.Button(go, "WakeUp", "button_wakeup", detail, "OnClickWakupButton");
 		detail.useButton = UiKit.Button(go, "Use", "button_use", detail, "OnClickUse");
 		UiKit.Button(go, "Close", "button_close", detail, "OnClose");
-		detail.shopWindow = BuildShop(root);
+		detail.shopWindow = UiSocialPanels.BuildRuby(root).GetComponent<Panel_Ruby>();
 		go.SetActive(false);
 		return detail;
-	}
-
-	/// <summary>The ruby shop that the lack-of-rubies dialog leads to.</summary>
-	static Panel_Ruby BuildShop(GameObject root)
-	{
-		GameObject blackBG;
-		GameObject container;
-		GameObject panel = UiKit.Panel(root, "Panel_Ruby", out blackBG, out container);
-		Panel_Ruby ruby = panel.AddComponent<Panel_Ruby>();
-		ruby.blackBG = blackBG;
-		ruby.container = container;
-		ruby.titleLabel = UiKit.Label(container, "Title");
-		ruby.scrollContent = UiKit.Go(container, "ScrollContent");
-		ruby.scrollContent.AddComponent<UIScrollView>();
-		ruby.containerGroup = UiKit.Go(ruby.scrollContent, "Group");
-		ruby.containerGroup.AddComponent<UIGrid>();
-		ruby.rubyContainerPrefab = Engine.BuildAsset(BuildRubyRow);
-		UiKit.Button(container, "Close", "button_close", ruby, "ClosePanel");
-
-		GameObject buyBlack;
-		GameObject buyContainer;
-		GameObject buyPanel = UiKit.Panel(root, "Panel_Buy_Ruby", out buyBlack, out buyContainer);
-		Panel_Buy_Ruby buy = buyPanel.AddComponent<Panel_Buy_Ruby>();
-		buy.blackBG = buyBlack;
-		buy.container = buyContainer;
-		buy.titleLabel = UiKit.Label(buyContainer, "Title");
-		buy.countLabel = UiKit.Label(buyContainer, "Count");
-		buy.priceLabel = UiKit.Label(buyContainer, "Price");
-		buy.descLabel = UiKit.Label(buyContainer, "Desc");
-		buy.button_ok = UiKit.Button(buyContainer, "OK", "button_ok", buy, "BuyRuby").gameObject;
-		buy.button_cancel = UiKit.Button(buyContainer, "Cancel", "button_cancel", buy, "ClosePanel").gameObject;
-		ruby.panel_buy_ruby = buy;
-		return ruby;
-	}
-
-	static GameObject BuildRubyRow()
-	{
-		GameObject row = new GameObject("RubyContainer");
-		RubyContainer item = row.AddComponent<RubyContainer>();
-		item.bg = UiKit.Sprite(row, "BG", "ruby_container");
-		item.amountLabel = UiKit.Label(row, "Amount");
-		item.priceLabel = UiKit.Label(row, "Price");
-		item.profitLabel = UiKit.Label(row, "Profit");
-		item.button = UiKit.Button(row, "Buy", "button_buy", item, "OpenBuyRubyPanel");
-		item.redLine = UiKit.Sprite(row, "RedLine", "red_line").gameObject;
-		item.iconPopular = UiKit.Sprite(row, "Popular", "icon_popular").gameObject;
-		item.iconGoodValue = UiKit.Sprite(row, "GoodValue", "icon_good_value").gameObject;
-		item.iconSaleRibbon = UiKit.Sprite(row, "SaleRibbon", "ribbon_sale").gameObject;
-		item.ribbonLabel = UiKit.Label(item.iconSaleRibbon, "Label");
-		item.salePercentLabel = UiKit.Label(item.iconSaleRibbon, "Percent");
-		return row;
 	}
 
 	/// <summary>
@@ -158,28 +107,10 @@ public static class BoostMonsterUi
 		GameObject go = UiKit.Go(root, "Common");
 		go.AddComponent<PanelController>();
 		Common common = go.AddComponent<Common>();
-		common.dialog = BuildDialog(go, "Dialog");
-		common.lackOfJewelDialog = BuildDialog(go, "Dialog_LackOfJewel");
+		common.dialog = UiDialogs.BuildDialog(go, "Dialog");
+		common.lackOfJewelDialog = UiDialogs.BuildDialog(go, "Dialog_LackOfJewel");
 		common.lackOfJewelDialog.titleLabel.text = "Not enough rubies";
 		common.lackOfJewelDialog.messageLabel.text = "Buy rubies in the shop?";
 		go.AddComponent<StoreManager>();
-	}
-
-	static SimpleDialog BuildDialog(GameObject parent, string name)
-	{
-		GameObject go = UiKit.Go(parent, name);
-		SimpleDialog dialog = go.AddComponent<SimpleDialog>();
-		UISprite black = UiKit.Sprite(go, "BlackBG", "black");
-		black.alpha = 0f;
-		black.gameObject.AddComponent<BoxCollider>();
-		dialog.blackBG = black.gameObject;
-		dialog.container = UiKit.Go(go, "Container");
-		dialog.container.transform.localScale = new Vector3(0f, 0f, 1f);
-		dialog.titleLabel = UiKit.Label(dialog.container, "Title");
-		dialog.messageLabel = UiKit.Label(dialog.container, "Message");
-		dialog.submitButton = UiKit.Button(dialog.container, "Submit", "button_ok", dialog, "OnSubmitClicked").gameObject;
-		dialog.cancelButton = UiKit.Button(dialog.container, "Cancel", "button_cancel", dialog, "OnCancelClicked").gameObject;
-		go.SetActive(false);
-		return dialog;
 	}
 }

@@ -47,7 +47,7 @@ public static class UiDialogs
 		debug.AddComponent<DebugStage>();
 	}
 
-	static SimpleDialog BuildDialog(GameObject parent, string name)
+	public static SimpleDialog BuildDialog(GameObject parent, string name)
 	{
 		GameObject go = UiKit.Go(parent, name);
 		SimpleDialog dialog = go.AddComponent<SimpleDialog>();

@@ -99,7 +99,8 @@ public static class UiSocialPanels
 		return panel;
 	}
 
-	static GameObject BuildRuby(GameObject panels)
+	/// <summary>The ruby shop and its buy panel; the in-game scene builds the same.</summary>
+	public static GameObject BuildRuby(GameObject panels)
 	{
 		GameObject blackBG;
 		GameObject container;
@@ -121,7 +122,6 @@ public static class UiSocialPanels
 		Panel_Buy_Ruby buy = buyPanel.AddComponent<Panel_Buy_Ruby>();
 		buy.blackBG = buyBlack;
 		buy.container = buyContainer;
-		buyContainer.AddComponent<BoxCollider>();
 		buy.titleLabel = UiKit.Label(buyContainer, "Title");
 		buy.countLabel = UiKit.Label(buyContainer, "Count");
 		buy.priceLabel = UiKit.Label(buyContainer, "Price");
