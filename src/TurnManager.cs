@@ -1,11 +1,13 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// The turn of play. The player moves once (UserInput); the board settles (WaitPuzzleStable);
 /// then the field runs for turnTime seconds (FieldActive, TurnStart to TurnEnd). The field is
 /// soft-paused outside FieldActive. A cleared wave waits for the next one (WaitNextWave), whose
-/// arrival ends the turn.
+/// arrival ends the turn. Between turns, with the field paused, the death corpses move and the
+/// curses send their zombie enemies; the input waits for both.
 /// </summary>
 public class TurnManager : SingletonMonoBehaviour<TurnManager>
 {
@@ -86,7 +88,9 @@ public class TurnManager : SingletonMonoBehaviour<TurnManager>
 			if (state == State.FieldActive || state == State.WaitNextWave)
 			{
 				StopCoroutine("WaitTurnEnd");
-				StartUserInput();
+				state = State.None;
+				PauseField();
+				StartCoroutine("MoveGimmicks");
 			}
 			break;
 		case InGameEvent.WaveEnd:
@@ -98,10 +102,12 @@ public class TurnManager : SingletonMonoBehaviour<TurnManager>
 			break;
 		case InGameEvent.End:
 			StopCoroutine("WaitTurnEnd");
+			StopCoroutine("MoveGimmicks");
 			state = State.End;
 			ResumeField();
 			break;
 		case InGameEvent.Continue:
+			StopCoroutine("MoveGimmicks");
 			state = State.None;
 			break;
 		}
@@ -121,6 +127,30 @@ public class TurnManager : SingletonMonoBehaviour<TurnManager>
 			}
 			break;
 		}
+	}
+
+	/// <summary>
+	/// The death corpses hop (each turns the cube it leaves into a zombie), then the curses send
+	/// their zombie enemies; the player's input starts once both are done.
+	/// </summary>
+	private IEnumerator MoveGimmicks()
+	{
+		GimmickDeath.Move();
+		while (GimmickDeath.WithinMove())
+		{
+			yield return null;
+		}
+		List<GimmickCurse> curses = CubeMatrix.FindCurse();
+		if (curses.Count > 0)
+		{
+			bool deployed = false;
+			EnemyDeployer.DeployCurseEnemy(curses, () => deployed = true);
+			while (!deployed)
+			{
+				yield return null;
+			}
+		}
+		StartUserInput();
 	}
 
 	private void StartUserInput()

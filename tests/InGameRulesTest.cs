@@ -79,6 +79,56 @@ public class InGameRulesTest
 		Assert.NotNull(CubeMatrix.Get(5, 1).backgroundGimmick);
 	}
 
+	[Fact]
+	public void TheDeathCorpseHopsEachTurnAndLeavesAZombieBehind()
+	{
+		// ST05: a grey death corpse at (3,4). A match on the bottom row, away from it, ends each turn.
+		var run = new InGameRun("ST05");
+		run.WaitForInput();
+		GimmickDeath death = Object.FindObjectOfType<GimmickDeath>();
+		for (int turn = 0; turn < 2; turn++)
+		{
+			CubePosition from = new CubePosition(death.matrixPosition);
+			Assert.Same(death, CubeMatrix.Get(from.x, from.y).cube);
+			InGameRun.Paint(CubeColor.Red, 4, 0, 5, 0, 6, 1);
+			run.Drag(6, 1, 0, -1);
+			run.WaitForInput();
+			CubePosition to = death.matrixPosition;
+			Assert.Equal(1, Mathf.Max(Mathf.Abs(to.x - from.x), Mathf.Abs(to.y - from.y)));
+			Assert.Same(death, CubeMatrix.Get(to.x, to.y).cube);
+			CubeNormal left = InGameRun.Cube(from.x, from.y);
+			Assert.True(left.isZombie);
+			Assert.Equal(death.zombieColor, left.color);
+		}
+	}
+
+	static int GreyEnemies()
+	{
+		int count = 0;
+		foreach (FieldEnemy enemy in Object.FindObjectsOfType<FieldEnemy>())
+		{
+			if (enemy.gameObject.activeInHierarchy && enemy.detail != null && enemy.detail.color == FieldCharacterColor.None)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
+	[Fact]
+	public void EachCurseSendsAZombieEnemyAtTheEndOfTheTurn()
+	{
+		// ST05: curses under (1,1) and (5,1); its waves hold no grey enemy.
+		var run = new InGameRun("ST05");
+		run.WaitForInput();
+		Assert.Equal(0, GreyEnemies());
+		InGameRun.Paint(CubeColor.Red, 4, 5, 5, 5, 6, 6);
+		run.Drag(6, 6, 0, -1);
+		run.WaitForInput();
+		Assert.Equal(2, CubeMatrix.FindCurse().Count);
+		Assert.Equal(2, GreyEnemies());
+	}
+
 	/// <summary>
 	/// Makes the red match at (0,1)..(2,1) by dragging (2,2) down, keeping the rest of the board
 	/// (and the cubes that refill it) without a move while the board settles.
