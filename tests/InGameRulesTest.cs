@@ -257,4 +257,50 @@ public class InGameRulesTest
 		run.WaitForInput();
 		Assert.False(InGameEnd.isEnd);
 	}
+
+	/// <summary>The princess cube on the board, or null.</summary>
+	static CubeNormal Princess()
+	{
+		foreach (CubeNormal cube in Object.FindObjectsOfType<CubeNormal>())
+		{
+			if (cube.color == CubeColor.Princess && cube.gameObject.activeInHierarchy)
+			{
+				return cube;
+			}
+		}
+		return null;
+	}
+
+	[Fact]
+	public void MatchesBeneathThePrincessBringHerToHerExitAndSendHerToTheField()
+	{
+		// ST05: the princess at (3,6) above her exit at (3,0); the death corpse stands in column 0.
+		var run = new InGameRun("ST05");
+		run.WaitForInput();
+		CubeNormal princess = Princess();
+		Assert.Same(princess, InGameRun.Cube(3, 6));
+		Assert.NotNull(CubeMatrix.Get(3, 0).backgroundGimmick.go.GetComponent<GimmickPrincessExit>());
+
+		// Repaint without a run of three, the princess kept; dragging (3,3) down then lines up reds
+		// at (3,0)..(3,2) and blues at (3,3)..(3,5): all six cells beneath her go at once.
+		InGameRun.Paint();
+		// Paint recolours her too: she gets her colour back.
+		princess.SetSprite(CubeColor.Princess);
+		InGameRun.Paint(CubeColor.Red, 3, 0, 3, 1, 3, 3);
+		InGameRun.Paint(CubeColor.Blue, 3, 2, 3, 4, 3, 5);
+		run.Drag(3, 3, 0, -1);
+		for (int i = 0; i < 10 && Princess() != null; i++)
+		{
+			run.Do("wait 0.5\n");
+		}
+
+		// She reached the exit and left the board for the field as a princess ally.
+		Assert.Null(Princess());
+		bool sent = false;
+		foreach (FieldAllyPrincess ally in Object.FindObjectsOfType<FieldAllyPrincess>())
+		{
+			sent |= ally.gameObject.activeInHierarchy;
+		}
+		Assert.True(sent);
+	}
 }
