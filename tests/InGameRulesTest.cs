@@ -36,13 +36,17 @@ public class InGameRulesTest
 		Assert.NotNull(At<GimmickWindow>(3, 3));
 	}
 
-	[Fact(Skip = "flaky: about one run in three a cell asserted is empty (chain or refill timing), not yet found")]
+	[Fact]
 	public void TombsBreakBesideMatchesAndJailCellsOpenWhenTheirCubeMatches()
 	{
 		// ST04: tombs 1..4 at x 0, 2, 4, 6 of the bottom row; jail cells 1 and 2 at (1,2), (5,2).
 		var run = new InGameRun("ST04");
 		run.WaitForInput();
 		InGameRun.Paint(0, 1, 1, 1, 2, 2);
+		// Paint leaves the cages' cubes in their random colours, which can line up with the painted
+		// cells (a pink cage 2 between the pinks at (5,1) and (5,3)); orange, which no other cube has, cannot.
+		InGameRun.Paint(CubeColor.Orange, 1, 2, 5, 2);
+		InGameRefills.Fix();
 		run.Drag(2, 2, 0, -1);
 		Assert.Null(At<GimmickTomb1>(0, 0));
 		Assert.NotNull(At<GimmickTomb4>(6, 0));
@@ -50,6 +54,8 @@ public class InGameRulesTest
 		// The cage's cube in a line of three: cage 1 opens and leaves its cube in the cell.
 		run.WaitForInput();
 		InGameRun.Paint(1, 2, 2, 2, 3, 3);
+		InGameRun.Paint(CubeColor.Orange, 5, 2);
+		InGameRefills.Fix();
 		run.Drag(3, 3, 0, -1);
 		Assert.Null(At<GimmickJailCell1>(1, 2));
 		Assert.NotNull(InGameRun.Cube(1, 2));
@@ -60,6 +66,7 @@ public class InGameRulesTest
 			run.WaitForInput();
 			Assert.NotNull(At<GimmickJailCell2>(5, 2));
 			InGameRun.Paint(5, 2, 4, 2, 3, 3);
+			InGameRefills.Fix();
 			run.Drag(3, 3, 0, -1);
 		}
 		run.Do("wait 1\n");

@@ -252,3 +252,16 @@ public class InGameTest
 		Assert.Equal("ui", Application.loadedLevelName);
 	}
 }
+
+/// <summary>
+/// The cubes that refill the board take their colours from UnityEngine.Random, which the game
+/// seeds from the clock; a fixed seed before a move gives the same refills (and so the same
+/// chains) every run.
+/// </summary>
+public static class InGameRefills
+{
+	public static void Fix(int seed = 1)
+	{
+		UnityEngine.Random.seed = seed;
+	}
+}
