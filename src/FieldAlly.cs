@@ -157,6 +157,9 @@ public class FieldAlly : FieldCharacter
         switch (eventId)
         {
             case InGameEvent.WaveEnd:
+                // A wave can end after its turn (a death motion lasts 1 s): an ally still flying in
+                // keeps flying, or it never lands and the turn waits for it forever.
+                if (updatorInternal == DeployMotion) break;
                 Stand();
                 attackCollider.Reset();
                 attackCollider.gameObject.SetActive(false);

@@ -152,13 +152,13 @@ public class InGameRulesTest
 		Assert.True(HintShown(run, 3f));
 	}
 
-	[Fact(Skip = "flaky: sometimes no result within the moves (perhaps the known stuck turn), not yet found")]
+	[Fact]
 	public void MatchesDefeatEveryWaveAndTheBossAndTheWinIsSavedAndShownOnTheMap()
 	{
 		var run = new InGameRun("ST01");
 		run.WaitForInput();
 		Assert.Equal(1, EnemyManager.GetCurrentWaveNumber());
-		run.PlayUntilEnd();
+		InGameBattle.PlayUntilEnd(run);
 		Assert.True(EnemyManager.IsLastWave());
 		for (int i = 0; i < 30 && InGame.result == null; i++)
 		{

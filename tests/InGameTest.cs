@@ -265,3 +265,47 @@ public static class InGameRefills
 		UnityEngine.Random.seed = seed;
 	}
 }
+
+/// <summary>
+/// Plays the battle without chance: before each move the board is painted so that the only run of
+/// three is the one the move makes, in the colour of the enemy in front (an enemy is only hurt by
+/// allies of its colour), and the refills are fixed.
+/// </summary>
+public static class InGameBattle
+{
+	public static void PlayUntilEnd(InGameRun run, int moves = 60)
+	{
+		CubeColor[] normal = { CubeColor.Red, CubeColor.Blue, CubeColor.Pink, CubeColor.Green, CubeColor.Yellow };
+		for (int i = 0; i < moves && !InGameEnd.isEnd; i++)
+		{
+			FieldCharacter enemy = EnemyManager.GetCurrentEnemy();
+			if (TurnManager.GetState() != TurnManager.State.UserInput || enemy == null)
+			{
+				run.Do("wait 1\n");
+				continue;
+			}
+			CubeColor color = (CubeColor)(int)enemy.colors[0];
+			if (System.Array.IndexOf(normal, color) < 0)
+			{
+				color = CubeColor.Red;
+			}
+			CubeColor[] others = System.Array.FindAll(normal, c => c != color);
+			for (int y = 0; y < PuzzleSettings.CountRow; y++)
+			{
+				for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+				{
+					CubeNormal cube = InGameRun.Cube(x, y);
+					if (cube != null && cube.type == CubeType.Normal)
+					{
+						cube.SetSprite(others[(x + 2 * y) % 4]);
+						// A cube dragged before may be back from the pool under the name Drag gives.
+						cube.name = "Cube";
+					}
+				}
+			}
+			InGameRun.Paint(color, 0, 1, 1, 1, 2, 2);
+			InGameRefills.Fix(i + 1);
+			run.Drag(2, 2, 0, -1);
+		}
+	}
+}
