@@ -311,3 +311,75 @@ public class InGameRulesTest
 		Assert.True(sent);
 	}
 }
+
+public class InGameReleaseTest
+{
+	[Fact]
+	public void TheWindowIsNotReleasedEvenByASpecialCubesLineAcrossIt()
+	{
+		// ST03: the window at (3,3). Four reds in column 2 from row 3 up make a cross cube where
+		// the swapped cube lands, (2,3), in the window's row (nothing beneath it goes, so it stays).
+		var run = new InGameRun("ST03");
+		run.WaitForInput();
+		GimmickWindow window = CubeMatrix.Get(3, 3).cube as GimmickWindow;
+		Assert.NotNull(window);
+		InGameRun.Paint(2, 4, 2, 5, 2, 6, 1, 3);
+		InGameRefills.Fix();
+		run.Drag(1, 3, 1, 0);
+		run.WaitForInput();
+		CubeNormal cross = InGameRun.Find(CubeType.Cross);
+		Assert.Equal(2, cross.matrixPosition.x);
+		Assert.Equal(3, cross.matrixPosition.y);
+
+		// Touched, the cross clears its row on both sides of the window; the window has no
+		// release and stays.
+		string beyond = InGameRun.Cube(4, 3).id;
+		run.Touch(cross);
+		run.WaitForInput();
+		Assert.NotEqual(beyond, InGameRun.Cube(4, 3).id);
+		Assert.Same(window, CubeMatrix.Get(3, 3).cube);
+		Assert.True(window.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TheDeathCorpseIsReleasedByASpecialCubesBlast()
+	{
+		// ST05: the corpse at (0,4). A swap lines up four reds in column 1: a cross cube is made
+		// there, and at the turn's end the corpse hops onto a diagonal, into column 1 as well.
+		var run = new InGameRun("ST05");
+		run.WaitForInput();
+		GimmickDeath death = Object.FindObjectOfType<GimmickDeath>();
+		InGameRun.Paint(1, 2, 1, 3, 1, 5, 2, 4);
+		InGameRefills.Fix();
+		run.Drag(2, 4, -1, 0);
+		run.WaitForInput();
+		CubeNormal cross = InGameRun.Find(CubeType.Cross);
+		Assert.Equal(1, cross.matrixPosition.x);
+		CubePosition at = new CubePosition(death.matrixPosition);
+		Assert.Equal(1, at.x);
+		Assert.Same(death, CubeMatrix.Get(at.x, at.y).cube);
+
+		// Touched, the cross clears its column: the corpse is released, its cell holds a plain cube
+		// again, and with no corpse left no cube turns zombie at the turn's end.
+		int zombies = Zombies();
+		run.Touch(cross);
+		run.WaitForInput();
+		Assert.False(GimmickDeath.Exists());
+		Assert.False(death.gameObject.activeInHierarchy);
+		Assert.IsType<CubeNormal>(CubeMatrix.Get(at.x, at.y).cube);
+		Assert.Equal(zombies, Zombies());
+	}
+
+	static int Zombies()
+	{
+		int count = 0;
+		foreach (CubeNormal cube in Object.FindObjectsOfType<CubeNormal>())
+		{
+			if (cube.isZombie && cube.gameObject.activeInHierarchy)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+}
