@@ -303,4 +303,66 @@ public class InGameRulesTest
 		}
 		Assert.True(sent);
 	}
+
+	/// <summary>
+	/// Paints every plain cube but the zombie ones without a run of three (Paint's pattern, which
+	/// holds no move), then three reds that give the board a move: (6,4) down lines up (4,3)..(6,3).
+	/// </summary>
+	static void PaintKeepingZombies()
+	{
+		CubeColor[] colors = { CubeColor.Green, CubeColor.Blue, CubeColor.Yellow, CubeColor.Pink };
+		for (int y = 0; y < PuzzleSettings.CountRow; y++)
+		{
+			for (int x = 0; x < PuzzleSettings.CountColumn; x++)
+			{
+				CubeNormal cube = InGameRun.Cube(x, y);
+				if (cube != null && cube.type == CubeType.Normal && !cube.isZombie)
+				{
+					cube.SetSprite(colors[(x + 2 * y) % 4]);
+				}
+			}
+		}
+		InGameRun.Paint(CubeColor.Red, 4, 3, 5, 3, 6, 4);
+	}
+
+	[Fact]
+	public void TheBaseFallingToTheEnemiesLosesTheStage()
+	{
+		// ST01. Each turn the player matches three zombie cubes, which send no ally (only zombie
+		// enemies), and the refill is kept from matching; so no ally stands between the enemies
+		// and the base, they walk up to it, and its one health goes with the first blow.
+		var run = new InGameRun("ST01");
+		run.WaitForInput();
+		Assert.Equal(1, FieldBaseAlly.GetInstance().GetHealth());
+		for (int turn = 0; turn < 15 && !InGameEnd.isEnd; turn++)
+		{
+			for (int i = 0; i < 40 && TurnManager.GetState() != TurnManager.State.UserInput && !InGameEnd.isEnd; i++)
+			{
+				run.Do("wait 0.25\n");
+			}
+			if (InGameEnd.isEnd)
+			{
+				break;
+			}
+			Assert.Equal(TurnManager.State.UserInput, TurnManager.GetState());
+			// Zombie yellows at (0,0), (1,0) and (2,1); dragging (2,1) down lines them up.
+			PaintKeepingZombies();
+			InGameRun.Paint(CubeColor.ZombieYellow, 0, 0, 1, 0, 2, 1);
+			InGameRun.Paint(CubeColor.Red, 2, 0);
+			InGameRun.Cube(2, 1).name = "Moved";
+			run.Do("press " + InGameRun.PathOf(InGameRun.Cube(2, 1)) + "\ndrag 0 -70\nrelease\n");
+			for (int i = 0; i < 80 && TurnManager.GetState() != TurnManager.State.FieldActive && !InGameEnd.isEnd; i++)
+			{
+				run.Do("wait 0.05\n");
+				PaintKeepingZombies();
+			}
+			Assert.False(TurnChecker.ExistsAlly());
+		}
+		Assert.True(InGameEnd.isEnd);
+		Assert.Equal(0, FieldBaseAlly.GetInstance().GetHealth());
+		// The base's fall shows the continue window; the stage is not completed.
+		run.Do("wait 3\n");
+		Assert.Contains("ContinueWindow [", run.Do("print UI Root\n"));
+		Assert.False(InGame.result.completed);
+	}
 }
