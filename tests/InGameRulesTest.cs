@@ -349,7 +349,8 @@ public class InGameRulesTest
 			PaintKeepingZombies();
 			InGameRun.Paint(CubeColor.ZombieYellow, 0, 0, 1, 0, 2, 1);
 			InGameRun.Paint(CubeColor.Red, 2, 0);
-			InGameRun.Cube(2, 1).name = "Moved";
+			// A name of its own each turn: a removed cube keeps its name in the pool and comes back.
+			InGameRun.Cube(2, 1).name = "Moved" + turn;
 			run.Do("press " + InGameRun.PathOf(InGameRun.Cube(2, 1)) + "\ndrag 0 -70\nrelease\n");
 			for (int i = 0; i < 80 && TurnManager.GetState() != TurnManager.State.FieldActive && !InGameEnd.isEnd; i++)
 			{
