@@ -160,10 +160,13 @@ public sealed class InGameRun
 		return output;
 	}
 
+	// Each pressed cube gets a name of its own: a cube back from the pool keeps an old one.
+	static int pressed;
+
 	/// <summary>Touches a cube.</summary>
 	public string Touch(CubeBase cube)
 	{
-		cube.name = "Touched";
+		cube.name = "Touched" + ++pressed;
 		return Do("press " + PathOf(cube) + "\nrelease\n");
 	}
 
@@ -171,7 +174,7 @@ public sealed class InGameRun
 	public string Drag(int x, int y, int dx, int dy)
 	{
 		CubeNormal cube = Cube(x, y);
-		cube.name = "Drag" + x + "_" + y;
+		cube.name = "Drag" + ++pressed;
 		return Do("press " + PathOf(cube) + "\ndrag " + (dx * 70) + " " + (dy * 70) + "\nrelease\nwait 2\n");
 	}
 }
