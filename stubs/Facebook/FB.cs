@@ -29,7 +29,7 @@ namespace Facebook.Unity
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
-			FBCallbackRunner.Later(() => {
+			NextFrame.Later(() => {
 				isInitialized = true;
 				var myId = FBTestData.MyId;
 				isLoggedIn = !string.IsNullOrEmpty(myId) && PlayerPrefs.GetString(SessionKey) == myId;
@@ -49,7 +49,7 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
 			var granted = permissions != null ? new List<string>(permissions) : new List<string>();
-			FBCallbackRunner.Later(() => {
+			NextFrame.Later(() => {
 				FBResult result;
 				var myId = FBTestData.MyId;
 				if (!isInitialized)
@@ -93,7 +93,7 @@ namespace Facebook.Unity
 		/// </summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
-			FBCallbackRunner.Later(() => {
+			NextFrame.Later(() => {
 				var result = AnswerGraph(query, method);
 				if (callback != null)
 				{
@@ -189,7 +189,7 @@ namespace Facebook.Unity
 			var toList = to != null ? new List<string>(to) : null;
 			var filterList = filters != null ? new List<object>(filters) : new List<object>();
 			var excluded = excludeIds != null ? new List<string>(excludeIds) : new List<string>();
-			FBCallbackRunner.Later(() => {
+			NextFrame.Later(() => {
 				FBResult result;
 				if (!isLoggedIn)
 				{
@@ -265,7 +265,7 @@ namespace Facebook.Unity
 		/// </summary>
 		public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
 		{
-			FBCallbackRunner.Later(() => {
+			NextFrame.Later(() => {
 				FBResult result;
 				if (!isLoggedIn)
 				{

@@ -32,7 +32,7 @@ public static class Unibiller
 	public static void Initialise()
 	{
 		var loaded = LoadInventory();
-		UnibillRunner.Later(() => {
+		NextFrame.Later(() => {
 			UnibillState state;
 			if (loaded == null)
 			{
@@ -53,7 +53,7 @@ public static class Unibiller
 
 	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
 	{
-		UnibillRunner.Later(() => {
+		NextFrame.Later(() => {
 			if (purchasable == null)
 			{
 				Debug.LogWarning("[Unibill stand-in] purchase of nothing");

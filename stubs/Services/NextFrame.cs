@@ -1,11 +1,12 @@
-// Stand-in for the store's round trips behind Unibill: runs each answer on the next frame.
+// Stand-in for the round trips of the outside services (Facebook's dialogs and graph calls, the store): runs each
+// answer on the next frame, as their SDKs' callbacks arrive.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-internal class UnibillRunner : MonoBehaviour
+internal class NextFrame : MonoBehaviour
 {
-	static UnibillRunner instance;
+	static NextFrame instance;
 
 	readonly List<Action> pending = new List<Action>();
 
@@ -13,9 +14,9 @@ internal class UnibillRunner : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			var go = new GameObject("UnibillStandIn");
+			var go = new GameObject("ServiceStandIns");
 			DontDestroyOnLoad(go);
-			instance = go.AddComponent<UnibillRunner>();
+			instance = go.AddComponent<NextFrame>();
 		}
 		instance.pending.Add(answer);
 	}
