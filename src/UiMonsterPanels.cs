@@ -90,7 +90,8 @@ public static class UiMonsterPanels
 		tut.king = UiKit.Sprite(panel, "King", "tutorial_king").gameObject;
 		tut.dialog = UiKit.Label(tut.king, "Dialog");
 		tut.tut120 = BuildTutorialStep(panel, "Tut120", tut, "Tuto120Action");
-		tut.tut121 = BuildTutorialStep(panel, "Tut121", tut, "Tuto121Action");
+		// Step 121 is reached from step 120's Tuto121Action; its own button wakes the monster for free.
+		tut.tut121 = BuildTutorialStep(panel, "Tut121", tut, "WakeupMonsterFree");
 		tut.tut130 = BuildTutorialStep(panel, "Tut130", tut, "Tuto130Action");
 		return panel;
 	}

@@ -181,4 +181,37 @@ public class WorldMapPanelsTest
 		game.Do("tap UI Root/Common/Dialog_LackOfJewel/Container/Cancel\nwait 1\ntap " + Panels + "Panel_Coin/Container/Close\nwait 1\n");
 		Assert.False(Active("Panel_Coin"));
 	}
+
+	[Fact]
+	public void PrepareTutorialWakesTheMonsterOnStage11AndOpensTheChangeOnStage13()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		for (int i = 1; i <= 10; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
+		}
+		HStageData.save();
+		game.Restart();
+		// Stage 11 with the third monster asleep: its info, then the free wake-up.
+		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/11\nwait 4\ntap " + Panels + "Panel_Tutorial_Prepare/Tut120/button\nwait 3\n");
+		Assert.True(Active("Panel_MonsterInfo"));
+		Assert.Equal(MasterData.Message.Find("Loc_Tutorial_BoostMonster2"), Label(Panels + "Panel_Tutorial_Prepare/King/Dialog"));
+		string output = game.Do("tap " + Panels + "Panel_Tutorial_Prepare/Tut121/button\nwait 3\n");
+		Assert.True(HTutorialData.detail.finishedSt12);
+		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
+		Assert.False(Active("Panel_Tutorial_Prepare"));
+
+		// Stage 13 until the change button is clicked: the step opens the monster change.
+		HStageData.list.Add(new HStage { stageId = "ST11", areaId = "AR01", star = 3 });
+		HStageData.list.Add(new HStage { stageId = "ST12", areaId = "AR01", star = 3 });
+		HStageData.save();
+		game.Restart();
+		output += game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/13\nwait 4\ntap " + Panels + "Panel_Tutorial_Prepare/Tut130/button\nwait 3\n");
+		Assert.True(Active("Panel_MonsterChange"));
+		Assert.False(Active("Panel_Tutorial_Prepare"));
+		Assert.Equal(1, PlayerPrefsUI.Player_ClickedChangeButton);
+		Assert.DoesNotContain("error", output);
+	}
 }
