@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -81,7 +80,7 @@ namespace Facebook.Unity
 
 		static Dictionary<string, object> Load()
 		{
-			var path = FindFile();
+			var path = DataFile.Find("Facebook", FileName);
 			if (path == null)
 			{
 				Debug.LogWarning("[Facebook stand-in] " + FileName + " not found: no profile, no friends");
@@ -94,31 +93,6 @@ namespace Facebook.Unity
 				return new Dictionary<string, object>();
 			}
 			return parsed;
-		}
-
-		/// <summary>
-		/// Looks beside the program, then beside this assembly, in a Facebook folder or at the top.
-		/// </summary>
-		static string FindFile()
-		{
-			var folders = new List<string>();
-			folders.Add(AppDomain.CurrentDomain.BaseDirectory);
-			var location = Assembly.GetExecutingAssembly().Location;
-			if (!string.IsNullOrEmpty(location))
-			{
-				folders.Add(Path.GetDirectoryName(location));
-			}
-			foreach (var folder in folders)
-			{
-				foreach (var candidate in new[] { Path.Combine(Path.Combine(folder, "Facebook"), FileName), Path.Combine(folder, FileName) })
-				{
-					if (File.Exists(candidate))
-					{
-						return candidate;
-					}
-				}
-			}
-			return null;
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 public static class Unibiller
@@ -121,7 +120,7 @@ public static class Unibiller
 	/// </summary>
 	static List<PurchasableItem> LoadInventory()
 	{
-		var path = FindFile();
+		var path = DataFile.Find("Unibill", InventoryFileName);
 		if (path == null)
 		{
 			Debug.LogWarning("[Unibill stand-in] " + InventoryFileName + " not found");
@@ -155,27 +154,5 @@ public static class Unibiller
 	static string Text(Dictionary<string, object> item, string key)
 	{
 		return item.ContainsKey(key) && item[key] != null ? item[key].ToString() : string.Empty;
-	}
-
-	static string FindFile()
-	{
-		var folders = new List<string>();
-		folders.Add(AppDomain.CurrentDomain.BaseDirectory);
-		var location = Assembly.GetExecutingAssembly().Location;
-		if (!string.IsNullOrEmpty(location))
-		{
-			folders.Add(Path.GetDirectoryName(location));
-		}
-		foreach (var folder in folders)
-		{
-			foreach (var candidate in new[] { Path.Combine(Path.Combine(folder, "Unibill"), InventoryFileName), Path.Combine(folder, InventoryFileName) })
-			{
-				if (File.Exists(candidate))
-				{
-					return candidate;
-				}
-			}
-		}
-		return null;
 	}
 }
