@@ -61,6 +61,25 @@ public class WorldMapPanelsTest
 		Assert.DoesNotContain("error", output);
 	}
 
+	// Online the hearts taken go to the server, so its next answers keep them.
+	[Fact]
+	public void OnlineHeartsTakenFromTheMailBoxStayAfterTheServerAnswers()
+	{
+		var game = Offline();
+		HUserData.offlineStageStart();
+		HUserData.offlineStageStart();
+		game.Restart();
+		game.Do("wait 3\n");
+		Assert.Equal(3, HUserData.detail.heart);
+		HMessageData.list.Clear();
+		HMessageData.list = new List<HMessage> { new HMessage { messageType = HMessageType.COMPENSATION_HEART, messageId = "Loc_Reward_Serial", number = 2 } };
+		game.Do("tap UI Root/Top/Mail\nwait 1\ntap " + Panels + "Panel_MailBox/Container/ScrollView/Grid/Container_Mail(Clone)/Get\nwait 2\n");
+		Assert.Equal(5, HUserData.detail.heart);
+		game.Restart();
+		game.Do("wait 3\n");
+		Assert.Equal(5, HUserData.detail.heart);
+	}
+
 	[Fact]
 	public void DailyBonusGivesItsPrizeOnceAndRefusesASecondTimeThatDay()
 	{

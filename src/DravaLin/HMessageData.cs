@@ -102,10 +102,17 @@ namespace DravaLin
 				result.successful = false;
 				result.status = HResultStatus.Error;
 			}
-			if (completed != null)
+			if (completed == null)
 			{
-				completed(result);
+				return;
 			}
+			// Online, the hearts taken go to the server before the caller asks it for the user again.
+			if (result.successful && !HUserData.detail.saved && HUtil.Onlined)
+			{
+				HUserData.Sync(() => completed(result));
+				return;
+			}
+			completed(result);
 		}
 
 		private static void Take(HMessage message)
@@ -136,7 +143,7 @@ namespace DravaLin
 					Debug.Log("helped " + message.fromFbId + " open area " + message.areaId);
 					break;
 			}
-			// Kept as unsent so the next sync tells the server.
+			// Kept as unsent so the sync tells the server.
 			HUserData.detail.saved = false;
 		}
 
