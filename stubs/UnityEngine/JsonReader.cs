@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
+// MiniJSON's stand-in reads with this reader too.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Plugins")]
+
 namespace UnityEngine
 {
 	internal sealed class JsonReader
@@ -174,6 +177,7 @@ namespace UnityEngine
 				char e = text[pos++];
 				switch (e)
 				{
+					case '"': case '\\': case '/': sb.Append(e); break;
 					case 'n': sb.Append('\n'); break;
 					case 't': sb.Append('\t'); break;
 					case 'r': sb.Append('\r'); break;
@@ -187,7 +191,7 @@ namespace UnityEngine
 						sb.Append((char)int.Parse(text.Substring(pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
 						pos += 4;
 						break;
-					default: sb.Append(e); break;
+					default: throw Error("bad escape \\" + e);
 				}
 			}
 		}
