@@ -6,11 +6,16 @@
 //   drag DX DY           the finger moves by that offset (OnMouseDrag, NGUI's OnDrag)
 //   release [PATH]       the finger lifts, over PATH if named (OnMouseUp, NGUI's OnPress(false) and OnClick)
 //   wait SECONDS         lets simulated seconds pass
-//   print [PATH]         prints the hierarchy with each label's text and each sprite's name
+//   back                 the device's back key (KeyCode.Escape) goes down and up
+//   print [PATH]         prints the hierarchy with each label's text, each sprite's name and each object's position
 //   quit
+// A path step "Name#N" is the N-th (from 1) of the same-named objects there, as print numbers them, so each of
+// several same-named objects (every cube on the board) can be pressed; a numbered first step counts the scene's roots.
 // A finger's move is seen by Input from the next frame, so each one lets a frame pass before its messages.
 // With no more input it runs frames in real time until the game quits.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -130,6 +135,12 @@ public static class Player
 		case "wait":
 			Engine.Run(float.Parse(rest));
 			break;
+		case "back":
+			Engine.SetKey(KeyCode.Escape, true);
+			Engine.Step();
+			Engine.SetKey(KeyCode.Escape, false);
+			Engine.Step();
+			break;
 		case "print":
 			if (rest.Length > 0)
 			{
@@ -155,7 +166,7 @@ public static class Player
 
 	static GameObject Require(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = path.IndexOf('#') < 0 ? GameObject.Find(path) : FindNumbered(path.Trim('/').Split('/'));
 		if (go == null)
 		{
 			throw new ArgumentException("no active object at " + path);
@@ -163,10 +174,73 @@ public static class Player
 		return go;
 	}
 
+	// The steps before the first numbered one are found as GameObject.Find finds them; an unnumbered step after it
+	// takes the first active object of that name.
+	static GameObject FindNumbered(string[] steps)
+	{
+		int first = Array.FindIndex(steps, s => s.IndexOf('#') >= 0);
+		IEnumerable level = Roots();
+		if (first > 0)
+		{
+			GameObject start = GameObject.Find(string.Join("/", steps, 0, first));
+			if (start == null)
+			{
+				return null;
+			}
+			level = start.transform;
+		}
+		Transform found = null;
+		for (int i = first; i < steps.Length; i++)
+		{
+			int mark = steps[i].LastIndexOf('#');
+			string name = mark < 0 ? steps[i] : steps[i].Substring(0, mark);
+			int number = mark < 0 ? 0 : int.Parse(steps[i].Substring(mark + 1));
+			found = null;
+			foreach (Transform t in level)
+			{
+				if (t.name == name && (number == 0 ? t.gameObject.activeSelf : --number == 0))
+				{
+					found = t;
+					break;
+				}
+			}
+			if (found == null)
+			{
+				return null;
+			}
+			level = found;
+		}
+		return found.gameObject.activeInHierarchy ? found.gameObject : null;
+	}
+
+	static List<Transform> Roots()
+	{
+		List<Transform> roots = new List<Transform>();
+		foreach (GameObject root in Engine.RootObjects())
+		{
+			roots.Add(root.transform);
+		}
+		return roots;
+	}
+
 	static void Print(Transform t, int depth, TextWriter output)
 	{
 		StringBuilder line = new StringBuilder();
 		line.Append(' ', depth * 2).Append(t.name);
+		int number = 0;
+		int count = 0;
+		foreach (Transform sibling in t.parent != null ? (IEnumerable)t.parent : Roots())
+		{
+			if (sibling.name == t.name)
+			{
+				count++;
+				number = sibling == t ? count : number;
+			}
+		}
+		if (count > 1)
+		{
+			line.Append('#').Append(number);
+		}
 		if (!t.gameObject.activeSelf)
 		{
 			line.Append(" (inactive)");
@@ -191,6 +265,7 @@ public static class Player
 		{
 			line.Append(" [text \"").Append(text.text).Append("\"]");
 		}
+		line.Append(" at (").Append(t.position.x.ToString("0.#")).Append(", ").Append(t.position.y.ToString("0.#")).Append(")");
 		output.WriteLine(line.ToString());
 		foreach (Transform child in t)
 		{
