@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using DravaLin;
 
 /// <summary>
@@ -18,7 +19,7 @@ public class InitUI : MonoBehaviour
 
 	/// <summary>
 	/// Set by the in-game scene before it returns here: whether it comes from a result, and whether
-	/// that result was a win. StageLineManager leaves the newest line gray after a win.
+	/// that result was a win. StageLineManager leaves the newest line gray after a win, for PlayResult.
 	/// </summary>
 	public static bool isExistResult;
 	public static bool isWin;
@@ -55,6 +56,10 @@ public class InitUI : MonoBehaviour
 			StageManager.instance.Set(StageManager.MapNumberEnum.first);
 		}
 		StageLineManager.instance.Set(isExistResult, isWin);
+		if (isExistResult && isWin)
+		{
+			StartCoroutine(PlayResult());
+		}
 		isExistResult = false;
 		isWin = false;
 		Panel_Map.instance.SetPosition(stageNum);
@@ -76,6 +81,32 @@ public class InitUI : MonoBehaviour
 		if (FacebookManager.IsLoggedIn)
 		{
 			PanelController.Instance.OpenFirstFBConnected();
+		}
+	}
+
+	/// <summary>
+	/// After a win the newest line turns orange, then the next stage unlocks and is selected, as the
+	/// gate panels open a stage. The line is drawn only on the map half shown.
+	/// </summary>
+	IEnumerator PlayResult()
+	{
+		int top = StageManager.instance.GetTopStageNumber();
+		int next = StageManager.instance.GetNextTopStageNumber();
+		Transform line = StageManager.instance.stageList[top - 1].FindChild("StagelinePrefab(Clone)");
+		if (line == null)
+		{
+			yield break;
+		}
+		yield return new WaitForSeconds(0.5f);
+		StageLine stageLine = line.GetComponent<StageLine>();
+		stageLine.ColorToOrange();
+		stageLine.StretchLine(0, line.GetComponent<UISprite>().width, null, null);
+		yield return new WaitForSeconds(1.2f);
+		// The last stage of a closed area opens nothing; its gate does.
+		if (next != top)
+		{
+			StageManager.instance.stageList[next - 1].GetComponent<Stage>().UnlockStage();
+			StageManager.instance.MoveSelectedEffectUsingStageNumber(next);
 		}
 	}
 

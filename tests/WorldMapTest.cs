@@ -73,6 +73,24 @@ public class WorldMapTest
 		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/180"));
 	}
 
+	[Fact]
+	public void AfterAWinTheNewestLineTurnsOrangeAndTheNextStageOpensAndIsSelected()
+	{
+		var run = new InGameRun("ST01");
+		run.WaitForInput();
+		EventChannel.SendNotification(InGameEvent.End);
+		EventChannel.SendNotification(InGameEvent.UserWin);
+		for (int i = 0; i < 30 && InGame.result == null; i++)
+		{
+			run.Do("wait 1\n");
+		}
+		string map = run.Do("wait 2\ntap UI Root/ResultWindow/BackToMap\nwait 0.5\nprint " + Stages + "Area01\n");
+		Assert.Contains("StagelinePrefab(Clone) [sprite map_line_OFF]\n  2 [sprite button_stage_noplay]", map);
+		map = run.Do("wait 2\nprint " + Stages + "Area01\n");
+		Assert.Contains("StagelinePrefab(Clone) [sprite map_line]\n  2 [sprite button_stage_star0]\n    Label [label \"2\"]\n    StagelinePrefab(Clone) [sprite map_line_OFF]\n    SelectedEffect", map);
+		Assert.Contains("STAGE 2", run.Do("tap " + Stages + "Area01/2\nwait 2\nprint UI Root/Panels/Panel_Prepare/Top/StageNumber\n"));
+	}
+
 	// Saves the hearts and when the one now coming back started, secondsAgo before now.
 	static void SaveHearts(int heart, int secondsAgo)
 	{

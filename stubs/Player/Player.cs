@@ -7,10 +7,11 @@
 //   release [PATH]       the finger lifts, over PATH if named (OnMouseUp, NGUI's OnPress(false) and OnClick)
 //   wait SECONDS         lets simulated seconds pass
 //   back                 the device's back key (KeyCode.Escape) goes down and up
-//   print [PATH]         prints the hierarchy with each label's text, each sprite's name and each object's position
+//   print [PATH]         prints the hierarchy with each label's text and each sprite's name
 //   quit
-// A path step "Name#N" is the N-th (from 1) of the same-named objects there, as print numbers them, so each of
-// several same-named objects (every cube on the board) can be pressed; a numbered first step counts the scene's roots.
+// Where several objects there share a name, print numbers them and shows each one's position; a path step "Name#N"
+// is the N-th of them (from 1), so each one (every cube on the board) can be pressed. A numbered first step counts
+// the scene's roots.
 // A finger's move is seen by Input from the next frame, so each one lets a frame pass before its messages.
 // With no more input it runs frames in real time until the game quits.
 using System;
@@ -265,7 +266,10 @@ public static class Player
 		{
 			line.Append(" [text \"").Append(text.text).Append("\"]");
 		}
-		line.Append(" at (").Append(t.position.x.ToString("0.#")).Append(", ").Append(t.position.y.ToString("0.#")).Append(")");
+		if (count > 1)
+		{
+			line.Append(" at (").Append(t.position.x.ToString("0.#")).Append(", ").Append(t.position.y.ToString("0.#")).Append(")");
+		}
 		output.WriteLine(line.ToString());
 		foreach (Transform child in t)
 		{
