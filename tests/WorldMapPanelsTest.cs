@@ -80,6 +80,37 @@ public class WorldMapPanelsTest
 		Assert.Equal(5, HUserData.detail.heart);
 	}
 
+	// Online the server keeps each gift until it is taken, credits it from its own record, and refuses it again.
+	[Fact]
+	public void OnlineMailIsTakenOnTheServerKeptAfterARelaunchAndRefusedASecondTime()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HAdvancedRegistrationData.Initialize();
+		HAdvancedRegistrationData.Send(null, "MAILCOIN");
+		HAdvancedRegistrationData.Send(null, "MAILRUBY");
+		game.Do("wait 2\n");
+		int coin = HUserData.detail.coin, ruby = HUserData.detail.ruby;
+		var taken = HMessageData.list.Find(m => m.messageType == HMessageType.COMPENSATION_COIN);
+		Assert.Equal(2, HMessageData.list.Count);
+		game.Do("tap UI Root/Top/Mail\nwait 1\ntap " + Panels + "Panel_MailBox/Container/GetAll\nwait 2\n");
+		Assert.Equal(coin + 500, HUserData.detail.coin);
+		Assert.Equal(ruby + 300, HUserData.detail.ruby);
+		Assert.Empty(HMessageData.list);
+
+		game.Restart();
+		game.Do("wait 3\n");
+		Assert.Equal(coin + 500, HUserData.detail.coin);
+		Assert.Equal(ruby + 300, HUserData.detail.ruby);
+		HResult again = null;
+		HMessageData.list = new List<HMessage> { taken };
+		HMessageData.Receive(r => again = r, taken);
+		game.Do("wait 2\n");
+		Assert.False(again.successful);
+		Assert.Equal(coin + 500, HUserData.detail.coin);
+		Assert.Single(HMessageData.list);
+	}
+
 	[Fact]
 	public void DailyBonusGivesItsPrizeOnceAndRefusesASecondTimeThatDay()
 	{

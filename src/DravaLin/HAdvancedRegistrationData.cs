@@ -29,6 +29,7 @@ public class HAdvancedRegistrationData : Singleton<HAdvancedRegistrationData>
 			WWWForm parameter = new WWWForm();
 
 				Dictionary<string, object> param = new Dictionary<string, object> ();
+				param.Add ("userId", HUserData.GetId ());
 				param.Add ("serialCode", serialCode);
 
 				parameter.AddField ("inputparam", MiniJSON.Json.Serialize (param));

@@ -2,13 +2,17 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
+using MiniJSON;
+using Teltetor.WWW;
+using Teltetor.Services.Network.Json;
 
 namespace DravaLin
 {
 	/// <summary>
 	/// The mailbox, kept in PlayerPrefs. The server hands each message over once (in the answers
-	/// of recovery_heart and send_serial); from then on it lives here until the player takes it,
-	/// and taking it adds its gift to the user data.
+	/// of recovery_heart, send_serial and receive_message) and keeps it until the player takes it
+	/// there, which adds its gift to the user the server keeps. Offline, and for messages made on
+	/// the device, taking one adds its gift to the user data here.
 	/// </summary>
 	public class HMessageData : Singleton<HMessageData>
 	{
@@ -75,9 +79,74 @@ namespace DravaLin
 
 		/// <summary>
 		/// Takes the given messages: gifts go into the user data, friends' requests are answered.
-		/// An empty selection takes nothing and leaves the list as it is.
+		/// Online, the messages the server handed over are taken there first, and its answer
+		/// brings the user and the messages not yet handed over; an empty selection takes nothing
+		/// and only does that.
 		/// </summary>
 		public static void ReceiveSelect(Action<HResult> completed, List<HMessage> selection)
+		{
+			if (!HUtil.Onlined)
+			{
+				TakeHere(completed, selection);
+				return;
+			}
+			var result = new HResult();
+			result.successful = false;
+			var handed = selection.FindAll(m => m.messageNo > 0);
+			var made = selection.FindAll(m => m.messageNo <= 0);
+
+			Http http = new Http();
+			WWWForm wwwForm = new WWWForm();
+
+			var inputParams = new Dictionary<string, object>();
+			inputParams.Add("userId", HUserData.GetId());
+			inputParams.Add("messageNos", handed.ConvertAll(m => m.messageNo));
+			wwwForm.AddField("inputparam", Json.Serialize(inputParams));
+
+			string url = HRequestParam.GetUrl() + "receive_message.php";
+			http.POST(url, wwwForm, delegate(HttpResponse response)
+				{
+					try
+					{
+						Debug.Log(response.Text);
+						HJsonWrapperCommon _param = JsonMapper.ToObject<HJsonWrapperCommon>( response.Text );
+						if( (int)_param.serverStatus == (int)ServerStatusType.Normal ) {
+							foreach (HMessage message in handed)
+							{
+								list.Remove(message);
+								Answer(message);
+							}
+							if( _param.user != null ) {
+								HUserData.detail = _param.user;
+								HUserData.save ();
+							}
+							list = _param.message;
+							TakeHere(completed, made);
+							return;
+						}
+						if (completed != null)
+						{
+							completed(result);
+						}
+					}
+					catch(Exception e)
+					{
+						Debug.LogError(e);
+					}
+				}, delegate(HttpResponse errorResponse) {
+					if (completed != null)
+					{
+						completed(result);
+					}
+				}
+			);
+		}
+
+		/// <summary>
+		/// Takes the messages on the device. An empty selection takes nothing and leaves the list
+		/// as it is.
+		/// </summary>
+		private static void TakeHere(Action<HResult> completed, List<HMessage> selection)
 		{
 			var result = new HResult();
 			try
@@ -131,6 +200,21 @@ namespace DravaLin
 				case HMessageType.COMPENSATION_COIN:
 					HUserData.detail.coin += number;
 					break;
+				default:
+					Answer(message);
+					break;
+			}
+			// Kept as unsent so the sync tells the server.
+			HUserData.detail.saved = false;
+		}
+
+		/// <summary>
+		/// Answers a friend's request that the player took.
+		/// </summary>
+		private static void Answer(HMessage message)
+		{
+			switch (message.messageType)
+			{
 				case HMessageType.GIVE_HEART:
 					// A friend asked for a heart: taking the request sends one back.
 					var heart = new HMessage();
@@ -143,8 +227,6 @@ namespace DravaLin
 					Debug.Log("helped " + message.fromFbId + " open area " + message.areaId);
 					break;
 			}
-			// Kept as unsent so the sync tells the server.
-			HUserData.detail.saved = false;
 		}
 
 		/// <summary>

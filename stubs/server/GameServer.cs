@@ -13,6 +13,12 @@ namespace GameServerStandIn
 		const int StatusCheckError = 2;
 		const int OpenTypeRuby = 1;
 
+		const int MessageHeart = 1;
+		const int MessageCompensationRuby = 4;
+		const int MessageCompensationCoin = 5;
+		const int MessageCompensationHeart = 6;
+		const int MessageShare = 7;
+
 		const int PaymentCredited = 0;
 		const int PaymentRefused = 1;
 		const int PaymentAlreadyCredited = 2;
@@ -75,6 +81,7 @@ namespace GameServerStandIn
 				{ "open_area.php", OpenArea },
 				{ "wakeup_tutorial.php", WakeupTutorial },
 				{ "send_serial.php", SendSerial },
+				{ "receive_message.php", ReceiveMessage },
 				{ "get_friend_info.php", GetFriendInfo },
 				{ "update_in_app_payment.php", UpdateInAppPayment },
 			};
@@ -234,24 +241,41 @@ namespace GameServerStandIn
 		static Dictionary<string, object> MessageJson(MessageRecord message)
 		{
 			return new Dictionary<string, object> {
+				{ "messageNo", message.messageNo },
 				{ "messageType", message.messageType },
 				{ "messageId", message.messageId },
 				{ "number", message.number },
+				{ "fromFbId", message.fromFbId },
+				{ "toFbId", message.toFbId },
+				{ "areaId", message.areaId },
 			};
 		}
 
 		/// <summary>
-		/// Hands the waiting messages over: from now on the game keeps them.
+		/// The messages not yet handed over; from now on the game keeps them in its mail box too,
+		/// and the server keeps them until they are taken.
 		/// </summary>
 		static List<object> HandOverMessages(User user)
 		{
 			var list = new List<object>();
 			foreach (var message in user.messages)
 			{
-				list.Add(MessageJson(message));
+				if (!message.handedOver)
+				{
+					message.handedOver = true;
+					list.Add(MessageJson(message));
+				}
 			}
-			user.messages.Clear();
 			return list;
+		}
+
+		/// <summary>
+		/// Keeps a new message for the user, numbered.
+		/// </summary>
+		void KeepMessage(User user, MessageRecord message)
+		{
+			message.messageNo = state.nextMessageNo++;
+			user.messages.Add(message);
 		}
 
 		Dictionary<string, object> UserAnswer(int status, User user, DateTime now)
@@ -586,14 +610,19 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A serial code, good once, answers with its gift as a message. resultStatus is 0 when
-		/// accepted, 1 for an unknown code, 2 for a used one.
+		/// A serial code, good once, keeps its gift as a message for the user and hands it over.
+		/// resultStatus is 0 when accepted, 1 for an unknown code, 2 for a used one.
 		/// </summary>
 		Dictionary<string, object> SendSerial(Dictionary<string, string> form)
 		{
-			string code = GetString(Input(form, "inputparam"), "serialCode") ?? string.Empty;
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			string code = GetString(input, "serialCode") ?? string.Empty;
 			var answer = Answer(StatusOK);
-			var messages = new List<object>();
 			int result = 0;
 			JsonData serial;
 			if (!serials.TryGetValue(code, out serial))
@@ -607,15 +636,77 @@ namespace GameServerStandIn
 			else
 			{
 				state.usedSerials.Add(code);
-				messages.Add(MessageJson(new MessageRecord {
+				KeepMessage(user, new MessageRecord {
 					messageType = (int)serial["messageType"],
 					messageId = (string)serial["messageId"],
 					number = (int)serial["number"],
-				}));
+				});
 			}
 			answer["serial"] = new Dictionary<string, object> { { "serialCode", code }, { "resultStatus", result } };
-			answer["message"] = messages;
+			answer["message"] = HandOverMessages(user);
 			return answer;
+		}
+
+		/// <summary>
+		/// Takes the user's kept messages named by messageNos: each one's gift goes to the user and
+		/// the message is gone. A number that is not among them refuses the lot. The answer hands
+		/// over the messages not yet handed over.
+		/// </summary>
+		Dictionary<string, object> ReceiveMessage(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var taken = new List<MessageRecord>();
+			var numbers = Field(input, "messageNos");
+			if (numbers != null && numbers.IsArray)
+			{
+				foreach (JsonData number in (IList)numbers)
+				{
+					var message = user.messages.Find(m => m.messageNo.ToString() == number.ToString());
+					if (message == null || taken.Contains(message))
+					{
+						return UserAnswer(StatusError, user, now);
+					}
+					taken.Add(message);
+				}
+			}
+			user.RecoverHearts(now);
+			foreach (var message in taken)
+			{
+				TakeMessage(user, message);
+				user.messages.Remove(message);
+			}
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["message"] = HandOverMessages(user);
+			return answer;
+		}
+
+		/// <summary>
+		/// What taking a message does on the server: a gift is added to the taker. A friend's
+		/// request for a heart is answered by the game, which sends one back.
+		/// </summary>
+		void TakeMessage(User taker, MessageRecord message)
+		{
+			int number = message.number > 0 ? message.number : 1;
+			switch (message.messageType)
+			{
+				case MessageHeart:
+				case MessageShare:
+				case MessageCompensationHeart:
+					taker.heart += number;
+					break;
+				case MessageCompensationRuby:
+					taker.ruby += number;
+					break;
+				case MessageCompensationCoin:
+					taker.coin += number;
+					break;
+			}
 		}
 
 		/// <summary>

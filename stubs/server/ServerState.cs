@@ -21,6 +21,7 @@ namespace GameServerStandIn
 	public class ServerState
 	{
 		public int nextUserId = 1;
+		public int nextMessageNo = 1;
 		public List<User> users = new List<User>();
 		public List<string> usedSerials = new List<string>();
 		public List<PaymentRecord> payments = new List<PaymentRecord>();

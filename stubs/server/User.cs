@@ -21,9 +21,20 @@ namespace GameServerStandIn
 
 	public class MessageRecord
 	{
+		/// <summary>
+		/// Unique on the server; the game names the message by it when taking it.
+		/// </summary>
+		public int messageNo;
 		public int messageType;
 		public string messageId;
 		public int number;
+		public string fromFbId;
+		public string toFbId;
+		public string areaId;
+		/// <summary>
+		/// Already sent to the game, which keeps it in its mail box until taken.
+		/// </summary>
+		public bool handedOver;
 	}
 
 	public class User
@@ -56,7 +67,7 @@ namespace GameServerStandIn
 		public List<StageRecord> stages = new List<StageRecord>();
 		public List<AreaRecord> areas = new List<AreaRecord>();
 		/// <summary>
-		/// Messages not yet handed to the game.
+		/// Messages kept until the player takes them.
 		/// </summary>
 		public List<MessageRecord> messages = new List<MessageRecord>();
 		/// <summary>
