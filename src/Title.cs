@@ -3,7 +3,7 @@ using DravaLin;
 
 /// <summary>
 /// The start: checks the connection, registers on the first launch and verifies, loads the player's saved data,
-/// syncs what offline play left unsent, and goes on to the world map. Without the server it goes on offline.
+/// syncs what offline play left unsent, takes the day's bonus from the server, and goes on to the world map. Without the server it goes on offline.
 /// </summary>
 public class Title : MonoBehaviour
 {
@@ -29,7 +29,7 @@ public class Title : MonoBehaviour
 	void OnVerified()
 	{
 		LoadSavedData();
-		HUserData.Sync(() => HStageData.Sync(() => HUserData.Recovery(GoToMap)));
+		HUserData.Sync(() => HStageData.Sync(() => HUserData.Recovery(result => HBonusData.Load(GoToMap))));
 	}
 
 	static void GoToMap(HResult result)

@@ -142,8 +142,8 @@ public static class UiMenuPanels
 	}
 
 	/// <summary>
-	/// The buy panel's OK: the row's count of coins for its price in rubies. Short of rubies, the
-	/// panel closes and the lack-of-rubies dialog offers the shop.
+	/// The buy panel's OK: the row's count of coins for its price in rubies, bought through the
+	/// server online. Short of rubies, the panel closes and the lack-of-rubies dialog offers the shop.
 	/// </summary>
 	static void BuyCoin(Panel_Buy_Coin panel)
 	{
@@ -155,13 +155,26 @@ public static class UiMenuPanels
 			Common.DialogLackOfJewel.Show(PanelController.Instance.OpenShopPanel, null, null);
 			return;
 		}
+		if (DravaLin.HUtil.Onlined)
+		{
+			DravaLin.HUserData.BuyCoin(BoughtCoin, coinOnOffer.itemID);
+			return;
+		}
 		DravaLin.HUserData.detail.ruby -= price;
 		DravaLin.HUserData.detail.coin += count;
 		DravaLin.HUserData.detail.saved = false;
 		DravaLin.HUserData.save();
+		BoughtCoin(new DravaLin.HResult());
+	}
+
+	static void BoughtCoin(DravaLin.HResult result)
+	{
 		Ruby.instance.RefreshRuby();
 		Coin.instance.RefreshCoin();
-		Coin.instance.MakeEffectAndSound();
+		if (result.successful)
+		{
+			Coin.instance.MakeEffectAndSound();
+		}
 	}
 
 	public static GameObject BuildBuyCoin(GameObject panels)

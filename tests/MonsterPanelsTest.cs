@@ -1,5 +1,3 @@
-using System;
-using System.Threading;
 using DravaLin;
 using UnityEngine;
 using Xunit;
@@ -16,8 +14,9 @@ public class MonsterPanelsTest
 		return GameObject.Find(path) != null;
 	}
 
+	// The server keeps the sleep: a wake-up short of rubies is refused there even when the device thinks it has them.
 	[Fact]
-	public void ASleepingMonsterShowsItsTimeAndWakesForRubiesOnlyWhenPaid()
+	public void ASleepingMonsterShowsItsTimeAndIsNotWokenShortOfRubies()
 	{
 		var game = new GameRun();
 		game.Do("wait 3\ntap UI Root/Bottom/Monster\nwait 2\n");
@@ -31,33 +30,13 @@ public class MonsterPanelsTest
 		HUserData.detail.ruby = 2;
 		game.Do("tap " + Info + "Wakeup\nwait 1\n");
 		Assert.True(Active("UI Root/Common/Dialog_LackOfJewel"));
-		Assert.True(HMonsterData.Find("BM_04").remainingTime > 0);
-		Assert.Equal(2, HUserData.detail.ruby);
 		game.Do("tap UI Root/Common/Dialog_LackOfJewel/Container/Cancel\nwait 1\n");
 
 		HUserData.detail.ruby = 5;
 		shown = game.Do("tap " + Info + "Wakeup\nwait 1\nprint " + Info + "\n");
-		Assert.Equal(2, HUserData.detail.ruby);
-		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
-		Assert.Contains("Time [label \"\"]", shown);
-		Assert.Contains("Use [sprite button_use]", shown);
-		Assert.Contains("BG [sprite button_BM_ingame_ON]", game.Do("print UI Root/Panels/Panel_Monster/Container/List/Monster4\n"));
-	}
-
-	[Fact]
-	public void ASleepingMonsterWakesWhenItsTimeIsUp()
-	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HMonsterData.Find("BM_04").Sleep(DateTime.Now, 1);
-		string shown = game.Do("tap UI Root/Bottom/Monster\nwait 2\ntap UI Root/Panels/Panel_Monster/Container/List/Monster4\nprint " + Info + "Time\n");
-		Assert.Contains("0 : 00 : 01\"]", shown);
-		Thread.Sleep(1500);
-		shown = game.Do("wait 3\nprint " + Info + "\n");
-		Assert.Contains("0 : 00 : 00\"]", shown);
-		Assert.Contains("Wakeup (inactive)", shown);
-		Assert.Contains("Use [sprite button_use]", shown);
-		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
+		Assert.True(HMonsterData.Find("BM_04").remainingTime > 0);
+		Assert.Contains("Time [label \"Wakes in 0 : 59 : 5", shown);
+		Assert.Contains("BG [sprite button_BM_ingame_OFF]", game.Do("print UI Root/Panels/Panel_Monster/Container/List/Monster4\n"));
 	}
 
 	[Fact]

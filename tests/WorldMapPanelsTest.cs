@@ -61,7 +61,7 @@ public class WorldMapPanelsTest
 		Assert.DoesNotContain("error", output);
 	}
 
-	// Online the hearts taken go to the server, so its next answers keep them.
+	// Online the hearts of a message made on the device (as a share's) go to the server by the sync, so its next answers keep them.
 	[Fact]
 	public void OnlineHeartsTakenFromTheMailBoxStayAfterTheServerAnswers()
 	{
@@ -80,53 +80,65 @@ public class WorldMapPanelsTest
 		Assert.Equal(5, HUserData.detail.heart);
 	}
 
-	// Online the server keeps each gift until it is taken, credits it from its own record, and refuses it again.
+	// Online the server keeps each gift until it is taken and credits it from its own record; coins bought and a
+	// monster woken with the rubies are charged there. All stays after a relaunch; what the server refuses changes nothing.
 	[Fact]
-	public void OnlineMailIsTakenOnTheServerKeptAfterARelaunchAndRefusedASecondTime()
+	public void OnlineMailCoinsAndAWakeUpGoThroughTheServerAndStayAfterARelaunch()
 	{
 		var game = new GameRun();
 		game.Do("wait 3\n");
+		// The device thinks it has rubies; the server knows the new player has none.
+		HResult bought = null, woken = null, again = null;
+		HUserData.detail.ruby = 500;
+		HUserData.BuyCoin(r => bought = r, "1");
+		HMonsterData.WakeUpMonster(r => woken = r, "BM_04");
 		HAdvancedRegistrationData.Initialize();
 		HAdvancedRegistrationData.Send(null, "MAILCOIN");
 		HAdvancedRegistrationData.Send(null, "MAILRUBY");
 		game.Do("wait 2\n");
-		int coin = HUserData.detail.coin, ruby = HUserData.detail.ruby;
+		Assert.False(bought.successful || woken.successful);
 		var taken = HMessageData.list.Find(m => m.messageType == HMessageType.COMPENSATION_COIN);
 		Assert.Equal(2, HMessageData.list.Count);
-		game.Do("tap UI Root/Top/Mail\nwait 1\ntap " + Panels + "Panel_MailBox/Container/GetAll\nwait 2\n");
-		Assert.Equal(coin + 500, HUserData.detail.coin);
-		Assert.Equal(ruby + 300, HUserData.detail.ruby);
+		game.Do("tap UI Root/Top/Mail\nwait 1\ntap " + Panels + "Panel_MailBox/Container/GetAll\nwait 2\ntap " + Panels + "Panel_MailBox/Container/Close\nwait 1\n");
+		Assert.Equal(500, HUserData.detail.coin);
+		Assert.Equal(300, HUserData.detail.ruby);
 		Assert.Empty(HMessageData.list);
+
+		game.Do("tap UI Root/Top/Coin/Plus\nwait 1\ntap " + Panels + "Panel_Coin/Container/ScrollContent/Group/Item1\nwait 1\ntap " + Panels + "Panel_Buy_Coin/Container/OK\nwait 1\n");
+		Assert.Equal("200", Label("UI Root/Top/Ruby/Count"));
+		game.Do("tap " + Panels + "Panel_Coin/Container/Close\nwait 1\ntap UI Root/Bottom/Monster\nwait 2\ntap UI Root/Panels/Panel_Monster/Container/List/Monster4\nwait 1\ntap UI Root/Panels/Panel_MonsterInfo/Container/Wakeup\nwait 1\n");
+		Assert.Equal(197, HUserData.detail.ruby);
 
 		game.Restart();
 		game.Do("wait 3\n");
-		Assert.Equal(coin + 500, HUserData.detail.coin);
-		Assert.Equal(ruby + 300, HUserData.detail.ruby);
-		HResult again = null;
+		Assert.Equal(501, HUserData.detail.coin);
+		Assert.Equal(197, HUserData.detail.ruby);
 		HMessageData.list = new List<HMessage> { taken };
 		HMessageData.Receive(r => again = r, taken);
+		HMonsterData.RecoveryMonster(null);
 		game.Do("wait 2\n");
 		Assert.False(again.successful);
-		Assert.Equal(coin + 500, HUserData.detail.coin);
+		Assert.Equal(501, HUserData.detail.coin);
 		Assert.Single(HMessageData.list);
+		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
 	}
 
+	// The day's slot and prize come from the server, which gives the prize once that day.
 	[Fact]
-	public void DailyBonusGivesItsPrizeOnceAndRefusesASecondTimeThatDay()
+	public void DailyBonusGivesTheServersPrizeOnceAndRefusesASecondTimeThatDay()
 	{
 		var game = new GameRun();
-		HBonusData.Initialize();
 		// The opening story shows first; closing it brings the day's roulette.
 		game.Do("wait 3\ntap " + Panels + "Panel_StartTut/Container/Skip\nwait 1\n");
 		Assert.True(Active("Panel_Daily"));
 		int coin = HUserData.detail.coin, ruby = HUserData.detail.ruby;
-		string prize = HBonusData.detail.itemIcon;
+		HBonus prize = HBonusData.detail;
 		string shown = game.Do("tap " + Panels + "Panel_Daily/Container/Start\nwait 1\ntap " + Panels + "Panel_Daily/Container/Stop\nwait 2\nprint " + Panels + "Panel_Daily/Container\n");
-		Assert.Contains("Prize [sprite " + prize + "]", shown);
-		Assert.Contains("Desc [label \"You won Coin x " + HBonusData.detail.Coin + " and Ruby x " + HBonusData.detail.Ruby + "!\"]", shown);
+		Assert.Contains("Prize [sprite " + HBonusData.list[prize.SlotNum - 1].itemIcon + "]", shown);
+		Assert.Contains("Desc [label \"You won Coin x " + prize.Coin + " and Ruby x " + prize.Ruby + "!\"]", shown);
 		game.Do("tap " + Panels + "Panel_Daily/Container/Get\nwait 1\n");
-		Assert.Equal(coin + HBonusData.detail.Coin, HUserData.detail.coin);
-		Assert.Equal(ruby + HBonusData.detail.Ruby, HUserData.detail.ruby);
+		Assert.Equal(coin + prize.Coin, HUserData.detail.coin);
+		Assert.Equal(ruby + prize.Ruby, HUserData.detail.ruby);
 		Assert.Equal(HUserData.detail.coin.ToString(), Label("UI Root/Top/Coin/Count"));
 		Assert.False(Active("Panel_Daily"));
 
@@ -137,12 +149,20 @@ public class WorldMapPanelsTest
 		Assert.Equal(MasterData.Message.Find("Loc_Menu214"), Label(Panels + "Panel_Daily/Container/Desc"));
 		game.Do("tap " + Panels + "Panel_Daily/Container/Back\nwait 1\n");
 		Assert.False(Active("Panel_Daily"));
-		Assert.Equal(coin + HBonusData.detail.Coin, HUserData.detail.coin);
 
+		// After a relaunch the prize is kept and the roulette does not open; a claim all the same is refused.
 		game.Restart();
-		HBonusData.Initialize();
 		game.Do("wait 3\n");
 		Assert.False(Active("Panel_Daily"));
+		Assert.Equal(coin + prize.Coin, HUserData.detail.coin);
+		HResult again = null;
+		HBonusData.detail.Received = false;
+		HBonusData.detail.isTurn = true;
+		HBonusData.Receive(r => again = r);
+		game.Do("wait 1\n");
+		Assert.False(again.successful);
+		Assert.True(HBonusData.detail.Received);
+		Assert.Equal(coin + prize.Coin, HUserData.detail.coin);
 	}
 
 	[Fact]
@@ -253,11 +273,17 @@ public class WorldMapPanelsTest
 		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
 		Assert.False(Active("Panel_Tutorial_Prepare"));
 
-		// Stage 13 until the change button is clicked: the step opens the monster change.
+		// Stage 13 until the change button is clicked: the step opens the monster change. The wake-up is kept, and
+		// the server refuses the tutorial's a second time.
 		HStageData.list.Add(new HStage { stageId = "ST11", areaId = "AR01", star = 3 });
 		HStageData.list.Add(new HStage { stageId = "ST12", areaId = "AR01", star = 3 });
 		HStageData.save();
 		game.Restart();
+		HResult again = null;
+		HTutorialData.WakeUpMonster(r => again = r);
+		game.Do("wait 1\n");
+		Assert.False(again.successful);
+		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
 		output += game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/13\nwait 4\ntap " + Panels + "Panel_Tutorial_Prepare/Tut130/button\nwait 3\n");
 		Assert.True(Active("Panel_MonsterChange"));
 		Assert.False(Active("Panel_Tutorial_Prepare"));

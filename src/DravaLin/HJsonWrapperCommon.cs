@@ -13,5 +13,7 @@ namespace DravaLin
 		public List<HMessage> message;
 		public List<HMonster> monster;
 		public HAdvancedRegistration serial;
+		public HBonus bonus;
+		public List<HBonusRoulette> roulette;
 	}
 }

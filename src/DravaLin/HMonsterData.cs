@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
+using MiniJSON;
+using Teltetor.WWW;
+using Teltetor.Services.Network.Json;
 
 namespace DravaLin
 {
@@ -9,6 +12,8 @@ namespace DravaLin
 	/// The player's boost monsters and the unit of three taken into a stage, kept in PlayerPrefs.
 	/// A used monster sleeps for its recovery minutes; it can be woken early for its cost.
 	/// A new player has every monster awake but BM_04, which the stage 11 tutorial wakes.
+	/// Online the server keeps the monsters' sleep: use, wake-up and the remaining times go
+	/// through it and its answer's list replaces this one.
 	/// </summary>
 	public class HMonsterData : Singleton<HMonsterData>
 	{
@@ -17,24 +22,49 @@ namespace DravaLin
 		private const string TutorialMonsterId = "BM_04";
 		private static readonly string[] DefaultUnit = { "BM_01", "BM_02", TutorialMonsterId };
 
-		public static List<HMonster> list;
+		private static List<HMonster> monsters;
 		private static List<string> unit;
+
+		/// <summary>
+		/// The monsters. Setting it takes the list the server answered, each sleeping one until
+		/// its remaining time is up, and keeps it.
+		/// </summary>
+		public static List<HMonster> list
+		{
+			get
+			{
+				return monsters;
+			}
+			set
+			{
+				monsters = value;
+				var now = DateTime.Now;
+				foreach (var monster in monsters)
+				{
+					if (monster.remainingTime >= 0)
+					{
+						monster.Sleep(now, monster.remainingTime);
+					}
+				}
+				HUtil.SetEncryptPlayerPrefs(ListKey, JsonMapper.ToJson(monsters));
+			}
+		}
 
 		/// <summary>
 		/// Loads the saved monsters, or makes a new player's.
 		/// </summary>
 		public static void Initialize()
 		{
-			list = null;
+			monsters = null;
 			unit = null;
 			string json = HUtil.GetEncryptPlayerPrefs(ListKey);
 			if (json != string.Empty)
 			{
-				list = JsonMapper.ToObject<List<HMonster>>(json);
+				monsters = JsonMapper.ToObject<List<HMonster>>(json);
 			}
-			if (list == null)
+			if (monsters == null)
 			{
-				list = new List<HMonster>();
+				monsters = new List<HMonster>();
 			}
 			// Every monster of the master data has a record.
 			foreach (var master in MasterData.BoostMonster.details)
@@ -137,6 +167,11 @@ namespace DravaLin
 		/// </summary>
 		public static void RecoveryMonster(Action<HResult> completed, string monsterId = null)
 		{
+			if (HUtil.Onlined)
+			{
+				Post("recovery_monster.php", monsterId, null, completed);
+				return;
+			}
 			var result = new HResult();
 			Refresh();
 			save();
@@ -159,6 +194,20 @@ namespace DravaLin
 			var result = new HResult();
 			result.successful = false;
 			var master = MasterData.BoostMonster.Find(monsterId);
+			if (HUtil.Onlined)
+			{
+				Post("wakeup_monster.php", monsterId, null, woken => {
+					if (woken.successful)
+					{
+						KPI.WakeupMonster(master.currency, master.cost, monsterId);
+					}
+					if (completed != null)
+					{
+						completed(woken);
+					}
+				});
+				return;
+			}
 			var monster = Find(monsterId);
 			if (master != null && monster != null)
 			{
@@ -200,6 +249,11 @@ namespace DravaLin
 		/// </summary>
 		public static void UseMonster(Action<HResult> completed, string stageId, string monsterId)
 		{
+			if (HUtil.Onlined)
+			{
+				Post("use_monster.php", monsterId, stageId, completed);
+				return;
+			}
 			var result = new HResult();
 			var master = MasterData.BoostMonster.Find(monsterId);
 			var monster = Find(monsterId);
@@ -218,6 +272,67 @@ namespace DravaLin
 			{
 				completed(result);
 			}
+		}
+
+		/// <summary>
+		/// Sends the user id, the monster and the stage (each when given) to the endpoint; on
+		/// Normal the answer's user and monster list replace the local ones.
+		/// </summary>
+		private static void Post(string endpoint, string monsterId, string stageId, Action<HResult> completed)
+		{
+			HResult result = new HResult ();
+			result.successful = false;
+			result.status = HResultStatus.Error;
+
+			Http http = new Http();
+			WWWForm wwwForm = new WWWForm();
+
+			var inputParams = new Dictionary<string, object>();
+			inputParams.Add("userId", HUserData.GetId());
+			if (monsterId != null)
+			{
+				inputParams.Add("monsterId", monsterId);
+			}
+			if (stageId != null)
+			{
+				inputParams.Add("stageId", stageId);
+			}
+			wwwForm.AddField("inputparam", Json.Serialize(inputParams));
+
+			string url = HRequestParam.GetUrl() + endpoint;
+			http.POST(url, wwwForm, delegate(HttpResponse response)
+				{
+					try
+					{
+						Debug.Log(response.Text);
+						HJsonWrapperCommon _param = JsonMapper.ToObject<HJsonWrapperCommon>( response.Text );
+						if( (int)_param.serverStatus == (int)ServerStatusType.Normal ) {
+							if( _param.user != null ) {
+								HUserData.detail = _param.user;
+								HUserData.save ();
+							}
+							if( _param.monster != null ) {
+								list = _param.monster;
+							}
+							result.successful = true;
+							result.status = HResultStatus.OK;
+						}
+						if (completed != null)
+						{
+							completed(result);
+						}
+					}
+					catch(Exception e)
+					{
+						Debug.LogError(e);
+					}
+				}, delegate(HttpResponse errorResponse) {
+					if (completed != null)
+					{
+						completed(result);
+					}
+				}
+			);
 		}
 	}
 }

@@ -62,7 +62,7 @@ namespace DravaLin
 							HUserData.save();
 						}
 						if (jsonWrapperCommon.monster != null) {
-							// The monster list is replaced only in memory; nothing here saves it.
+							// Setting the list keeps it.
 							HMonsterData.list = jsonWrapperCommon.monster;
 						}
 						// The step is marked finished only when serverStatus is 0.

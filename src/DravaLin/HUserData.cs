@@ -323,6 +323,48 @@ namespace DravaLin
 		}
 
 		/// <summary>
+		/// Buys coins for rubies through the server: the coin shop's item by its id.
+		/// </summary>
+		public static void BuyCoin(Action<HResult> completed, string itemId)
+		{
+			HResult result = new HResult ();
+			result.successful = false;
+
+			Http http = new Http();
+			WWWForm wwwForm = new WWWForm();
+
+			var inputParams = new Dictionary<string, object>();
+			inputParams.Add("userId", GetId());
+			inputParams.Add("itemId", itemId);
+			wwwForm.AddField("inputparam", Json.Serialize(inputParams));
+
+			string url = HRequestParam.GetUrl() + "buy_coin.php";
+			http.POST(url, wwwForm, delegate(HttpResponse response)
+				{
+					try
+					{
+						Debug.Log(response.Text);
+						HJsonWrapperCommon _param = JsonMapper.ToObject<HJsonWrapperCommon>( response.Text );
+						if( (int)_param.serverStatus == (int)ServerStatusType.Normal ) {
+							if( _param.user != null ) {
+								detail = _param.user;
+								save ();
+							}
+							result.successful = true;
+						}
+						completed(result);
+					}
+					catch(Exception e)
+					{
+						Debug.LogError(e);
+					}
+				}, delegate(HttpResponse errorResponse) {
+					completed(result);
+				}
+			);
+		}
+
+		/// <summary>
 		/// Sync User data.
 		/// </summary>
 		/// <param name="completed">Completed.</param>

@@ -13,6 +13,10 @@ namespace GameServerStandIn
 		const int StatusCheckError = 2;
 		const int OpenTypeRuby = 1;
 
+		const int CurrencyCoin = 0;
+		const string TutorialMonsterId = "BM_04";
+		const int CoinItemCount = 3;
+
 		const int MessageHeart = 1;
 		const int MessageCompensationRuby = 4;
 		const int MessageCompensationCoin = 5;
@@ -29,6 +33,8 @@ namespace GameServerStandIn
 		readonly Dictionary<int, User> users = new Dictionary<int, User>();
 		readonly Dictionary<string, int> costs = new Dictionary<string, int>();
 		readonly List<string> monsterIds = new List<string>();
+		readonly Dictionary<string, JsonData> monsterMasters = new Dictionary<string, JsonData>();
+		readonly JsonData bonusRoulette;
 		readonly Dictionary<string, JsonData> serials = new Dictionary<string, JsonData>();
 		readonly Dictionary<string, int> productRubies = new Dictionary<string, int>();
 		readonly Dictionary<string, string> friendStages = new Dictionary<string, string>();
@@ -39,7 +45,7 @@ namespace GameServerStandIn
 		/// The masters, the server's own data files and the saved state to go on from; the state
 		/// is changed in place.
 		/// </summary>
-		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string serialsJson, string friendsProgressJson)
+		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string bonusRouletteJson, string serialsJson, string friendsProgressJson)
 		{
 			this.state = state;
 			foreach (var user in state.users)
@@ -53,7 +59,9 @@ namespace GameServerStandIn
 			foreach (JsonData monster in (IList)JsonMapper.ToObject(boostMonsterJson)["details"])
 			{
 				monsterIds.Add((string)monster["id"]);
+				monsterMasters[(string)monster["id"]] = monster;
 			}
+			bonusRoulette = JsonMapper.ToObject(bonusRouletteJson);
 			foreach (JsonData serial in (IList)JsonMapper.ToObject(serialsJson)["serials"])
 			{
 				serials[(string)serial["serialCode"]] = serial;
@@ -80,6 +88,12 @@ namespace GameServerStandIn
 				{ "get_stage_ranking.php", GetStageRanking },
 				{ "open_area.php", OpenArea },
 				{ "wakeup_tutorial.php", WakeupTutorial },
+				{ "recovery_monster.php", RecoveryMonster },
+				{ "use_monster.php", UseMonster },
+				{ "wakeup_monster.php", WakeupMonster },
+				{ "get_bonus.php", GetBonus },
+				{ "receive_bonus.php", ReceiveBonus },
+				{ "buy_coin.php", BuyCoin },
 				{ "send_serial.php", SendSerial },
 				{ "receive_message.php", ReceiveMessage },
 				{ "get_friend_info.php", GetFriendInfo },
@@ -575,7 +589,53 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The tutorial wakes a boost monster for free; the answer lists the monsters, awake.
+		/// The user's boost monsters; at the first call every monster is awake but the tutorial's,
+		/// which sleeps its recovery time unless the tutorial woke it.
+		/// </summary>
+		List<MonsterRecord> Monsters(User user, DateTime now)
+		{
+			foreach (var id in monsterIds)
+			{
+				if (user.monsters.Find(m => m.monsterId == id) == null)
+				{
+					var monster = new MonsterRecord { monsterId = id, wakeAt = now };
+					if (id == TutorialMonsterId && !user.wokenMonsters.Contains(id))
+					{
+						monster.wakeAt = now.AddMinutes((int)monsterMasters[id]["recoveryMinutes"]);
+					}
+					user.monsters.Add(monster);
+				}
+			}
+			return user.monsters;
+		}
+
+		/// <summary>
+		/// The user and the monsters, each with its seconds left asleep (-1 awake).
+		/// </summary>
+		Dictionary<string, object> MonsterAnswer(int status, User user, DateTime now)
+		{
+			var monsters = new List<object>();
+			foreach (var monster in Monsters(user, now))
+			{
+				monsters.Add(new Dictionary<string, object> {
+					{ "monsterId", monster.monsterId },
+					{ "remainingTime", monster.wakeAt > now ? (int)Math.Ceiling((monster.wakeAt - now).TotalSeconds) : -1 },
+					{ "recoveredDt", null },
+				});
+			}
+			var answer = UserAnswer(status, user, now);
+			answer["monster"] = monsters;
+			return answer;
+		}
+
+		MonsterRecord FindMonster(User user, JsonData input, DateTime now)
+		{
+			string monsterId = GetString(input, "monsterId");
+			return Monsters(user, now).Find(m => m.monsterId == monsterId);
+		}
+
+		/// <summary>
+		/// The tutorial wakes its boost monster for free, once for each user.
 		/// </summary>
 		Dictionary<string, object> WakeupTutorial(Dictionary<string, string> form)
 		{
@@ -586,27 +646,186 @@ namespace GameServerStandIn
 			{
 				return Answer(StatusError);
 			}
-			string monsterId = GetString(input, "monsterId");
-			if (!monsterIds.Contains(monsterId))
+			var monster = FindMonster(user, input, now);
+			if (monster == null || monster.monsterId != TutorialMonsterId || user.wokenMonsters.Contains(monster.monsterId))
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			user.wokenMonsters.Add(monster.monsterId);
+			monster.wakeAt = now;
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// The monsters' remaining times; a named monster must be the user's.
+		/// </summary>
+		Dictionary<string, object> RecoveryMonster(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			if (GetString(input, "monsterId") != null && FindMonster(user, input, now) == null)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// An awake monster used in a stage sleeps for its recovery minutes.
+		/// </summary>
+		Dictionary<string, object> UseMonster(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var monster = FindMonster(user, input, now);
+			if (monster == null || monster.wakeAt > now)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			monster.wakeAt = now.AddMinutes((int)monsterMasters[monster.monsterId]["recoveryMinutes"]);
+			Console.WriteLine("user " + user.id + " used " + monster.monsterId + " in " + GetString(input, "stageId"));
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Wakes a monster for its cost in coins or rubies; refused when short.
+		/// </summary>
+		Dictionary<string, object> WakeupMonster(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var monster = FindMonster(user, input, now);
+			if (monster == null)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			var master = monsterMasters[monster.monsterId];
+			int cost = (int)master["cost"];
+			bool coin = (int)master["currency"] == CurrencyCoin;
+			if ((coin ? user.coin : user.ruby) < cost)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			if (coin)
+			{
+				user.coin -= cost;
+			}
+			else
+			{
+				user.ruby -= cost;
+			}
+			monster.wakeAt = now;
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Today's bonus: the roulette, and the slot picked for the user on the day's first ask.
+		/// </summary>
+		Dictionary<string, object> BonusAnswer(int status, User user, DateTime now)
+		{
+			string today = now.ToString("yyyy-MM-dd");
+			var slots = (IList)bonusRoulette["slots"];
+			if (user.bonusDay != today)
+			{
+				user.bonusDay = today;
+				user.bonusSlot = random.Next(slots.Count) + 1;
+			}
+			var slot = (JsonData)slots[user.bonusSlot - 1];
+			bool received = user.bonusReceivedDay == today;
+			var answer = UserAnswer(status, user, now);
+			answer["bonus"] = new Dictionary<string, object> {
+				{ "isTurn", !received },
+				{ "Type", (int)bonusRoulette["type"] },
+				{ "Coin", (int)slot["coin"] },
+				{ "Ruby", (int)slot["ruby"] },
+				{ "MsgId", (string)slot["msgId"] },
+				{ "itemIcon", (string)slot["itemIcon"] },
+				{ "SlotNum", user.bonusSlot },
+				{ "Received", received },
+			};
+			var roulette = new List<object>();
+			foreach (JsonData one in slots)
+			{
+				roulette.Add(new Dictionary<string, object> {
+					{ "itemIcon", (string)one["itemIcon"] },
+					{ "coin", (int)one["coin"] },
+					{ "ruby", (int)one["ruby"] },
+					{ "msgId", (string)one["msgId"] },
+				});
+			}
+			answer["roulette"] = roulette;
+			return answer;
+		}
+
+		Dictionary<string, object> GetBonus(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			return BonusAnswer(StatusOK, user, DateTime.Now);
+		}
+
+		/// <summary>
+		/// Gives the prize of the slot picked today; a second claim the same day is refused.
+		/// </summary>
+		Dictionary<string, object> ReceiveBonus(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			string today = now.ToString("yyyy-MM-dd");
+			if (user.bonusDay != today || user.bonusReceivedDay == today)
+			{
+				return BonusAnswer(StatusError, user, now);
+			}
+			var slot = (JsonData)((IList)bonusRoulette["slots"])[user.bonusSlot - 1];
+			user.coin += (int)slot["coin"];
+			user.ruby += (int)slot["ruby"];
+			user.bonusReceivedDay = today;
+			return BonusAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Coins for rubies, as the coin shop lists them: item n gives n coins for n x 100 rubies.
+		/// Refused when rubies are short.
+		/// </summary>
+		Dictionary<string, object> BuyCoin(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			int item = GetInt(input, "itemId");
+			if (item < 1 || item > CoinItemCount || user.ruby < item * 100)
 			{
 				return UserAnswer(StatusError, user, now);
 			}
-			if (!user.wokenMonsters.Contains(monsterId))
-			{
-				user.wokenMonsters.Add(monsterId);
-			}
-			var monsters = new List<object>();
-			foreach (var id in monsterIds)
-			{
-				monsters.Add(new Dictionary<string, object> {
-					{ "monsterId", id },
-					{ "remainingTime", -1 },
-					{ "recoveredDt", null },
-				});
-			}
-			var answer = UserAnswer(StatusOK, user, now);
-			answer["monster"] = monsters;
-			return answer;
+			user.ruby -= item * 100;
+			user.coin += item;
+			return UserAnswer(StatusOK, user, now);
 		}
 
 		/// <summary>

@@ -44,6 +44,7 @@ namespace GameServerStandIn
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/ItemCost.json")),
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BoostMonster.json")),
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BillingItem.json")),
+				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BonusRoulette.json")),
 				File.ReadAllText(Path.Combine(folder, "serials.json")),
 				File.ReadAllText(Path.Combine(folder, "friends-progress.json")));
 

@@ -37,6 +37,15 @@ namespace GameServerStandIn
 		public bool handedOver;
 	}
 
+	/// <summary>
+	/// A boost monster of the player: asleep until wakeAt, awake from then on.
+	/// </summary>
+	public class MonsterRecord
+	{
+		public string monsterId;
+		public DateTime wakeAt;
+	}
+
 	public class User
 	{
 		internal const int HeartMax = 5;
@@ -74,6 +83,17 @@ namespace GameServerStandIn
 		/// Boost monsters woken by the tutorial.
 		/// </summary>
 		public List<string> wokenMonsters = new List<string>();
+		/// <summary>
+		/// The boost monsters and their sleep, made at the player's first monster call.
+		/// </summary>
+		public List<MonsterRecord> monsters = new List<MonsterRecord>();
+		/// <summary>
+		/// The day (yyyy-MM-dd) of the daily bonus slot picked, the slot (from 1), and the day
+		/// its prize was last given.
+		/// </summary>
+		public string bonusDay;
+		public int bonusSlot;
+		public string bonusReceivedDay;
 
 		/// <summary>
 		/// Adds the hearts that came back since heartRecoveredAt, one every RecoveryTime seconds,
