@@ -138,6 +138,7 @@ namespace DravaLin
 		/// <summary>
 		/// Takes today's prize into the user data. If it was already taken the call still
 		/// succeeds and detail.Received tells so; otherwise Received turns true after the callback.
+		/// Online the server gives it and refuses a second claim that day.
 		/// </summary>
 		public static void Receive(Action<HResult> completed)
 		{
