@@ -13,6 +13,16 @@ namespace GameServerStandIn
 		const int StatusCheckError = 2;
 		const int OpenTypeRuby = 1;
 
+		const int CurrencyCoin = 0;
+		const string TutorialMonsterId = "BM_04";
+		const int CoinItemCount = 3;
+
+		const int MessageHeart = 1;
+		const int MessageCompensationRuby = 4;
+		const int MessageCompensationCoin = 5;
+		const int MessageCompensationHeart = 6;
+		const int MessageShare = 7;
+
 		const int PaymentCredited = 0;
 		const int PaymentRefused = 1;
 		const int PaymentAlreadyCredited = 2;
@@ -23,6 +33,8 @@ namespace GameServerStandIn
 		readonly Dictionary<int, User> users = new Dictionary<int, User>();
 		readonly Dictionary<string, int> costs = new Dictionary<string, int>();
 		readonly List<string> monsterIds = new List<string>();
+		readonly Dictionary<string, JsonData> monsterMasters = new Dictionary<string, JsonData>();
+		readonly JsonData bonusRoulette;
 		readonly Dictionary<string, JsonData> serials = new Dictionary<string, JsonData>();
 		readonly Dictionary<string, int> productRubies = new Dictionary<string, int>();
 		readonly Dictionary<string, string> friendStages = new Dictionary<string, string>();
@@ -33,7 +45,7 @@ namespace GameServerStandIn
 		/// The masters, the server's own data files and the saved state to go on from; the state
 		/// is changed in place.
 		/// </summary>
-		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string serialsJson, string friendsProgressJson)
+		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string bonusRouletteJson, string serialsJson, string friendsProgressJson)
 		{
 			this.state = state;
 			foreach (var user in state.users)
@@ -47,7 +59,9 @@ namespace GameServerStandIn
 			foreach (JsonData monster in (IList)JsonMapper.ToObject(boostMonsterJson)["details"])
 			{
 				monsterIds.Add((string)monster["id"]);
+				monsterMasters[(string)monster["id"]] = monster;
 			}
+			bonusRoulette = JsonMapper.ToObject(bonusRouletteJson);
 			foreach (JsonData serial in (IList)JsonMapper.ToObject(serialsJson)["serials"])
 			{
 				serials[(string)serial["serialCode"]] = serial;
@@ -74,7 +88,14 @@ namespace GameServerStandIn
 				{ "get_stage_ranking.php", GetStageRanking },
 				{ "open_area.php", OpenArea },
 				{ "wakeup_tutorial.php", WakeupTutorial },
+				{ "recovery_monster.php", RecoveryMonster },
+				{ "use_monster.php", UseMonster },
+				{ "wakeup_monster.php", WakeupMonster },
+				{ "get_bonus.php", GetBonus },
+				{ "receive_bonus.php", ReceiveBonus },
+				{ "buy_coin.php", BuyCoin },
 				{ "send_serial.php", SendSerial },
+				{ "receive_message.php", ReceiveMessage },
 				{ "get_friend_info.php", GetFriendInfo },
 				{ "update_in_app_payment.php", UpdateInAppPayment },
 			};
@@ -234,24 +255,41 @@ namespace GameServerStandIn
 		static Dictionary<string, object> MessageJson(MessageRecord message)
 		{
 			return new Dictionary<string, object> {
+				{ "messageNo", message.messageNo },
 				{ "messageType", message.messageType },
 				{ "messageId", message.messageId },
 				{ "number", message.number },
+				{ "fromFbId", message.fromFbId },
+				{ "toFbId", message.toFbId },
+				{ "areaId", message.areaId },
 			};
 		}
 
 		/// <summary>
-		/// Hands the waiting messages over: from now on the game keeps them.
+		/// The messages not yet handed over; from now on the game keeps them in its mail box too,
+		/// and the server keeps them until they are taken.
 		/// </summary>
 		static List<object> HandOverMessages(User user)
 		{
 			var list = new List<object>();
 			foreach (var message in user.messages)
 			{
-				list.Add(MessageJson(message));
+				if (!message.handedOver)
+				{
+					message.handedOver = true;
+					list.Add(MessageJson(message));
+				}
 			}
-			user.messages.Clear();
 			return list;
+		}
+
+		/// <summary>
+		/// Keeps a new message for the user, numbered.
+		/// </summary>
+		void KeepMessage(User user, MessageRecord message)
+		{
+			message.messageNo = state.nextMessageNo++;
+			user.messages.Add(message);
 		}
 
 		Dictionary<string, object> UserAnswer(int status, User user, DateTime now)
@@ -551,7 +589,53 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The tutorial wakes a boost monster for free; the answer lists the monsters, awake.
+		/// The user's boost monsters; at the first call every monster is awake but the tutorial's,
+		/// which sleeps its recovery time unless the tutorial woke it.
+		/// </summary>
+		List<MonsterRecord> Monsters(User user, DateTime now)
+		{
+			foreach (var id in monsterIds)
+			{
+				if (user.monsters.Find(m => m.monsterId == id) == null)
+				{
+					var monster = new MonsterRecord { monsterId = id, wakeAt = now };
+					if (id == TutorialMonsterId && !user.wokenMonsters.Contains(id))
+					{
+						monster.wakeAt = now.AddMinutes((int)monsterMasters[id]["recoveryMinutes"]);
+					}
+					user.monsters.Add(monster);
+				}
+			}
+			return user.monsters;
+		}
+
+		/// <summary>
+		/// The user and the monsters, each with its seconds left asleep (-1 awake).
+		/// </summary>
+		Dictionary<string, object> MonsterAnswer(int status, User user, DateTime now)
+		{
+			var monsters = new List<object>();
+			foreach (var monster in Monsters(user, now))
+			{
+				monsters.Add(new Dictionary<string, object> {
+					{ "monsterId", monster.monsterId },
+					{ "remainingTime", monster.wakeAt > now ? (int)Math.Ceiling((monster.wakeAt - now).TotalSeconds) : -1 },
+					{ "recoveredDt", null },
+				});
+			}
+			var answer = UserAnswer(status, user, now);
+			answer["monster"] = monsters;
+			return answer;
+		}
+
+		MonsterRecord FindMonster(User user, JsonData input, DateTime now)
+		{
+			string monsterId = GetString(input, "monsterId");
+			return Monsters(user, now).Find(m => m.monsterId == monsterId);
+		}
+
+		/// <summary>
+		/// The tutorial wakes its boost monster for free, once for each user.
 		/// </summary>
 		Dictionary<string, object> WakeupTutorial(Dictionary<string, string> form)
 		{
@@ -562,38 +646,202 @@ namespace GameServerStandIn
 			{
 				return Answer(StatusError);
 			}
-			string monsterId = GetString(input, "monsterId");
-			if (!monsterIds.Contains(monsterId))
+			var monster = FindMonster(user, input, now);
+			if (monster == null || monster.monsterId != TutorialMonsterId || user.wokenMonsters.Contains(monster.monsterId))
 			{
-				return UserAnswer(StatusError, user, now);
+				return MonsterAnswer(StatusError, user, now);
 			}
-			if (!user.wokenMonsters.Contains(monsterId))
-			{
-				user.wokenMonsters.Add(monsterId);
-			}
-			var monsters = new List<object>();
-			foreach (var id in monsterIds)
-			{
-				monsters.Add(new Dictionary<string, object> {
-					{ "monsterId", id },
-					{ "remainingTime", -1 },
-					{ "recoveredDt", null },
-				});
-			}
-			var answer = UserAnswer(StatusOK, user, now);
-			answer["monster"] = monsters;
-			return answer;
+			user.wokenMonsters.Add(monster.monsterId);
+			monster.wakeAt = now;
+			return MonsterAnswer(StatusOK, user, now);
 		}
 
 		/// <summary>
-		/// A serial code, good once, answers with its gift as a message. resultStatus is 0 when
-		/// accepted, 1 for an unknown code, 2 for a used one.
+		/// The monsters' remaining times; a named monster must be the user's.
+		/// </summary>
+		Dictionary<string, object> RecoveryMonster(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			if (GetString(input, "monsterId") != null && FindMonster(user, input, now) == null)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// An awake monster used in a stage sleeps for its recovery minutes.
+		/// </summary>
+		Dictionary<string, object> UseMonster(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var monster = FindMonster(user, input, now);
+			if (monster == null || monster.wakeAt > now)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			monster.wakeAt = now.AddMinutes((int)monsterMasters[monster.monsterId]["recoveryMinutes"]);
+			Console.WriteLine("user " + user.id + " used " + monster.monsterId + " in " + GetString(input, "stageId"));
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Wakes a monster for its cost in coins or rubies; refused when short.
+		/// </summary>
+		Dictionary<string, object> WakeupMonster(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var monster = FindMonster(user, input, now);
+			if (monster == null)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			var master = monsterMasters[monster.monsterId];
+			int cost = (int)master["cost"];
+			bool coin = (int)master["currency"] == CurrencyCoin;
+			if ((coin ? user.coin : user.ruby) < cost)
+			{
+				return MonsterAnswer(StatusError, user, now);
+			}
+			if (coin)
+			{
+				user.coin -= cost;
+			}
+			else
+			{
+				user.ruby -= cost;
+			}
+			monster.wakeAt = now;
+			return MonsterAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Today's bonus: the roulette, and the slot picked for the user on the day's first ask.
+		/// </summary>
+		Dictionary<string, object> BonusAnswer(int status, User user, DateTime now)
+		{
+			string today = now.ToString("yyyy-MM-dd");
+			var slots = (IList)bonusRoulette["slots"];
+			if (user.bonusDay != today)
+			{
+				user.bonusDay = today;
+				user.bonusSlot = random.Next(slots.Count) + 1;
+			}
+			var slot = (JsonData)slots[user.bonusSlot - 1];
+			bool received = user.bonusReceivedDay == today;
+			var answer = UserAnswer(status, user, now);
+			answer["bonus"] = new Dictionary<string, object> {
+				{ "isTurn", !received },
+				{ "Type", (int)bonusRoulette["type"] },
+				{ "Coin", (int)slot["coin"] },
+				{ "Ruby", (int)slot["ruby"] },
+				{ "MsgId", (string)slot["msgId"] },
+				{ "itemIcon", (string)slot["itemIcon"] },
+				{ "SlotNum", user.bonusSlot },
+				{ "Received", received },
+			};
+			var roulette = new List<object>();
+			foreach (JsonData one in slots)
+			{
+				roulette.Add(new Dictionary<string, object> {
+					{ "itemIcon", (string)one["itemIcon"] },
+					{ "coin", (int)one["coin"] },
+					{ "ruby", (int)one["ruby"] },
+					{ "msgId", (string)one["msgId"] },
+				});
+			}
+			answer["roulette"] = roulette;
+			return answer;
+		}
+
+		Dictionary<string, object> GetBonus(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			return BonusAnswer(StatusOK, user, DateTime.Now);
+		}
+
+		/// <summary>
+		/// Gives the prize of the slot picked today; a second claim the same day is refused.
+		/// </summary>
+		Dictionary<string, object> ReceiveBonus(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			string today = now.ToString("yyyy-MM-dd");
+			if (user.bonusDay != today || user.bonusReceivedDay == today)
+			{
+				return BonusAnswer(StatusError, user, now);
+			}
+			var slot = (JsonData)((IList)bonusRoulette["slots"])[user.bonusSlot - 1];
+			user.coin += (int)slot["coin"];
+			user.ruby += (int)slot["ruby"];
+			user.bonusReceivedDay = today;
+			return BonusAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// Coins for rubies, as the coin shop lists them: item n gives n coins for n x 100 rubies.
+		/// Refused when rubies are short.
+		/// </summary>
+		Dictionary<string, object> BuyCoin(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			int item = GetInt(input, "itemId");
+			if (item < 1 || item > CoinItemCount || user.ruby < item * 100)
+			{
+				return UserAnswer(StatusError, user, now);
+			}
+			user.ruby -= item * 100;
+			user.coin += item;
+			return UserAnswer(StatusOK, user, now);
+		}
+
+		/// <summary>
+		/// A serial code, good once, keeps its gift as a message for the user and hands it over.
+		/// resultStatus is 0 when accepted, 1 for an unknown code, 2 for a used one.
 		/// </summary>
 		Dictionary<string, object> SendSerial(Dictionary<string, string> form)
 		{
-			string code = GetString(Input(form, "inputparam"), "serialCode") ?? string.Empty;
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			string code = GetString(input, "serialCode") ?? string.Empty;
 			var answer = Answer(StatusOK);
-			var messages = new List<object>();
 			int result = 0;
 			JsonData serial;
 			if (!serials.TryGetValue(code, out serial))
@@ -607,15 +855,77 @@ namespace GameServerStandIn
 			else
 			{
 				state.usedSerials.Add(code);
-				messages.Add(MessageJson(new MessageRecord {
+				KeepMessage(user, new MessageRecord {
 					messageType = (int)serial["messageType"],
 					messageId = (string)serial["messageId"],
 					number = (int)serial["number"],
-				}));
+				});
 			}
 			answer["serial"] = new Dictionary<string, object> { { "serialCode", code }, { "resultStatus", result } };
-			answer["message"] = messages;
+			answer["message"] = HandOverMessages(user);
 			return answer;
+		}
+
+		/// <summary>
+		/// Takes the user's kept messages named by messageNos: each one's gift goes to the user and
+		/// the message is gone. A number that is not among them refuses the lot. The answer hands
+		/// over the messages not yet handed over.
+		/// </summary>
+		Dictionary<string, object> ReceiveMessage(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var taken = new List<MessageRecord>();
+			var numbers = Field(input, "messageNos");
+			if (numbers != null && numbers.IsArray)
+			{
+				foreach (JsonData number in (IList)numbers)
+				{
+					var message = user.messages.Find(m => m.messageNo.ToString() == number.ToString());
+					if (message == null || taken.Contains(message))
+					{
+						return UserAnswer(StatusError, user, now);
+					}
+					taken.Add(message);
+				}
+			}
+			user.RecoverHearts(now);
+			foreach (var message in taken)
+			{
+				TakeMessage(user, message);
+				user.messages.Remove(message);
+			}
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["message"] = HandOverMessages(user);
+			return answer;
+		}
+
+		/// <summary>
+		/// What taking a message does on the server: a gift is added to the taker. A friend's
+		/// request for a heart is answered by the game, which sends one back.
+		/// </summary>
+		void TakeMessage(User taker, MessageRecord message)
+		{
+			int number = message.number > 0 ? message.number : 1;
+			switch (message.messageType)
+			{
+				case MessageHeart:
+				case MessageShare:
+				case MessageCompensationHeart:
+					taker.heart += number;
+					break;
+				case MessageCompensationRuby:
+					taker.ruby += number;
+					break;
+				case MessageCompensationCoin:
+					taker.coin += number;
+					break;
+			}
 		}
 
 		/// <summary>

@@ -21,9 +21,29 @@ namespace GameServerStandIn
 
 	public class MessageRecord
 	{
+		/// <summary>
+		/// Unique on the server; the game names the message by it when taking it.
+		/// </summary>
+		public int messageNo;
 		public int messageType;
 		public string messageId;
 		public int number;
+		public string fromFbId;
+		public string toFbId;
+		public string areaId;
+		/// <summary>
+		/// Already sent to the game, which keeps it in its mail box until taken.
+		/// </summary>
+		public bool handedOver;
+	}
+
+	/// <summary>
+	/// A boost monster of the player: asleep until wakeAt, awake from then on.
+	/// </summary>
+	public class MonsterRecord
+	{
+		public string monsterId;
+		public DateTime wakeAt;
 	}
 
 	public class User
@@ -56,13 +76,24 @@ namespace GameServerStandIn
 		public List<StageRecord> stages = new List<StageRecord>();
 		public List<AreaRecord> areas = new List<AreaRecord>();
 		/// <summary>
-		/// Messages not yet handed to the game.
+		/// Messages kept until the player takes them.
 		/// </summary>
 		public List<MessageRecord> messages = new List<MessageRecord>();
 		/// <summary>
 		/// Boost monsters woken by the tutorial.
 		/// </summary>
 		public List<string> wokenMonsters = new List<string>();
+		/// <summary>
+		/// The boost monsters and their sleep, made at the player's first monster call.
+		/// </summary>
+		public List<MonsterRecord> monsters = new List<MonsterRecord>();
+		/// <summary>
+		/// The day (yyyy-MM-dd) of the daily bonus slot picked, the slot (from 1), and the day
+		/// its prize was last given.
+		/// </summary>
+		public string bonusDay;
+		public int bonusSlot;
+		public string bonusReceivedDay;
 
 		/// <summary>
 		/// Adds the hearts that came back since heartRecoveredAt, one every RecoveryTime seconds,
