@@ -102,8 +102,9 @@ public static class UiMenuPanels
 			UiKit.Button(container, "HowToPlay", "button_howtoplay", setting, "OpenHowToPlay"),
 			UiKit.Button(container, "PrivacyPolicy", "button_privacy", setting, "OpenPrivacyPolicy"),
 			UiKit.Button(container, "Rules", "button_rules", setting, "OpenRules"),
-			UiKit.Button(container, "Close", "button_close", setting, "ClosePanel"),
 		};
+		// Set turns the listed buttons off offline; Close is not one of them.
+		UiKit.Button(container, "Close", "button_close", setting, "ClosePanel");
 		return panel;
 	}
 

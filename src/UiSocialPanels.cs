@@ -148,6 +148,11 @@ public static class UiSocialPanels
 		item.iconSaleRibbon = UiKit.Sprite(row, "SaleRibbon", "ribbon_sale").gameObject;
 		item.ribbonLabel = UiKit.Label(item.iconSaleRibbon, "Label");
 		item.salePercentLabel = UiKit.Label(item.iconSaleRibbon, "Percent");
+		// RubyContainer.Set only turns these on, for the rows whose items have them.
+		item.redLine.SetActive(false);
+		item.iconPopular.SetActive(false);
+		item.iconGoodValue.SetActive(false);
+		item.iconSaleRibbon.SetActive(false);
 		return row;
 	}
 
