@@ -95,7 +95,8 @@ public static class UiMenuPanels
 		setting.userIDLabel = UiKit.Label(container, "UserID");
 		setting.fbDisconnetButton = UiKit.Button(container, "FBDisconnect", "button_fb_logout", setting, "OnClickDisconnectFB");
 		setting.fbIcon = UiKit.Sprite(container, "FBIcon", "icon_fb").gameObject;
-		setting.serialButton = UiKit.Button(container, "Serial", "button_serial").gameObject;
+		GameObject serial = BuildSerial(panels);
+		setting.serialButton = UiKit.Button(container, "Serial", "button_serial", () => OpenSerial(serial)).gameObject;
 		setting.allButtonList = new List<UIButton>
 		{
 			UiKit.Button(container, "FAQ", "button_faq", setting, "OpenFAQ"),
@@ -106,6 +107,51 @@ public static class UiMenuPanels
 		// Set turns the listed buttons off offline; Close is not one of them.
 		UiKit.Button(container, "Close", "button_close", setting, "ClosePanel");
 		return panel;
+	}
+
+	/// <summary>
+	/// The settings' serial code entry: the code typed in goes to the server on OK.
+	/// </summary>
+	static GameObject BuildSerial(GameObject panels)
+	{
+		GameObject panel = UiPanels.BuildPropertyPanel(panels, "Panel_Serial", "Serial code");
+		PanelProperty property = panel.GetComponent<PanelProperty>();
+		GameObject code = UiKit.Go(property.container, "Code");
+		UIInput input = code.AddComponent<UIInput>();
+		input.label = UiKit.Label(code, "Label");
+		UiKit.Button(property.container, "OK", "button_ok", () => SendSerial(property, input));
+		return panel;
+	}
+
+	static void OpenSerial(GameObject panel)
+	{
+		panel.SetActive(true);
+		panel.GetComponent<PanelProperty>().Open();
+	}
+
+	/// <summary>
+	/// An accepted code's gift arrives in the mail box; an unknown or already used code is told
+	/// on the confirm panel.
+	/// </summary>
+	static void SendSerial(PanelProperty panel, UIInput input)
+	{
+		DravaLin.HAdvancedRegistrationData.Send(result =>
+		{
+			if (!result.successful)
+			{
+				return;
+			}
+			int status = DravaLin.HAdvancedRegistrationData.detail.resultStatus;
+			if (status == 0)
+			{
+				input.value = string.Empty;
+				panel.Close();
+				MailButton.instance.RefreshBadge();
+				return;
+			}
+			string desc = MasterData.Message.Find(status == 2 ? "Loc_Serial_Used" : "Loc_Serial_Unknown");
+			PanelController.Instance.OpenConfirmPanel(MasterData.Message.Find("Loc_Serial_Title"), desc, null);
+		}, input.value);
 	}
 
 	public static GameObject BuildCoin(GameObject panels)

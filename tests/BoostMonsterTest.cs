@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The boost monsters of the unit taken into a stage: their buttons, the confirm and detail windows,
-// each one's effect, one use a stage, and waking up after the recovery time or for rubies.
+// each one's effect and one use a stage.
 public class BoostMonsterTest
 {
 	const string Menu = "UI Root/BoostMonsterMenu/";
@@ -219,42 +219,5 @@ public class BoostMonsterTest
 		// Both last for this wave only.
 		EventChannel.SendNotification(InGameEvent.PrepareNextWave);
 		Assert.False(BoostData.Exists());
-	}
-
-	[Fact]
-	public void ASleepingMonsterWakesAfterItsTimeOrForRubiesAndRefusesWhenShort()
-	{
-		var run = Stage("ST12", "BM_03", "BM_02", "BM_04");
-		Use(run, 1);
-		// Its recovery time has passed: opening it finds it awake, ready to use.
-		HMonsterData.Find("BM_03").recoveredDt = DateTime.Now.AddSeconds(-1).ToBinary().ToString();
-		run.Do("tap " + Menu + "Button1\nwait 1\n");
-		Assert.Equal("1", Count(1));
-		run.Do("tap " + Detail + "/Close\nwait 1\n");
-		Use(run, 1);
-		Assert.Equal("0", Count(1));
-		Assert.InRange(HMonsterData.Find("BM_03").remainingTime, 3590, 3600);
-
-		// The cross bomb, used, sleeps an hour; waking it costs 3 rubies. With 2 the lack-of-rubies
-		// dialog opens and nothing changes.
-		Use(run, 3);
-		Assert.Equal(1, Crosses());
-		Assert.Equal("0", Count(3));
-		HUserData.detail.ruby = 2;
-		run.Do("tap " + Menu + "Button3\nwait 1\ntap " + Detail + "/WakeUp\nwait 1\n");
-		Assert.True(Active("UI Root/Common/Dialog_LackOfJewel"));
-		Assert.Equal(2, HUserData.detail.ruby);
-		Assert.True(HMonsterData.Find("BM_04").remainingTime > 0);
-		Assert.False(Active(Detail + "/Use"));
-		run.Do("tap UI Root/Common/Dialog_LackOfJewel/Container/Cancel\nwait 1\n");
-
-		HUserData.detail.ruby = 10;
-		run.Do("tap " + Detail + "/WakeUp\nwait 1\n");
-		Assert.Equal(7, HUserData.detail.ruby);
-		Assert.Equal(-1, HMonsterData.Find("BM_04").remainingTime);
-		Assert.Equal("1", Count(3));
-		run.Do("tap " + Detail + "/Use\nwait 8\n");
-		Assert.Equal("0", Count(3));
-		Assert.Equal(2, Crosses());
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using DravaLin;
 using UnityEngine;
@@ -128,7 +129,8 @@ public class FacebookShopTest : IDisposable
 		var game = new GameRun();
 		string shop = game.Do("wait 3\ntap UI Root/Top/Ruby/Plus\nwait 2\nprint UI Root/Panels/Panel_Ruby\n");
 		Assert.Contains("Amount [label \"5\"]\n          Price [label \"$0.99\"]", shop);
-		Assert.Contains("Amount [label \"620\"]\n          Price [label \"$99.99\"]\n          Profit [label \"+120 bonus\"]", shop);
+		// A row whose item has no badge shows none.
+		Assert.Contains("Amount [label \"620\"]\n          Price [label \"$99.99\"]\n          Profit [label \"+120 bonus\"]\n          Buy [sprite button_buy]\n          RedLine (inactive) [sprite red_line]\n          Popular (inactive) [sprite icon_popular]\n          GoodValue (inactive) [sprite icon_good_value]\n          SaleRibbon (inactive)", shop);
 
 		game.Do("tap UI Root/Panels/Panel_Ruby/Container/ScrollContent/Group/RubyContainer(Clone)/Buy\nwait 1\n");
 		Assert.Contains("Price [label \"$0.99\"]", game.Do("print UI Root/Panels/Panel_Buy_Ruby/Container\n"));
@@ -136,6 +138,26 @@ public class FacebookShopTest : IDisposable
 		Assert.Equal(0, HUserData.detail.ruby);
 		Assert.Contains("Message [label \"Payment Error\"]", game.Do("print UI Root/Common/Dialog\n"));
 		Assert.Contains("Count [label \"0\"]", game.Do("print UI Root/Top/Ruby\n"));
+	}
+
+	// A receipt the store never issued, left as an unfinished purchase that the next start sends again, gets nothing.
+	[Fact]
+	public void AReceiptTheStoreDidNotIssueGetsNothing()
+	{
+		var run = new PlayRun();
+		run.Play("wait 3\nquit\n");
+		Engine.Reset();
+		Engine.playerPrefsPath = run.prefsPath;
+		var request = new Dictionary<string, object> {
+			{ "product_id", "ruby_001" },
+			{ "receipt", "{\"orderId\":\"made-up-order\",\"productId\":\"ruby_001\",\"purchaseToken\":\"made-up-token\"}" },
+			{ "signature", "\"made-up\"" },
+		};
+		HUtil.SetEncryptPlayerPrefs("requestData", MiniJSON.Json.Serialize(request));
+		PlayerPrefs.Save();
+		string output = run.Play("wait 3\nprint UI Root/Top/Ruby/Count\nquit\n");
+		Assert.Contains("\"code\":1", output);
+		Assert.Contains("Count [label \"0\"]", output);
 	}
 
 	[Fact]

@@ -44,6 +44,8 @@ public sealed class GameRun
 		if (server == null)
 		{
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/server/bin/Debug/Server.exe");
+			// The store stand-in in this process records the receipts it issues where the server checks them.
+			Environment.SetEnvironmentVariable("STORE_RECEIPTS_PATH", Path.Combine(Path.GetTempPath(), "receipts-" + Guid.NewGuid().ToString("N") + ".txt"));
 			var start = new ProcessStartInfo("mono", exe + " " + port) { UseShellExecute = false, RedirectStandardOutput = true };
 			start.EnvironmentVariables["GAME_SERVER_DATA"] = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N") + ".json");
 			server = Process.Start(start);

@@ -114,11 +114,12 @@ public class WorldMapPanelsTest
 		Assert.False(Active("Panel_Daily"));
 	}
 
+	// Offline, as online, the settings close.
 	[Fact]
 	public void SettingsShowVersionDisplayCodeFacebookAndSetTheVolume()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\ntap UI Root/Bottom/Setting\nwait 1\n");
+		var game = Offline();
+		game.Do("tap UI Root/Bottom/Setting\nwait 1\n");
 		Assert.True(Active("Panel_Setting"));
 		Assert.Equal("Ver " + HariboSettings.Version, Label(Panels + "Panel_Setting/Container/Version"));
 		Assert.Contains(HUserData.GetDispCode().TrimEnd('\0'), Label(Panels + "Panel_Setting/Container/UserID"));
@@ -131,6 +132,26 @@ public class WorldMapPanelsTest
 		Assert.Equal(Audio.GetVolume(Audio.Type.SE), GameObject.Find(Panels + "Panel_Setting/Container/SE").GetComponent<UISlider>().value);
 		game.Do("tap " + Panels + "Panel_Setting/Container/Close\nwait 1\n");
 		Assert.False(Active("Panel_Setting"));
+	}
+
+	// A code of serials.json puts its gift in the mail box; the same code again, or an unknown one, is refused.
+	[Fact]
+	public void SerialCodeFromTheSettingsPutsItsGiftInTheMailBoxOnce()
+	{
+		const string Serial = Panels + "Panel_Serial/Container/";
+		var game = new GameRun();
+		game.Do("wait 3\ntap UI Root/Bottom/Setting\nwait 1\n");
+		HMessageData.list.Clear();
+		game.Do("tap " + Panels + "Panel_Setting/Container/Serial\nwait 1\ntap " + Serial + "Code\ntype COINGIFT\ntap " + Serial + "OK\nwait 2\n");
+		Assert.False(Active("Panel_Serial"));
+		Assert.Single(HMessageData.list, m => m.messageType == HMessageType.COMPENSATION_COIN && m.number == 500);
+		Assert.Equal("1", Label("UI Root/Top/Mail/Badge/Count"));
+
+		game.Do("tap " + Panels + "Panel_Setting/Container/Serial\nwait 1\ntap " + Serial + "Code\ntype COINGIFT\ntap " + Serial + "OK\nwait 2\n");
+		Assert.Equal(MasterData.Message.Find("Loc_Serial_Used"), Label(Panels + "Panel_Confirm/Container/Desc"));
+		game.Do("tap " + Panels + "Panel_Confirm/Container/OK\nwait 1\ntap " + Serial + "Code\ntype X\ntap " + Serial + "OK\nwait 2\n");
+		Assert.Equal(MasterData.Message.Find("Loc_Serial_Unknown"), Label(Panels + "Panel_Confirm/Container/Desc"));
+		Assert.Single(HMessageData.list);
 	}
 
 	[Fact]

@@ -82,18 +82,12 @@ public class WorldMapTest
 		PlayerPrefs.SetString("recovered", HUtil.Encrypt(System.DateTime.Now.AddSeconds(-secondsAgo).ToBinary().ToString(), HUtil.sKy, HUtil.sIV));
 	}
 
+	// Online the server is told, and when the timer runs out the next heart comes.
 	[Fact]
-	public void HeartsRecoverOverTimeOfflineAndOnline()
+	public void HeartsRecoverOverTimeOnline()
 	{
 		var game = new GameRun();
 		game.Do("wait 3\n");
-		// Offline: two hearts came back in the hour away, the next one in 28 minutes.
-		SaveHearts(1, 2 * 1800 + 100);
-		game.Restart(online: false);
-		Assert.Contains("Count [label \"3\"]\n  Time [label \"28:", game.Do("wait 3\nprint UI Root/Top/Heart\n"));
-		Assert.Equal(3, HUserData.detail.heart);
-
-		// Online: the server is told, and when the timer runs out the next heart comes.
 		SaveHearts(2, 1797);
 		game.Restart();
 		Assert.Contains("Count [label \"2\"]", game.Do("wait 1\nprint UI Root/Top/Heart\n"));

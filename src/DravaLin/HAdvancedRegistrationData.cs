@@ -22,6 +22,7 @@ public class HAdvancedRegistrationData : Singleton<HAdvancedRegistrationData>
 		{
 			// 戻り値用の型
 			HResult result = new HResult();
+			result.successful = false;
 
 			// The request is built as JSON and sent in the single form field "inputparam".
 			Teltetor.WWW.Http www = new Teltetor.WWW.Http();
@@ -29,6 +30,7 @@ public class HAdvancedRegistrationData : Singleton<HAdvancedRegistrationData>
 			WWWForm parameter = new WWWForm();
 
 				Dictionary<string, object> param = new Dictionary<string, object> ();
+				param.Add ("userId", HUserData.GetId());
 				param.Add ("serialCode", serialCode);
 
 				parameter.AddField ("inputparam", MiniJSON.Json.Serialize (param));

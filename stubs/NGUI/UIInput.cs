@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: a text field's value and focus; changing the value runs onChange.
+// Stand-in for NGUI's UIInput: a text field's value and focus (the field last tapped); changing the value runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,6 +6,8 @@ public class UIInput : MonoBehaviour
 {
 	// The input whose handlers are running.
 	public static UIInput current;
+	// The input that has the focus, which the keyboard types into.
+	public static UIInput selection;
 
 	public UILabel label;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -52,7 +54,11 @@ public class UIInput : MonoBehaviour
 	// Tapping the field focuses it.
 	void OnPress(bool isPressed)
 	{
-		if (isPressed)
-			mSelected = true;
+		if (!isPressed)
+			return;
+		if (selection != null)
+			selection.mSelected = false;
+		selection = this;
+		mSelected = true;
 	}
 }

@@ -5,6 +5,7 @@
 //   press PATH           a finger down on the object (Unity's OnMouseDown, NGUI's OnPress(true))
 //   drag DX DY           the finger moves by that offset (OnMouseDrag, NGUI's OnDrag)
 //   release [PATH]       the finger lifts, over PATH if named (OnMouseUp, NGUI's OnPress(false) and OnClick)
+//   type TEXT            the keyboard types TEXT into the input field last tapped
 //   wait SECONDS         lets simulated seconds pass
 //   print [PATH]         prints the hierarchy with each label's text and each sprite's name
 //   quit
@@ -127,6 +128,17 @@ public static class Player
 				Engine.Step();
 				break;
 			}
+		case "type":
+			if (UIInput.selection == null)
+			{
+				output.WriteLine("no input field to type into");
+			}
+			else
+			{
+				UIInput.selection.value += rest;
+			}
+			Engine.Step();
+			break;
 		case "wait":
 			Engine.Run(float.Parse(rest));
 			break;

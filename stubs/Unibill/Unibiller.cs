@@ -1,4 +1,4 @@
-// Stand-in for Unibill's Unibiller (the app store): lists the products of unibillInventory.json beside the program and answers every purchase unpaid (failed); only a test's own SucceedNextPurchaseForTest call lets one through.
+// Stand-in for Unibill's Unibiller (the app store): lists the products of unibillInventory.json beside the program and answers every purchase unpaid (failed); only a test's own SucceedNextPurchaseForTest call lets one through, and the store records the receipt it issues for it where the game-server stand-in checks receipts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,6 +8,7 @@ using UnityEngine;
 public static class Unibiller
 {
 	public const string InventoryFileName = "unibillInventory.json";
+	public const string ReceiptsFileName = "store-receipts.txt";
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<PurchasableItem> onPurchaseCancelled;
@@ -17,8 +18,6 @@ public static class Unibiller
 	static PurchasableItem[] items = new PurchasableItem[0];
 	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
 	static bool succeedNextPurchase;
-	static string nextReceipt;
-	static int receiptCount;
 
 	public static PurchasableItem[] AllPurchasableItems
 	{
@@ -68,9 +67,7 @@ public static class Unibiller
 				return;
 			}
 			succeedNextPurchase = false;
-			receiptCount++;
-			purchasable.receipt = nextReceipt ?? TestReceipt(purchasable);
-			nextReceipt = null;
+			purchasable.receipt = IssueReceipt(purchasable);
 			int count;
 			purchaseCounts.TryGetValue(purchasable.Id, out count);
 			purchaseCounts[purchasable.Id] = count + 1;
@@ -89,29 +86,43 @@ public static class Unibiller
 	}
 
 	/// <summary>
-	/// For tests only: the next purchase completes, with this receipt or else a test receipt in
-	/// Google Play's form. Nothing in the game calls it.
+	/// For tests only: the next purchase completes. Nothing in the game calls it.
 	/// </summary>
-	public static void SucceedNextPurchaseForTest(string receipt = null)
+	public static void SucceedNextPurchaseForTest()
 	{
 		succeedNextPurchase = true;
-		nextReceipt = receipt;
 	}
 
 	/// <summary>
-	/// Google Play's receipt as Unibill gives it: {"json": "<the order as JSON text>", "signature": ...}.
+	/// A new receipt in Google Play's form as Unibill gives it, {"json": "<the order as JSON text>",
+	/// "signature": ...}, added as a line to the store's record of the receipts it issued.
 	/// </summary>
-	static string TestReceipt(PurchasableItem purchasable)
+	static string IssueReceipt(PurchasableItem purchasable)
 	{
+		string number = Guid.NewGuid().ToString("N");
 		var order = new Dictionary<string, object> {
-			{ "orderId", "unibill-test-order-" + receiptCount },
+			{ "orderId", "unibill-test-order-" + number },
 			{ "productId", purchasable.Id },
-			{ "purchaseToken", "unibill-test-token-" + receiptCount },
+			{ "purchaseToken", "unibill-test-token-" + number },
 		};
-		return MiniJSON.Json.Serialize(new Dictionary<string, object> {
+		string receipt = MiniJSON.Json.Serialize(new Dictionary<string, object> {
 			{ "json", MiniJSON.Json.Serialize(order) },
-			{ "signature", "unibill-test-signature-" + receiptCount },
+			{ "signature", "unibill-test-signature-" + number },
 		});
+		string path = ReceiptsPath();
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+		File.AppendAllText(path, receipt + "\n");
+		return receipt;
+	}
+
+	/// <summary>
+	/// STORE_RECEIPTS_PATH, else store-receipts.txt in the persistent data folder (beside PlayerPrefs
+	/// and the game-server stand-in's data).
+	/// </summary>
+	static string ReceiptsPath()
+	{
+		string setting = Environment.GetEnvironmentVariable("STORE_RECEIPTS_PATH");
+		return string.IsNullOrEmpty(setting) ? Path.Combine(Application.persistentDataPath, ReceiptsFileName) : setting;
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using LitJson;
 
 namespace GameServerStandIn
@@ -17,7 +18,6 @@ namespace GameServerStandIn
 		const int PaymentRefused = 1;
 		const int PaymentAlreadyCredited = 2;
 		const string PlatformGoogle = "Google";
-		const string PlatformAmazon = "Amazon";
 
 		readonly ServerState state;
 		readonly Dictionary<int, User> users = new Dictionary<int, User>();
@@ -26,16 +26,18 @@ namespace GameServerStandIn
 		readonly Dictionary<string, JsonData> serials = new Dictionary<string, JsonData>();
 		readonly Dictionary<string, int> productRubies = new Dictionary<string, int>();
 		readonly Dictionary<string, string> friendStages = new Dictionary<string, string>();
+		readonly string receiptsPath;
 		readonly Random random = new Random();
 		readonly Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> endpoints;
 
 		/// <summary>
-		/// The masters, the server's own data files and the saved state to go on from; the state
-		/// is changed in place.
+		/// The masters, the server's own data files, the saved state to go on from (changed in
+		/// place) and the file where the app store records the receipts it issued.
 		/// </summary>
-		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string serialsJson, string friendsProgressJson)
+		public GameServer(ServerState state, string itemCostJson, string boostMonsterJson, string billingItemJson, string serialsJson, string friendsProgressJson, string receiptsPath)
 		{
 			this.state = state;
+			this.receiptsPath = receiptsPath;
 			foreach (var user in state.users)
 			{
 				users[user.id] = user;
@@ -586,14 +588,27 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A serial code, good once, answers with its gift as a message. resultStatus is 0 when
-		/// accepted, 1 for an unknown code, 2 for a used one.
+		/// Keeps a new message for the user until the game takes it.
+		/// </summary>
+		void AddMessage(User user, MessageRecord message)
+		{
+			user.messages.Add(message);
+		}
+
+		/// <summary>
+		/// A serial code, good once, gives its gift to the user as a message, handed over in the
+		/// answer. resultStatus is 0 when accepted, 1 for an unknown code, 2 for a used one.
 		/// </summary>
 		Dictionary<string, object> SendSerial(Dictionary<string, string> form)
 		{
-			string code = GetString(Input(form, "inputparam"), "serialCode") ?? string.Empty;
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			string code = GetString(input, "serialCode") ?? string.Empty;
 			var answer = Answer(StatusOK);
-			var messages = new List<object>();
 			int result = 0;
 			JsonData serial;
 			if (!serials.TryGetValue(code, out serial))
@@ -607,14 +622,14 @@ namespace GameServerStandIn
 			else
 			{
 				state.usedSerials.Add(code);
-				messages.Add(MessageJson(new MessageRecord {
+				AddMessage(user, new MessageRecord {
 					messageType = (int)serial["messageType"],
 					messageId = (string)serial["messageId"],
 					number = (int)serial["number"],
-				}));
+				});
 			}
 			answer["serial"] = new Dictionary<string, object> { { "serialCode", code }, { "resultStatus", result } };
-			answer["message"] = messages;
+			answer["message"] = HandOverMessages(user);
 			return answer;
 		}
 
@@ -664,8 +679,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A purchase the store made, reported with its receipt: credited once when the receipt is
-		/// well formed for the named platform and is for a product of the billing master.
+		/// A purchase the store made, reported with its receipt: credited once when the store
+		/// issued the receipt for a product of the billing master.
 		/// code 0 credited (ruby the new count), 1 refused, 2 that purchase was already credited.
 		/// </summary>
 		Dictionary<string, object> UpdateInAppPayment(Dictionary<string, string> form)
@@ -681,7 +696,7 @@ namespace GameServerStandIn
 				return refused;
 			}
 			string productId = GetString(input, "product_id");
-			string transaction = ReceiptTransaction(input, productId);
+			string transaction = IssuedTransaction(input, productId);
 			int rubies;
 			int code;
 			if (transaction == null || productId == null || !productRubies.TryGetValue(productId, out rubies))
@@ -712,45 +727,26 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The store's transaction id of a well-formed receipt, platform first; null when the
-		/// receipt is not one. Google: the order as JSON (orderId, productId the product reported,
-		/// purchaseToken) and a signature. Amazon: the receipt id and the store's user id.
+		/// The store's transaction id of a receipt that the store issued for the product; null for
+		/// any other receipt. The store (its stand-in) issues Google Play receipts and records each:
+		/// the game reports the signed order JSON and the signature, which must be those of one.
 		/// </summary>
-		static string ReceiptTransaction(JsonData input, string productId)
+		string IssuedTransaction(JsonData input, string productId)
 		{
-			string platform = GetString(input, "platform");
-			string receipt = GetString(input, "receipt");
-			if (string.IsNullOrEmpty(receipt))
+			string signedData = GetString(input, "receipt");
+			string signature = (GetString(input, "signature") ?? string.Empty).Trim('"');
+			if (GetString(input, "platform") != PlatformGoogle || string.IsNullOrEmpty(signedData) || !File.Exists(receiptsPath))
 			{
 				return null;
 			}
-			if (platform == PlatformGoogle)
+			foreach (string line in File.ReadAllLines(receiptsPath))
 			{
-				JsonData order;
-				try
+				JsonData issued = JsonMapper.ToObject(line);
+				if (GetString(issued, "json") == signedData && GetString(issued, "signature") == signature)
 				{
-					order = JsonMapper.ToObject(receipt);
+					JsonData order = JsonMapper.ToObject(signedData);
+					return GetString(order, "productId") == productId ? PlatformGoogle + ":" + GetString(order, "orderId") : null;
 				}
-				catch (JsonException)
-				{
-					return null;
-				}
-				string orderId = GetString(order, "orderId");
-				string signature = (GetString(input, "signature") ?? string.Empty).Trim('"');
-				if (string.IsNullOrEmpty(orderId) || string.IsNullOrEmpty(GetString(order, "purchaseToken"))
-					|| GetString(order, "productId") != productId || signature.Length == 0)
-				{
-					return null;
-				}
-				return PlatformGoogle + ":" + orderId;
-			}
-			if (platform == PlatformAmazon)
-			{
-				if (string.IsNullOrEmpty(GetString(input, "platform_user_id")))
-				{
-					return null;
-				}
-				return PlatformAmazon + ":" + receipt;
 			}
 			return null;
 		}

@@ -45,7 +45,8 @@ namespace GameServerStandIn
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BoostMonster.json")),
 				File.ReadAllText(Path.Combine(folder, "Resources/MasterData/BillingItem.json")),
 				File.ReadAllText(Path.Combine(folder, "serials.json")),
-				File.ReadAllText(Path.Combine(folder, "friends-progress.json")));
+				File.ReadAllText(Path.Combine(folder, "friends-progress.json")),
+				ServerStore.ReceiptsPath());
 
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");

@@ -32,7 +32,21 @@ namespace GameServerStandIn
 
 		public static string DefaultPath()
 		{
-			string setting = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+			return Setting("GAME_SERVER_DATA", FileName);
+		}
+
+		/// <summary>
+		/// The app-store stand-in's record of the receipts it issued, one a line:
+		/// STORE_RECEIPTS_PATH, else store-receipts.txt in the same folder.
+		/// </summary>
+		public static string ReceiptsPath()
+		{
+			return Setting("STORE_RECEIPTS_PATH", "store-receipts.txt");
+		}
+
+		static string Setting(string name, string fileName)
+		{
+			string setting = Environment.GetEnvironmentVariable(name);
 			if (!string.IsNullOrEmpty(setting))
 			{
 				return setting;
@@ -43,7 +57,7 @@ namespace GameServerStandIn
 				string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 				folder = Path.Combine(Path.Combine(Path.Combine(home, ".local"), "share"), "unity-player");
 			}
-			return Path.Combine(folder, FileName);
+			return Path.Combine(folder, fileName);
 		}
 
 		/// <summary>
