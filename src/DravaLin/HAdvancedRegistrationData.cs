@@ -22,6 +22,7 @@ public class HAdvancedRegistrationData : Singleton<HAdvancedRegistrationData>
 		{
 			// 戻り値用の型
 			HResult result = new HResult();
+			result.successful = false;
 
 			// The request is built as JSON and sent in the single form field "inputparam".
 			Teltetor.WWW.Http www = new Teltetor.WWW.Http();
