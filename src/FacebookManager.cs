@@ -975,6 +975,8 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 		}
 		// Sends every known friend id to the server as a JSON array of {"fbId": id} objects.
 		param.AddField ("inputarray", MiniJSON.Json.Serialize(memberList));
+		// The asker, whose sends of the day the flags come from.
+		param.AddField ("inputparam", MiniJSON.Json.Serialize(new Dictionary<string, object>{ {"userId", HUserData.GetId()} }));
 		
 		string url = HRequestParam.GetUrl() + "get_friend_info.php";
 		

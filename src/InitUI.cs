@@ -55,6 +55,10 @@ public class InitUI : MonoBehaviour
 			StageManager.instance.Set(StageManager.MapNumberEnum.first);
 		}
 		StageLineManager.instance.Set(isExistResult, isWin);
+		if (isExistResult && isWin)
+		{
+			OpenShare(StageData.cachedStageDetail);
+		}
 		isExistResult = false;
 		isWin = false;
 		Panel_Map.instance.SetPosition(stageNum);
@@ -77,6 +81,37 @@ public class InitUI : MonoBehaviour
 		{
 			PanelController.Instance.OpenFirstFBConnected();
 		}
+	}
+
+	/// <summary>
+	/// A won boss stage opens the share of its area; another won stage, the share of a friend it
+	/// passed in the ranking that the prepare panel showed.
+	/// </summary>
+	static void OpenShare(StageList.Detail stage)
+	{
+		if (stage.existsBoss)
+		{
+			OpenSharePanel(Panel_Share.ShareType.Boss, stage.areaId, string.Empty, -1);
+			return;
+		}
+		if (!FacebookManager.IsLoggedIn)
+		{
+			return;
+		}
+		HStageData.GetRanking((result) => {
+			string friendId = RankingChecker.GetInstance().CompareRanking(HStageData.FindRanking(stage.stageId).rankingList);
+			if (friendId != null && instance != null)
+			{
+				OpenSharePanel(Panel_Share.ShareType.Ranking, string.Empty, friendId, StageData.GetStageNumber(stage.stageId));
+			}
+		}, stage.stageId);
+	}
+
+	static void OpenSharePanel(Panel_Share.ShareType type, string areaId, string friendId, int stageNumber)
+	{
+		GameObject panel = PanelController.Instance.panelShare;
+		panel.SetActive(true);
+		panel.GetComponent<Panel_Share>().Set(type, areaId, friendId, stageNumber);
 	}
 
 	/// <summary>

@@ -38,7 +38,10 @@ public class Ranking_FB : MonoBehaviour
 			{
 				return;
 			}
-			ShowRows(HStageData.FindRanking(stageID).rankingList);
+			List<HRanking> ranking = HStageData.FindRanking(stageID).rankingList;
+			// Kept to find the friends passed when the map shows this stage's result.
+			RankingChecker.GetInstance().SaveRanking(ranking);
+			ShowRows(ranking);
 		}, stageID);
 	}
 

@@ -3,7 +3,8 @@ using DravaLin;
 
 /// <summary>
 /// The start: checks the connection, registers on the first launch and verifies, loads the player's saved data,
-/// syncs what offline play left unsent, and goes on to the world map. Without the server it goes on offline.
+/// syncs what offline play left unsent, logs in to Facebook again when an earlier run did, and goes on to the world
+/// map. Without the server it goes on offline.
 /// </summary>
 public class Title : MonoBehaviour
 {
@@ -29,7 +30,20 @@ public class Title : MonoBehaviour
 	void OnVerified()
 	{
 		LoadSavedData();
-		HUserData.Sync(() => HStageData.Sync(() => HUserData.Recovery(GoToMap)));
+		HUserData.Sync(() => HStageData.Sync(() => HUserData.Recovery(Relogin)));
+	}
+
+	/// <summary>
+	/// A Facebook session of an earlier run is taken up again, so the map has the friends.
+	/// </summary>
+	static void Relogin(HResult result)
+	{
+		if (string.IsNullOrEmpty(FacebookManager.cachedUserId))
+		{
+			GoToMap(result);
+			return;
+		}
+		FacebookManager.Login((bool loggedIn) => GoToMap(result), true);
 	}
 
 	static void GoToMap(HResult result)

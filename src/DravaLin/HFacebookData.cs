@@ -1,19 +1,21 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Teltetor.WWW;
+using Teltetor.Services.Network.Json;
+using MiniJSON;
+using LitJson;
 
 namespace DravaLin
 {
 	/// <summary>
-	/// The player's Facebook link, kept in PlayerPrefs. The first login ever puts a gift of
-	/// rubies in the mailbox.
+	/// The player's Facebook link, kept in PlayerPrefs and told to the server, which finds the
+	/// player's friends by it. The first login ever makes the server hold a gift of rubies for the
+	/// mailbox.
 	/// </summary>
 	public class HFacebookData : Singleton<HFacebookData>
 	{
 		private const string PlayerPrefsKey = "facebook";
-		private const string RewardedKey = "facebookRewarded";
-		private const int FirstLoginRewardRuby = 5;
-		private const string FirstLoginRewardMessageId = "Loc_Reward_FacebookLogin";
 
 		public static HFacebook detail = Load();
 
@@ -25,52 +27,96 @@ namespace DravaLin
 			return facebook;
 		}
 
+		/// <summary>
+		/// Sends the Facebook id with the user id; the first-login gift comes back as a message.
+		/// </summary>
 		public static void Login(Action<HResult> completed, string fbId)
 		{
-			var result = new HResult();
 			detail.fbId = fbId;
 			HUtil.SetEncryptPlayerPrefs(PlayerPrefsKey, fbId);
-			if (!PlayerPrefs.HasKey(RewardedKey))
-			{
-				var gift = new HMessage();
-				gift.messageType = HMessageType.COMPENSATION_RUBY;
-				gift.messageId = FirstLoginRewardMessageId;
-				gift.number = FirstLoginRewardRuby;
-				HMessageData.list = new List<HMessage> { gift };
-				detail.firstLoginReward = HFlg.TRUE;
-				PlayerPrefs.SetInt(RewardedKey, 1);
-			}
-			if (completed != null)
-			{
-				completed(result);
-			}
+			var input = new Dictionary<string, object>();
+			input.Add("userId", HUserData.GetId());
+			input.Add("fbId", fbId);
+			Post("facebook_login.php", input, (answer) => {
+				if (answer.message != null && answer.message.Count > 0)
+				{
+					HMessageData.list = answer.message;
+					detail.firstLoginReward = HFlg.TRUE;
+				}
+			}, completed);
 		}
 
 		public static void Logout(Action<HResult> completed)
 		{
-			var result = new HResult();
 			detail.fbId = null;
 			PlayerPrefs.DeleteKey(PlayerPrefsKey);
-			if (completed != null)
-			{
-				completed(result);
-			}
+			var input = new Dictionary<string, object>();
+			input.Add("userId", HUserData.GetId());
+			Post("facebook_logout.php", input, null, completed);
 		}
 
 		/// <summary>
-		/// Friends invited through the app request dialog.
+		/// Friends invited through the app request dialog, counted by the server.
 		/// </summary>
 		public static void Invite(string[] to, Action<HResult> completed)
 		{
+			var input = new Dictionary<string, object>();
+			input.Add("userId", HUserData.GetId());
+			input.Add("fbIds", new List<string>(to));
+			Post("facebook_invite.php", input, null, completed);
+		}
+
+		/// <summary>
+		/// Posts inputparam; on Normal the answer's user replaces the local copy and taken sees
+		/// the rest. Offline nothing is sent and the result is unsuccessful.
+		/// </summary>
+		private static void Post(string endpoint, Dictionary<string, object> input, Action<HJsonWrapperCommon> taken, Action<HResult> completed)
+		{
 			var result = new HResult();
-			if (to != null)
+			result.successful = false;
+			if (!HUtil.Onlined)
 			{
-				Debug.Log("invited " + string.Join(",", to));
+				if (completed != null)
+				{
+					completed(result);
+				}
+				return;
 			}
-			if (completed != null)
-			{
-				completed(result);
-			}
+			var form = new WWWForm();
+			form.AddField("inputparam", Json.Serialize(input));
+			new Http().POST(HRequestParam.GetUrl() + endpoint, form, (response) => {
+				try
+				{
+					Debug.Log(response.Text);
+					var answer = JsonMapper.ToObject<HJsonWrapperCommon>(response.Text);
+					if ((int)answer.serverStatus == (int)ServerStatusType.Normal)
+					{
+						if (answer.user != null)
+						{
+							HUserData.detail = answer.user;
+							HUserData.save();
+						}
+						if (taken != null)
+						{
+							taken(answer);
+						}
+						result.successful = true;
+					}
+				}
+				catch (Exception e)
+				{
+					Debug.LogError(e);
+				}
+				if (completed != null)
+				{
+					completed(result);
+				}
+			}, (errorResponse) => {
+				if (completed != null)
+				{
+					completed(result);
+				}
+			});
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Facebook's servers behind the SDK: the local test profile, its friends and its received app requests, read from friends.json beside the program.
+// Stand-in for Facebook's servers behind the SDK: the local test profile, its friends and its received app requests, read from friends.json beside the program. FACEBOOK_PROFILE names the profile: "me" of the file (the default) or one of its friends.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,23 +9,50 @@ namespace Facebook.Unity
 	internal static class FBTestData
 	{
 		public const string FileName = "friends.json";
+		public const string ProfileSetting = "FACEBOOK_PROFILE";
 
 		static Dictionary<string, object> data;
 
 		/// <summary>
-		/// The test profile ("me" in the file).
+		/// The test profile: the friend of the file that the setting names, with the fields it
+		/// lacks taken from "me"; else "me" of the file.
 		/// </summary>
 		public static Dictionary<string, object> Me
 		{
-			get { return Section("me") as Dictionary<string, object> ?? new Dictionary<string, object>(); }
+			get
+			{
+				var me = Section("me") as Dictionary<string, object> ?? new Dictionary<string, object>();
+				var chosen = FindUser(Users("friends"), Environment.GetEnvironmentVariable(ProfileSetting));
+				if (chosen == null)
+				{
+					return me;
+				}
+				var profile = new Dictionary<string, object>(me);
+				foreach (var pair in chosen)
+				{
+					profile[pair.Key] = pair.Value;
+				}
+				return profile;
+			}
 		}
 
 		/// <summary>
-		/// Friends who play the game (Graph's /me/friends).
+		/// Friends who play the game (Graph's /me/friends): everyone else of "me" and its friends.
 		/// </summary>
 		public static List<Dictionary<string, object>> Friends
 		{
-			get { return Users("friends"); }
+			get
+			{
+				var people = Users("friends");
+				var me = Section("me") as Dictionary<string, object>;
+				if (me != null)
+				{
+					people.Insert(0, me);
+				}
+				var myId = MyId;
+				people.RemoveAll(user => user.ContainsKey("id") && user["id"] as string == myId);
+				return people;
+			}
 		}
 
 		/// <summary>
@@ -37,11 +64,18 @@ namespace Facebook.Unity
 		}
 
 		/// <summary>
-		/// App requests sent to the test profile (Graph's /me/apprequests).
+		/// App requests sent to the test profile (Graph's /me/apprequests): those whose id ends
+		/// with its id.
 		/// </summary>
 		public static List<Dictionary<string, object>> AppRequests
 		{
-			get { return Users("apprequests"); }
+			get
+			{
+				var myId = MyId;
+				var requests = Users("apprequests");
+				requests.RemoveAll(request => !(request["id"] as string ?? string.Empty).EndsWith("_" + myId));
+				return requests;
+			}
 		}
 
 		public static string MyId

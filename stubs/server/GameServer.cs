@@ -12,6 +12,8 @@ namespace GameServerStandIn
 		const int StatusError = 1;
 		const int StatusCheckError = 2;
 		const int OpenTypeRuby = 1;
+		const int MessageCompensationRuby = 4;
+		const int FacebookLoginRuby = 5;
 
 		const int PaymentCredited = 0;
 		const int PaymentRefused = 1;
@@ -26,6 +28,7 @@ namespace GameServerStandIn
 		readonly Dictionary<string, JsonData> serials = new Dictionary<string, JsonData>();
 		readonly Dictionary<string, int> productRubies = new Dictionary<string, int>();
 		readonly Dictionary<string, string> friendStages = new Dictionary<string, string>();
+		readonly Dictionary<string, JsonData> friendScores = new Dictionary<string, JsonData>();
 		readonly Random random = new Random();
 		readonly Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> endpoints;
 
@@ -59,6 +62,7 @@ namespace GameServerStandIn
 			foreach (JsonData friend in (IList)JsonMapper.ToObject(friendsProgressJson)["friends"])
 			{
 				friendStages[(string)friend["fbId"]] = (string)friend["stageId"];
+				friendScores[(string)friend["fbId"]] = Field(friend, "scores");
 			}
 			endpoints = new Dictionary<string, Func<Dictionary<string, string>, Dictionary<string, object>>> {
 				{ "confirm_connection.php", ConfirmConnection },
@@ -77,6 +81,9 @@ namespace GameServerStandIn
 				{ "send_serial.php", SendSerial },
 				{ "get_friend_info.php", GetFriendInfo },
 				{ "update_in_app_payment.php", UpdateInAppPayment },
+				{ "facebook_login.php", FacebookLogin },
+				{ "facebook_logout.php", FacebookLogout },
+				{ "facebook_invite.php", FacebookInvite },
 			};
 		}
 
@@ -503,14 +510,68 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Friends' scores on a stage. The game never tells the server its Facebook id, so no
-		/// friend has a score.
+		/// Friends' scores on the asked stage: from the user with each Facebook id when there is
+		/// one, else from friends-progress.json; a friend with no score there is left out.
 		/// </summary>
 		Dictionary<string, object> GetStageRanking(Dictionary<string, string> form)
 		{
+			var input = Input(form, "inputarray");
+			var ranking = new List<object>();
+			if (input != null && input.IsArray)
+			{
+				foreach (JsonData one in (IList)input)
+				{
+					string fbId = GetString(one, "fbId");
+					string stageId = GetString(one, "stageId");
+					int score = FriendScore(fbId, stageId);
+					if (score >= 0)
+					{
+						ranking.Add(new Dictionary<string, object> {
+							{ "stageId", stageId },
+							{ "facebookId", fbId },
+							{ "score", score },
+						});
+					}
+				}
+			}
 			var answer = Answer(StatusOK);
-			answer["ranking"] = new List<object>();
+			answer["ranking"] = ranking;
 			return answer;
+		}
+
+		/// <summary>
+		/// The friend's best score on the stage; -1 when there is none.
+		/// </summary>
+		int FriendScore(string fbId, string stageId)
+		{
+			var user = FindFbUser(fbId);
+			if (user != null)
+			{
+				var stage = user.stages.Find(s => s.stageId == stageId);
+				return stage != null ? stage.score : -1;
+			}
+			JsonData scores;
+			if (fbId == null || !friendScores.TryGetValue(fbId, out scores) || Field(scores, stageId) == null)
+			{
+				return -1;
+			}
+			return GetInt(scores, stageId);
+		}
+
+		User FindFbUser(string fbId)
+		{
+			if (string.IsNullOrEmpty(fbId))
+			{
+				return null;
+			}
+			foreach (var user in users.Values)
+			{
+				if (user.fbId == fbId)
+				{
+					return user;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -648,19 +709,72 @@ namespace GameServerStandIn
 
 		string FriendStage(string fbId)
 		{
-			if (string.IsNullOrEmpty(fbId))
+			var user = FindFbUser(fbId);
+			if (user != null)
 			{
-				return null;
-			}
-			foreach (var user in users.Values)
-			{
-				if (user.fbId == fbId)
-				{
-					return user.FurthestStage();
-				}
+				return user.FurthestStage();
 			}
 			string stageId;
-			return friendStages.TryGetValue(fbId, out stageId) ? stageId : null;
+			return fbId != null && friendStages.TryGetValue(fbId, out stageId) ? stageId : null;
+		}
+
+		/// <summary>
+		/// The player's Facebook id, kept on the user; the first login ever puts a gift of rubies
+		/// among the user's messages, handed over with the others waiting.
+		/// </summary>
+		Dictionary<string, object> FacebookLogin(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			user.fbId = GetString(input, "fbId");
+			if (!user.facebookRewarded)
+			{
+				user.facebookRewarded = true;
+				user.messages.Add(new MessageRecord {
+					messageType = MessageCompensationRuby,
+					messageId = "Loc_Reward_FacebookLogin",
+					number = FacebookLoginRuby,
+				});
+			}
+			var answer = UserAnswer(StatusOK, user, now);
+			answer["message"] = HandOverMessages(user);
+			return answer;
+		}
+
+		Dictionary<string, object> FacebookLogout(Dictionary<string, string> form)
+		{
+			var user = FindUser(Input(form, "inputparam"), "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			user.fbId = null;
+			return UserAnswer(StatusOK, user, DateTime.Now);
+		}
+
+		/// <summary>
+		/// Friends invited by the player, counted on the user.
+		/// </summary>
+		Dictionary<string, object> FacebookInvite(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var user = FindUser(input, "userId");
+			if (user == null)
+			{
+				return Answer(StatusError);
+			}
+			var invited = Field(input, "fbIds");
+			if (invited != null && invited.IsArray)
+			{
+				user.invited += invited.Count;
+			}
+			Console.WriteLine("user " + user.id + " invited " + user.invited + " friends in all");
+			return UserAnswer(StatusOK, user, DateTime.Now);
 		}
 
 		/// <summary>

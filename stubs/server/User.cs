@@ -46,6 +46,14 @@ namespace GameServerStandIn
 		/// The player's Facebook id, when the server knows it; friends see this player's stage by it.
 		/// </summary>
 		public string fbId;
+		/// <summary>
+		/// Whether the first Facebook login's gift was made.
+		/// </summary>
+		public bool facebookRewarded;
+		/// <summary>
+		/// Friends invited through the app request dialog.
+		/// </summary>
+		public int invited;
 		public int coin;
 		public int ruby;
 		public int heart = HeartMax;
