@@ -9,7 +9,6 @@ public static class UiSocialPanels
 {
 	public static void Build(GameObject panels, PanelController controller)
 	{
-		UiKit.Go(panels, "FacebookRequestMail").AddComponent<FacebookRequestMail>();
 		controller.panelConnectFB = BuildConnectFB(panels);
 		controller.panelFBRequest = BuildFBRequest(panels);
 		controller.panelShare = BuildShare(panels);

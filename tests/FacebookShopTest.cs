@@ -47,7 +47,7 @@ public class FacebookShopTest : IDisposable
 	}
 
 	[Fact]
-	public void ConnectingShowsFriendsOnTheMapAndInTheRequestPanelsAndTheirRequestsAsMail()
+	public void ConnectingShowsFriendsOnTheMapAndInTheRequestPanelsAndTheGiftAsMail()
 	{
 		var game = Connected();
 		Assert.False(Active("UI Root/Top/Facebook/Connect"));
@@ -57,12 +57,11 @@ public class FacebookShopTest : IDisposable
 		Assert.Contains("  100000000000003\n", map);
 		Assert.DoesNotContain("100000000000004", map);
 
-		// Bea sent a heart, Dana asks for a gate key.
-		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.HEART && m.fromFbId == Bea);
-		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.AREA && m.fromFbId == "100000000000004");
+		// The server keeps the first login's gift for the mail box.
+		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.COMPENSATION_RUBY && m.messageNo > 0);
 		int mail = HMessageData.list.Count;
 		Assert.Contains("Count [label \"" + mail + "\"]", game.Do("print UI Root/Top/Mail\n"));
-		Assert.Contains("A friend sent you a heart!", game.Do("tap UI Root/Top/Mail\nwait 2\nprint UI Root/Panels/Panel_MailBox\n"));
+		Assert.Contains("Thanks for connecting to Facebook!", game.Do("tap UI Root/Top/Mail\nwait 2\nprint UI Root/Panels/Panel_MailBox\n"));
 		game.Do("tap UI Root/Panels/Panel_MailBox/Container/Close\nwait 1\n");
 		string hearts = game.Do("tap UI Root/Bottom/SendHeart\nwait 2\nprint " + Request + "ScrollContent\n");
 		foreach (string name in new[] { "Bea", "Carl", "Dana", "Eli", "Fay", "Moreau" })
@@ -104,8 +103,16 @@ public class FacebookShopTest : IDisposable
 		// The gate after area 1 lacks stars: its friends can bring a key.
 		log = Logged(game, "tap UI Root/Map/Map01/Stages/Area01/Gate01\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/Request\nwait 2\ntap " + Request + "HelpGate\nwait 4\n");
 		Assert.Contains("to " + Bea + ",", log);
-		Assert.Contains("message AREA from 100000000000001 to " + Bea, log);
 		Assert.False(FacebookManager.FindFriend(Bea).canRequestAreaKey);
+
+		// The server's record of the day's sends keeps the flags after a restart.
+		game.Restart();
+		game.Do("wait 5\n");
+		Assert.True(FacebookManager.IsLoggedIn);
+		Assert.True(FacebookManager.FindFriend(Bea).canSendHeart);
+		Assert.False(FacebookManager.FindFriend("100000000000003").canSendHeart);
+		Assert.False(FacebookManager.FindFriend(Bea).canRequestAreaKey);
+		Assert.True(FacebookManager.FindFriend(Bea).canRequestHeart);
 	}
 
 	[Fact]

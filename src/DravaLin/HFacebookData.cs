@@ -16,6 +16,7 @@ namespace DravaLin
 	public class HFacebookData : Singleton<HFacebookData>
 	{
 		private const string PlayerPrefsKey = "facebook";
+		private const string FirstLoginRewardMessageId = "Loc_Reward_FacebookLogin";
 
 		public static HFacebook detail = Load();
 
@@ -28,7 +29,9 @@ namespace DravaLin
 		}
 
 		/// <summary>
-		/// Sends the Facebook id with the user id; the first-login gift comes back as a message.
+		/// Sends the Facebook id with the user id; the answer hands over the messages kept
+		/// for the player, the first login's gift among them, and the friends who help open the
+		/// next area.
 		/// </summary>
 		public static void Login(Action<HResult> completed, string fbId)
 		{
@@ -38,9 +41,13 @@ namespace DravaLin
 			input.Add("userId", HUserData.GetId());
 			input.Add("fbId", fbId);
 			Post("facebook_login.php", input, (answer) => {
-				if (answer.message != null && answer.message.Count > 0)
+				HMessageData.list = answer.message;
+				if (answer.helper != null)
 				{
-					HMessageData.list = answer.message;
+					HAreaData.helper = answer.helper;
+				}
+				if (answer.message != null && answer.message.Exists(m => m.messageId == FirstLoginRewardMessageId))
+				{
 					detail.firstLoginReward = HFlg.TRUE;
 				}
 			}, completed);

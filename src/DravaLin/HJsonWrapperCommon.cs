@@ -10,6 +10,7 @@ namespace DravaLin
 		public HUser user;
 		public List<HStage> stage;
 		public List<HArea> area;
+		public HArea helper;
 		public List<HMessage> message;
 		public List<HMonster> monster;
 		public HAdvancedRegistration serial;

@@ -230,20 +230,56 @@ namespace DravaLin
 		}
 
 		/// <summary>
-		/// Sends messages to friends. Friends live on Facebook, not on this game server, so the
-		/// messages go out as the app requests already made and are only logged here.
+		/// Sends messages to friends: the server keeps each for the users with the friend's
+		/// Facebook id and records the send, from which the friend's flags come.
 		/// </summary>
 		public static void Send(Action<HResult> completed, List<HMessage> sendList, bool alert)
 		{
 			var result = new HResult();
+			result.successful = false;
+
+			Http http = new Http();
+			WWWForm wwwForm = new WWWForm();
+
+			var messages = new List<Dictionary<string, object>>();
 			foreach (HMessage message in sendList)
 			{
-				Debug.Log("message " + message.messageType + " from " + message.fromFbId + " to " + message.toFbId);
+				var one = new Dictionary<string, object>();
+				one.Add("messageType", (int)message.messageType);
+				one.Add("toFbId", message.toFbId);
+				one.Add("areaId", message.areaId);
+				messages.Add(one);
 			}
-			if (completed != null)
-			{
-				completed(result);
-			}
+			var inputParams = new Dictionary<string, object>();
+			inputParams.Add("userId", HUserData.GetId());
+			inputParams.Add("message", messages);
+			wwwForm.AddField("inputparam", Json.Serialize(inputParams));
+
+			string url = HRequestParam.GetUrl() + "send_message.php";
+			http.POST(url, wwwForm, delegate(HttpResponse response)
+				{
+					try
+					{
+						Debug.Log(response.Text);
+						HJsonWrapperCommon _param = JsonMapper.ToObject<HJsonWrapperCommon>( response.Text );
+						// Sending changes nothing of the sender's user.
+						result.successful = (int)_param.serverStatus == (int)ServerStatusType.Normal;
+					}
+					catch(Exception e)
+					{
+						Debug.LogError(e);
+					}
+					if (completed != null)
+					{
+						completed(result);
+					}
+				}, delegate(HttpResponse errorResponse) {
+					if (completed != null)
+					{
+						completed(result);
+					}
+				}
+			);
 		}
 
 		/// <summary>

@@ -12,6 +12,11 @@ namespace Facebook.Unity
 		/// </summary>
 		const string SessionKey = "FacebookStandIn.Session";
 
+		/// <summary>
+		/// The SDK's object, made by Init and kept over scene loads: a program started anew has
+		/// none, so its SDK is neither initialized nor logged in until Init.
+		/// </summary>
+		static GameObject sdkObject;
 		static bool isInitialized;
 		static bool isLoggedIn;
 		static int requestCount;
@@ -19,16 +24,23 @@ namespace Facebook.Unity
 
 		public static bool IsInitialized
 		{
-			get { return isInitialized; }
+			get { return sdkObject != null && isInitialized; }
 		}
 
 		public static bool IsLoggedIn
 		{
-			get { return isLoggedIn; }
+			get { return sdkObject != null && isLoggedIn; }
 		}
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
+			if (sdkObject == null)
+			{
+				sdkObject = new GameObject("UnityFacebookSDKPlugin");
+				UnityEngine.Object.DontDestroyOnLoad(sdkObject);
+				isInitialized = false;
+				isLoggedIn = false;
+			}
 			NextFrame.Later(() => {
 				isInitialized = true;
 				var myId = FBTestData.MyId;
@@ -52,7 +64,7 @@ namespace Facebook.Unity
 			NextFrame.Later(() => {
 				FBResult result;
 				var myId = FBTestData.MyId;
-				if (!isInitialized)
+				if (!IsInitialized)
 				{
 					result = FBResult.Failure("FB.Init has not been called");
 				}
@@ -104,7 +116,7 @@ namespace Facebook.Unity
 
 		static FBResult AnswerGraph(string query, HttpMethod method)
 		{
-			if (!isLoggedIn)
+			if (!IsLoggedIn)
 			{
 				return FBResult.Failure("An active access token must be used to query information about the current user.");
 			}
@@ -191,7 +203,7 @@ namespace Facebook.Unity
 			var excluded = excludeIds != null ? new List<string>(excludeIds) : new List<string>();
 			NextFrame.Later(() => {
 				FBResult result;
-				if (!isLoggedIn)
+				if (!IsLoggedIn)
 				{
 					result = FBResult.Failure("not logged in");
 				}
@@ -267,7 +279,7 @@ namespace Facebook.Unity
 		{
 			NextFrame.Later(() => {
 				FBResult result;
-				if (!isLoggedIn)
+				if (!IsLoggedIn)
 				{
 					result = FBResult.Failure("not logged in");
 				}

@@ -12,10 +12,13 @@ namespace GameServerStandIn
 		const int StatusError = 1;
 		const int StatusCheckError = 2;
 		const int OpenTypeRuby = 1;
-		const int MessageCompensationRuby = 4;
+		const int OpenTypeFriend = 2;
+		const int HelpersToOpen = 3;
 		const int FacebookLoginRuby = 5;
 
 		const int MessageHeart = 1;
+		const int MessageGiveHeart = 2;
+		const int MessageArea = 3;
 		const int MessageCompensationRuby = 4;
 		const int MessageCompensationCoin = 5;
 		const int MessageCompensationHeart = 6;
@@ -91,6 +94,7 @@ namespace GameServerStandIn
 				{ "facebook_login.php", FacebookLogin },
 				{ "facebook_logout.php", FacebookLogout },
 				{ "facebook_invite.php", FacebookInvite },
+				{ "send_message.php", SendMessage },
 			};
 		}
 
@@ -620,7 +624,7 @@ namespace GameServerStandIn
 			else if (user.areas.Find(a => a.areaId == areaId) == null)
 			{
 				int cost = openType == OpenTypeRuby ? costs["Cost_GateOpen"] : 0;
-				if (user.ruby < cost)
+				if (user.ruby < cost || (openType == OpenTypeFriend && Helpers(user, areaId).Count < HelpersToOpen))
 				{
 					status = StatusError;
 				}
@@ -767,17 +771,22 @@ namespace GameServerStandIn
 				case MessageCompensationCoin:
 					taker.coin += number;
 					break;
+				case MessageArea:
+					Help(message);
+					break;
 			}
 		}
 
 		/// <summary>
 		/// What the player may do for each friend, and the friend's furthest stage: from the
 		/// friend's own play here when a user has that Facebook id, else from
-		/// friends-progress.json, else null. Sends are not counted here, so each is allowed.
+		/// friends-progress.json, else null. A heart, a heart request or a key request is allowed
+		/// unless the asker (inputparam's userId) sent that friend one today.
 		/// </summary>
 		Dictionary<string, object> GetFriendInfo(Dictionary<string, string> form)
 		{
 			var input = Input(form, "inputarray");
+			var asker = FindUser(Input(form, "inputparam"), "userId");
 			var infos = new List<object>();
 			if (input != null && input.IsArray)
 			{
@@ -787,9 +796,9 @@ namespace GameServerStandIn
 					infos.Add(new Dictionary<string, object> {
 						{ "fbId", fbId },
 						{ "stageId", FriendStage(fbId) },
-						{ "send_hert", 1 },
-						{ "send_give_heart", 1 },
-						{ "send_area", 1 },
+						{ "send_hert", SentToday(asker, fbId, MessageHeart) ? 0 : 1 },
+						{ "send_give_heart", SentToday(asker, fbId, MessageGiveHeart) ? 0 : 1 },
+						{ "send_area", SentToday(asker, fbId, MessageArea) ? 0 : 1 },
 					});
 				}
 			}
@@ -811,7 +820,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The player's Facebook id, kept on the user; the first login ever puts a gift of rubies
-		/// among the user's messages, handed over with the others waiting.
+		/// among the user's messages, handed over with the others waiting. The answer brings the
+		/// friends who help the player open the next area.
 		/// </summary>
 		Dictionary<string, object> FacebookLogin(Dictionary<string, string> form)
 		{
@@ -826,7 +836,7 @@ namespace GameServerStandIn
 			if (!user.facebookRewarded)
 			{
 				user.facebookRewarded = true;
-				user.messages.Add(new MessageRecord {
+				KeepMessage(user, new MessageRecord {
 					messageType = MessageCompensationRuby,
 					messageId = "Loc_Reward_FacebookLogin",
 					number = FacebookLoginRuby,
@@ -834,6 +844,7 @@ namespace GameServerStandIn
 			}
 			var answer = UserAnswer(StatusOK, user, now);
 			answer["message"] = HandOverMessages(user);
+			answer["helper"] = HelperJson(user);
 			return answer;
 		}
 
@@ -866,6 +877,108 @@ namespace GameServerStandIn
 			}
 			Console.WriteLine("user " + user.id + " invited " + user.invited + " friends in all");
 			return UserAnswer(StatusOK, user, DateTime.Now);
+		}
+
+		/// <summary>
+		/// Messages to friends: each is kept for every user with the friend's Facebook id, from
+		/// the sender's, and the send is recorded for the day.
+		/// </summary>
+		Dictionary<string, object> SendMessage(Dictionary<string, string> form)
+		{
+			var input = Input(form, "inputparam");
+			var sender = FindUser(input, "userId");
+			var now = DateTime.Now;
+			if (sender == null)
+			{
+				return Answer(StatusError);
+			}
+			string today = now.ToString("yyyy-MM-dd");
+			state.sends.RemoveAll(send => send.day != today);
+			var messages = Field(input, "message");
+			if (messages != null && messages.IsArray)
+			{
+				foreach (JsonData one in (IList)messages)
+				{
+					int type = GetInt(one, "messageType");
+					string toFbId = GetString(one, "toFbId");
+					string areaId = GetString(one, "areaId");
+					state.sends.Add(new SendRecord { userId = sender.id, toFbId = toFbId, messageType = type, day = today });
+					foreach (var user in users.Values)
+					{
+						if (toFbId != null && user.fbId == toFbId)
+						{
+							KeepMessage(user, new MessageRecord {
+								messageType = type,
+								number = 1,
+								fromFbId = sender.fbId,
+								toFbId = toFbId,
+								areaId = areaId,
+							});
+						}
+					}
+				}
+			}
+			return UserAnswer(StatusOK, sender, now);
+		}
+
+		bool SentToday(User sender, string toFbId, int messageType)
+		{
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			return sender != null && state.sends.Exists(send => send.userId == sender.id && send.toFbId == toFbId && send.messageType == messageType && send.day == today);
+		}
+
+		/// <summary>
+		/// A friend took the asker's AREA message: the friend helps the askers with that Facebook
+		/// id open the area.
+		/// </summary>
+		void Help(MessageRecord message)
+		{
+			foreach (var asker in users.Values)
+			{
+				if (message.fromFbId == null || asker.fbId != message.fromFbId)
+				{
+					continue;
+				}
+				var helpers = Helpers(asker, message.areaId);
+				if (!helpers.Contains(message.toFbId))
+				{
+					helpers.Add(message.toFbId);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The Facebook ids of the friends who help the user open the area.
+		/// </summary>
+		static List<string> Helpers(User user, string areaId)
+		{
+			var help = user.helps.Find(h => h.areaId == areaId);
+			if (help == null)
+			{
+				help = new HelpRecord { areaId = areaId };
+				user.helps.Add(help);
+			}
+			return help.helpList;
+		}
+
+		/// <summary>
+		/// The helpers of the first area not yet open that friends help to open; null when none.
+		/// </summary>
+		static Dictionary<string, object> HelperJson(User user)
+		{
+			foreach (var help in user.helps)
+			{
+				if (help.helpList.Count > 0 && user.areas.Find(a => a.areaId == help.areaId) == null)
+				{
+					return new Dictionary<string, object> {
+						{ "areaId", help.areaId },
+						{ "openType", OpenTypeFriend },
+						{ "helpList", help.helpList },
+						{ "opend", false },
+					};
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

@@ -18,6 +18,17 @@ namespace GameServerStandIn
 		public string creditedAt;
 	}
 
+	/// <summary>
+	/// A message a user sent to a friend on a day ("yyyy-MM-dd").
+	/// </summary>
+	public class SendRecord
+	{
+		public int userId;
+		public string toFbId;
+		public int messageType;
+		public string day;
+	}
+
 	public class ServerState
 	{
 		public int nextUserId = 1;
@@ -25,5 +36,6 @@ namespace GameServerStandIn
 		public List<User> users = new List<User>();
 		public List<string> usedSerials = new List<string>();
 		public List<PaymentRecord> payments = new List<PaymentRecord>();
+		public List<SendRecord> sends = new List<SendRecord>();
 	}
 }

@@ -19,6 +19,15 @@ namespace GameServerStandIn
 		public int openType;
 	}
 
+	/// <summary>
+	/// The friends (Facebook ids) who took the player's key request for an area.
+	/// </summary>
+	public class HelpRecord
+	{
+		public string areaId;
+		public List<string> helpList = new List<string>();
+	}
+
 	public class MessageRecord
 	{
 		/// <summary>
@@ -74,6 +83,7 @@ namespace GameServerStandIn
 		public DateTime heartRecoveredAt = DateTime.Now;
 		public List<StageRecord> stages = new List<StageRecord>();
 		public List<AreaRecord> areas = new List<AreaRecord>();
+		public List<HelpRecord> helps = new List<HelpRecord>();
 		/// <summary>
 		/// Messages kept until the player takes them.
 		/// </summary>
