@@ -16,7 +16,7 @@ public class FacebookShopTest : IDisposable
 		Facebook.Unity.FB.LogOut();
 	}
 
-	static GameRun Connected(GameRun game = null)
+	internal static GameRun Connected(GameRun game = null)
 	{
 		game = game ?? new GameRun();
 		game.Do("wait 3\ntap UI Root/Top/Facebook/Connect\nwait 1\ntap UI Root/Panels/Panel_ConnectFB/Container/Connect\nwait 5\n");
@@ -127,6 +127,30 @@ public class FacebookShopTest : IDisposable
 
 		game.Do("tap UI Root/Map/Map01/Stages/Area01/" + Bea + "\nwait 1\ntap " + Share + "FBShare\nwait 3\n");
 		Assert.Single(HMessageData.list, m => m.messageType == HMessageType.SHARE);
+	}
+
+	[Fact]
+	public void ThePreparePanelRanksTheFriendsAndAWinPastOneOpensTheRankingShare()
+	{
+		// Friends' scores on stage 1 (friends-progress.json): Bea 6200, Fay 2700, Eli 1800, Carl 300.
+		string ranking = null;
+		var run = new InGameRun("ST01", true, game => {
+			Connected(game);
+			ranking = game.Do("tap UI Root/Map/Map01/Stages/Area01/1\nwait 3\nprint UI Root/Panels/Panel_Prepare/Bottom/RankingView\n");
+		});
+		Assert.Matches("Bea[^\n]*\n[^\n]*6200(.|\n)*Fay(.|\n)*2700(.|\n)*Eli(.|\n)*1800(.|\n)*Carl(.|\n)*300(.|\n)*Alex[^\n]*\n[^\n]*\"0\"", ranking);
+
+		run.WaitForInput();
+		InGameBattle.PlayUntilEnd(run);
+		for (int i = 0; i < 30 && InGame.result == null; i++)
+		{
+			run.Do("wait 1\n");
+		}
+		int score = InGame.result.scoreAll;
+		Assert.InRange(score, 301, 1799);
+		run.Do("wait 2\ntap UI Root/ResultWindow/BackToMap\nwait 4\n");
+		Assert.True(Active("UI Root/Panels/Panel_Share"));
+		Assert.Contains("You beat Carl Jensen's score on stage 1!", Logged(run.game, "tap UI Root/Panels/Panel_Share/Container/FBShare\nwait 3\n"));
 	}
 
 	[Fact]

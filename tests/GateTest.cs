@@ -101,4 +101,46 @@ public class GateTest
 		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
 		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
 	}
+
+	static GameRun As(string fbId, GameRun game = null)
+	{
+		System.Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", fbId);
+		if (game == null)
+		{
+			return FacebookShopTest.Connected();
+		}
+		game.Restart();
+		game.Do("wait 5\n");
+		return game;
+	}
+
+	[Fact]
+	public void ThreeFriendsWhoTakeTheKeyRequestOpenTheGateByFriends()
+	{
+		// Gus asks Alex, Dana and Eli, each on a device of their own, for the key to the gate after area 1.
+		const string Gus = "100000000000007";
+		string[] helpers = { "100000000000001", "100000000000004", "100000000000005" };
+		var devices = System.Array.ConvertAll(helpers, id => As(id));
+		As(Gus);
+		var asker = ClearedArea1(1);
+		FacebookShopTest.Connected(asker);
+		const string Request = "UI Root/Panels/Panel_FBRequest/Container/";
+		asker.Do("tap " + Gate + "\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/Request\nwait 2\ntap " + Request + "HelpGate\nwait 4\n");
+
+		for (int i = 0; i < helpers.Length; i++)
+		{
+			As(helpers[i], devices[i]);
+			Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.AREA && m.fromFbId == Gus && m.areaId == "AR01");
+			devices[i].Do("tap UI Root/Top/Mail\nwait 1\ntap UI Root/Panels/Panel_MailBox/Container/TabRequest\nwait 1\ntap UI Root/Panels/Panel_MailBox/Container/RequestAll\nwait 2\n");
+			Assert.DoesNotContain(HMessageData.list, m => m.messageType == HMessageType.AREA);
+		}
+		FacebookManager.Logout();
+
+		As(Gus, asker);
+		Assert.Equal(3, HAreaData.helper.helpList.Count);
+		asker.Do("tap " + Gate + "\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/OpenUsingHelper\nwait 12\n");
+		System.Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", null);
+		Assert.NotNull(HAreaData.Find("AR01"));
+		Assert.Contains("18 [sprite button_stage_star0]", asker.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+	}
 }
