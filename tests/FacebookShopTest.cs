@@ -150,7 +150,8 @@ public class FacebookShopTest : IDisposable
 		Assert.InRange(score, 301, 1799);
 		run.Do("wait 2\ntap UI Root/ResultWindow/BackToMap\nwait 4\n");
 		Assert.True(Active("UI Root/Panels/Panel_Share"));
-		Assert.Contains("You beat Carl Jensen's score on stage 1!", Logged(run.game, "tap UI Root/Panels/Panel_Share/Container/FBShare\nwait 3\n"));
+		// Shared before the share's heart is due (2 seconds), which would stay in the mail box of later runs.
+		Assert.Contains("You beat Carl Jensen's score on stage 1!", Logged(run.game, "tap UI Root/Panels/Panel_Share/Container/FBShare\nwait 1\n"));
 	}
 
 	[Fact]
