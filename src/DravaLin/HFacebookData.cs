@@ -42,10 +42,7 @@ namespace DravaLin
 			input.Add("fbId", fbId);
 			Post("facebook_login.php", input, (answer) => {
 				HMessageData.list = answer.message;
-				if (answer.helper != null)
-				{
-					HAreaData.helper = answer.helper;
-				}
+				HAreaData.helper = answer.helper != null ? answer.helper : new HArea();
 				if (answer.message != null && answer.message.Exists(m => m.messageId == FirstLoginRewardMessageId))
 				{
 					detail.firstLoginReward = HFlg.TRUE;
