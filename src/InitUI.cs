@@ -59,6 +59,7 @@ public class InitUI : MonoBehaviour
 		if (isExistResult && isWin)
 		{
 			StartCoroutine(PlayResult());
+			OpenShare(StageData.cachedStageDetail);
 		}
 		isExistResult = false;
 		isWin = false;
@@ -108,6 +109,37 @@ public class InitUI : MonoBehaviour
 			StageManager.instance.stageList[next - 1].GetComponent<Stage>().UnlockStage();
 			StageManager.instance.MoveSelectedEffectUsingStageNumber(next);
 		}
+	}
+
+	/// <summary>
+	/// A won boss stage opens the share of its area; another won stage, the share of a friend it
+	/// passed in the ranking that the prepare panel showed.
+	/// </summary>
+	static void OpenShare(StageList.Detail stage)
+	{
+		if (stage.existsBoss)
+		{
+			OpenSharePanel(Panel_Share.ShareType.Boss, stage.areaId, string.Empty, -1);
+			return;
+		}
+		if (!FacebookManager.IsLoggedIn)
+		{
+			return;
+		}
+		HStageData.GetRanking((result) => {
+			string friendId = RankingChecker.GetInstance().CompareRanking(HStageData.FindRanking(stage.stageId).rankingList);
+			if (friendId != null && instance != null)
+			{
+				OpenSharePanel(Panel_Share.ShareType.Ranking, string.Empty, friendId, StageData.GetStageNumber(stage.stageId));
+			}
+		}, stage.stageId);
+	}
+
+	static void OpenSharePanel(Panel_Share.ShareType type, string areaId, string friendId, int stageNumber)
+	{
+		GameObject panel = PanelController.Instance.panelShare;
+		panel.SetActive(true);
+		panel.GetComponent<Panel_Share>().Set(type, areaId, friendId, stageNumber);
 	}
 
 	/// <summary>

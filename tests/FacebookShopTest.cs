@@ -17,7 +17,7 @@ public class FacebookShopTest : IDisposable
 		Facebook.Unity.FB.LogOut();
 	}
 
-	static GameRun Connected(GameRun game = null)
+	internal static GameRun Connected(GameRun game = null)
 	{
 		game = game ?? new GameRun();
 		game.Do("wait 3\ntap UI Root/Top/Facebook/Connect\nwait 1\ntap UI Root/Panels/Panel_ConnectFB/Container/Connect\nwait 5\n");
@@ -48,7 +48,7 @@ public class FacebookShopTest : IDisposable
 	}
 
 	[Fact]
-	public void ConnectingShowsFriendsOnTheMapAndInTheRequestPanelsAndTheirRequestsAsMail()
+	public void ConnectingShowsFriendsOnTheMapAndInTheRequestPanelsAndTheGiftAsMail()
 	{
 		var game = Connected();
 		Assert.False(Active("UI Root/Top/Facebook/Connect"));
@@ -58,12 +58,11 @@ public class FacebookShopTest : IDisposable
 		Assert.Contains("  100000000000003\n", map);
 		Assert.DoesNotContain("100000000000004", map);
 
-		// Bea sent a heart, Dana asks for a gate key.
-		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.HEART && m.fromFbId == Bea);
-		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.AREA && m.fromFbId == "100000000000004");
+		// The server keeps the first login's gift for the mail box.
+		Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.COMPENSATION_RUBY && m.messageNo > 0);
 		int mail = HMessageData.list.Count;
 		Assert.Contains("Count [label \"" + mail + "\"]", game.Do("print UI Root/Top/Mail\n"));
-		Assert.Contains("A friend sent you a heart!", game.Do("tap UI Root/Top/Mail\nwait 2\nprint UI Root/Panels/Panel_MailBox\n"));
+		Assert.Contains("Thanks for connecting to Facebook!", game.Do("tap UI Root/Top/Mail\nwait 2\nprint UI Root/Panels/Panel_MailBox\n"));
 		game.Do("tap UI Root/Panels/Panel_MailBox/Container/Close\nwait 1\n");
 		string hearts = game.Do("tap UI Root/Bottom/SendHeart\nwait 2\nprint " + Request + "ScrollContent\n");
 		foreach (string name in new[] { "Bea", "Carl", "Dana", "Eli", "Fay", "Moreau" })
@@ -105,8 +104,16 @@ public class FacebookShopTest : IDisposable
 		// The gate after area 1 lacks stars: its friends can bring a key.
 		log = Logged(game, "tap UI Root/Map/Map01/Stages/Area01/Gate01\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/Request\nwait 2\ntap " + Request + "HelpGate\nwait 4\n");
 		Assert.Contains("to " + Bea + ",", log);
-		Assert.Contains("message AREA from 100000000000001 to " + Bea, log);
 		Assert.False(FacebookManager.FindFriend(Bea).canRequestAreaKey);
+
+		// The server's record of the day's sends keeps the flags after a restart.
+		game.Restart();
+		game.Do("wait 5\n");
+		Assert.True(FacebookManager.IsLoggedIn);
+		Assert.True(FacebookManager.FindFriend(Bea).canSendHeart);
+		Assert.False(FacebookManager.FindFriend("100000000000003").canSendHeart);
+		Assert.False(FacebookManager.FindFriend(Bea).canRequestAreaKey);
+		Assert.True(FacebookManager.FindFriend(Bea).canRequestHeart);
 	}
 
 	[Fact]
@@ -121,6 +128,31 @@ public class FacebookShopTest : IDisposable
 
 		game.Do("tap UI Root/Map/Map01/Stages/Area01/" + Bea + "\nwait 1\ntap " + Share + "FBShare\nwait 3\n");
 		Assert.Single(HMessageData.list, m => m.messageType == HMessageType.SHARE);
+	}
+
+	[Fact]
+	public void ThePreparePanelRanksTheFriendsAndAWinPastOneOpensTheRankingShare()
+	{
+		// Friends' scores on stage 1 (friends-progress.json): Bea 6200, Fay 2700, Eli 1800, Carl 300.
+		string ranking = null;
+		var run = new InGameRun("ST01", true, game => {
+			Connected(game);
+			ranking = game.Do("tap UI Root/Map/Map01/Stages/Area01/1\nwait 3\nprint UI Root/Panels/Panel_Prepare/Bottom/RankingView\n");
+		});
+		Assert.Matches("Bea[^\n]*\n[^\n]*6200(.|\n)*Fay(.|\n)*2700(.|\n)*Eli(.|\n)*1800(.|\n)*Carl(.|\n)*300(.|\n)*Alex[^\n]*\n[^\n]*\"0\"", ranking);
+
+		run.WaitForInput();
+		InGameBattle.PlayUntilEnd(run);
+		for (int i = 0; i < 30 && InGame.result == null; i++)
+		{
+			run.Do("wait 1\n");
+		}
+		int score = InGame.result.scoreAll;
+		Assert.InRange(score, 301, 1799);
+		run.Do("wait 2\ntap UI Root/ResultWindow/BackToMap\nwait 4\n");
+		Assert.True(Active("UI Root/Panels/Panel_Share"));
+		// Shared before the share's heart is due (2 seconds), which would stay in the mail box of later runs.
+		Assert.Contains("You beat Carl Jensen's score on stage 1!", Logged(run.game, "tap UI Root/Panels/Panel_Share/Container/FBShare\nwait 1\n"));
 	}
 
 	[Fact]

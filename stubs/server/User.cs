@@ -19,6 +19,15 @@ namespace GameServerStandIn
 		public int openType;
 	}
 
+	/// <summary>
+	/// The friends (Facebook ids) who took the player's key request for an area.
+	/// </summary>
+	public class HelpRecord
+	{
+		public string areaId;
+		public List<string> helpList = new List<string>();
+	}
+
 	public class MessageRecord
 	{
 		/// <summary>
@@ -66,6 +75,14 @@ namespace GameServerStandIn
 		/// The player's Facebook id, when the server knows it; friends see this player's stage by it.
 		/// </summary>
 		public string fbId;
+		/// <summary>
+		/// Whether the first Facebook login's gift was made.
+		/// </summary>
+		public bool facebookRewarded;
+		/// <summary>
+		/// Friends invited through the app request dialog.
+		/// </summary>
+		public int invited;
 		public int coin;
 		public int ruby;
 		public int heart = HeartMax;
@@ -75,6 +92,7 @@ namespace GameServerStandIn
 		public DateTime heartRecoveredAt = DateTime.Now;
 		public List<StageRecord> stages = new List<StageRecord>();
 		public List<AreaRecord> areas = new List<AreaRecord>();
+		public List<HelpRecord> helps = new List<HelpRecord>();
 		/// <summary>
 		/// Messages kept until the player takes them.
 		/// </summary>
