@@ -3,7 +3,8 @@ using System;
 
 /// <summary>
 /// Turns mouse (touch) messages on this object's collider into touch down, move and up in world
-/// coordinates. While isLock is set, no new touch starts and no move is sent.
+/// coordinates. While isLock is set, no new touch starts and no move is sent. A touch starts only in
+/// the player's turn (TurnManager's UserInput), as the swaps do.
 /// </summary>
 public class InputReceiver : MonoBehaviour
 {
@@ -17,7 +18,8 @@ public class InputReceiver : MonoBehaviour
 
 	void OnMouseDown()
 	{
-		if (isLock || InputBlock.IsBlocking)
+		if (isLock || InputBlock.IsBlocking ||
+			TurnManager.GetState() != TurnManager.State.UserInput && !TurnManager.Instance.puzzleDebug)
 		{
 			return;
 		}

@@ -242,6 +242,27 @@ public class InGameTest
 	}
 
 	[Fact]
+	public void ASpecialCubeTouchedDuringTheFieldsTurnDoesNothingAndPlayGoesOn()
+	{
+		// ST06: the cross cube made by the first move is touched while the field moves.
+		var run = new InGameRun("ST06");
+		run.WaitForInput();
+		InGameRun.Paint(0, 0, 1, 0, 3, 0, 2, 1);
+		InGameRefills.Fix();
+		run.Drag(2, 1, 0, -1);
+		CubeNormal cross = InGameRun.Find(CubeType.Cross);
+		Assert.NotEqual(TurnManager.State.UserInput, TurnManager.GetState());
+		run.Touch(cross);
+		run.WaitForInput();
+		Assert.Same(cross, InGameRun.Find(CubeType.Cross));
+
+		// In the player's turn the touch fires it, and the turn runs to the next input.
+		run.Touch(cross);
+		run.WaitForInput();
+		Assert.NotEqual(cross, InGameRun.Find(CubeType.Cross));
+	}
+
+	[Fact]
 	public void ALostStageOffersAContinueAndGoesBackToTheMap()
 	{
 		var run = new InGameRun("ST01");
