@@ -42,12 +42,9 @@ public class EffectCurseSmoke : MonoBehaviour
 
 	private FieldEnemy DeployEnemy(CubeColor color)
 	{
+		// A grey zombie has no colour (Invalid, which the colour bomb and the hint take for none);
+		// any ally can hit it.
 		FieldCharacterColor characterColor = color.ConvertToCharactorColor();
-		// A grey zombie has no colour, so any ally can hit it.
-		if (characterColor == FieldCharacterColor.Invalid)
-		{
-			characterColor = FieldCharacterColor.None;
-		}
 		EnemySet.Detail detail = new EnemySet.Detail();
 		detail.id = enemyId;
 		detail.enemyId = enemyId;

@@ -75,13 +75,16 @@ public class FieldEnemy : FieldCharacter
 		}
 	}
 
+	/// <summary>
+	/// An enemy of no colour (None, or Invalid: a grey zombie) or of every colour is hit by any ally.
+	/// </summary>
 	public virtual bool CanHitEnemy(FieldCharacterColor attackCharacterColor)
 	{
 		if (EnemyManager.DisableAllyAttack)
 		{
 			return false;
 		}
-		if (colors[0] == FieldCharacterColor.None || colors[0] == FieldCharacterColor.Rainbow)
+		if (colors[0] == FieldCharacterColor.None || colors[0] == FieldCharacterColor.Invalid || colors[0] == FieldCharacterColor.Rainbow)
 		{
 			return true;
 		}

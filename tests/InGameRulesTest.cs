@@ -114,7 +114,7 @@ public class InGameRulesTest
 		int count = 0;
 		foreach (FieldEnemy enemy in Object.FindObjectsOfType<FieldEnemy>())
 		{
-			if (enemy.gameObject.activeInHierarchy && enemy.detail != null && enemy.detail.color == FieldCharacterColor.None)
+			if (enemy.gameObject.activeInHierarchy && enemy.detail != null && enemy.detail.color == FieldCharacterColor.Invalid)
 			{
 				count++;
 			}
@@ -134,6 +134,44 @@ public class InGameRulesTest
 		run.WaitForInput();
 		Assert.Equal(2, CubeMatrix.FindCurse().Count);
 		Assert.Equal(2, GreyEnemies());
+	}
+
+	[Fact]
+	public void AColourBombFiredWhileAGreyZombieLeadsTheEnemiesClearsAColourOfTheBoard()
+	{
+		// ST05: five blues in the bottom row make a colour bomb at (2,0); blue allies cannot hurt
+		// the red enemies, and at the turn's end the curses send their grey zombies.
+		var run = new InGameRun("ST05");
+		run.WaitForInput();
+		InGameRun.Paint();
+		InGameRun.Paint(CubeColor.Blue, 0, 0, 1, 0, 3, 0, 4, 0, 2, 1);
+		InGameRefills.Fix();
+		run.Drag(2, 1, 0, -1);
+		CubeNormal bomb = InGameRun.Find(CubeType.Color);
+		run.WaitForInput();
+		// The reds fall as red allies would fell them: a grey zombie is the current enemy.
+		foreach (FieldEnemy enemy in Object.FindObjectsOfType<FieldEnemy>())
+		{
+			if (enemy.gameObject.activeInHierarchy && enemy.colors[0] == FieldCharacterColor.Red)
+			{
+				enemy.Hit(enemy.colors, enemy.health);
+			}
+		}
+		run.Do("wait 0.5\n");
+		Assert.Equal("Zombie", ((FieldEnemy)EnemyManager.GetCurrentEnemy()).detail.enemyId);
+
+		// With no enemy colour the bomb takes one of the board's, and allies of it go out.
+		run.Touch(bomb);
+		run.Do("wait 4\n");
+		CubeColor removed = CubeSpecialColor.removeColor;
+		Assert.Contains(removed, new[] { CubeColor.Red, CubeColor.Blue, CubeColor.Yellow, CubeColor.Green, CubeColor.Pink });
+		bool deployed = false;
+		foreach (FieldAlly ally in Object.FindObjectsOfType<FieldAlly>())
+		{
+			deployed |= ally.gameObject.activeInHierarchy && ally.colors[0] == removed.ConvertToCharactorColor();
+		}
+		Assert.True(deployed);
+		run.WaitForInput();
 	}
 
 	/// <summary>
