@@ -21,6 +21,7 @@ public static class BoostMonsterUi
 		menu.lightEffect.SetActive(false);
 
 		BoostMonsterDetail detail = BuildDetail(root);
+		inGame.GetComponent<InGame>().shopWindow = detail.shopWindow;
 		menu.buttonList = new System.Collections.Generic.List<BoostMonsterButton>();
 		for (int i = 0; i < SlotCount; i++)
 		{

@@ -30,6 +30,9 @@ public class InGame : SingletonMonoBehaviour<InGame>
 	/// <summary>Sent to the map when the player leaves.</summary>
 	public string mapSceneName = "ui";
 
+	/// <summary>The ruby shop that the lack-of-rubies dialog leads to.</summary>
+	public Panel_Ruby shopWindow;
+
 	public static Dictionary<string, GameObject> prefabBoostMonsters = new Dictionary<string, GameObject>();
 
 	public static Result result { get; private set; }
@@ -149,11 +152,23 @@ public class InGame : SingletonMonoBehaviour<InGame>
 	}
 
 	/// <summary>
-	/// Pays for a continue on the server, then resumes play (InGameEvent.Continue).
+	/// Pays for a continue on the server, then resumes play (InGameEvent.Continue). Short of
+	/// rubies, the lack-of-rubies dialog offers the shop instead, as on the map.
 	/// </summary>
 	public static void Continue()
 	{
+		if (DravaLin.HUserData.detail.ruby < MasterData.ItemCost.Find("Cost_Continue").cost)
+		{
+			Common.DialogLackOfJewel.Show(Instance.ShowShop, null, null);
+			return;
+		}
 		DravaLin.HStageData.Continue(OnCompletedContinue, GetStageId());
+	}
+
+	private void ShowShop()
+	{
+		shopWindow.gameObject.SetActive(true);
+		shopWindow.Set();
 	}
 
 	private static void OnCompletedContinue(DravaLin.HResult hResult)

@@ -287,7 +287,13 @@ public class InGameRulesTest
 		Assert.False(InGame.result.completed);
 		run.Do("tap UI Root/ContinueWindow/Continue\nwait 2\n");
 		Assert.True(InGameEnd.isEnd);
-		Assert.Contains("ContinueWindow [", run.Do("print UI Root\n"));
+		string ui = run.Do("print UI Root\n");
+		Assert.Contains("ContinueWindow [", ui);
+		// The lack-of-rubies dialog shows, and its OK opens the ruby shop.
+		Assert.Contains("Dialog_LackOfJewel", ui);
+		Assert.DoesNotContain("Dialog_LackOfJewel (inactive)", ui);
+		run.Do("tap UI Root/Common/Dialog_LackOfJewel/Container/Submit\nwait 1\n");
+		Assert.DoesNotContain("Panel_Ruby (inactive)", run.Do("print UI Root\n"));
 
 		run = new InGameRun("ST06", true, BuyRubies);
 		run.WaitForInput();
