@@ -14,8 +14,14 @@ public static class FieldSettings
 		get { return new Vector2(-270f, 240f); }
 	}
 
-	/// <summary>Distance from the base where allies are deployed.</summary>
-	public const float DeployPosition = 120f;
+	/// <summary>
+	/// Distance from the base where allies are deployed. Their flight (FieldAlly's arc) from 200
+	/// behind the base carries them a quarter past the point aimed at: they land up to
+	/// 1.25 x (200 + 45 + DeployAreaWidth / 2) - 200 = 169 ahead, short of the first wave's nearest
+	/// enemy (200 ahead). An ally landing behind an enemy never meets it; the enemy walks to the
+	/// base and waits there while allies live.
+	/// </summary>
+	public const float DeployPosition = 45f;
 
 	/// <summary>Spread of deploy positions.</summary>
 	public const float DeployAreaWidth = 100f;
