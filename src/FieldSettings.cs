@@ -15,11 +15,10 @@ public static class FieldSettings
 	}
 
 	/// <summary>
-	/// Distance from the base where allies are deployed. Their flight (FieldAlly's arc) from 200
-	/// behind the base carries them a quarter past the point aimed at: they land up to
-	/// 1.25 x (200 + 45 + DeployAreaWidth / 2) - 200 = 169 ahead, short of the first wave's nearest
-	/// enemy (200 ahead). An ally landing behind an enemy never meets it; the enemy walks to the
-	/// base and waits there while allies live.
+	/// Distance from the base where allies are deployed. Their arc (FieldAlly) from 200 behind the
+	/// base lands a quarter past the point aimed at: at most 169 ahead, short of the first wave's
+	/// nearest enemy (200 ahead). An enemy that an ally lands behind walks on to the base and waits
+	/// there while allies live.
 	/// </summary>
 	public const float DeployPosition = 45f;
 
