@@ -14,8 +14,13 @@ public static class FieldSettings
 		get { return new Vector2(-270f, 240f); }
 	}
 
-	/// <summary>Distance from the base where allies are deployed.</summary>
-	public const float DeployPosition = 120f;
+	/// <summary>
+	/// Distance from the base where allies are deployed. Their arc (FieldAlly) from 200 behind the
+	/// base lands a quarter past the point aimed at: at most 169 ahead, short of the first wave's
+	/// nearest enemy (200 ahead). An enemy that an ally lands behind walks on to the base and waits
+	/// there while allies live.
+	/// </summary>
+	public const float DeployPosition = 45f;
 
 	/// <summary>Spread of deploy positions.</summary>
 	public const float DeployAreaWidth = 100f;
