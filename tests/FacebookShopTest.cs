@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DravaLin;
 using UnityEngine;
 using Xunit;
@@ -147,12 +148,16 @@ public class FacebookShopTest : IDisposable
 		{
 			run.Do("wait 1\n");
 		}
+		// The share names one of the friends the score passed, picked at random.
 		int score = InGame.result.scoreAll;
-		Assert.InRange(score, 301, 1799);
+		var passed = new Dictionary<string, int> { { "Carl Jensen", 300 }, { "Eli Novak", 1800 }, { "Fay Lindqvist", 2700 }, { "Bea Miller", 6200 } }
+			.Where(friend => friend.Value < score).Select(friend => friend.Key).ToList();
+		Assert.NotEmpty(passed);
 		run.Do("wait 2\ntap UI Root/ResultWindow/BackToMap\nwait 4\n");
 		Assert.True(Active("UI Root/Panels/Panel_Share"));
 		// Shared before the share's heart is due (2 seconds), which would stay in the mail box of later runs.
-		Assert.Contains("You beat Carl Jensen's score on stage 1!", Logged(run.game, "tap UI Root/Panels/Panel_Share/Container/FBShare\nwait 1\n"));
+		string shared = Logged(run.game, "tap UI Root/Panels/Panel_Share/Container/FBShare\nwait 1\n");
+		Assert.Contains(passed, name => shared.Contains("You beat " + name + "'s score on stage 1!"));
 	}
 
 	[Fact]
