@@ -99,6 +99,13 @@ public class WorldMapPanelsTest
 		Assert.False(bought.successful || woken.successful);
 		var taken = HMessageData.list.Find(m => m.messageType == HMessageType.COMPENSATION_COIN);
 		Assert.Equal(2, HMessageData.list.Count);
+		// Offline the server's gifts can't be taken: they stay for the next online start.
+		game.Restart(online: false);
+		game.Do("wait 3\ntap UI Root/Top/Mail\nwait 1\ntap " + Panels + "Panel_MailBox/Container/GetAll\nwait 2\ntap " + Panels + "Panel_MailBox/Container/Close\nwait 1\n");
+		Assert.Equal(2, HMessageData.list.Count);
+		Assert.Equal(0, HUserData.detail.coin);
+		game.Restart();
+		game.Do("wait 3\n");
 		game.Do("tap UI Root/Top/Mail\nwait 1\ntap " + Panels + "Panel_MailBox/Container/GetAll\nwait 2\ntap " + Panels + "Panel_MailBox/Container/Close\nwait 1\n");
 		Assert.Equal(500, HUserData.detail.coin);
 		Assert.Equal(300, HUserData.detail.ruby);

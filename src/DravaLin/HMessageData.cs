@@ -11,8 +11,8 @@ namespace DravaLin
 	/// <summary>
 	/// The mailbox, kept in PlayerPrefs. The server hands each message over once (in the answers
 	/// of recovery_heart, send_serial and receive_message) and keeps it until the player takes it
-	/// there, which adds its gift to the user the server keeps. Offline, and for messages made on
-	/// the device, taking one adds its gift to the user data here.
+	/// there, which adds its gift to the user the server keeps (offline it can't be taken). A
+	/// message made on the device adds its gift to the user data here.
 	/// </summary>
 	public class HMessageData : Singleton<HMessageData>
 	{
@@ -87,6 +87,15 @@ namespace DravaLin
 		{
 			if (!HUtil.Onlined)
 			{
+				// What the server keeps can be taken only there: offline that take fails.
+				if (selection.Exists(m => m.messageNo > 0))
+				{
+					if (completed != null)
+					{
+						completed(new HResult { successful = false });
+					}
+					return;
+				}
 				TakeHere(completed, selection);
 				return;
 			}
