@@ -228,13 +228,14 @@ public class InGameTest
 		var run = new InGameRun("ST06");
 		run.WaitForInput();
 		InGameRun.Paint(reds);
+		InGameRefills.Fix();
 		run.Drag(x, y, dx, dy);
 		CubeNormal made = InGameRun.Find(special);
 		Assert.NotNull(made);
 
-		// Touching it fires it: it goes with the cubes it reaches.
+		// Touching it in the player's turn fires it: it goes with the cubes it reaches.
+		run.WaitForInput();
 		int score = InGameScore.scoreAll;
-		run.Do("wait 3\n");
 		run.Touch(made);
 		run.Do("wait 3\n");
 		Assert.True(InGameScore.scoreAll > score);
