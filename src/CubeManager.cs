@@ -162,9 +162,11 @@ public class CubeManager : SingletonMonoBehaviour<CubeManager>
         foreach (CubeNormal cube in Instance.cubes)
         {
             if (cube.color == CubeColor.ZombieGray ||
-                cube.color == CubeColor.None)
+                cube.color == CubeColor.None ||
+                cube.color.GetPuzzleColor() == CubeColor.Invalid)
             {
                 // ゾンビ色と色なしの場合は無視
+                // Special cubes (the firing bomb too) and the princess are Invalid: no colour either.
                 continue;
             }
 
