@@ -160,7 +160,9 @@ public class InGameRulesTest
 		run.Do("wait 0.5\n");
 		Assert.Equal("Zombie", ((FieldEnemy)EnemyManager.GetCurrentEnemy()).detail.enemyId);
 
-		// With no enemy colour the bomb takes one of the board's, and allies of it go out.
+		// With no enemy colour the bomb takes one of the board's, and allies of it go out. The pick
+		// and the refills come from a fixed seed; with 5 a pick that counted the bomb's own Invalid took it.
+		InGameRefills.Fix(5);
 		run.Touch(bomb);
 		run.Do("wait 4\n");
 		CubeColor removed = CubeSpecialColor.removeColor;
