@@ -157,7 +157,8 @@ public class InGameRulesTest
 				enemy.Hit(enemy.colors, enemy.health);
 			}
 		}
-		run.Do("wait 0.5\n");
+		// The bomb is touched in the player's turn: the game takes no touch outside it.
+		run.WaitForInput();
 		Assert.Equal("Zombie", ((FieldEnemy)EnemyManager.GetCurrentEnemy()).detail.enemyId);
 
 		// With no enemy colour the bomb takes one of the board's, and allies of it go out. The pick
