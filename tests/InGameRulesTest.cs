@@ -165,8 +165,9 @@ public class InGameRulesTest
 		// and the refills come from a fixed seed; with 5 a pick that counted the bomb's own Invalid took it.
 		InGameRefills.Fix(5);
 		run.Touch(bomb);
-		run.Do("wait 4\n");
+		// Read at once: a colour bomb made by the cascade that follows sets it back to Invalid.
 		CubeColor removed = CubeSpecialColor.removeColor;
+		run.Do("wait 4\n");
 		Assert.Contains(removed, new[] { CubeColor.Red, CubeColor.Blue, CubeColor.Yellow, CubeColor.Green, CubeColor.Pink });
 		bool deployed = false;
 		foreach (FieldAlly ally in Object.FindObjectsOfType<FieldAlly>())
