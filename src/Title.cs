@@ -30,6 +30,9 @@ public class Title : MonoBehaviour
 	void OnVerified()
 	{
 		LoadSavedData();
+		// A user saved by an offline first start has no id yet: it gets the one that verification stored.
+		HUserData.detail.userId = HUserData.GetId();
+		HUserData.save();
 		HUserData.Sync(() => HStageData.Sync(() => HUserData.Recovery(result => HBonusData.Load(Relogin))));
 	}
 

@@ -57,6 +57,7 @@ public static class UiSocialPanels
 		search.prefixLabel = UiKit.Label(searchBox, "Prefix");
 		search.uiInput = searchBox.AddComponent<UIInput>();
 		search.uiInput.label = search.label;
+		search.uiInput.onChange.Add(new EventDelegate(search, "OnChange"));
 		UiKit.Go(searchBox, "Container");
 		request.searchBox = searchBox;
 		request.searchXButton = UiKit.Button(searchBox, "X", "button_x", search, "OnXButtonClicked").gameObject;

@@ -78,6 +78,23 @@ public class FacebookShopTest : IDisposable
 	}
 
 	[Fact]
+	public void TheRequestPanelsSearchFindsFriendsByName()
+	{
+		var game = Connected();
+		string rows = Request + "ScrollContent/Group";
+		string found = game.Do("tap UI Root/Bottom/SendHeart\nwait 2\ntap " + Request + "Search\ntype ca\nwait 1\nprint " + rows + "\n");
+		Assert.Contains("Name [label \"Carl\"]", found);
+		Assert.DoesNotContain("Bea", found);
+		Assert.DoesNotContain("Container_Invite", game.Do("type zzz\nwait 1\nprint " + rows + "\n"));
+		Assert.Contains("Name [label \"Moreau\"]", game.Do("tap " + Request + "Search/X\nwait 1\nprint " + rows + "\n"));
+		game.Do("tap " + Request + "Close\nwait 1\n");
+
+		found = game.Do("tap UI Root/Bottom/Invite\nwait 2\ntap " + Request + "Search\ntype sa\nwait 1\nprint " + rows + "\n");
+		Assert.Contains("Name [label \"Hana\"]", found);
+		Assert.DoesNotContain("Kim", found);
+	}
+
+	[Fact]
 	public void SendingHeartsInvitingAndAskingForAGateKeySendRequests()
 	{
 		var game = new GameRun();

@@ -115,11 +115,11 @@ public class GateTest
 	}
 
 	[Fact]
-	public void ThreeFriendsWhoTakeTheKeyRequestOpenTheGateByFriends()
+	public void FriendsWhoTakeTheKeyRequestOpenTheGateByFriendsAndAFourthAddsNoHelper()
 	{
-		// Gus asks Alex, Dana and Eli, each on a device of their own, for the key to the gate after area 1.
+		// Gus asks Alex, Dana, Eli and Fay, each on a device of their own, for the key to the gate after area 1.
 		const string Gus = "100000000000007";
-		string[] helpers = { "100000000000001", "100000000000004", "100000000000005" };
+		string[] helpers = { "100000000000001", "100000000000004", "100000000000005", "100000000000006" };
 		var devices = System.Array.ConvertAll(helpers, id => As(id));
 		As(Gus);
 		var asker = ClearedArea1(1);
@@ -136,9 +136,13 @@ public class GateTest
 		}
 		FacebookManager.Logout();
 
+		// The launch shows the three helpers' faces, and Open opens the gate.
 		As(Gus, asker);
 		Assert.Equal(3, HAreaData.helper.helpList.Count);
-		asker.Do("tap " + Gate + "\nwait 1\ntap UI Root/Panels/Panel_Gate_Require/Container/OpenUsingHelper\nwait 12\n");
+		Assert.True(Active("Panel_Gate_Helper"));
+		var faces = GameObject.Find("UI Root/Panels/Panel_Gate_Helper/Container").GetComponentsInChildren<UITexture>();
+		Assert.Equal(3, System.Array.FindAll(faces, face => face.mainTexture != null).Length);
+		asker.Do("tap UI Root/Panels/Panel_Gate_Helper/Container/Open\nwait 12\n");
 		System.Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", null);
 		Assert.NotNull(HAreaData.Find("AR01"));
 		Assert.Contains("18 [sprite button_stage_star0]", asker.Do("print UI Root/Map/Map01/Stages/Area02\n"));

@@ -43,6 +43,26 @@ public class OutGameDataTest
 		Assert.True(HUserData.detail.saved);
 	}
 
+	[Fact]
+	public void AStageWonOnAnOfflineFirstStartIsSyncedByTheFirstOnlineStart()
+	{
+		var game = new GameRun(online: false);
+		game.Do("wait 1\n");
+		HStageData.Start(result => { }, "ST01");
+		HStageData.End(result => { }, new InGame.Result { stageId = "ST01", areaId = "AR01", completed = true, scoreAll = 900, starCount = 3 });
+
+		// The first online start syncs it; the next win's answer (the server's list) keeps it.
+		game.Restart();
+		game.Do("wait 2\n");
+		Assert.True(HStageData.Find("ST01").saved);
+		HStageData.Start(result => { }, "ST02");
+		game.Do("wait 1\n");
+		HStageData.End(result => { }, new InGame.Result { stageId = "ST02", areaId = "AR01", completed = true, scoreAll = 800, starCount = 1 });
+		game.Do("wait 1\n");
+		Assert.Equal(3, HStageData.Find("ST01").star);
+		Assert.True(HStageData.Find("ST02").saved);
+	}
+
 	[Theory]
 	[InlineData(-65, 2, 4)]	// a heart each 30 minutes
 	[InlineData(-600, 2, 5)]	// never past the maximum

@@ -1150,7 +1150,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// A friend took the asker's AREA message: the friend helps the askers with that Facebook
-		/// id open the area.
+		/// id open the area. An area keeps at most the three helpers that open it, as the game's
+		/// gate has three faces; a later friend's take adds none.
 		/// </summary>
 		void Help(MessageRecord message)
 		{
@@ -1161,7 +1162,7 @@ namespace GameServerStandIn
 					continue;
 				}
 				var helpers = Helpers(asker, message.areaId);
-				if (!helpers.Contains(message.toFbId))
+				if (!helpers.Contains(message.toFbId) && helpers.Count < HelpersToOpen)
 				{
 					helpers.Add(message.toFbId);
 				}
