@@ -133,8 +133,9 @@ public class GateTest
 			Assert.Contains(HMessageData.list, m => m.messageType == HMessageType.AREA && m.fromFbId == Gus && m.areaId == "AR01");
 			devices[i].Do("tap UI Root/Top/Mail\nwait 1\ntap UI Root/Panels/Panel_MailBox/Container/TabRequest\nwait 1\ntap UI Root/Panels/Panel_MailBox/Container/RequestAll\nwait 2\n");
 			Assert.DoesNotContain(HMessageData.list, m => m.messageType == HMessageType.AREA);
+			// Logged out, so that the server ranks this friend by friends-progress.json again in later tests.
+			FacebookManager.Logout();
 		}
-		FacebookManager.Logout();
 
 		// The launch shows the three helpers' faces, and Open opens the gate.
 		As(Gus, asker);
