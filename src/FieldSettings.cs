@@ -16,11 +16,12 @@ public static class FieldSettings
 
 	/// <summary>
 	/// Distance from the base where allies are deployed. Their arc (FieldAlly) from 200 behind the
-	/// base lands a quarter past the point aimed at: at most 169 ahead, short of the first wave's
-	/// nearest enemy (200 ahead). An enemy that an ally lands behind walks on to the base and waits
-	/// there while allies live.
+	/// base lands a quarter past the point aimed at: from 62 behind the base to 62 ahead of it, short
+	/// of an enemy that has walked up to the base (it stops 65 ahead). An ally landing behind such an
+	/// enemy would walk away from it and live on, and the enemy strikes the base only when no ally
+	/// lives.
 	/// </summary>
-	public const float DeployPosition = 45f;
+	public const float DeployPosition = -40f;
 
 	/// <summary>Spread of deploy positions.</summary>
 	public const float DeployAreaWidth = 100f;

@@ -360,59 +360,55 @@ public class InGameRulesTest
 	}
 
 	/// <summary>
-	/// Paints every plain cube but the zombie ones without a run of three (Paint's pattern, which
-	/// holds no move), then three reds that give the board a move: (6,4) down lines up (4,3)..(6,3).
+	/// A swap whose matches are all in colours no enemy of the stage has, the highest on the board
+	/// (the least likely to bring a run down in the cascade), or null.
 	/// </summary>
-	static void PaintKeepingZombies()
+	static int[] MoveAvoiding(params CubeColor[] enemyColours)
 	{
-		CubeColor[] colors = { CubeColor.Green, CubeColor.Blue, CubeColor.Yellow, CubeColor.Pink };
-		for (int y = 0; y < PuzzleSettings.CountRow; y++)
+		for (int y = PuzzleSettings.CountRow - 1; y >= 0; y--)
 		{
 			for (int x = 0; x < PuzzleSettings.CountColumn; x++)
 			{
-				CubeNormal cube = InGameRun.Cube(x, y);
-				if (cube != null && cube.type == CubeType.Normal && !cube.isZombie)
+				foreach (int[] d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
 				{
-					cube.SetSprite(colors[(x + 2 * y) % 4]);
+					CubeMatrix.Data a = CubeMatrix.Get(x, y);
+					CubeMatrix.Data b = CubeMatrix.Get(x + d[0], y + d[1]);
+					if (b == null || !a.CanMove() || !b.CanMove() || !(a.cube is CubeNormal) || !(b.cube is CubeNormal) || a.cube.type != CubeType.Normal || b.cube.type != CubeType.Normal)
+					{
+						continue;
+					}
+					bool aMatches = CubeMatrix.FindMatch(a.cube.GetCubeColor(), b.position, a.position).Count > 0;
+					bool bMatches = CubeMatrix.FindMatch(b.cube.GetCubeColor(), a.position, b.position).Count > 0;
+					if ((aMatches || bMatches) && !(aMatches && System.Array.IndexOf(enemyColours, a.cube.GetCubeColor()) >= 0)
+						&& !(bMatches && System.Array.IndexOf(enemyColours, b.cube.GetCubeColor()) >= 0))
+					{
+						return new[] { x, y, d[0], d[1] };
+					}
 				}
 			}
 		}
-		InGameRun.Paint(CubeColor.Red, 4, 3, 5, 3, 6, 4);
+		return null;
 	}
 
 	[Fact]
-	public void TheBaseFallingToTheEnemiesLosesTheStage()
+	public void EnemiesNotAnsweredWithTheirColourBreakTheBase()
 	{
-		// ST01. Each turn the player matches three zombie cubes, which send no ally (only zombie
-		// enemies), and the refill is kept from matching; so no ally stands between the enemies
-		// and the base, they walk up to it, and its one health goes with the first blow.
+		// ST01 from its own board: its enemies are red, blue and green (EnemySet.json), and the player
+		// matches yellow and pink wherever the board allows. Only the cascades' allies hurt the
+		// enemies; the others fall to their blows, the enemies reach the base, and its one health
+		// goes with the first blow.
 		var run = new InGameRun("ST01");
 		run.WaitForInput();
 		Assert.Equal(1, FieldBaseAlly.GetInstance().GetHealth());
-		for (int turn = 0; turn < 15 && !InGameEnd.isEnd; turn++)
+		for (int move = 1; move <= 40 && !InGameEnd.isEnd; move++)
 		{
+			int[] swap = MoveAvoiding(CubeColor.Red, CubeColor.Blue, CubeColor.Green) ?? InGameRun.FindMove();
+			InGameRefills.Fix(move);
+			run.Drag(swap[0], swap[1], swap[2], swap[3]);
 			for (int i = 0; i < 40 && TurnManager.GetState() != TurnManager.State.UserInput && !InGameEnd.isEnd; i++)
 			{
 				run.Do("wait 0.25\n");
 			}
-			if (InGameEnd.isEnd)
-			{
-				break;
-			}
-			Assert.Equal(TurnManager.State.UserInput, TurnManager.GetState());
-			// Zombie yellows at (0,0), (1,0) and (2,1); dragging (2,1) down lines them up.
-			PaintKeepingZombies();
-			InGameRun.Paint(CubeColor.ZombieYellow, 0, 0, 1, 0, 2, 1);
-			InGameRun.Paint(CubeColor.Red, 2, 0);
-			// A name of its own each turn: a removed cube keeps its name in the pool and comes back.
-			InGameRun.Cube(2, 1).name = "Moved" + turn;
-			run.Do("press " + InGameRun.PathOf(InGameRun.Cube(2, 1)) + "\ndrag 0 -70\nrelease\n");
-			for (int i = 0; i < 80 && TurnManager.GetState() != TurnManager.State.FieldActive && !InGameEnd.isEnd; i++)
-			{
-				run.Do("wait 0.05\n");
-				PaintKeepingZombies();
-			}
-			Assert.False(TurnChecker.ExistsAlly());
 		}
 		Assert.True(InGameEnd.isEnd);
 		Assert.Equal(0, FieldBaseAlly.GetInstance().GetHealth());

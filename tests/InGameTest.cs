@@ -298,7 +298,7 @@ public static class InGameRefills
 /// </summary>
 public static class InGameBattle
 {
-	public static void PlayUntilEnd(InGameRun run, int moves = 60)
+	public static void PlayUntilEnd(InGameRun run, int moves = 100)
 	{
 		CubeColor[] normal = { CubeColor.Red, CubeColor.Blue, CubeColor.Pink, CubeColor.Green, CubeColor.Yellow };
 		for (int i = 0; i < moves && !InGameEnd.isEnd; i++)
