@@ -393,16 +393,17 @@ public class InGameRulesTest
 	[Fact]
 	public void EnemiesNotAnsweredWithTheirColourBreakTheBase()
 	{
-		// ST01 from its own board: its enemies are red, blue and green (EnemySet.json), and the player
-		// matches yellow and pink wherever the board allows. Only the cascades' allies hurt the
+		// ST01 from its own board: the player matches only colours that none of the stage's enemies
+		// has (its waves and boss in EnemySet.json) wherever the board allows. Only the cascades' allies hurt the
 		// enemies; the others fall to their blows, the enemies reach the base, and its one health
 		// goes with the first blow.
 		var run = new InGameRun("ST01");
 		run.WaitForInput();
 		Assert.Equal(1, FieldBaseAlly.GetInstance().GetHealth());
+		CubeColor[] enemyColours = StageData.FindEnemySet("ST01").ConvertAll(enemy => (CubeColor)(int)enemy.color).ToArray();
 		for (int move = 1; move <= 40 && !InGameEnd.isEnd; move++)
 		{
-			int[] swap = MoveAvoiding(CubeColor.Red, CubeColor.Blue, CubeColor.Green) ?? InGameRun.FindMove();
+			int[] swap = MoveAvoiding(enemyColours) ?? InGameRun.FindMove();
 			InGameRefills.Fix(move);
 			run.Drag(swap[0], swap[1], swap[2], swap[3]);
 			for (int i = 0; i < 40 && TurnManager.GetState() != TurnManager.State.UserInput && !InGameEnd.isEnd; i++)
