@@ -186,13 +186,13 @@ public class InGameTest
 	{
 		var run = new InGameRun("ST01");
 		run.WaitForInput();
-		// ST01's bottom rows hold fixed colours.
+		// ST01's board holds fixed colours.
 		Assert.Equal(CubeColor.Red, InGameRun.Cube(0, 0).GetCubeColor());
-		Assert.Equal(CubeColor.Green, InGameRun.Cube(1, 0).GetCubeColor());
-		Assert.Equal(CubeColor.Red, InGameRun.Cube(1, 1).GetCubeColor());
+		Assert.Equal(CubeColor.Blue, InGameRun.Cube(1, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(0, 1).GetCubeColor());
 		string output = run.Do("print\n");
 		Assert.Contains("LabelGo (inactive)", output);
-		Assert.Contains("Ally(Clone)", run.Drag(1, 1, 0, -1) + run.Do("print Field\n"));
+		Assert.Contains("Ally(Clone)", run.Drag(0, 2, 0, 1) + run.Do("print Field\n"));
 	}
 
 	[Fact]
@@ -200,15 +200,15 @@ public class InGameTest
 	{
 		var run = new InGameRun("ST01");
 		run.WaitForInput();
-		// (5,0) red and (6,0) green: swapped they line up nothing, so they go back.
+		// (5,0) blue and (6,0) red: swapped they line up nothing, so they go back.
 		run.Drag(5, 0, 1, 0);
-		Assert.Equal(CubeColor.Red, InGameRun.Cube(5, 0).GetCubeColor());
-		Assert.Equal(CubeColor.Green, InGameRun.Cube(6, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Blue, InGameRun.Cube(5, 0).GetCubeColor());
+		Assert.Equal(CubeColor.Red, InGameRun.Cube(6, 0).GetCubeColor());
 		Assert.Equal(0, InGameScore.scoreAll);
 		Assert.Equal(TurnManager.State.UserInput, TurnManager.GetState());
 
-		// (1,1) down: three reds in the bottom row go, the columns refill.
-		run.Drag(1, 1, 0, -1);
+		// (0,2) up: three reds at the bottom of column 0 go, the column refills.
+		run.Drag(0, 2, 0, 1);
 		Assert.True(InGameScore.scoreAll > 0);
 		for (int x = 0; x < PuzzleSettings.CountColumn; x++)
 		{
