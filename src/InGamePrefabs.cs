@@ -176,16 +176,20 @@ public static class InGamePrefabs
 		});
 	}
 
-	/// <summary>Adds the body and attack colliders to a character object.</summary>
+	/// <summary>
+	/// Adds the body and attack colliders to a character object. They are 250 high, so that they
+	/// meet across every row (allies stand from 130 to 330, enemies from 230 up to 360): an ally
+	/// on a low row would otherwise walk past an enemy on a high one.
+	/// </summary>
 	public static void Character(GameObject go, FieldCharacter character, bool ally)
 	{
 		go.layer = LayerMask.NameToLayer(ally ? "Ally" : "Enemy");
-		Box(go, 40f, 100f);
+		Box(go, 40f, 250f);
 		HorizontalCollider body = go.AddComponent<HorizontalCollider>();
 		body.targetLayer = LayerMask.NameToLayer(ally ? "AttackColliderEnemy" : "AttackColliderAlly");
 		GameObject attack = Child(go, "AttackCollider", ally ? 30f : -30f);
 		attack.layer = LayerMask.NameToLayer(ally ? "AttackColliderAlly" : "AttackColliderEnemy");
-		Box(attack, 40f, 100f);
+		Box(attack, 40f, 250f);
 		character.attackCollider = attack.AddComponent<AttackCollider>();
 	}
 
