@@ -394,9 +394,9 @@ public class InGameRulesTest
 	public void EnemiesNotAnsweredWithTheirColourBreakTheBase()
 	{
 		// ST01 from its own board: the player matches only colours that none of the stage's enemies
-		// has (its waves and boss in EnemySet.json) wherever the board allows. Only the cascades' allies hurt the
-		// enemies; the others fall to their blows, the enemies reach the base, and its one health
-		// goes with the first blow.
+		// has (its waves and boss in EnemySet.json) wherever the board allows, and any match only
+		// where it doesn't. Allies of other colours fall to the enemies' blows, the enemies reach
+		// the base, and its one health goes with the first blow.
 		var run = new InGameRun("ST01");
 		run.WaitForInput();
 		Assert.Equal(1, FieldBaseAlly.GetInstance().GetHealth());
