@@ -771,10 +771,11 @@ public class CubeMatrix : SingletonMonoBehaviour<CubeMatrix>
 			}
 		}
 		
-		// The origin goes in after promotion. verticalFewList holds the side branches of an Area
-		// shape, so they are cleared along with the rest.
+		// The origin goes in after promotion. verticalFewList and horizonalFewList hold the side
+		// branches of an Area shape, so they are cleared along with the rest.
 		removeList.Add(data);
 		removeList.AddRange(verticalFewList);
+		removeList.AddRange(horizonalFewList);
 
 		if(removeList.Count < PuzzleSettings.MatchMinCount)
 		{

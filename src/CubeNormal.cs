@@ -110,8 +110,8 @@ public class CubeNormal : CubeBase {
 		this.inputMove = this.inputMove ?? this.GetComponent < InputCubeMove >();
 		this.gimmickChild = false;
 		if ( this.inputMove != null ) {
-			// The move handler is added on every spawn and never removed in Despawn, so a piece
-			// reused from the pool can hold it more than once.
+			// Taken off before it is added, so a piece reused from the pool holds it once.
+			this.inputMove.onMove -= this.OnReceiveMoveEvent;
 			this.inputMove.onMove += this.OnReceiveMoveEvent;
 		}
 		this.withinSlip = false;

@@ -264,6 +264,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 			stageDetail.cubeRate2nd.green,
 			stageDetail.cubeRate2nd.yellow,
 			stageDetail.cubeRate2nd.pink,
+			stageDetail.cubeRate2nd.orange,
 		};
 		int currentCount = 0;
 		foreach ( float rate in zombieList )

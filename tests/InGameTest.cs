@@ -276,6 +276,57 @@ public class InGameTest
 		run.Do("tap UI Root/ContinueWindow/BackToMap\nwait 1\n");
 		Assert.Equal("ui", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void AnAreaShapeFoundAlongARowClearsItsBranchAndAPooledCubeMovesOnce()
+	{
+		// ST06: reds at (0,1)..(2,1) and up from (2,1) to (2,3), as a cascade may leave them: the
+		// chain match found from (0,1) holds the branch as well.
+		var run = new InGameRun("ST06");
+		run.WaitForInput();
+		InGameRun.Paint(0, 1, 1, 1, 2, 1, 2, 2, 2, 3);
+		List<CubeMatrix.Data> cells = CubeMatrix.DetectChainMatch(0, 1, true);
+		Assert.Contains(CubeMatrix.Get(2, 2), cells);
+		Assert.Contains(CubeMatrix.Get(2, 3), cells);
+
+		// Three reds in column 0 go; the cubes that refill it come back from the pool, and a drag
+		// of one of them is one move.
+		InGameRun.Paint(0, 0, 0, 1, 1, 2);
+		InGameRefills.Fix();
+		run.Drag(1, 2, -1, 0);
+		run.WaitForInput();
+		int moves = 0;
+		System.Action<PuzzleEvent, object> count = (eventId, data) => moves += eventId == PuzzleEvent.Move ? 1 : 0;
+		EventChannel.puzzleEventReceiver += count;
+		run.Drag(0, 6, 1, 0);
+		EventChannel.puzzleEventReceiver -= count;
+		Assert.Equal(1, moves);
+	}
+
+	[Fact]
+	public void AfterTheEndEveryColourOfTheSecondPhaseRefillsOrangeToo()
+	{
+		// ST06 with an orange rate in its second phase beside the other five colours.
+		var run = new InGameRun("ST06");
+		StageData.cachedStageDetail.cubeRate2nd.orange = 20;
+		try
+		{
+			run.WaitForInput();
+			EventChannel.SendNotification(InGameEvent.End);
+			InGameRefills.Fix();
+			var rolled = new HashSet<CubeColor>();
+			for (int i = 0; i < 200; i++)
+			{
+				rolled.Add(PuzzleCreator.Instance.GetRandomCubeColorByRate());
+			}
+			Assert.Contains(CubeColor.Orange, rolled);
+			Assert.DoesNotContain(CubeColor.Invalid, rolled);
+		}
+		finally
+		{
+			StageData.cachedStageDetail.cubeRate2nd.orange = 0;
+		}
+	}
 }
 
 /// <summary>
