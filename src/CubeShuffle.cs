@@ -144,8 +144,8 @@ public class CubeShuffle : SingletonMonoBehaviour<CubeShuffle>
 	}
 
 	/// <summary>
-	/// Unlike Shuffle, this also rejects boards that already contain a match, and such retries do
-	/// not raise retryCount, so that loop can run without end.
+	/// Unlike Shuffle, this also rejects boards that already contain a match; such retries count
+	/// toward RetryMax as well.
 	/// </summary>
 	public static void ShuffleByBoostMonster()
 	{
@@ -195,6 +195,7 @@ public class CubeShuffle : SingletonMonoBehaviour<CubeShuffle>
 			if (Instance.DetectMatchAll(allCubes) == true) {
 				loop = true;
 				allCubesList.Clear();
+				retryCount++;
 			}
 			else if (SingletonMonoBehaviour<HintObserver>.Instance.CheckMatch(CubeColor.Invalid, false) == null) {
 				Debug.Log("shuffle retry");

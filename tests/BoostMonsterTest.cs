@@ -220,4 +220,15 @@ public class BoostMonsterTest
 		EventChannel.SendNotification(InGameEvent.PrepareNextWave);
 		Assert.False(BoostData.Exists());
 	}
+
+	[Fact]
+	public void ShuffleOfABoardThatMatchesHoweverItLiesGivesUpAndPlayGoesOn()
+	{
+		// Every cube red: each shuffle holds a match, so the shuffle stops after its retries.
+		var run = Stage("ST12", "BM_06", "BM_01", "BM_02");
+		InGameRun.PaintAllBut(CubeColor.Red);
+		Use(run, 1);
+		Assert.False(CubeShuffle.withinShuffle);
+		run.WaitForInput();
+	}
 }
