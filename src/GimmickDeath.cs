@@ -111,6 +111,7 @@ public class GimmickDeath : CubeBase
         // Released by one match beside it; when the count reaches zero, OnRelease hands the cell
         // back to the child.
         releasableGimmick = GetComponent<ReleasableGimmick>();
+        releasableGimmick.onRelease -= OnRelease;
         releasableGimmick.onRelease += OnRelease;
         releasableGimmick.SetReleaseSE(AudioClips.Find("SE_P_41"));
         releasableGimmick.InitializeReleaseCount(1);
@@ -126,6 +127,9 @@ public class GimmickDeath : CubeBase
 
 	public override void Despawn()
 	{
+		// A corpse despawned by a failed child check leaves the moving set too, as a released one does.
+		Remove(this);
+		EventChannel.inGameEventReceiver -= ReceiveInGameEvent;
 		base.Despawn();
     }
 
@@ -710,6 +714,7 @@ public class GimmickDeath : CubeBase
 		// Clears the shared list for every corpse when any one is destroyed, for instance when the
 		// scene is unloaded.
 		gimmicks.Clear();
+		EventChannel.inGameEventReceiver -= ReceiveInGameEvent;
 	}
 
 	// 制御に追加
@@ -746,7 +751,8 @@ public class GimmickDeath : CubeBase
 			return;
 		}
 
-		foreach (GimmickDeath gimmick in gimmicks)
+		// A copy, as a corpse that fails its child check leaves the list in Despawn.
+		foreach (GimmickDeath gimmick in gimmicks.ToArray())
 		{
 			gimmick.DecideMove();
 		}

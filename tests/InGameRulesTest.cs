@@ -418,6 +418,22 @@ public class InGameRulesTest
 		Assert.Contains("ContinueWindow [", run.Do("print UI Root\n"));
 		Assert.False(InGame.result.completed);
 	}
+
+	[Fact]
+	public void ACorpseThatFindsNoCubeUnderItGoesAndTheTurnsGoOn()
+	{
+		// ST05: the corpse's appear step played on a cell that holds no normal cube (it holds the
+		// corpse itself by then) despawns it; it takes no part in the next turn's hops.
+		var run = new InGameRun("ST05");
+		run.WaitForInput();
+		GimmickDeath death = Object.FindObjectOfType<GimmickDeath>();
+		death.SendMessage("OnStartedAppearDirection");
+		Assert.False(death.gameObject.activeInHierarchy);
+		Assert.False(GimmickDeath.Exists());
+		InGameRun.Paint(CubeColor.Red, 4, 0, 5, 0, 6, 1);
+		run.Drag(6, 1, 0, -1);
+		run.WaitForInput();
+	}
 }
 
 public class InGameReleaseTest
