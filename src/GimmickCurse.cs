@@ -31,8 +31,8 @@ public class GimmickCurse : PoolBehaviour {
 
 		releasableGimmick = GetComponent<ReleasableGimmick> ();
         releasableGimmick.SetReleaseSE(AudioClips.Find("SE_P_43"));
-		// The handler is added on every spawn and never removed, so a pooled instance that is
-		// reused gains one extra subscription each time.
+		// Taken off before it is added, so a pooled instance that is reused holds it once.
+		releasableGimmick.onRelease -= OnRelease;
 		releasableGimmick.onRelease += OnRelease;
         releasableGimmick.InitializeReleaseCount(GimmickSettings.ReleaseCountCurse);
         releasableGimmick.type = ReleasableGimmick.Type.Match;

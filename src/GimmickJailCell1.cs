@@ -35,6 +35,7 @@ public class GimmickJailCell1 : CubeNormal
 
         releasableGimmick = GetComponent<ReleasableGimmick>();
         releasableGimmick.SetReleaseSE(AudioClips.Find("SE_P_42"));
+        releasableGimmick.onRelease -= OnRelease;
         releasableGimmick.onRelease += OnRelease;
         releasableGimmick.InitializeReleaseCount(GimmickSettings.ReleaseCountJailCell1);
         releasableGimmick.type = ReleasableGimmick.Type.Match;

@@ -43,6 +43,7 @@ public class GimmickJailCell2 : CubeNormal
         releasableGimmick = GetComponent<ReleasableGimmick>();
         releasableGimmick.SetSprites( spriteDictionary );
         releasableGimmick.SetReleaseSE(AudioClips.Find("SE_P_42"));
+        releasableGimmick.onRelease -= OnRelease;
         releasableGimmick.onRelease += OnRelease;
         releasableGimmick.InitializeReleaseCount(GimmickSettings.ReleaseCountJailCell2);
         releasableGimmick.type = ReleasableGimmick.Type.Match;

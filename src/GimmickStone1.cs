@@ -21,6 +21,7 @@ public class GimmickStone1 : GimmickBase
 		type = CubeType.Gimmick;
 
         releasableGimmick = GetComponent<ReleasableGimmick>();
+        releasableGimmick.onRelease -= OnRelease;
         releasableGimmick.onRelease += OnRelease;
         releasableGimmick.InitializeReleaseCount(GimmickSettings.ReleaseCountStone1);
         releasableGimmick.SetReleaseSE( AudioClips.Find( "SE_P_41" ) );

@@ -29,6 +29,7 @@ public class GimmickStone2 : GimmickBase
 		// ReleasableGimmick is guaranteed by RequireComponent, so GetComponent here does not
 		// return null.
 		releasableGimmick = GetComponent<ReleasableGimmick>();
+		releasableGimmick.onRelease -= OnRelease;
 		releasableGimmick.onRelease += OnRelease;
 		releasableGimmick.SetSprites(new Dictionary<int, string>()
 		{

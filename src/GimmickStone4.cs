@@ -26,6 +26,7 @@ public class GimmickStone4 : GimmickBase
 		type = CubeType.Gimmick;
 
 		releasableGimmick = GetComponent<ReleasableGimmick>();
+		releasableGimmick.onRelease -= OnRelease;
 		releasableGimmick.onRelease += OnRelease;
 		releasableGimmick.SetSprites(new Dictionary<int, string>()
 		{

@@ -39,6 +39,7 @@ public class GimmickTomb1 : GimmickBase
 		matrixType = CubeMatrix.Type.GimmickTomb1;
 		type = CubeType.Gimmick;
 		releasableGimmick = GetComponent<ReleasableGimmick>();
+		releasableGimmick.onRelease -= OnRelease;
 		releasableGimmick.onRelease += OnRelease;
 		releasableGimmick.SetReleaseSE(AudioClips.Find("SE_P_41"));
 		releasableGimmick.InitializeReleaseCount(GimmickSettings.ReleaseCountTomb1);

@@ -28,6 +28,7 @@ public class GimmickTomb2 : GimmickBase
 
 		type = CubeType.Gimmick;
 		releasableGimmick = GetComponent<ReleasableGimmick>();
+		releasableGimmick.onRelease -= OnRelease;
 		releasableGimmick.onRelease += OnRelease;
 		releasableGimmick.SetSprites(new Dictionary<int, string>()
 		{
