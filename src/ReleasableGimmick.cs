@@ -34,9 +34,8 @@ public class ReleasableGimmick : MonoBehaviour {
 
     AudioClip releaseSE;
     void Start() {
-        // A sprite passed to SetTK2DSprite before Start runs is replaced here by this object's own
-        // tk2dSprite.
-        sprite = GetComponent<tk2dSprite>();
+        // This object's own tk2dSprite, unless one was passed to SetTK2DSprite before Start ran.
+        sprite = sprite ?? GetComponent<tk2dSprite>();
     }
     void Update() {
     }
