@@ -113,9 +113,6 @@ namespace Teltetor
 
         public static bool RandomRange(float rangeFrom, float rangeTo, float hitPercentage)
         {
-            // The seed is reset to the frame count, so every call made within the same frame
-            // returns the same result.
-            UnityEngine.Random.seed = Time.frameCount;
             float rand = UnityEngine.Random.Range(rangeFrom, rangeTo);
             // The bound is inclusive. IsHitProbability(30) passes for rolls in 0 to 30, which is
             // about 30% of the time.
@@ -156,13 +153,13 @@ namespace Teltetor
 
         /// <summary>
         /// Rerolls until the pick differs from exclude. A single-item list returns that item even
-        /// if it equals exclude.
+        /// if it equals exclude, and a list of nothing but exclude returns its first item.
         /// </summary>
         public static T GetRandomInList<T>(List<T> list, T exclude)
         {
             T selected = exclude;
 
-            if (list.Count == 1)
+            if (list.Count == 1 || list.TrueForAll(item => EqualityComparer<T>.Default.Equals(item, exclude)))
             {
                 return list[0];
             }
