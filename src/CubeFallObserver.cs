@@ -145,8 +145,8 @@ public class CubeFallObserver
             yield return new WaitForSeconds(0.02f);
             // 落下開始。
             CubeNormal cube = startFallCubes[loop] as CubeNormal;
-            // The handler is added on every start, so a cube that falls again in a later run gets
-            // the handler a second time.
+            // Taken off before it is added, so a cube that falls again in a later run holds it once.
+            cube.onCompletedFall -= OnCompleteFall;
             cube.onCompletedFall += OnCompleteFall;
             cube.InitialFall();
 			loop++;
