@@ -53,7 +53,7 @@ public class CubeManager : SingletonMonoBehaviour<CubeManager>
         // stay false forever.
         if (Instance.specialCubes.Contains(cube))
         {
-            Instance.specialCubes.Remove(cube);
+            Instance.specialCubes.RemoveAll(special => special == cube);
         }
         Instance.cubes.Remove(cube);
     }
@@ -78,8 +78,7 @@ public class CubeManager : SingletonMonoBehaviour<CubeManager>
     /// <param name="cube">キューブノーマル</param>
     public static void AddAffectingSpecialCube(CubeNormal cube)
     {
-        // No duplicate check here, unlike Add; a cube added twice needs two Removes before it
-        // leaves specialCubes.
+        // No duplicate check here, unlike Add; Remove drops every entry of the cube.
         Instance.specialCubes.Add(cube);
     }
 
