@@ -129,8 +129,6 @@ public class FieldCharacter : PoolBehaviour {
 		this.withinAttack = false;
 		this.withinHit = false;
 
-		this.attackCollider.gameObject.SetActive(true);
-
 		if (this.attackCollider != null) {
 			this.attackCollider.gameObject.SetActive(true);
 			this.attackCollider.onAttackTargetEnter = this.OnAttackTargetEnter;
@@ -177,8 +175,11 @@ public class FieldCharacter : PoolBehaviour {
 	}
 
 	private void OnDestroy() {
+		EventChannel.inGameEventReceiver -= this.ReceiveInGameEvent;
 		PauseManager.onStartedSoftPause -= this.OnStartedSoftPause;
 		PauseManager.onCompletedSoftPause -= this.OnCompletedSoftPause;
+		PauseManager.onStartedHardPause -= this.OnStartedHardPause;
+		PauseManager.onCompletedHardPause -= this.OnCompletedHardPause;
 
 		LeanTween.cancel(this.gameObject);
 	}
