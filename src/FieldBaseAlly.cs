@@ -368,14 +368,13 @@ public class FieldBaseAlly : FieldBase
 		{
 			return;
 		}
-		// If nothing is pending, the handler runs immediately; it can also run a second time below
-		// when the cap is reached.
+		// If nothing is pending, the handler runs immediately and is not stored.
 		if (deployingAllys.Count <= 0 && AllyDeployer.GetEffectCount() <= 0)
 		{
 			onCompleted.Invoke();
 		}
         // At the cap no further ally will complete, so the handler is run now rather than stored.
-        if (deployCounter.GetDeployCount() >= DeployMax)
+        else if (deployCounter.GetDeployCount() >= DeployMax)
 		{
 			onCompleted.Invoke();
 		}
