@@ -125,9 +125,9 @@ public class FieldBoss : FieldCharacter
 		EventChannel.fieldEventReceiver -= ReceiveFieldEvent;
 
 
-		// Despawning the last boss also ends the game as a win, so despawning it for any other
-		// reason still sends both events.
-		if (type == FieldCharacterType.Enemy && detailEnemy.type == EnemySet.EnemyType.LastBoss)
+		// Despawning the last boss ends the game as a win only once it has been defeated; a
+		// despawn for any other reason (a loss, the stage's teardown) sends neither event.
+		if (type == FieldCharacterType.Enemy && detailEnemy.type == EnemySet.EnemyType.LastBoss && health <= 0)
 		{
 			EventChannel.SendNotification(InGameEvent.End);
 			EventChannel.SendNotification(InGameEvent.UserWin);
