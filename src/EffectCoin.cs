@@ -23,7 +23,7 @@ public class EffectCoin : PoolBehaviour
         // The seed is reset on each spawn so coins take varied offsets.
         Teltetor.Utils.InitializeRandomSeed();
 
-        LeanTween.move(this.gameObject, new Vector3(transform.localPosition.x + UnityEngine.Random.Range(200f, moveValue), transform.localPosition.y, transform.localPosition.z), 1.0f).setOnComplete(() =>
+        LeanTween.moveLocal(this.gameObject, new Vector3(transform.localPosition.x + UnityEngine.Random.Range(200f, moveValue), transform.localPosition.y, transform.localPosition.z), 1.0f).setOnComplete(() =>
         {
             Despawn();   
         });

@@ -35,9 +35,8 @@ public class EffectMover : MonoBehaviour {
 	}
 	
 	public void MakeEffectHere(){
-		// TransformPoint is applied to a position that is already in world space, so the spawn
-		// point is not this object's own position unless its transform is identity.
-		var pos = transform.TransformPoint( transform.position );
+		// This object's own position, already in world space.
+		var pos = transform.position;
 
 		Instantiate( effectPrefab, pos, Quaternion.Euler( -90f, 0f, 0f ) );
 	}

@@ -34,7 +34,7 @@ public class EffectSpawner : MonoBehaviour {
 	}
 	
 	public void MakeEffectHere(){
-		var pos = transform.TransformPoint( transform.position );
+		var pos = transform.position;
 
 		Instantiate( effectPrefab, pos, Quaternion.Euler( -90f, 0f, 0f ) );
 	}
