@@ -19,6 +19,11 @@ public class InGameStartDirection : SingletonMonoBehaviour<InGameStartDirection>
     {
 	}
 
+    void OnDestroy()
+    {
+        EventChannel.inGameEventReceiver -= ReceiveInGameEvent;
+    }
+
     /// <summary>
     /// The handler is subscribed before the first notification is sent, so the
     /// AppearFieldBaseAllyEnd and DeployEnemyEnd replies are not missed.
