@@ -418,6 +418,76 @@ public class InGameRulesTest
 		Assert.Contains("ContinueWindow [", run.Do("print UI Root\n"));
 		Assert.False(InGame.result.completed);
 	}
+
+	static bool Near(Vector3 a, Vector3 b)
+	{
+		return Vector3.Distance(a, b) < 0.01f;
+	}
+
+	[Fact]
+	public void EffectsAndCoinsShowWhereTheyAreMadeOnAFieldAwayFromTheOrigin()
+	{
+		var run = new InGameRun("ST01");
+		run.WaitForInput();
+		Field.Instance.transform.localPosition = new Vector3(0f, 100f, 0f);
+
+		// A spawner and a mover on the field make their effect where they stand.
+		GameObject at = InGamePrefabs.Child(Field.Instance.gameObject, "At", 50f, 20f);
+		at.AddComponent<EffectSpawner>().effectPrefab = new GameObject("Spawned");
+		at.AddComponent<EffectMover>().effectPrefab = new GameObject("Moved");
+		at.GetComponent<EffectSpawner>().MakeEffectHere();
+		at.GetComponent<EffectMover>().MakeEffectHere();
+		Assert.True(Near(at.transform.position, GameObject.Find("Spawned(Clone)").transform.position));
+		Assert.True(Near(at.transform.position, GameObject.Find("Moved(Clone)").transform.position));
+
+		// A coin slides sideways on the field, keeping its height there.
+		EffectCoinGenerator.Create(1, new Vector3(0f, 300f, 0f));
+		run.Do("wait 0.5\n");
+		EffectCoin coin = System.Array.Find(Object.FindObjectsOfType<EffectCoin>(), c => c.gameObject.activeInHierarchy);
+		Assert.Equal(300f, coin.transform.localPosition.y, 1);
+	}
+
+	[Fact]
+	public void TheDeployHandlerRunsOnceAndAUnitWithoutAnAttackColliderSpawns()
+	{
+		var run = new InGameRun("ST01");
+		run.WaitForInput();
+		FieldBaseAlly leader = FieldBaseAlly.GetInstance();
+		int calls = 0;
+		// Set while nothing deploys, it runs at once, and not again when an ally lands later.
+		leader.SetDeployCompletedHandler(() => calls++);
+		Assert.Equal(1, calls);
+		leader.Deploy(new List<FieldEventData.DeployAlly> { new FieldEventData.DeployAlly(CubeColor.Red, 1, new CubePosition(0, 0)) });
+		run.Do("wait 2\n");
+		Assert.Equal(1, calls);
+		// At the cap too it runs once.
+		while (leader.deployCounter.GetDeployCount() < 99)
+		{
+			leader.deployCounter.Increment();
+		}
+		leader.SetDeployCompletedHandler(() => calls++);
+		Assert.Equal(2, calls);
+
+		GameObject unit = new GameObject("Unit");
+		unit.AddComponent<HorizontalCollider>();
+		FieldEnemy enemy = unit.AddComponent<FieldEnemy>();
+		enemy.Spawn(Vector3.zero, Field.Instance.transform);
+		Assert.True(unit.activeSelf);
+		enemy.Despawn();
+	}
+
+	[Fact]
+	public void TheLastBossTakenOffAfterALossDeclaresNoWin()
+	{
+		var run = new InGameRun("ST01");
+		run.WaitForInput();
+		EventChannel.SendNotification(InGameEvent.End);
+		EventChannel.SendNotification(InGameEvent.UserLose);
+		Field.Instance.transform.Find("Boss(Clone)").GetComponent<FieldBoss>().Despawn();
+		run.Do("wait 3\n");
+		Assert.False(InGame.result.completed);
+		Assert.Contains("ContinueWindow [", run.Do("print UI Root\n"));
+	}
 }
 
 public class InGameReleaseTest
