@@ -127,8 +127,9 @@ public class Panel_Gate : MonoBehaviour {
 
 	IEnumerator Open()
 	{
-		// The two flags are only ever set to true and never reset, so each panel instance assumes
-		// one gate opening; opening a second gate from it would reuse the earlier branch.
+		// The two flags are set afresh for each gate, since the one panel opens every gate.
+		isLastArea = false;
+		isMap01LastArea = false;
 		if(StageManager.instance.stageList.Count == gate.lastStageNumber)
 		{
 			isLastArea = true;

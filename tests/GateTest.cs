@@ -100,6 +100,21 @@ public class GateTest
 		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
 		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
 		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
+
+		// Area 11 cleared and map 2 drawn again (the server, which had none of the areas seeded above, answered with AR10
+		// alone): its gate opens area 12 with the same panel, with no second warp.
+		for (int a = 9; a >= 1; a--)
+		{
+			HAreaData.list.Insert(0, new HArea { areaId = "AR" + a.ToString("00") });
+		}
+		for (int i = 174; i < 177; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = stages[i].stageId, areaId = stages[i].areaId, star = 3 });
+		}
+		game.Do("tap UI Root/Map/Map02/Stages/WarpGate\nwait 7\ntap UI Root/Map/Map01/Stages/WarpGateIcon\nwait 7\n");
+		game.Do("tap UI Root/Map/Map02/Stages/Area11/Gate11\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
+		Assert.NotNull(HAreaData.Find("AR11"));
+		Assert.Contains("178 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map02/Stages/Area12\n"));
 	}
 
 	static GameRun As(string fbId, GameRun game = null)
