@@ -156,6 +156,8 @@ public class Panel_Gate_Helper : MonoBehaviour {
 	{
 		// Same branch selection as the star gate: the final stage leads to the under-construction
 		// icon, the end of map 01 leads to the warp gate.
+		isLastArea = false;
+		isMap01LastArea = false;
 		if(StageManager.instance.stageList.Count == gate.lastStageNumber)
 		{
 			isLastArea = true;

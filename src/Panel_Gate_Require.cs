@@ -292,6 +292,8 @@ public class Panel_Gate_Require : MonoBehaviour {
 	/// area.
 	/// </summary>
 	IEnumerator Open(){
+		isLastArea = false;
+		isMap01LastArea = false;
 		if(StageManager.instance.stageList.Count == gate.lastStageNumber){
 			isLastArea = true;
 		} else if(StageManager.instance.GetMap01Stagelist().Count == gate.lastStageNumber){

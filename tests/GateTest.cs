@@ -76,8 +76,8 @@ public class GateTest
 		Assert.False(Active("Panel_Congratulations"));
 	}
 
-	[Fact]
-	public void OpeningMap1sLastGateWarpsToMap2()
+	// Map 1's stages cleared and its gates but the last opened.
+	static GameRun Map1Cleared()
 	{
 		var game = new GameRun();
 		game.Do("wait 3\n");
@@ -95,23 +95,38 @@ public class GateTest
 		}
 		HAreaData.save();
 		game.Restart();
-		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area10/Gate10\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
-		Assert.NotNull(HAreaData.Find("AR10"));
-		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
-		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
-		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
+		game.Do("wait 3\n");
+		return game;
+	}
 
-		// Area 11 cleared and map 2 drawn again (the server, which had none of the areas seeded above, answered with AR10
-		// alone): its gate opens area 12 with the same panel, with no second warp.
-		for (int a = 9; a >= 1; a--)
-		{
-			HAreaData.list.Insert(0, new HArea { areaId = "AR" + a.ToString("00") });
-		}
+	// After map 1's last gate: area 11 cleared and map 2 drawn again, as a warp there and back does.
+	static void Area11Cleared(GameRun game)
+	{
+		var stages = StageData.GetStageList();
 		for (int i = 174; i < 177; i++)
 		{
 			HStageData.list.Add(new HStage { stageId = stages[i].stageId, areaId = stages[i].areaId, star = 3 });
 		}
 		game.Do("tap UI Root/Map/Map02/Stages/WarpGate\nwait 7\ntap UI Root/Map/Map01/Stages/WarpGateIcon\nwait 7\n");
+	}
+
+	[Fact]
+	public void OpeningMap1sLastGateWarpsToMap2()
+	{
+		var game = Map1Cleared();
+		game.Do("tap UI Root/Map/Map01/Stages/Area10/Gate10\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
+		Assert.NotNull(HAreaData.Find("AR10"));
+		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
+		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
+
+		// Area 11's gate opens area 12 with the same panel, with no second warp (the server, which had none of the areas
+		// seeded, answered with AR10 alone).
+		for (int a = 9; a >= 1; a--)
+		{
+			HAreaData.list.Insert(0, new HArea { areaId = "AR" + a.ToString("00") });
+		}
+		Area11Cleared(game);
 		game.Do("tap UI Root/Map/Map02/Stages/Area11/Gate11\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
 		Assert.NotNull(HAreaData.Find("AR11"));
 		Assert.Contains("178 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map02/Stages/Area12\n"));
@@ -162,5 +177,34 @@ public class GateTest
 		System.Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", null);
 		Assert.NotNull(HAreaData.Find("AR01"));
 		Assert.Contains("18 [sprite button_stage_star0]", asker.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+	}
+
+	// The friends' and the rubies' gate panels, once the server has opened the area: each used for map 1's last gate and
+	// then for area 11's opens area 12, with no second warp.
+	[Fact]
+	public void HelperAndRubyGatePanelsOpenTheNextAreaAfterMap1sLastGate()
+	{
+		System.Action<System.Action<Gate>> gates10And11 = open =>
+		{
+			var game = Map1Cleared();
+			open(StageLineManager.instance.gateList[9]);
+			game.Do("wait 20\n");
+			Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
+			HAreaData.list.Add(new HArea { areaId = "AR10" });
+			Area11Cleared(game);
+			open(StageLineManager.instance.gateList[10]);
+			Assert.Contains("178 [sprite button_stage_star0]", game.Do("wait 20\nprint UI Root/Map/Map02/Stages/Area12\n"));
+		};
+		gates10And11(gate =>
+		{
+			PanelController.Instance.panelGate_Helper.SetActive(true);
+			Panel_Gate_Helper.instance.SetPanel(gate);
+			Panel_Gate_Helper.instance.OpenGate();
+		});
+		gates10And11(gate =>
+		{
+			gate.OpenRequirePanel(true);
+			Panel_Gate_Require.instance.StartCoroutine("Open");
+		});
 	}
 }
