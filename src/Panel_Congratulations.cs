@@ -33,6 +33,7 @@ public class Panel_Congratulations : MonoBehaviour {
 	public void Set( int _gateNumber, bool _isLastArea ){
 		Audio.PlaySE(AudioClips.Find("SE_P_24a"));
 		canTouch = false;
+		page = 1;
 		isLastArea = _isLastArea;
 		gateNumber = _gateNumber;
 

@@ -207,4 +207,22 @@ public class GateTest
 			Panel_Gate_Require.instance.StartCoroutine("Open");
 		});
 	}
+
+	// The story after a gate starts at its first page each time it is shown.
+	[Fact]
+	public void CongratulationsShownAgainStartAtTheFirstPage()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		const string Next = "tap UI Root/Panels/Panel_Congratulations/Container/Next\nwait 1\n";
+		for (int shown = 0; shown < 2; shown++)
+		{
+			PanelController.Instance.panelCongratulations.SetActive(true);
+			PanelController.Instance.panelCongratulations.GetComponent<Panel_Congratulations>().Set(1, false);
+			game.Do("wait 2\n" + Next + Next);
+			Assert.True(Active("Panel_Congratulations"));
+			game.Do(Next);
+			Assert.False(Active("Panel_Congratulations"));
+		}
+	}
 }
