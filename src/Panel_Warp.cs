@@ -67,7 +67,7 @@ public class Panel_Warp : MonoBehaviour
 			for (int index = 0; index < details.Count; ++index)
 			{
 				string id = details[index].stageId;
-				if (StageData.FindIndexStage(id) == topStageNumber)
+				if (StageData.FindIndexStage(id) + 1 == topStageNumber)
 				{
 					flag = true;
 					break;

@@ -113,4 +113,23 @@ public class WorldMapTest
 		Assert.Contains("Count [label \"3\"]", game.Do("wait 6\nprint UI Root/Top/Heart\n"));
 		Assert.Equal(3, HUserData.detail.heart);
 	}
+
+	// An area's picture on the world map takes the map to the player's next stage when it lies in that area, its last
+	// stage too.
+	[Fact]
+	public void WorldMapAreaGoesToTheNextStageAtTheEndOfTheArea()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		for (int i = 1; i <= 16; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
+		}
+		HStageData.save();
+		game.Restart();
+		game.Do("wait 3\ntap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/99/Image\nwait 6\n");
+		Transform stage = StageManager.instance.stageList[16];
+		Assert.Equal(-stage.localPosition.y - stage.parent.localPosition.y, Panel_Map.instance.map01_transformScrollView.localPosition.y);
+	}
 }
