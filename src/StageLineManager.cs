@@ -329,7 +329,7 @@ public class StageLineManager : MonoBehaviour
 			}
 			else if(thisStageNum < stageAllList.Count) 
 			{
-				if(HAreaData.Find(stageList[thisStageNum + 1].areaId) == null)
+				if(HAreaData.Find(stageList[thisStageNum].areaId) == null)
 				{
 					len =  Vector3.Distance(stageAllList[thisStageNum - 1].localPosition, stageAllList[thisStageNum].localPosition) / 2;
 				}
