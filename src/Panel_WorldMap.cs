@@ -149,6 +149,8 @@ public class Panel_WorldMap : MonoBehaviour {
 	}
 
 	void DisablePanel(){
+		// Pictures still downloading are dropped with the containers; the next opening starts again.
+		StopCoroutine("CreateAtlas");
 		for(int i=containerList.Count, j=0; j<i; j++){
 			DestroyImmediate(containerList[j].gameObject);
 		}
@@ -159,6 +161,15 @@ public class Panel_WorldMap : MonoBehaviour {
 				DestroyImmediate(groupList[j]);
 			}
 			groupList.Clear();
+		}
+		// The atlas, its packed texture and material and the friends' pictures are made anew at each opening.
+		if(fbAtlas != null){
+			for(int i=0; i<textures.Length-1; i++){
+				DestroyImmediate(textures[i]);
+			}
+			DestroyImmediate(fbAtlas.spriteMaterial.mainTexture);
+			DestroyImmediate(fbAtlas.spriteMaterial);
+			DestroyImmediate(fbAtlas.gameObject);
 		}
 		// Scroll is reset so the next open starts from zero before SetPosition.
 		containerParent.transform.localPosition = Vector3.zero;
@@ -190,9 +201,11 @@ public class Panel_WorldMap : MonoBehaviour {
 			while (!www.isDone) yield return null;
 			if (www.error != null){
 				Debug.LogError("DownloadAndSetupNGUITexture Error:"+www.error);
-				yield break;
+				// A friend whose picture fails gets a blank one, so the others still show.
+				textures[i] = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+			}else{
+				textures[i] = www.texture;
 			}
-			textures[i] = www.texture;
 			// Sprite names become friend ids, matching the ids later passed to
 			// AddFriendtoWorldMap.
 			textures[i].name = FacebookManager.Friends[i].id;

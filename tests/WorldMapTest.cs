@@ -132,4 +132,18 @@ public class WorldMapTest
 		Transform stage = StageManager.instance.stageList[16];
 		Assert.Equal(-stage.localPosition.y - stage.parent.localPosition.y, Panel_Map.instance.map01_transformScrollView.localPosition.y);
 	}
+
+	// Logged in, each opening of the world map packs the friends' pictures into an atlas, which its closing lets go.
+	[Fact]
+	public void ClosingTheWorldMapLetsTheFriendsAtlasGo()
+	{
+		var game = FacebookShopTest.Connected();
+		game.Do("tap UI Root/Bottom/WorldMap\nwait 2\n");
+		UIAtlas atlas = Panel_WorldMap.instance.fbAtlas;
+		Material material = atlas.spriteMaterial;
+		Texture texture = material.mainTexture;
+		game.Do("back\nwait 1\n");
+		Assert.True(atlas == null && material == null && texture == null);
+		Assert.Null(GameObject.Find("Atlas_fb"));
+	}
 }
