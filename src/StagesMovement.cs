@@ -14,6 +14,7 @@ public class StagesMovement : MonoBehaviour
 	{
 		thisTransform = transform;
 		originY = thisTransform.localPosition.y;
+		posY = originY;
 		targetY = target.localPosition.y;
 	}
 	
@@ -23,7 +24,7 @@ public class StagesMovement : MonoBehaviour
 		targetY = target.localPosition.y;
 		
 		// The object moves half as far as the target each frame, for a parallax effect.
-		posY = originY - distance * 0.5f;
+		posY -= distance * 0.5f;
 		
 		thisTransform.localPosition = new Vector3(0f, posY, 0f);
 	}

@@ -146,4 +146,22 @@ public class WorldMapTest
 		Assert.True(atlas == null && material == null && texture == null);
 		Assert.Null(GameObject.Find("Atlas_fb"));
 	}
+
+	// The stages follow a map that scrolls over several frames at half its distance, the other way.
+	[Fact]
+	public void StagesFollowTheScrollAtHalfItsDistance()
+	{
+		Engine.Reset();
+		var map = new GameObject("Map");
+		var stages = new GameObject("Stages");
+		stages.transform.localPosition = new Vector3(0f, 40f, 0f);
+		stages.AddComponent<StagesMovement>().target = map.transform;
+		Engine.Step();
+		for (int frame = 1; frame <= 3; frame++)
+		{
+			map.transform.localPosition = new Vector3(0f, 100f * frame, 0f);
+			Engine.Step();
+		}
+		Assert.Equal(-110f, stages.transform.localPosition.y);
+	}
 }
