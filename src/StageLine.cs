@@ -30,8 +30,8 @@ public class StageLine : MonoBehaviour
 		
 		Hashtable h = new Hashtable();
 		
-		h.Add("from", from);
-		h.Add("to", to);
+		h.Add("from", (float)from);
+		h.Add("to", (float)to);
 		h.Add("time", 1);
 		h.Add("onupdate", "SetLength");
 		
@@ -45,9 +45,9 @@ public class StageLine : MonoBehaviour
 		iTween.ValueTo(this.gameObject, h);
 	}
 	
-	private void SetLength(int val)
+	private void SetLength(float val)
 	{
-		image.width = val;
+		image.width = (int)val;
 	}
 	
 	/// <summary>
