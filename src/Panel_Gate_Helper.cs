@@ -259,7 +259,7 @@ public class Panel_Gate_Helper : MonoBehaviour {
 	IEnumerator OpenNextArea()
 	{
 		// エリアの最初のスタージェイソンを取る。
-		string id = StageData.GetStageList()[gate.lastStageNumber + 1].areaId;
+		string id = StageData.GetStageList()[gate.lastStageNumber].areaId;
 		List<StageList.Detail> stageList = StageData.FindStageAreaId(id);
 
 		// 演出の時間的に無理やりMoveしてる。

@@ -371,8 +371,8 @@ public class Panel_Gate_Require : MonoBehaviour {
 	
 	IEnumerator OpenNextArea(){
 
-		// Uses the id of the area two stages past the gate's 1-based last stage number.
-		string id = StageData.GetStageList()[gate.lastStageNumber+1].areaId;
+		// Uses the id of the area of the first stage past the gate's 1-based last stage number.
+		string id = StageData.GetStageList()[gate.lastStageNumber].areaId;
 		List<StageList.Detail> stageList = StageData.FindStageAreaId(id);
 
 		// The camera pan time grows with the area size, about 0.1 seconds per stage.
