@@ -35,10 +35,9 @@ public class Container_WorldMap : MonoBehaviour {
 		string firstStageID = stagelist[0].stageId;
 		string lastStageID = stagelist[stagelist.Count - 1].stageId;
 
-		// firstStageNum is one-based while lastStageNum stays zero-based, so the two are compared
-		// against stage numbers on different bases.
+		// Both are one-based, like the stage numbers they are compared with.
 		firstStageNum = StageData.FindIndexStage(firstStageID) + 1;
-		lastStageNum  = StageData.FindIndexStage(lastStageID);
+		lastStageNum  = StageData.FindIndexStage(lastStageID) + 1;
 		
 		// The very first area of the map has no incoming line.
 		if( StageData.GetAreaList()[0].areaId == areaID ){
