@@ -190,6 +190,6 @@ public class Gate : MonoBehaviour
 	
 	public void StopOpenAnimation()
 	{
-		GetComponent<Animator>().StopPlayback();
+		GetComponent<Animator>().enabled = false;
 	}
 }
