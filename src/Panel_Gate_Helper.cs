@@ -156,6 +156,8 @@ public class Panel_Gate_Helper : MonoBehaviour {
 	{
 		// Same branch selection as the star gate: the final stage leads to the under-construction
 		// icon, the end of map 01 leads to the warp gate.
+		isLastArea = false;
+		isMap01LastArea = false;
 		if(StageManager.instance.stageList.Count == gate.lastStageNumber)
 		{
 			isLastArea = true;
@@ -257,7 +259,7 @@ public class Panel_Gate_Helper : MonoBehaviour {
 	IEnumerator OpenNextArea()
 	{
 		// エリアの最初のスタージェイソンを取る。
-		string id = StageData.GetStageList()[gate.lastStageNumber + 1].areaId;
+		string id = StageData.GetStageList()[gate.lastStageNumber].areaId;
 		List<StageList.Detail> stageList = StageData.FindStageAreaId(id);
 
 		// 演出の時間的に無理やりMoveしてる。

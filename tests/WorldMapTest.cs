@@ -113,4 +113,55 @@ public class WorldMapTest
 		Assert.Contains("Count [label \"3\"]", game.Do("wait 6\nprint UI Root/Top/Heart\n"));
 		Assert.Equal(3, HUserData.detail.heart);
 	}
+
+	// An area's picture on the world map takes the map to the player's next stage when it lies in that area, its last
+	// stage too.
+	[Fact]
+	public void WorldMapAreaGoesToTheNextStageAtTheEndOfTheArea()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		for (int i = 1; i <= 16; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
+		}
+		HStageData.save();
+		game.Restart();
+		game.Do("wait 3\ntap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/99/Image\nwait 6\n");
+		Transform stage = StageManager.instance.stageList[16];
+		Assert.Equal(-stage.localPosition.y - stage.parent.localPosition.y, Panel_Map.instance.map01_transformScrollView.localPosition.y);
+	}
+
+	// Logged in, each opening of the world map packs the friends' pictures into an atlas, which its closing lets go.
+	[Fact]
+	public void ClosingTheWorldMapLetsTheFriendsAtlasGo()
+	{
+		var game = FacebookShopTest.Connected();
+		game.Do("tap UI Root/Bottom/WorldMap\nwait 2\n");
+		UIAtlas atlas = Panel_WorldMap.instance.fbAtlas;
+		Material material = atlas.spriteMaterial;
+		Texture texture = material.mainTexture;
+		game.Do("back\nwait 1\n");
+		Assert.True(atlas == null && material == null && texture == null);
+		Assert.Null(GameObject.Find("Atlas_fb"));
+	}
+
+	// The stages follow a map that scrolls over several frames at half its distance, the other way.
+	[Fact]
+	public void StagesFollowTheScrollAtHalfItsDistance()
+	{
+		Engine.Reset();
+		var map = new GameObject("Map");
+		var stages = new GameObject("Stages");
+		stages.transform.localPosition = new Vector3(0f, 40f, 0f);
+		stages.AddComponent<StagesMovement>().target = map.transform;
+		Engine.Step();
+		for (int frame = 1; frame <= 3; frame++)
+		{
+			map.transform.localPosition = new Vector3(0f, 100f * frame, 0f);
+			Engine.Step();
+		}
+		Assert.Equal(-110f, stages.transform.localPosition.y);
+	}
 }
