@@ -303,7 +303,8 @@ public class BoostMonsterButton : MonoBehaviour
 				return;
 			}
 			
-			if( detail.userData.remainingTime == -1 )
+			// A monster with no user record has no recharge to show either.
+			if( detail.userData == null || detail.userData.remainingTime == -1 )
 			{
 				disableBackground.fillAmount = 1.0f;
 				return;

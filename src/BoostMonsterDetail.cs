@@ -111,7 +111,7 @@ public class BoostMonsterDetail : MonoBehaviour
             var monster = DravaLin.HMonsterData.Find(this.bmDetail.masterData.id);//ゲームタイマーと参照
             this.remainingTime = monster.remainingTime;
             // A negative time means the monster has already woken. The panel then shows the ready
-            // text, with no countdown.
+            // text and the use button, with no countdown.
             if (this.remainingTime < 0)
             {
                 this.labelTime.text = string.Empty;//タイマーの表示は消す
@@ -120,6 +120,8 @@ public class BoostMonsterDetail : MonoBehaviour
                 this.bmDetail.count = 1;
                 this.onRecovery();
                 this.blackScreen.SetActive(false);
+                this.wakeupButton.gameObject.SetActive(false);
+                this.useButton.gameObject.SetActive(true);
 
                 return;
             }
@@ -178,11 +180,17 @@ public class BoostMonsterDetail : MonoBehaviour
     }
 
     /// <summary>
-    /// This handles both a paid wake-up and a countdown that reached zero. In both cases it swaps
-    /// the wake button for the use button.
+    /// This handles both a paid wake-up and a countdown that reached zero. Once the server answers
+    /// that the monster is awake it swaps the wake button for the use button; a failed request or
+    /// a monster still asleep gives the wake button back.
     /// </summary>
     private void OnWakeUp(DravaLin.HResult result)
     {
+        if (result.successful == false || DravaLin.HMonsterData.Find(this.bmDetail.masterData.id).remainingTime >= 0)
+        {
+            this.wakeupButton.isEnabled = true;
+            return;
+        }
         this.StopTimer();
         this.labelTime.text = string.Empty;
         this.labelDescription.text = MasterData.Message.Find("Loc_Menu109");

@@ -220,4 +220,31 @@ public class BoostMonsterTest
 		EventChannel.SendNotification(InGameEvent.PrepareNextWave);
 		Assert.False(BoostData.Exists());
 	}
+
+	// The server keeps the sleep: the detail gives the use button for a monster the server has awake, and none for
+	// a wake-up that the server refuses.
+	[Fact]
+	public void TheDetailGivesTheUseButtonOnlyForAMonsterTheServerHasAwake()
+	{
+		var run = new InGameRun("ST12");
+		// The device thinks BM_01 asleep; the server has it awake.
+		HMonsterData.Find("BM_01").Sleep(DateTime.Now, 1800);
+		HMonsterData.SaveUnit(null, new[] { "BM_01", "BM_03", "BM_02" }.Select(HMonsterData.Find).ToList());
+		run.WaitForInput();
+		Assert.Equal("0", Count(1));
+		run.Do("tap " + Menu + "Button1\nwait 1\n");
+		Assert.True(Active(Detail + "/Use"));
+		Assert.False(Active(Detail + "/WakeUp"));
+		run.Do("tap " + Detail + "/Use\nwait 8\n");
+		Assert.True(BoostData.HasKey(BoostData.Key.ScoreUp));
+
+		// The device thinks it has the rubies; the server, which has none, refuses.
+		Use(run, 2);
+		run.Do("tap " + Menu + "Button2\nwait 1\n");
+		HUserData.detail.ruby = 5;
+		run.Do("tap " + Detail + "/WakeUp\nwait 1\n");
+		Assert.True(Active(Detail + "/WakeUp"));
+		Assert.False(Active(Detail + "/Use"));
+		Assert.Equal("0", Count(2));
+	}
 }
