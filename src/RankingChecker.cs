@@ -37,10 +37,10 @@ public class RankingChecker : MonoBehaviour {
 		string myFbId = FacebookManager.MyProfile.id;
 	
 		int beforeIndex = rankingList.FindIndex(item => item.facebookId == myFbId);
-		// FindIndex returns -1 when the user's Facebook id is absent.
+		// FindIndex returns -1 when the user's Facebook id is absent; then no one was passed.
 		int nowIndex = list.FindIndex(item => item.facebookId == myFbId);
 
-		if(beforeIndex > nowIndex){
+		if(nowIndex >= 0 && beforeIndex > nowIndex){
 			//ランキングが落ちていないかを確認
 			int randSpace = Random.Range(nowIndex, beforeIndex);
 			string friendId = rankingList[randSpace].facebookId;

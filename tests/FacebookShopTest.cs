@@ -244,4 +244,21 @@ public class FacebookShopTest : IDisposable
 		Assert.Equal(2, HUserData.detail.ruby);
 		Assert.True(Active("UI Root/Common/Dialog_LackOfJewel"));
 	}
+
+	// The boss share names its area; a new ranking without the player passes no one.
+	[Fact]
+	public void TheBossShareNamesItsAreaAndARankingWithoutThePlayerPassesNoOne()
+	{
+		var game = Connected();
+		GameObject panel = PanelController.Instance.panelShare;
+		panel.SetActive(true);
+		panel.GetComponent<Panel_Share>().Set(Panel_Share.ShareType.Boss, "AR02");
+		string shared = Logged(game, "wait 1\ntap UI Root/Panels/Panel_Share/Container/FBShare\nwait 3\n");
+		Assert.Contains(": Area 2 boss beaten! / ", shared);
+		Assert.Contains("art_share_area02.png", shared);
+
+		RankingChecker checker = RankingChecker.GetInstance();
+		checker.SaveRanking(new List<HRanking> { new HRanking { facebookId = FacebookManager.MyProfile.id }, new HRanking { facebookId = Bea } });
+		Assert.Null(checker.CompareRanking(new List<HRanking> { new HRanking { facebookId = Bea } }));
+	}
 }
