@@ -219,8 +219,8 @@ public class Panel_Daily : MonoBehaviour
 	
 	void OnCompleteRotate()
 	{	
-		// This halts the endless RotateBy from StartRot. Otherwise it would keep turning after the
-		// eased stop.
+		// The endless RotateBy from StartRot was halted at the stop button; nothing keeps turning
+		// the board after the eased stop.
 		iTween.Stop(board.gameObject);
 		StopSound();
 		SetPrize();
@@ -294,6 +294,8 @@ public class Panel_Daily : MonoBehaviour
 		// Four full turns (1440 degrees) are added so the eased stop spins several times before
 		// settling. For example, z = 30 gives a start of 1470.
 		currentAngle = board.eulerAngles.z + 360*4;
+		// The endless RotateBy from StartRot ends here, so only the eased stop turns the board.
+		iTween.Stop(board.gameObject);
 		Stop();
 		Debug.Log("Onstop: " + currentAngle);
 		stopButton.SetActive(false);
@@ -376,8 +378,11 @@ public class Panel_Daily : MonoBehaviour
 	void OnComplete()
 	{
 		TopMenuButtonManager.instance.EnableButtons();
-		// This pairs with the AddEmpty from Set or from the start button.
-		BackKeyManager.RemoveEmpty();
+		// This pairs with the AddEmpty from the start button; Set's was removed in ScaleChangeDone.
+		if(canUse && !startButton.activeSelf)
+		{
+			BackKeyManager.RemoveEmpty();
+		}
 		this.gameObject.SetActive(false);
 	}
 }

@@ -64,8 +64,9 @@ public class Panel_MailBox : MonoBehaviour
         // of sliding in from the origin.
         gridTransform.GetComponent<UIGrid>().animateSmoothly = false;
         DivideMessageType();
-        // ChangeToRequestTab only builds rows when isRequestTab is false, so with isRequestTab
-        // already true this path leaves the grid empty.
+        // ChangeToRequestTab only builds rows when isRequestTab is false, so it is cleared first:
+        // the panel may have been closed on the request tab.
+        isRequestTab = false;
         ChangeToRequestTab();
         BackKeyManager.AddEventListener(ClosePanel);
         BackKeyManager.RemoveEmpty();
@@ -253,6 +254,9 @@ public class Panel_MailBox : MonoBehaviour
             DestroyImmediate(container);
         }
         containerList.Clear();
+        // Gifts that arrive later can be claimed at once again.
+        getAllButton.isEnabled = true;
+        requestAllButton.isEnabled = true;
 
         TopMenuButtonManager.instance.EnableButtons();
         this.gameObject.SetActive(false);
@@ -300,13 +304,15 @@ public class Panel_MailBox : MonoBehaviour
                 HeartManager.instance.Refresh();
                 Ruby.instance.RefreshRuby();
                 Coin.instance.RefreshCoin();
-                // On failure methodDone stays false, so CheckLoop keeps polling and the loading
-                // overlay stays up.
                 methodDone = true;
             }
             else
             {
                 Debug.Log("fail");
+                // The rows come back from the messages kept here, and the loading overlay ends.
+                DivideMessageType();
+                MakeMessages(isRequestTab ? RequestList : GetList);
+                methodDone = true;
             }
         };
         HMessageData.ReceiveSelect(completionHandler, new List<HMessage>());        

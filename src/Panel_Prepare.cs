@@ -244,7 +244,8 @@ public class Panel_Prepare : MonoBehaviour {
 					Panel_Tutorial_Prepare.instance.Set(120);
 				}
 			} else {
-				changeButton.isEnabled = true;
+				// Offline the change stays off, as ShowItem left it.
+				changeButton.isEnabled = HUtil.Onlined;
 			}
 		} else if(stageNumber == 12) {
 			HStage stage = HStageData.Find(stageID);

@@ -140,7 +140,10 @@ public class WorldMapPanelsTest
 		Assert.True(Active("Panel_Daily"));
 		int coin = HUserData.detail.coin, ruby = HUserData.detail.ruby;
 		HBonus prize = HBonusData.detail;
-		string shown = game.Do("tap " + Panels + "Panel_Daily/Container/Start\nwait 1\ntap " + Panels + "Panel_Daily/Container/Stop\nwait 2\nprint " + Panels + "Panel_Daily/Container\n");
+		game.Do("tap " + Panels + "Panel_Daily/Container/Start\nwait 1\ntap " + Panels + "Panel_Daily/Container/Stop\nwait 0.1\n");
+		// Stopping ends the board's spin: only the eased stop turns it.
+		Assert.Empty(GameObject.Find(Panels + "Panel_Daily/Container/BoardTexture").GetComponents<iTween>());
+		string shown = game.Do("wait 2\nprint " + Panels + "Panel_Daily/Container\n");
 		Assert.Contains("Prize [sprite " + HBonusData.list[prize.SlotNum - 1].itemIcon + "]", shown);
 		Assert.Contains("Desc [label \"You won Coin x " + prize.Coin + " and Ruby x " + prize.Ruby + "!\"]", shown);
 		game.Do("tap " + Panels + "Panel_Daily/Container/Get\nwait 1\n");
@@ -317,5 +320,49 @@ public class WorldMapPanelsTest
 		Assert.False(Active("Panel_Tutorial_Prepare"));
 		Assert.Equal(1, PlayerPrefsUI.Player_ClickedChangeButton);
 		Assert.DoesNotContain("error", output);
+	}
+
+	// A refresh that the server doesn't answer ends its loading and keeps the rows; opened on its request tab after
+	// closing on it, the box lists the requests.
+	[Fact]
+	public void MailBoxRefreshWithoutTheServerKeepsItsRowsAndItsRequestTabListsTheRequests()
+	{
+		var game = Offline();
+		game.Restart();
+		game.Do("wait 3\n");
+		HMessageData.list.Clear();
+		HMessageData.list = new List<HMessage>
+		{
+			new HMessage { messageType = HMessageType.COMPENSATION_COIN, messageId = "Loc_Reward_Serial", number = 500 },
+			new HMessage { messageType = HMessageType.GIVE_HEART },
+		};
+		const string Box = Panels + "Panel_MailBox/Container/";
+		game.Do("tap UI Root/Top/Mail\nwait 1\n");
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "1");
+		string shown = game.Do("tap " + Box + "Refresh\nwait 2\nprint " + Box + "ScrollView\n");
+		Assert.Contains("Item [sprite icon_coin]", shown);
+		Assert.False(PanelController.Instance.panelBlack.activeSelf);
+
+		game.Do("tap " + Box + "TabRequest\nwait 1\ntap " + Box + "Close\nwait 1\n");
+		PanelController.Instance.panelMailbox.SetActive(true);
+		Panel_MailBox.instance.OpenPanelRequestTab();
+		Assert.Contains("Item [sprite icon_heart]", game.Do("wait 1\nprint " + Box + "ScrollView\n"));
+	}
+
+	// Offline the monsters can't be changed, on stage 11 after its tutorial too.
+	[Fact]
+	public void OfflineTheChangeButtonStaysOffOnStage11AfterItsTutorial()
+	{
+		var game = Offline();
+		for (int i = 1; i <= 10; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
+		}
+		HStageData.save();
+		game.Restart(online: false);
+		game.Do("wait 3\n");
+		HTutorialData.detail.finishedSt12 = true;
+		game.Do("tap UI Root/Map/Map01/Stages/Area01/11\nwait 4\n");
+		Assert.False(GameObject.Find(Panels + "Panel_Prepare/Top/ItemPanel/Change").GetComponent<UIButton>().isEnabled);
 	}
 }
