@@ -219,7 +219,8 @@ public class MyMonster : MonoBehaviour {
 		
 		Panel_MonsterChange.instance.ShowCursor( monsterId );
 		var col = UICamera.lastHit.collider;
-		Panel_MonsterChange.instance.ShowSelectEffect( col.name );
+		// Over no collider no slot is lit, as after a drop.
+		Panel_MonsterChange.instance.ShowSelectEffect( col != null ? col.name : "empty" );
 	}
 	
 	/// <summary>

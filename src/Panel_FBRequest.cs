@@ -349,8 +349,11 @@ public class Panel_FBRequest : MonoBehaviour
 				if(www.error != null)
 				{
 					Debug.LogError("DownloadAndSetupNGUITexture Error:" + www.error);		
-					// A failed download ends the whole coroutine, so later rounds get no pictures.
-					yield break;
+					// A failed download leaves that friend's picture blank; the round and later
+					// rounds go on.
+					textures[j] = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+					textures[j].name = fbId;
+					continue;
 				}
 				
 				

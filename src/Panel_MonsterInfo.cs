@@ -154,6 +154,7 @@ public class Panel_MonsterInfo : MonoBehaviour
             Action<HResult> completionHandler = delegate(HResult result)
             {
                 remainTime = 0;
+                timeLabel.text = string.Empty;
                 descLabel.text = MasterData.Message.Find("Loc_Menu109");
                 BlackScreen.SetActive(false);
                 SetButton(false);
