@@ -253,7 +253,8 @@ public class FacebookShopTest : IDisposable
 		GameObject panel = PanelController.Instance.panelShare;
 		panel.SetActive(true);
 		panel.GetComponent<Panel_Share>().Set(Panel_Share.ShareType.Boss, "AR02");
-		string shared = Logged(game, "wait 1\ntap UI Root/Panels/Panel_Share/Container/FBShare\nwait 3\n");
+		// Shared before the share's heart is due, as in the ranking share's test.
+		string shared = Logged(game, "wait 1\ntap UI Root/Panels/Panel_Share/Container/FBShare\nwait 1\n");
 		Assert.Contains(": Area 2 boss beaten! / ", shared);
 		Assert.Contains("art_share_area02.png", shared);
 
