@@ -50,7 +50,7 @@ public class Panel_Share : MonoBehaviour
 				this.descLabel.text = MasterData.Message.Find("Loc_Menu151");
 				this.texture.mainTexture = (Texture)(Resources.Load("art_jiman_01") as Texture2D);
 				// An areaID outside the cases below leaves title empty, and pictureName keeps its
-				// earlier value. For example, "AR20" is not listed. The Find call then receives an
+				// earlier value. For example, "AR02" is not listed. The Find call then receives an
 				// empty key.
 				this.title = string.Empty;
 				string str1 = areaID;
@@ -59,10 +59,6 @@ public class Panel_Share : MonoBehaviour
 					switch (str1)
 					{
 						case "AR01":
-							this.title = "Loc_Menu180";
-							this.pictureName = "art_share_area01.png";
-							break;
-						case "AR02":
 							this.title = "Loc_Menu162";
 							this.pictureName = "art_share_area02.png";
 							break;

@@ -252,11 +252,11 @@ public class FacebookShopTest : IDisposable
 		var game = Connected();
 		GameObject panel = PanelController.Instance.panelShare;
 		panel.SetActive(true);
-		panel.GetComponent<Panel_Share>().Set(Panel_Share.ShareType.Boss, "AR02");
+		panel.GetComponent<Panel_Share>().Set(Panel_Share.ShareType.Boss, StageData.GetAreaList()[1].areaId);
 		// Shared before the share's heart is due, as in the ranking share's test.
 		string shared = Logged(game, "wait 1\ntap UI Root/Panels/Panel_Share/Container/FBShare\nwait 1\n");
-		Assert.Contains(": Area 2 boss beaten! / ", shared);
-		Assert.Contains("art_share_area02.png", shared);
+		Assert.Contains(": Area 3 boss beaten! / ", shared);
+		Assert.Contains("art_share_area03.png", shared);
 
 		RankingChecker checker = RankingChecker.GetInstance();
 		checker.SaveRanking(new List<HRanking> { new HRanking { facebookId = FacebookManager.MyProfile.id }, new HRanking { facebookId = Bea } });

@@ -31,13 +31,13 @@ public class GateTest
 	public void StarGateOpensWithEnoughStarsAndRefusesWithout()
 	{
 		var game = ClearedArea1(3);
-		Assert.Contains("18 [sprite button_stage_noplay]", game.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+		Assert.Contains("18 [sprite button_stage_noplay]", game.Do("print UI Root/Map/Map01/Stages/Area03\n"));
 		game.Do("tap " + Gate + "\nwait 1\n");
 		Assert.True(Active("Panel_Gate"));
 		game.Do("tap UI Root/Panels/Panel_Gate/Container/Open\nwait 12\n");
 		Assert.NotNull(HAreaData.Find("AR01"));
 		game.Restart();
-		Assert.Contains("18 [sprite button_stage_star0]", game.Do("wait 3\nprint UI Root/Map/Map01/Stages/Area02\n"));
+		Assert.Contains("18 [sprite button_stage_star0]", game.Do("wait 3\nprint UI Root/Map/Map01/Stages/Area03\n"));
 
 		game = ClearedArea1(1);
 		game.Do("tap " + Gate + "\nwait 1\n");
@@ -70,7 +70,7 @@ public class GateTest
 		game.Do("tap UI Root/Panels/Panel_GateConfirm/Container/OK\nwait 15\n");
 		Assert.Equal(ruby - MasterData.ItemCost.Find("Cost_GateOpen").cost, HUserData.detail.ruby);
 		Assert.NotNull(HAreaData.Find("AR01"));
-		Assert.Contains("18 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+		Assert.Contains("18 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map01/Stages/Area03\n"));
 		Assert.True(Active("Panel_Congratulations"));
 		game.Do("tap UI Root/Panels/Panel_Congratulations/Container/Close\nwait 1\n");
 		Assert.False(Active("Panel_Congratulations"));
@@ -89,9 +89,9 @@ public class GateTest
 		}
 		HStageData.save();
 		HAreaData.list.Clear();
-		for (int a = 1; a <= 9; a++)
+		for (int a = 0; a < 9; a++)
 		{
-			HAreaData.list.Add(new HArea { areaId = "AR" + a.ToString("00") });
+			HAreaData.list.Add(new HArea { areaId = StageData.GetAreaList()[a].areaId });
 		}
 		HAreaData.save();
 		game.Restart();
@@ -114,22 +114,22 @@ public class GateTest
 	public void OpeningMap1sLastGateWarpsToMap2()
 	{
 		var game = Map1Cleared();
-		game.Do("tap UI Root/Map/Map01/Stages/Area10/Gate10\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
-		Assert.NotNull(HAreaData.Find("AR10"));
+		game.Do("tap UI Root/Map/Map01/Stages/Area11/Gate10\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
+		Assert.NotNull(HAreaData.Find("AR11"));
 		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
-		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/MyIcon(Clone)"));
 		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
 
 		// Area 11's gate opens area 12 with the same panel, with no second warp (the server, which had none of the areas
-		// seeded, answered with AR10 alone).
-		for (int a = 9; a >= 1; a--)
+		// seeded, answered with AR11 alone).
+		for (int a = 8; a >= 0; a--)
 		{
-			HAreaData.list.Insert(0, new HArea { areaId = "AR" + a.ToString("00") });
+			HAreaData.list.Insert(0, new HArea { areaId = StageData.GetAreaList()[a].areaId });
 		}
 		Area11Cleared(game);
-		game.Do("tap UI Root/Map/Map02/Stages/Area11/Gate11\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
-		Assert.NotNull(HAreaData.Find("AR11"));
-		Assert.Contains("178 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map02/Stages/Area12\n"));
+		game.Do("tap UI Root/Map/Map02/Stages/Area12/Gate11\nwait 1\ntap UI Root/Panels/Panel_Gate/Container/Open\nwait 20\n");
+		Assert.NotNull(HAreaData.Find("AR12"));
+		Assert.Contains("178 [sprite button_stage_star0]", game.Do("print UI Root/Map/Map02/Stages/Area13\n"));
 	}
 
 	static GameRun As(string fbId, GameRun game = null)
@@ -176,7 +176,7 @@ public class GateTest
 		asker.Do("tap UI Root/Panels/Panel_Gate_Helper/Container/Open\nwait 12\n");
 		System.Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", null);
 		Assert.NotNull(HAreaData.Find("AR01"));
-		Assert.Contains("18 [sprite button_stage_star0]", asker.Do("print UI Root/Map/Map01/Stages/Area02\n"));
+		Assert.Contains("18 [sprite button_stage_star0]", asker.Do("print UI Root/Map/Map01/Stages/Area03\n"));
 	}
 
 	// The friends' and the rubies' gate panels, once the server has opened the area: each used for map 1's last gate and
@@ -189,11 +189,11 @@ public class GateTest
 			var game = Map1Cleared();
 			open(StageLineManager.instance.gateList[9]);
 			game.Do("wait 20\n");
-			Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area11/MyIcon(Clone)"));
-			HAreaData.list.Add(new HArea { areaId = "AR10" });
+			Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/MyIcon(Clone)"));
+			HAreaData.list.Add(new HArea { areaId = "AR11" });
 			Area11Cleared(game);
 			open(StageLineManager.instance.gateList[10]);
-			Assert.Contains("178 [sprite button_stage_star0]", game.Do("wait 20\nprint UI Root/Map/Map02/Stages/Area12\n"));
+			Assert.Contains("178 [sprite button_stage_star0]", game.Do("wait 20\nprint UI Root/Map/Map02/Stages/Area13\n"));
 		};
 		gates10And11(gate =>
 		{

@@ -62,7 +62,7 @@ public class WorldMapTest
 		Assert.NotNull(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
 		game.Do("wait 6\n");
 		Assert.Null(GameObject.Find("UI Root/Map/Map01"));
-		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/180"));
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area13/180"));
 		Assert.Null(GameObject.Find("UI Root/Panels/Panel_Warp/Mask"));
 		game.Do("tap UI Root/Map/Map02/Stages/WarpGate\nwait 7\n");
 		Assert.NotNull(GameObject.Find(Stages + "Area01/1"));
@@ -70,7 +70,7 @@ public class WorldMapTest
 
 		// The world map panel warps to an area of the other map.
 		game.Do("tap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/88/Image\nwait 8\n");
-		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area12/180"));
+		Assert.NotNull(GameObject.Find("UI Root/Map/Map02/Stages/Area13/180"));
 	}
 
 	[Fact]
@@ -115,7 +115,7 @@ public class WorldMapTest
 	}
 
 	// An area's picture on the world map takes the map to the player's next stage when it lies in that area, its last
-	// stage too.
+	// stage too, and else to the area's first stage.
 	[Fact]
 	public void WorldMapAreaGoesToTheNextStageAtTheEndOfTheArea()
 	{
@@ -130,6 +130,11 @@ public class WorldMapTest
 		game.Restart();
 		game.Do("wait 3\ntap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/99/Image\nwait 6\n");
 		Transform stage = StageManager.instance.stageList[16];
+		Assert.Equal(-stage.localPosition.y - stage.parent.localPosition.y, Panel_Map.instance.map01_transformScrollView.localPosition.y);
+
+		// The second area's picture goes to that area's first stage.
+		game.Do("tap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/98/Image\nwait 6\n");
+		stage = StageManager.instance.stageList[17];
 		Assert.Equal(-stage.localPosition.y - stage.parent.localPosition.y, Panel_Map.instance.map01_transformScrollView.localPosition.y);
 	}
 
