@@ -257,12 +257,12 @@ namespace DravaLin
 					// trim list
 					int rankingListCount = currentStage.rankingList.Count();
 					// Lists shorter than 10 are left as they are. Example: with 12 entries,
-					// RemoveRange(8, 3) removes indexes 8 to 10, leaving 9.
+					// RemoveRange(9, 3) removes indexes 9 to 11, the lowest, leaving the top 9.
 					if (rankingListCount >= 10) {
-						currentStage.rankingList.RemoveRange (8, rankingListCount - 9);
+						currentStage.rankingList.RemoveRange (9, rankingListCount - 9);
 					}
 
-					// hResult.successful stays false here even when the ranking loaded.
+					// hResult.successful keeps the true that HResult starts with.
 					completed (hResult);
 
 				} catch (System.Exception e) {
@@ -386,10 +386,9 @@ namespace DravaLin
 						try {
 							Debug.Log("save start");
 							hResult.successful = false;
-							// On a network error the result is stored a second time; the max rules
-							// below make this repeat harmless, apart from the coins given again
-							// through offlineStageEnd.
-							HStageData.Instance.SaveLocalStageResult(result);
+							// On a network error the result stored before the request is saved again
+							// as it is, for Sync; storing it again would give its coins twice.
+							save();
 							completed (hResult);
 							Debug.Log("save end");
 						} catch (System.Exception e) {
