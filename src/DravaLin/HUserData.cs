@@ -63,7 +63,7 @@ namespace DravaLin
 		/// </summary>
 		private static void load()
 		{
-			Initialize (true);
+			detail = new HUser (false);
 
 			if( PlayerPrefs.HasKey("user") )
 			{
@@ -393,7 +393,7 @@ namespace DravaLin
 			HUserData.SetRemainingTime ();
 			var inputParams = new Dictionary<string, object>();
 			inputParams.Add("userId", _user.userId);
-			inputParams.Add("heart", _user.heart);
+			inputParams.Add("heart", detail.heart);
 			inputParams.Add("remaining_time", detail.remainingTime);
 			string tryStr = HUtil.PasswordGenerator (8);
 			inputParams.Add("verify", tryStr);
