@@ -117,26 +117,25 @@ namespace DravaLin
 						Debug.Log(response.Text);
 						HJsonWrapperVerify _param = JsonMapper.ToObject<HJsonWrapperVerify>( response.Text );
 						if( _param == null ) {
-							HUserVerifyData.SetVerify( null );
+							HUserVerifyData.SetVerify( string.Empty );
 						}
 		
-						if( _param.verify != null ) {
+						if( _param != null && _param.verify != null ) {
 							detail = _param.verify;
 							HUserData.SetId( detail.userId.ToString() );
 							HUserData.SetDispCode( detail.dispCode.ToString() );
 							HUserVerifyData.SetRegistVer( detail.registVer );
 		
 						} else {
-							HUserVerifyData.SetVerify( null );
+							HUserVerifyData.SetVerify( string.Empty );
 						}
-
-						completed();
 					}
 					catch(Exception e)
 					{
 						HUserVerifyData.SetVerify( string.Empty );
 						Debug.LogError(e);
 					}
+					completed();
 				}, delegate(HttpResponse errorResponse) {
 					HUserVerifyData.SetVerify( string.Empty );
 					hResult.successful = false;
