@@ -209,13 +209,14 @@ namespace DravaLin{
 
 					save();	
 					
-					// completed is called with the result as constructed here; successful is set
-					// only on the error path.
-					completed(result);
+					// Successful only when the server opened the area.
+					result.successful = jres.serverStatus == 0;
 					
 				} catch (Exception err) {
 					Debug.LogError(err);
+					result.successful = false;
 				}
+				completed(result);
 			}, (Teltetor.WWW.HttpResponse errorResponse) => {
 				result.successful = false;
 				completed(result);
