@@ -64,13 +64,12 @@ public class HAdvancedRegistrationData : Singleton<HAdvancedRegistrationData>
 							result.successful = true;
 						}
 
-					if (completed != null){
-						completed(result);
-					} 
-
 				} catch (Exception err) {
 					Debug.LogError(err);
 				}
+				if (completed != null){
+					completed(result);
+				} 
 			}, (Teltetor.WWW.HttpResponse errorResponse) => {
 				result.successful = false;
 				if (completed != null){

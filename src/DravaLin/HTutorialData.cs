@@ -69,12 +69,12 @@ namespace DravaLin
 						detail.finishedSt12 = true;
 						hResult.successful = true;
 					}
-					// If parsing throws, the callback never runs.
-					completed (hResult);
 
 				} catch (System.Exception e) {
 					Debug.LogError(e);
 				}
+				// Runs even if parsing throws, with successful false.
+				completed (hResult);
 			}, (errorResponse) => {
 				hResult.successful = false;
 				completed(hResult);
