@@ -201,7 +201,7 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 		bool succeeded = false;
 		if(appRequestResponse != null){
 			Debug.Log ("request:" + appRequestResponse.request);
-			Debug.Log ("to:" + appRequestResponse.to[0]);
+			Debug.Log ("to:" + string.Join(",", appRequestResponse.to));
 			succeeded = true;
 			var messages = new List<HMessage>();
 			foreach(var to in appRequestResponse.to){
@@ -293,7 +293,7 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 		bool succeeded = false;
 		if(appRequestResponse != null){
 			Debug.Log ("request:" + appRequestResponse.request);
-			Debug.Log ("to:" + appRequestResponse.to[0]);
+			Debug.Log ("to:" + string.Join(",", appRequestResponse.to));
 			succeeded = true;
 			var messages = new List<HMessage>();
 			foreach(var to in appRequestResponse.to){
@@ -355,7 +355,7 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 		bool succeeded = false;
 		if(appRequestResponse != null){
 			Debug.Log ("request:" + appRequestResponse.request);
-			Debug.Log ("to:" + appRequestResponse.to[0]);
+			Debug.Log ("to:" + string.Join(",", appRequestResponse.to));
 			succeeded = true;
 			var messages = new List<HMessage>();
 			foreach(var to in appRequestResponse.to){
@@ -717,10 +717,13 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 
 	void ReceiveMyProfile(IGraphResult result)
 	{
-		// The flag is set before the error check, so a failed request still lets the wait finish.
+		// The flag is set before the error check. A failed request ends the wait and the login as
+		// failed: the friend requests that the wait also needs start only from the profile.
 		initializeStatus.me = true;
 		if (!string.IsNullOrEmpty(result.Error)) {
 			LogError ("error API request /me?:" + result.Error);
+			DestroyImmediate (graphRequestTrigger);
+			NotifyOnCompletedLogin(false);
 			return;
 		}
 		Debug.Log (result.RawResult);
@@ -798,20 +801,19 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 
 	void ReceiveFriends(IGraphResult result)
 	{
+		// The friend flag is set here only, before the error check, so the wait ends with the
+		// friend list whichever of the two friend requests returns first.
+		Instance.initializeStatus.friend = true;
 		if (!string.IsNullOrEmpty(result.Error)) {
 			LogError ("error API request /me/friends?:" + result.Error);
 			return;
 		}
 		this.CreateFriendList(friends, result);
 		Debug.Log("appfriends:" + result.RawResult);
-		// The friend flag is set only on success here. ReceiveInvitableFriends sets it as well,
-		// whichever returns.
-		Instance.initializeStatus.friend = true;
 	}
 
 	void ReceiveInvitableFriends(IGraphResult result)
 	{
-		initializeStatus.friend = true;
 		if (!string.IsNullOrEmpty(result.Error)) {
 			LogError ("error API request /me/friends?:" + result.Error);
 			return;
