@@ -148,4 +148,17 @@ public class GateTest
 		Assert.NotNull(HAreaData.Find("AR01"));
 		Assert.Contains("18 [sprite button_stage_star0]", asker.Do("print UI Root/Map/Map01/Stages/Area02\n"));
 	}
+
+	[Fact]
+	public void AGateOpenTheServerRefusesIsReportedAsFailed()
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HResult opened = null;
+		// The server's user has too few rubies (spent elsewhere since the map showed them).
+		HAreaData.OpenArea(result => opened = result, HAreaOpenType.RUBY, "AR01");
+		game.Do("wait 1\n");
+		Assert.False(opened.successful);
+		Assert.Null(HAreaData.Find("AR01"));
+	}
 }

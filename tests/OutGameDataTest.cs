@@ -79,4 +79,63 @@ public class OutGameDataTest
 		game.Do("wait 1\n");
 		Assert.Equal(expected, HUserData.detail.heart);
 	}
+
+	[Fact]
+	public void OfflineLoadWithNoSavedUserGivesFullHearts()
+	{
+		new GameRun(online: false).Do("wait 1\n");
+		PlayerPrefs.DeleteKey("user");
+		HUserData.Initialize(false);
+		Assert.Equal(5, HUserData.detail.heart);
+	}
+
+	[Fact]
+	public void HeartsRecoveredOfflineAreSyncedOnTheNextOnlineLaunch()
+	{
+		var game = new GameRun();
+		game.Do("wait 1\n");
+		game.Restart(online: false);
+		game.Do("wait 1\n");
+		HStageData.Start(result => { }, "ST01");
+		// The heart spent comes back after 30 minutes.
+		PlayerPrefs.SetString("recovered", HUtil.Encrypt(DateTime.Now.AddMinutes(-35).ToBinary().ToString(), HUtil.sKy, HUtil.sIV));
+
+		game.Restart();
+		game.Do("wait 1\n");
+		Assert.Equal(5, HUserData.detail.heart);
+	}
+
+	[Fact]
+	public void AWinWhoseEndRequestFailsGivesItsCoinsOnce()
+	{
+		var game = new GameRun();
+		game.Do("wait 1\n");
+		int coin = HUserData.detail.coin;
+		HResult ended = null;
+		// The server is out of reach when the win is sent.
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "1");
+		HStageData.End(result => ended = result, new InGame.Result { stageId = "ST01", areaId = "AR01", completed = true, scoreAll = 900, starCount = 3, coin = 50 });
+		game.Do("wait 1\n");
+		Assert.False(ended.successful);
+		Assert.Equal(coin + 50, HUserData.detail.coin);
+		Assert.False(HStageData.Find("ST01").saved);
+	}
+
+	[Fact]
+	public void AVerifyCodeTheServerDoesNotKnowIsClearedAndTheStartGoesOn()
+	{
+		var game = new GameRun();
+		game.Do("wait 1\n");
+		// No user id was saved, and the server does not know the saved code.
+		PlayerPrefs.DeleteKey("userId");
+		HUserVerifyData.SetVerify("unknown");
+
+		game.Restart();
+		game.Do("wait 1\n");
+		Assert.Equal("ui", Application.loadedLevelName);
+		Assert.Equal(string.Empty, HUserVerifyData.GetVerify().TrimEnd('\0'));
+		game.Restart();
+		game.Do("wait 1\n");
+		Assert.False(string.IsNullOrEmpty(HUserData.GetId()));
+	}
 }
