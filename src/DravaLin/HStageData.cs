@@ -168,12 +168,12 @@ namespace DravaLin
 					}
 					var masterItemCostDetail = MasterData.ItemCost.Find("Cost_Continue");
 					KPI.Continue (masterItemCostDetail.cost, stageId);
-					// If parsing or the item cost lookup throws, the callback never runs.
-					completed (hResult);
 
 				} catch (System.Exception e) {
 					Debug.LogError(e);
 				}
+				// Runs even if parsing or the item cost lookup throws.
+				completed (hResult);
 			}, (errorResponse) => {
 				hResult.successful = false;
 				completed(hResult);
@@ -263,11 +263,12 @@ namespace DravaLin
 					}
 
 					// hResult.successful keeps the true that HResult starts with.
-					completed (hResult);
 
 				} catch (System.Exception e) {
 					Debug.LogError(e);
+					hResult.successful = false;
 				}
+				completed (hResult);
 			}, (errorResponse) => {
 				hResult.successful = false;
 				completed(hResult);
@@ -284,6 +285,8 @@ namespace DravaLin
 			var hResult = new HResult();
 
 			if (HUtil.Onlined) {
+				// Successful only when the server started the stage.
+				hResult.successful = false;
 				var hhttp = new Http ();
 
 				var form = new WWWForm ();
@@ -306,11 +309,11 @@ namespace DravaLin
 							}
 							hResult.successful = true;
 						}
-						completed (hResult);
 
 					} catch (System.Exception e) {
 						Debug.LogError(e);
 					}
+					completed (hResult);
 				}, (errorResponse) => {
 					hResult.successful = false;
 					completed(hResult);
@@ -374,14 +377,15 @@ namespace DravaLin
 								}
 								hResult.successful = true;
 							}
-							completed (hResult);
-							// Runs after the callback, so the reported level reflects the list the
-							// server returned.
+							// Runs once the list the server returned is in, so the reported level
+							// reflects it.
 							KPI.AchievedLevel(GetLevel());
 
 						} catch (System.Exception e) {
 							Debug.LogError(e);
+							hResult.successful = false;
 						}
+						completed (hResult);
 					}, (errorResponse) => {
 						try {
 							Debug.Log("save start");
@@ -493,10 +497,10 @@ namespace DravaLin
 								save ();
 							}
 						}
-						completed ();
 					} catch (System.Exception e) {
 						Debug.LogError (e);
 					}
+					completed ();
 				}, (errorResponse) => {
 					// On a network error the list in memory is written over the cache, and the
 					// unsent flags stay false for the next sync.

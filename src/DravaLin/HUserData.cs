@@ -260,13 +260,13 @@ namespace DravaLin
 							}
 							LocalNotificationManager.SetNotification (MasterData.Message.Find ("Loc_Menu154"), MasterData.Message.Find("Loc_Menu199"), interval_time);
 						}
-
-						completed(result);
 					}
 					catch(Exception e)
 					{
 						Debug.LogError(e);
+						result.successful = false;
 					}
+					completed(result);
 				}, delegate(HttpResponse errorResponse) {
 					result.successful = false;
 					completed(result);
@@ -308,13 +308,12 @@ namespace DravaLin
 
 						var cost = MasterData.ItemCost.Find("Cost_HeartMax");
 						KPI.HeartRecovery(cost.cost);
-
-						completed(result);
 					}
 					catch(Exception e)
 					{
 						Debug.LogError(e);
 					}
+					completed(result);
 				}, delegate(HttpResponse errorResponse) {
 					result.successful = false;
 					completed(result);
@@ -352,12 +351,12 @@ namespace DravaLin
 							}
 							result.successful = true;
 						}
-						completed(result);
 					}
 					catch(Exception e)
 					{
 						Debug.LogError(e);
 					}
+					completed(result);
 				}, delegate(HttpResponse errorResponse) {
 					completed(result);
 				}
@@ -414,12 +413,12 @@ namespace DravaLin
 									save ();
 								}
 							}
-							completed();
 						}
 						catch(Exception e)
 						{
 							Debug.LogError(e);
 						}
+						completed();
 					}, delegate(HttpResponse errorResponse) {
 						completed();
 					}
@@ -459,12 +458,12 @@ namespace DravaLin
 								HUserVerifyData.SetVerify( HUserVerifyData.detail.verifyCode );
 
 							}
-							completed();
 						}
 						catch(Exception e)
 						{
 							Debug.LogError(e);
 						}
+						completed();
 					}, delegate(HttpResponse errorResponse) {
 						hResult.successful = false;
 						completed ();
