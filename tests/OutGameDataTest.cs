@@ -138,4 +138,22 @@ public class OutGameDataTest
 		game.Do("wait 1\n");
 		Assert.False(string.IsNullOrEmpty(HUserData.GetId()));
 	}
+
+	[Fact]
+	public void AStartTheServerRefusesIsReportedAsFailed()
+	{
+		var game = new GameRun();
+		game.Do("wait 1\n");
+		for (int i = 0; i < 5; i++)
+		{
+			HStageData.Start(result => { }, "ST01");
+			game.Do("wait 1\n");
+		}
+		// The device still shows a heart that the server no longer has.
+		HUserData.detail.heart = 1;
+		HResult started = null;
+		HStageData.Start(result => started = result, "ST01");
+		game.Do("wait 1\n");
+		Assert.False(started.successful);
+	}
 }
