@@ -168,12 +168,12 @@ namespace DravaLin
 					}
 					var masterItemCostDetail = MasterData.ItemCost.Find("Cost_Continue");
 					KPI.Continue (masterItemCostDetail.cost, stageId);
-					// If parsing or the item cost lookup throws, the callback never runs.
-					completed (hResult);
 
 				} catch (System.Exception e) {
 					Debug.LogError(e);
 				}
+				// Runs even if parsing or the item cost lookup throws.
+				completed (hResult);
 			}, (errorResponse) => {
 				hResult.successful = false;
 				completed(hResult);
@@ -257,17 +257,18 @@ namespace DravaLin
 					// trim list
 					int rankingListCount = currentStage.rankingList.Count();
 					// Lists shorter than 10 are left as they are. Example: with 12 entries,
-					// RemoveRange(8, 3) removes indexes 8 to 10, leaving 9.
+					// RemoveRange(9, 3) removes indexes 9 to 11, the lowest, leaving the top 9.
 					if (rankingListCount >= 10) {
-						currentStage.rankingList.RemoveRange (8, rankingListCount - 9);
+						currentStage.rankingList.RemoveRange (9, rankingListCount - 9);
 					}
 
-					// hResult.successful stays false here even when the ranking loaded.
-					completed (hResult);
+					// hResult.successful keeps the true that HResult starts with.
 
 				} catch (System.Exception e) {
 					Debug.LogError(e);
+					hResult.successful = false;
 				}
+				completed (hResult);
 			}, (errorResponse) => {
 				hResult.successful = false;
 				completed(hResult);
@@ -284,6 +285,8 @@ namespace DravaLin
 			var hResult = new HResult();
 
 			if (HUtil.Onlined) {
+				// Successful only when the server started the stage.
+				hResult.successful = false;
 				var hhttp = new Http ();
 
 				var form = new WWWForm ();
@@ -306,11 +309,11 @@ namespace DravaLin
 							}
 							hResult.successful = true;
 						}
-						completed (hResult);
 
 					} catch (System.Exception e) {
 						Debug.LogError(e);
 					}
+					completed (hResult);
 				}, (errorResponse) => {
 					hResult.successful = false;
 					completed(hResult);
@@ -374,22 +377,22 @@ namespace DravaLin
 								}
 								hResult.successful = true;
 							}
-							completed (hResult);
-							// Runs after the callback, so the reported level reflects the list the
-							// server returned.
+							// Runs once the list the server returned is in, so the reported level
+							// reflects it.
 							KPI.AchievedLevel(GetLevel());
 
 						} catch (System.Exception e) {
 							Debug.LogError(e);
+							hResult.successful = false;
 						}
+						completed (hResult);
 					}, (errorResponse) => {
 						try {
 							Debug.Log("save start");
 							hResult.successful = false;
-							// On a network error the result is stored a second time; the max rules
-							// below make this repeat harmless, apart from the coins given again
-							// through offlineStageEnd.
-							HStageData.Instance.SaveLocalStageResult(result);
+							// On a network error the result stored before the request is saved again
+							// as it is, for Sync; storing it again would give its coins twice.
+							save();
 							completed (hResult);
 							Debug.Log("save end");
 						} catch (System.Exception e) {
@@ -494,10 +497,10 @@ namespace DravaLin
 								save ();
 							}
 						}
-						completed ();
 					} catch (System.Exception e) {
 						Debug.LogError (e);
 					}
+					completed ();
 				}, (errorResponse) => {
 					// On a network error the list in memory is written over the cache, and the
 					// unsent flags stay false for the next sync.
