@@ -112,8 +112,8 @@ public class CubeSpecialMonster : CubeSpecialBase {
         var cubeList = new List<CubeMatrix.Data>();
         cubeList.Add(cubeData);
 
-        // The handler is removed only here, so touching the cube again before the deploy finishes
-        // starts a second summon.
+        // The handler is removed only here; a second touch before the deploy finishes does not
+        // reach it, as OnTouchDown takes only the cube's first touch.
         cubeNormal.onAffect -= Affect;
 
         var eventData = new PuzzleEventData.Matched();
