@@ -834,12 +834,12 @@ public class CubeMatrix : SingletonMonoBehaviour<CubeMatrix>
 
 		// Recursing first means matchList holds the whole line by the time the counts below are
 		// read. Every cell on the line therefore sees the full length.
-		CubeMatrix.MatchType rotateDirectionMatchCount = 
+		CubeMatrix.MatchType lineMatchType = 
 			DetectChainMatch(nextX, nextY, checkDirection, color, matchType, matchList, otherDirectionMatchList, ref changeCube);
 
-		if(matchType < rotateDirectionMatchCount)
+		if(matchType < lineMatchType)
 		{
-			matchType = rotateDirectionMatchCount;
+			matchType = lineMatchType;
 		}
 
 		List<CubeMatrix.Data> otherList = new List<CubeMatrix.Data>();

@@ -934,11 +934,11 @@ public class CubeNormal : CubeBase {
 	}
 
 	public void SlipMotion( int direction ) {
-		var rad = 45f;
+		var angle = 45f;
 		if ( direction < 0 ) {
-			rad *= -1f;
+			angle *= -1f;
 		}
-		this.transform.localRotation = Quaternion.Euler ( 0f, 0f, rad );
+		this.transform.localRotation = Quaternion.Euler ( 0f, 0f, angle );
 	}
 
 	/// <summary>

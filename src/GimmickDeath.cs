@@ -145,10 +145,10 @@ public class GimmickDeath : CubeBase
 	private void OnStartedAppearDirection()
 	{
 		// ゾンビの親になっているノーマルキューブを取得
-		var response = CubeMatrix.Get(matrixPosition.x, matrixPosition.y);
+		var cellData = CubeMatrix.Get(matrixPosition.x, matrixPosition.y);
 		// The corpse is placed over an existing normal cube; any other cube type under it is
 		// rejected and the corpse removed.
-		child = response.cube as CubeNormal;
+		child = cellData.cube as CubeNormal;
 		if (child == null)
 		{
 			Debug.LogError("Death Child must be Normal Cube");
@@ -294,10 +294,10 @@ public class GimmickDeath : CubeBase
 				matrixPosition.y--;
 				break;
 		}
-		var response = CubeMatrix.Get(matrixPosition.x, matrixPosition.y);
+		var cellData = CubeMatrix.Get(matrixPosition.x, matrixPosition.y);
 		// The cell it lands on must hold a normal cube; DecideMoveDirection may pick a special or
 		// zombie cube, which still passes this cast as long as it is a CubeNormal.
-		child = response.cube as CubeNormal;
+		child = cellData.cube as CubeNormal;
 		if (child == null)
 		{
 			Debug.LogError("Death Child must be Normal Cube");

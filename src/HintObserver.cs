@@ -96,24 +96,24 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 	{
 		int rowLen = PuzzleSettings.CountRow;
 		int columnLen = PuzzleSettings.CountColumn;
-		List<List<CubeMatrix.Data>> next = new List<List<CubeMatrix.Data>>();
+		List<List<CubeMatrix.Data>> matchLists = new List<List<CubeMatrix.Data>>();
 
 		for (int rowIx = 0; rowIx < rowLen; ++rowIx)
 		{
 			for (int columnIx = 0; columnIx < columnLen; ++columnIx)
 			{
-				var cube = CubeMatrix.Get(columnIx, rowIx);
-				if (cube.cube == null)
+				var cubeData = CubeMatrix.Get(columnIx, rowIx);
+				if (cubeData.cube == null)
 				{
 					continue;
 				}
 				// Settled cells are skipped because their cubes are mid-move.
-				if (cube.settled)
+				if (cubeData.settled)
 				{
 					continue;
 				}
 
-				var cubeNormal = cube.cube as CubeNormal;
+				var cubeNormal = cubeData.cube as CubeNormal;
 				switch (cubeNormal.type)
 				{
 					// Special cubes count as a match on their own, so each one is stored as a
@@ -122,8 +122,8 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 					case CubeType.Cross:
 					case CubeType.Color:
 						List<CubeMatrix.Data> item = new List<CubeMatrix.Data>();
-						item.Add(cube);
-						next.Add(item);
+						item.Add(cubeData);
+						matchLists.Add(item);
 						break;
 					default:
 						if (first)
@@ -135,7 +135,7 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 								continue;
 							}
 						}
-						var cubeColor = cube.cube.GetCubeColor();
+						var cubeColor = cubeData.cube.GetCubeColor();
 						List<CubePosition> surroundings = new List<CubePosition>()
 						{
 							new CubePosition(columnIx + 1, rowIx),
@@ -151,21 +151,21 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 								continue;
 							}
 
-							var next2 = CubeMatrix.FindMatch(cubeColor, position, cube.position, first);
-							if (next2.Count > 0)
+							var match = CubeMatrix.FindMatch(cubeColor, position, cubeData.position, first);
+							if (match.Count > 0)
 							{
-								next2.Add(cube);
+								match.Add(cubeData);
 
-								cubeNormal = cube.cube as CubeNormal;
+								cubeNormal = cubeData.cube as CubeNormal;
 								if ((enemyColor == CubeColor.Invalid && !cubeNormal.isZombie)
 									|| (enemyColor != CubeColor.Invalid && enemyColor == cubeColor))
 								{
 									// With no enemy colour, any non-zombie match wins; with one,
 									// only a match of that colour wins.
-									return next2;
+									return match;
 								}
 
-								next.Add(next2);
+								matchLists.Add(match);
 
 								Debug.Log("match:" + columnIx + " " + rowIx);
 							}
@@ -177,13 +177,13 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 			}
 		}
 
-		if (next.Count <= 0)
+		if (matchLists.Count <= 0)
 		{
 			return null;
 		}
 
 		// The first cube of each list decides the fallback: a non-zombie match is preferred.
-		List<CubeMatrix.Data> result = next.Find(cubeList =>
+		List<CubeMatrix.Data> result = matchLists.Find(cubeList =>
 		{
 			var topCube = cubeList[0].cube as CubeNormal;
 			if (!topCube.isZombie)
@@ -198,6 +198,6 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 			return result;
 		}
 
-		return next[0];
+		return matchLists[0];
 	}
 }

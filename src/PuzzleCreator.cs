@@ -258,7 +258,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 		// Only the ordinary colours from red to orange are added to this table below; zombie
 		// colours never appear in it.
 		createCubeRateNormalize = new Dictionary<CubeColor,float>();		// ゾンビカラー以外の出現率の匂配が100%になるようノーマライズした値.
-		List<float> zombieList = new List<float> {
+		List<float> normalColorRates = new List<float> {
 			stageDetail.cubeRate2nd.red,
 			stageDetail.cubeRate2nd.blue,
 			stageDetail.cubeRate2nd.green,
@@ -267,7 +267,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 			stageDetail.cubeRate2nd.orange,
 		};
 		int currentCount = 0;
-		foreach ( float rate in zombieList )
+		foreach ( float rate in normalColorRates )
 		{
 			if ( rate > 0.0f )
 			{
@@ -371,15 +371,15 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 		// 各値の初期化.
 		cubeWidth = PuzzleSettings.CubeWidth;
 		cubeHeight = PuzzleSettings.CubeHeight;
-		int countX = PuzzleSettings.CountRow;
-		int countY = PuzzleSettings.CountColumn;
+		int countY = PuzzleSettings.CountRow;
+		int countX = PuzzleSettings.CountColumn;
 		// The background array is indexed [y,x] in CreateCubeBackground.
-		cubeBackgrounds = new GameObject[countX, countY];
+		cubeBackgrounds = new GameObject[countY, countX];
 
 		// Main用
-		for ( int y = 0; y < countX; ++y )
+		for ( int y = 0; y < countY; ++y )
 		{
-			for ( int x = 0; x < countY; ++x )
+			for ( int x = 0; x < countX; ++x )
 			{
 				CubeMatrix.Type matrixType = CubeMatrix.GetMatrixType( PuzzlePattern.Type.Main, x, y );
 				this.createCubeMethodsMain[matrixType]( x, y, matrixType );
@@ -1023,10 +1023,10 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 		for ( int i = 0; i < count; ++i )
 		{
 			int positionY = maxPositionY + i;
-			CubeMatrix.Data cube = CubeMatrix.Get( x, PuzzleSettings.CountRow - ( count - i ) ); // Fallは、盤面の最下層側から上に向かい実行されるので、今回新たに生成するのは「盤の上部から」何個目かを計算し直す.
+			CubeMatrix.Data cubeData = CubeMatrix.Get( x, PuzzleSettings.CountRow - ( count - i ) ); // Fallは、盤面の最下層側から上に向かい実行されるので、今回新たに生成するのは「盤の上部から」何個目かを計算し直す.
 			// Target cells that are already occupied are skipped, so the returned list can hold
 			// fewer than count cubes.
-			if ( cube.cube != null )
+			if ( cubeData.cube != null )
 			{
 				continue;
 			}
