@@ -19,7 +19,7 @@ public class CubeFallManager : SingletonMonoBehaviour<CubeFallManager>
 	/// Stays false until the first UserInputEnd, and Continue sets it false again; while false, no
 	/// settle check runs.
 	/// </summary>
-	private bool								staretedInGame;
+	private bool								startedInGame;
 
     public static bool WithinMatch
     {
@@ -40,7 +40,7 @@ public class CubeFallManager : SingletonMonoBehaviour<CubeFallManager>
 		EventChannel.puzzleEventReceiver += ReceivePuzzleEvent;
 		EventChannel.inGameEventReceiver += ReceiveInGameEvent;
 
-		this.staretedInGame = false;
+		this.startedInGame = false;
 		this.updator = Nop;
 	}
 
@@ -70,13 +70,13 @@ public class CubeFallManager : SingletonMonoBehaviour<CubeFallManager>
 			break;
 
 		case InGameEvent.UserInputEnd:
-			if( !staretedInGame )
+			if( !startedInGame )
 			{
-				staretedInGame = true;
+				startedInGame = true;
 			}
 			break;
 		case InGameEvent.Continue:
-			staretedInGame = false;
+			startedInGame = false;
 			break;
         }
 	}
@@ -315,7 +315,7 @@ public class CubeFallManager : SingletonMonoBehaviour<CubeFallManager>
 			yield break;
 		}
 
-		if( !staretedInGame )
+		if( !startedInGame )
 		{
 			yield break;
 		}
@@ -374,7 +374,7 @@ public class CubeFallManager : SingletonMonoBehaviour<CubeFallManager>
 			// TurnManager.StartTurn runs only once the ally field reports that deploying has
 			// finished.
 			if( !TurnManager.Instance.puzzleDebug  
-			   && this.staretedInGame )
+			   && this.startedInGame )
 			{
 				// 待ち状態になっていた場合のみ、Stateの変更が実行される。
 				FieldBaseAlly.GetInstance().SetDeployCompletedHandler( () => 

@@ -203,10 +203,10 @@ public class CubeMatchController : SingletonMonoBehaviour<CubeMatchController> {
         return matchSE[seIndexNormal];
     }
 
-    public void OnCompleteRemoveCube(CubeRemoveObserver removeOvserver, List<CubePosition> removedPosition, List<FieldEventData.DeployAlly> deployDetailsAlly, List<FieldEventData.DeployEnemy> deployDetailsEnemy, bool removedBySpecialCube ) {
+    public void OnCompleteRemoveCube(CubeRemoveObserver removeObserver, List<CubePosition> removedPosition, List<FieldEventData.DeployAlly> deployDetailsAlly, List<FieldEventData.DeployEnemy> deployDetailsEnemy, bool removedBySpecialCube ) {
         // Called by each observer when its cubes are gone; the notification data is kept until
         // every observer has finished.
-        this.removeObservers.Remove(removeOvserver);
+        this.removeObservers.Remove(removeObserver);
 
         PuzzleEventData.Removed removedNotifyData = new PuzzleEventData.Removed();
         removedNotifyData.removedPosition = removedPosition;

@@ -837,13 +837,13 @@ public class CubeNormal : CubeBase {
 				this.FallNext();
 			} else {
 
-				this.SendFallComlete();
+				this.SendFallComplete();
 				Audio.PlaySE ( AudioClips.Find ( "SE_P_02" ) );
 			}
 		} else if ( this.currentPosition.y != 0 ) {
 			this.FallNext();
 		} else { 
-			this.SendFallComlete();
+			this.SendFallComplete();
 			Audio.PlaySE ( AudioClips.Find ( "SE_P_02" ) );
 		}
 	}
@@ -900,7 +900,7 @@ public class CubeNormal : CubeBase {
 		EventChannel.SendNotification ( PuzzleEvent.Fall, null );
 	}
 
-	public void SendFallComlete() {
+	public void SendFallComplete() {
 		int slipValue = this.GetSlipValue ();
 		if ( slipValue != 0 ) {
 			this.StartSlip ( slipValue );

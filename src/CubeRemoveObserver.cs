@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class CubeRemoveObserver
 {
-	public delegate void DelegateOnCompleteMonitor(CubeRemoveObserver ovserver,
+	public delegate void DelegateOnCompleteMonitor(CubeRemoveObserver observer,
 												   List<CubePosition> removePositions,
 												   List<FieldEventData.DeployAlly> deployDetailsAlly,
 												   List<FieldEventData.DeployEnemy> deployDetailsEnemy,

@@ -20,7 +20,7 @@ public class CubeSpecialColor : CubeSpecialBase
     /// <summary>
     /// Keeps the last pick so the next bomb can avoid choosing the same colour twice in a row.
     /// </summary>
-    static CubeColor previouseRemoveColor;
+    static CubeColor previousRemoveColor;
     bool isTouch;
     void Awake ()
     {
@@ -115,12 +115,12 @@ public class CubeSpecialColor : CubeSpecialBase
                 colors = new List<CubeColor>(cubeRates.Keys);
             }
 
-            removeColor = Utils.GetRandomInList<CubeColor>(colors, previouseRemoveColor);
+            removeColor = Utils.GetRandomInList<CubeColor>(colors, previousRemoveColor);
         } else {
             removeColor = Utils.GetRandomInList<CubeColor>(colors);
         }
 
-        previouseRemoveColor = removeColor;
+        previousRemoveColor = removeColor;
 
         var cubeList = new List<CubeNormal>();
         Audio.PlaySE(AudioClips.Find("SE_P_21"));
