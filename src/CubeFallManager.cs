@@ -360,7 +360,6 @@ public class CubeFallManager : SingletonMonoBehaviour<CubeFallManager>
 			}
 			else
 			{
-				bool isStable = true;
 				yield return StartCoroutine("WaitFrameAndCheckStable");
 				if (!CubeManager.IsStable())
 				{

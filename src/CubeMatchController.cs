@@ -234,7 +234,7 @@ public class CubeMatchController : SingletonMonoBehaviour<CubeMatchController> {
     private void SendRemovedNotification() {
         foreach (PuzzleEventData.Removed notify in removedEventDataList)
         {
-            EventChannel.SendNotification(PuzzleEvent.Removed, (object)notify);
+            EventChannel.SendNotification(PuzzleEvent.Removed, notify);
         }
         // Cleared after sending so the next batch starts empty.
         removedEventDataList.Clear();

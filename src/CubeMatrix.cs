@@ -314,8 +314,7 @@ public class CubeMatrix : SingletonMonoBehaviour<CubeMatrix>
 			}
 			if(moveValue > 0)
 			{
-				List<CubeBase> tempResetCubeList = Instance.MoveDown(x, y, moveValue);
-				resetCubeList.AddRange(tempResetCubeList);
+				resetCubeList.AddRange(Instance.MoveDown(x, y, moveValue));
 			}
 		}
 

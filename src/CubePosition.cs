@@ -39,7 +39,7 @@ public class CubePosition
 	public Vector3 ToLocalPosition()
 	{
 		Vector2 areaStartPosition = PuzzleSettings.AreaStartPosition;
-		return new Vector3(areaStartPosition.x + (float)this.x * PuzzleSettings.CubeWidth, PuzzleSettings.AreaStartPosition.y + (float)this.y * PuzzleSettings.CubeHeight, 0f);
+		return new Vector3(areaStartPosition.x + this.x * PuzzleSettings.CubeWidth, PuzzleSettings.AreaStartPosition.y + this.y * PuzzleSettings.CubeHeight, 0f);
 	}
 
 	public override bool Equals(object obj)

@@ -80,8 +80,7 @@ public class CubeSpecialMonster : CubeSpecialBase {
     public void OnStartedDeployMonster() {
         Vector3 basePosition = cubeNormal.matrixPosition.ToLocalPosition();
         basePosition.z = -500;
-        var assemblePanel = SingletonMonoBehaviour<PuzzleEffect>.Instance;
-        var parent = assemblePanel.transform;
+        var parent = SingletonMonoBehaviour<PuzzleEffect>.Instance.transform;
 
         ParticleObject effectObject = ObjectPool.EffectDeployW.Spawn(basePosition, parent);
         effectObject.StartEffectOneShot(null);

@@ -156,7 +156,6 @@ public class HintObserver : SingletonMonoBehaviour<HintObserver>
 							{
 								match.Add(cubeData);
 
-								cubeNormal = cubeData.cube as CubeNormal;
 								if ((enemyColor == CubeColor.Invalid && !cubeNormal.isZombie)
 									|| (enemyColor != CubeColor.Invalid && enemyColor == cubeColor))
 								{

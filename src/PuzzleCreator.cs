@@ -279,7 +279,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 		// Each colour with a positive second-phase rate gets an equal share of 100 in the
 		// normalized table, so with four such colours the thresholds become 25, 50, 75 and 100
 		// whatever their configured rates were.
-		float normalizeRate = 100.0f / (float)currentCount;
+		float normalizeRate = 100.0f / currentCount;
 		if ( stageDetail.cubeRate2nd.red > 0.0f )
 		{
 			createCubeRate2nd.Add( CubeColor.Red, currentRate + stageDetail.cubeRate2nd.red );
@@ -933,8 +933,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 	/// </summary>
 	public T CreateGimmick<T>( BehaviourPool pool, int x, int y, float depth = -10.0f ) where T : PoolBehaviour
 	{
-		T gimmick = pool.Spawn<T>( new Vector3( PuzzleSettings.AreaStartPosition.x + ( x * cubeWidth ), PuzzleSettings.AreaStartPosition.y + ( y * cubeHeight ), depth ), transform );
-		return gimmick;
+		return pool.Spawn<T>( new Vector3( PuzzleSettings.AreaStartPosition.x + ( x * cubeWidth ), PuzzleSettings.AreaStartPosition.y + ( y * cubeHeight ), depth ), transform );
 	}
 
 	/// <summary>
