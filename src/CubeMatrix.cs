@@ -854,7 +854,7 @@ public class CubeMatrix : SingletonMonoBehaviour<CubeMatrix>
 			// Once the line holds three or more cells, including the origin, a side branch of one
 			// cell on each side or two cells on either side makes this cell the corner of an Area
 			// shape. The branch cells are then added to the caller's extra list.
-			if(matchList.Count >= 3)
+			if(matchList.Count >= PuzzleSettings.MatchMinCount)
 			{
 				// 縦が3つ以上
 				if(otherList.Count == 1 && otherList2.Count == 1)
@@ -880,21 +880,21 @@ public class CubeMatrix : SingletonMonoBehaviour<CubeMatrix>
 		// Ranks by line length including the origin: 3 gives Normal, 4 gives Cross and 5 or more
 		// gives Color. Only a stronger type replaces the current one, so an Area found earlier is
 		// kept.
-		if(matchList.Count >= 3 && matchList.Count < 4)
+		if(matchList.Count >= PuzzleSettings.MatchMinCount && matchList.Count < PuzzleSettings.MatchSpecialLineCount)
 		{
 			if(matchType < MatchType.Normal)
 			{
 				matchType = MatchType.Normal;
 			}
 		}
-		else if(matchList.Count >= 4 && matchList.Count < 5)
+		else if(matchList.Count >= PuzzleSettings.MatchSpecialLineCount && matchList.Count < PuzzleSettings.MatchSpecialColorCount)
 		{
 			if(matchType < MatchType.Cross)
 			{
 				matchType = MatchType.Cross;
 			}
 		}
-		else if(matchList.Count >= 5 && matchType < MatchType.Color)
+		else if(matchList.Count >= PuzzleSettings.MatchSpecialColorCount && matchType < MatchType.Color)
 		{
 			matchType = MatchType.Color;
 		}

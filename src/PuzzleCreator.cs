@@ -931,7 +931,7 @@ public class PuzzleCreator : SingletonMonoBehaviour<PuzzleCreator>
 	/// <summary>
 	/// The object is spawned at the same grid-to-world mapping as cubes, at the given depth.
 	/// </summary>
-	public T CreateGimmick<T>( BehaviourPool pool, int x, int y, float depth = -10.0f ) where T : PoolBehaviour
+	public T CreateGimmick<T>( BehaviourPool pool, int x, int y, float depth = GimmickPositionZ ) where T : PoolBehaviour
 	{
 		return pool.Spawn<T>( new Vector3( PuzzleSettings.AreaStartPosition.x + ( x * cubeWidth ), PuzzleSettings.AreaStartPosition.y + ( y * cubeHeight ), depth ), transform );
 	}
