@@ -58,7 +58,7 @@ public class CubeRemoveObserver
 			// twice.
 			if (cubeNormal.dontDestroyAndDeploy) {
 				if (cubeNormal.colorBackup.IsZombie()) {
-					deployDetailsEnemy.Add(new FieldEventData.DeployEnemy(cubeNormal.colorBackup, new CubePosition(cubeNormal.GetPosition())));;
+					deployDetailsEnemy.Add(new FieldEventData.DeployEnemy(cubeNormal.colorBackup, new CubePosition(cubeNormal.GetPosition())));
 				}
 				else {
 					deployDetailsAlly.Add(new FieldEventData.DeployAlly(cubeNormal.colorBackup, 0, new CubePosition(cubeNormal.GetPosition())));

@@ -38,7 +38,7 @@ public class EffectCubeChangeFlash : MonoBehaviour
             3,
             0, 
             0.1f
-        ).setDelay(1 * 0.05f).setOnComplete(this.FlashPhase3);;
+        ).setDelay(1 * 0.05f).setOnComplete(this.FlashPhase3);
     }
 
     // 点滅する

@@ -80,7 +80,7 @@ public class ReleasableGimmick : MonoBehaviour {
         return false;
     }
 
-    public void StartDestroyDirection(System.Action onCompleted, CubePosition matrixPosition, System.Single delay = 0.3f) {
+    public void StartDestroyDirection(System.Action onCompleted, CubePosition matrixPosition, float delay = 0.3f) {
         onCompletedDestroyDirection = onCompleted;
         this.matrixPosition = matrixPosition;
         StartCoroutine(DestroyDirection(delay));
@@ -90,7 +90,7 @@ public class ReleasableGimmick : MonoBehaviour {
         this.sprite = sprite;
     }
 
-    IEnumerator DestroyDirection(System.Single delay) {
+    IEnumerator DestroyDirection(float delay) {
         yield return new WaitForSeconds(delay);
 
         // The sprite must carry a tk2dExtention. It is looked up only after the delay.
