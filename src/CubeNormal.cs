@@ -837,13 +837,13 @@ public class CubeNormal : CubeBase {
 				this.FallNext();
 			} else {
 
-				this.SendFallComlete();
+				this.SendFallComplete();
 				Audio.PlaySE ( AudioClips.Find ( "SE_P_02" ) );
 			}
 		} else if ( this.currentPosition.y != 0 ) {
 			this.FallNext();
 		} else { 
-			this.SendFallComlete();
+			this.SendFallComplete();
 			Audio.PlaySE ( AudioClips.Find ( "SE_P_02" ) );
 		}
 	}
@@ -900,7 +900,7 @@ public class CubeNormal : CubeBase {
 		EventChannel.SendNotification ( PuzzleEvent.Fall, null );
 	}
 
-	public void SendFallComlete() {
+	public void SendFallComplete() {
 		int slipValue = this.GetSlipValue ();
 		if ( slipValue != 0 ) {
 			this.StartSlip ( slipValue );
@@ -934,11 +934,11 @@ public class CubeNormal : CubeBase {
 	}
 
 	public void SlipMotion( int direction ) {
-		var rad = 45f;
+		var angle = 45f;
 		if ( direction < 0 ) {
-			rad *= -1f;
+			angle *= -1f;
 		}
-		this.transform.localRotation = Quaternion.Euler ( 0f, 0f, rad );
+		this.transform.localRotation = Quaternion.Euler ( 0f, 0f, angle );
 	}
 
 	/// <summary>
