@@ -77,7 +77,7 @@ public class BMAreaBombBall : MonoBehaviour
 	}
 
 	public Vector3 RotatePointAroundPivot(Vector3 point, Vector3 pivot, Quaternion angle) {
-		Vector3 tempPoint = (point - pivot) / (1f + (float)frameCounter/300f);
+		Vector3 tempPoint = (point - pivot) / (1f + frameCounter/300f);
 		return angle * tempPoint + pivot;
 	}
 

@@ -112,7 +112,7 @@ public class BMColorBombBall : MonoBehaviour
 	public Vector3 RotatePointAroundPivot( Vector3 point, Vector3 pivot, Quaternion angle )
 	{
 		var direction = point - pivot;
-		direction = direction / ( 1.0f + ( float )_frameCounter / 300.0f );
+		direction = direction / ( 1.0f + _frameCounter / 300.0f );
 		return angle * direction + pivot;
 	}
 	

@@ -100,7 +100,7 @@ public class BMCrossBombBall : MonoBehaviour
 	{
 		var direction = point - pivot;
 		// Shrinks the radius by 1 + frame/300 each call; at frame 63 that divides by 1.21.
-		direction = direction / ( 1.0f + ( float )_frameCounter / 300.0f );
+		direction = direction / ( 1.0f + _frameCounter / 300.0f );
 		return angle * direction + pivot;
 	}
 	

@@ -38,7 +38,7 @@ public class Panel_Setting : MonoBehaviour
 		// Offline, every listed button is disabled. Nothing in this class enables them again, so
 		// this relies on the list's initial state or other code.
 		if (!HUtil.Onlined)
-			this.allButtonList.ForEach((Action<UIButton>)(item => item.isEnabled = false));
+			this.allButtonList.ForEach(item => item.isEnabled = false);
 		if (HUserData.detail.inReview)
 		{
 			this.serialButton.SetActive(false);
@@ -185,7 +185,7 @@ public class Panel_Setting : MonoBehaviour
 		// Disabled before the logout call so it cannot be pressed twice. On failure it stays
 		// disabled until Set runs again.
 		this.fbDisconnetButton.isEnabled = false;
-		Action<HResult> onDone = (Action<HResult>)(result =>
+		Action<HResult> onDone = result =>
 	   {
 		   if (!result.successful)
 			   return;
@@ -193,7 +193,7 @@ public class Panel_Setting : MonoBehaviour
 		   FacebookIcon.instance.SetMyFaceToDefault();
 		   FacebookIcon.instance.DeleteFriendIcons();
 		   Map_FB.instance.Set();
-	   });
+	   };
 		FacebookManager.Logout(onDone);
 	}
 

@@ -77,7 +77,7 @@ public class Panel_StartTut : MonoBehaviour
 	{
 		// number is 1-based. For example, 3 reads textureNameList[2], which is "art_start_3".
 		string key = this.textureNameList[number - 1];
-		img.mainTexture = (Texture)this.loader.assets[key];
+		img.mainTexture = this.loader.assets[key];
 	}
 
 	private void SetLabels(int num)
@@ -92,7 +92,7 @@ public class Panel_StartTut : MonoBehaviour
 	{
 		if (!this.canTouch)
 			return;
-		Debug.Log((object)"next");
+		Debug.Log("next");
 		Audio.PlaySE(AudioClips.Find("SE_UI_01"));
 		switch (this.page)
 		{

@@ -30,7 +30,7 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 
 	public void Set(int tutNum)
 	{
-		Debug.Log((object)"TutoSEt");
+		Debug.Log("TutoSEt");
 		BackKeyManager.AddEmpty();
 		this.colliderAll.SetActive(true);
 		this.kingOrigin = new Vector3(-212f, -820f, 0.0f);
@@ -59,7 +59,7 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 				this.dialog.text = MasterData.Message.Find("Loc_Tutorial_BoostMonster3");
 				break;
 			default:
-				Debug.Log((object)"error: no match tutnum");
+				Debug.Log("error: no match tutnum");
 				break;
 		}
 		// Each tutorial object must have children named "button", "mask" and "black".
@@ -73,20 +73,20 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 	{
 		this.black.SetActive(true);
 		Hashtable args = new Hashtable();
-		args.Add((object)"position", (object)this.kingDestination);
-		args.Add((object)"time", (object)1);
-		args.Add((object)"islocal", (object)true);
-		args.Add((object)"easetype", (object)iTween.EaseType.easeOutBounce);
+		args.Add("position", this.kingDestination);
+		args.Add("time", 1);
+		args.Add("islocal", true);
+		args.Add("easetype", iTween.EaseType.easeOutBounce);
 		// The button and mask appear only after the king has landed, so the step cannot be tapped
 		// mid-animation.
-		args.Add((object)"oncomplete", (object)"ShowButton");
-		args.Add((object)"oncompletetarget", (object)this.gameObject);
+		args.Add("oncomplete", "ShowButton");
+		args.Add("oncompletetarget", this.gameObject);
 		iTween.MoveTo(this.king, args);
 	}
 
 	private void ShowButton()
 	{
-		Debug.Log((object)"ShowButton");
+		Debug.Log("ShowButton");
 		this.mask.SetActive(true);
 		this.button.SetActive(true);
 	}
@@ -106,13 +106,13 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 
 	public void Tuto121Action()
 	{
-		Debug.Log((object)"tuto121");
+		Debug.Log("tuto121");
 		this.Set(121);
 	}
 
 	public void Tuto130Action()
 	{
-		Debug.Log((object)"tuto130");
+		Debug.Log("tuto130");
 		PanelController.Instance.panelMonsterChange.SetActive(true);
 		Panel_MonsterChange.instance.Set();
 		this.ClosePanel();
@@ -120,7 +120,7 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 
 	public void WakeupMonsterFree()
 	{
-		Debug.Log((object)"getup");
+		Debug.Log("getup");
 		// Removes the empty back-key entry pushed by Set. ClosePanel removes another one when the
 		// wake-up finishes.
 		BackKeyManager.RemoveEmpty();
@@ -134,20 +134,20 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 		this.button.SetActive(false);
 		this.black.SetActive(false);
 		Hashtable args = new Hashtable();
-		args.Add((object)"position", (object)this.kingOrigin);
-		args.Add((object)"islocal", (object)true);
-		args.Add((object)"time", (object)0.5f);
+		args.Add("position", this.kingOrigin);
+		args.Add("islocal", true);
+		args.Add("time", 0.5f);
 		if (nextMethodName != null)
 		{
-			args.Add((object)"oncomplete", (object)nextMethodName);
-			args.Add((object)"oncompletetarget", (object)this.gameObject);
+			args.Add("oncomplete", nextMethodName);
+			args.Add("oncompletetarget", this.gameObject);
 		}
 		iTween.MoveTo(this.king, args);
 	}
 
 	public void ClosePanel()
 	{
-		this.HideTuto((string)null);
+		this.HideTuto(null);
 		this.colliderAll.SetActive(false);
 		BackKeyManager.RemoveEmpty();
 		this.gameObject.SetActive(false);
