@@ -135,7 +135,7 @@ public class PanelController : SingletonMonoBehaviour<PanelController>{
 	{
 		// The reward flag is cleared after showing, so this panel opens once per granted
 		// first-login reward.
-		if ((int)DravaLin.HFacebookData.detail.firstLoginReward == 0)
+		if (DravaLin.HFacebookData.detail.firstLoginReward == DravaLin.HFlg.FALSE)
 		{
 			return;
 		}
