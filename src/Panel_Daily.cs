@@ -255,12 +255,10 @@ public class Panel_Daily : MonoBehaviour
 		// back without a prize.
 		if(slotNumber < 0 || slotNumber > 7) {
 			//exception 
-			AudioClip no = AudioClips.Find("SE_UI_25");
-			Audio.PlaySE(no);
+			Audio.PlaySE(AudioClips.Find("SE_UI_25"));
 	
 			whiteBox.SetActive(true);
-			string _mes = MasterData.Message.Find("Loc_Menu201");
-			descLabel.text = _mes;
+			descLabel.text = MasterData.Message.Find("Loc_Menu201");
 			backButton.SetActive(true);
 			return;
 		}
@@ -283,8 +281,7 @@ public class Panel_Daily : MonoBehaviour
 		string mes = MasterData.Message.Find(HBonusData.detail.MsgId);
 		// The server message template receives its values in this order: coin prefix, coin count,
 		// ruby prefix, ruby count.
-		string _message = string.Format(mes,pre_c,coinCount,pre_r,rubyCount);
-		descLabel.text = _message;
+		descLabel.text = string.Format(mes,pre_c,coinCount,pre_r,rubyCount);
 
 		getButton.SetActive(true);
 	}

@@ -259,8 +259,7 @@ public class Panel_MonsterInfo : MonoBehaviour
                 }
 
                 //-- 튜토리얼 진행
-                TutoDele codeBlock = new TutoDele(onComplete);
-                codeBlock();
+                onComplete();
 
                 //-- 뒤로가기 이벤트 추가
                 BackKeyManager.AddEventListener(ClosePanel);                

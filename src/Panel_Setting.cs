@@ -61,9 +61,7 @@ public class Panel_Setting : MonoBehaviour
 		TweenAlpha.Begin(this.blackBG, 0.25f, 0.75f);
 		this.container.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		PanelController.Instance.ChangeScale(this.container, 1, 0.0f, "ScaleupDone", this.gameObject);
-		string str1 = MasterData.Message.Find("Loc_Menu128");
-		string str2 = HUserData.GetDispCode();
-		this.userIDLabel.text = str1 + " " + str2;
+		this.userIDLabel.text = MasterData.Message.Find("Loc_Menu128") + " " + HUserData.GetDispCode();
 		// Maps the device language to the folder segment of the help page links. Unlisted
 		// languages fall back to "en", the same as the explicit English-group cases.
 		switch (Application.systemLanguage)
