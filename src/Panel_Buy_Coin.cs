@@ -25,7 +25,7 @@ public class Panel_Buy_Coin : MonoBehaviour {
 	public void Set(CoinContainer item){
 		TweenAlpha.Begin(blackBG,0.25f, 0.75f);
 		
-		string coinNumber = item.price;
+		string price = item.price;
 		// Appends the "個" counter word to the quantity.
 		string count = item.desc + " 個";
 		
@@ -35,7 +35,7 @@ public class Panel_Buy_Coin : MonoBehaviour {
 		titleLabel.text = title;
 		countLabel.text	= count;
 		
-		priceLabel.text	= coinNumber;
+		priceLabel.text	= price;
 		descLabel.text 	= buyitem + "を購入しますか？";
 		
 		// Starts at half scale before the open tween. No callback is requested.

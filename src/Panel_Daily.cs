@@ -303,7 +303,7 @@ public class Panel_Daily : MonoBehaviour
 		getButton.SetActive(false);
 		// If Received is already true, a confirm panel opens instead of granting. On failure the
 		// get button returns so the claim can be retried.
-		System.Action<HResult> success = delegate(HResult result) {
+		System.Action<HResult> completionHandler = delegate(HResult result) {
 			if(result.successful){
 				if(HBonusData.detail.Received){
 					string title = MasterData.Message.Find("Loc_Menu47");
@@ -338,7 +338,7 @@ public class Panel_Daily : MonoBehaviour
 				getButton.SetActive(true);
 			}
 		};
-		HBonusData.Receive(success);
+		HBonusData.Receive(completionHandler);
 	}
 
 	void PlaySound()

@@ -579,7 +579,7 @@ public class Panel_FBRequest : MonoBehaviour
 			
 			// Success re-enables the mode's button and clears the selection before closing.
 			// Failure just closes.
-			System.Action<bool> result_success = delegate(bool result) {
+			System.Action<bool> completionHandler = delegate(bool result) {
 				if (result) {
 					//受信できた
 					
@@ -622,14 +622,14 @@ public class Panel_FBRequest : MonoBehaviour
 			case Type.Invite:{
 				inviteButton.GetComponent<UIButton>().isEnabled = false;
 				message = MasterData.Message.Find("Loc_Menu111");
-				FacebookManager.Invite(checkedFbIdList, message, result_success);
+				FacebookManager.Invite(checkedFbIdList, message, completionHandler);
 				break;
 			}
 			case Type.SendHeart: {
 				sendHeartButton.GetComponent<UIButton>().isEnabled = false;
 				Audio.PlaySE(AudioClips.Find("SE_UI_23"));
 				message = MasterData.Message.Find("Loc_Menu40");
-				FacebookManager.SendHeart(checkedFbIdList, message, result_success);
+				FacebookManager.SendHeart(checkedFbIdList, message, completionHandler);
 				break;
 			}
 			case Type.HelpGate: {
@@ -641,13 +641,13 @@ public class Panel_FBRequest : MonoBehaviour
 				StageList.Detail data = StageData.FindStage(HStageData.TopStage());
 				string areaId = data.areaId;
 
-				FacebookManager.RequestGateOpen(checkedFbIdList, message, areaId, result_success);
+				FacebookManager.RequestGateOpen(checkedFbIdList, message, areaId, completionHandler);
 				break;
 			}
 			case Type.RequestHeart: {
 				requestHeartButton.GetComponent<UIButton>().isEnabled = false;
 				message = MasterData.Message.Find("Loc_Menu114");
-				FacebookManager.RequestHeart(checkedFbIdList, message, result_success);
+				FacebookManager.RequestHeart(checkedFbIdList, message, completionHandler);
 				break;
 			}
 			}

@@ -196,9 +196,9 @@ public class Panel_MailBox : MonoBehaviour
         Debug.Log("GetAll()");
         Debug.Log(GetList.Count);
         PanelController.Instance.invisibleCollider.SetActive(true);
-        Action<HResult> completionHandler = delegate(HResult callback)
+        Action<HResult> completionHandler = delegate(HResult result)
         {            
-            if (callback.successful == true)
+            if (result.successful == true)
             {
                 getAllButton.isEnabled = false;
                 RefreshMessage();
@@ -219,9 +219,9 @@ public class Panel_MailBox : MonoBehaviour
         Debug.Log("RequestAll()");
         
         PanelController.Instance.invisibleCollider.SetActive(true);
-        Action<HResult> completionHandler = delegate(HResult callback)
+        Action<HResult> completionHandler = delegate(HResult result)
         {            
-            if (callback.successful == true)
+            if (result.successful == true)
             {
                 requestAllButton.isEnabled = false;
                 RefreshMessage();
@@ -285,9 +285,9 @@ public class Panel_MailBox : MonoBehaviour
         }        
         containerList.Clear();
 
-        Action<HResult> completionHandler = delegate(HResult callback)
+        Action<HResult> completionHandler = delegate(HResult result)
         {            
-            if (callback.successful == true)
+            if (result.successful == true)
             {
                 MailButton.instance.RefreshBadge();
                 DivideMessageType();

@@ -129,11 +129,11 @@ public class Panel_MonsterChange : MonoBehaviour
     /// </summary>
     public void ClosePanel()
     {
-        List<HMonster> monsterIdList = new List<HMonster>();
+        List<HMonster> monsterList = new List<HMonster>();
         for (int i = 0; i < 3; i++)
         {            
             HMonster monster = HMonsterData.Find((bm3List[i].GetComponent<MyMonster>().monsterId));
-            monsterIdList.Add(monster);
+            monsterList.Add(monster);
         }
 
         Action<HResult> completionHandler = delegate(HResult result)
@@ -148,7 +148,7 @@ public class Panel_MonsterChange : MonoBehaviour
             }
         };
 
-        HMonsterData.SaveUnit(completionHandler, monsterIdList);
+        HMonsterData.SaveUnit(completionHandler, monsterList);
 
         
 	}

@@ -301,8 +301,8 @@ public class Panel_Prepare : MonoBehaviour {
 				if(remainTime > -1) {
 					changeButton.isEnabled = false;
 				} else {
-					HStage st12 = HStageData.Find(stageID);
-					if(st12 == null) {
+					HStage hstage = HStageData.Find(stageID);
+					if(hstage == null) {
 						for (int i = 0; i < monList.Count; i++) {
 							monsterList[i].DeActiveBM();
 						}
