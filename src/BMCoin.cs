@@ -9,9 +9,9 @@ public class BMCoin : BoostMonster
 		BoostData.AddDetail(BoostData.Key.GenerateCoin, detail.variation, true);
 
 		var allEnemies = EnemyManager.GetCurrentWaveAllEnemies();
-		foreach (var i in allEnemies)
+		foreach (var enemy in allEnemies)
 		{
-			var enemyCoin = i.gameObject.AddComponent<FieldEnemyCoinGenerator>();
+			var enemyCoin = enemy.gameObject.AddComponent<FieldEnemyCoinGenerator>();
 			enemyCoin.Initialize(detail.variation);
 		}
 

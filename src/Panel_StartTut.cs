@@ -65,10 +65,10 @@ public class Panel_StartTut : MonoBehaviour
 		// button hidden.
 		if (HBonusData.detail.isTurn)
 		{
-			GameObject gameObject = PanelController.Instance.panelDaily;
-			gameObject.SetActive(true);
-			gameObject.GetComponent<Panel_Daily>().backButton.SetActive(false);
-			gameObject.GetComponent<Panel_Daily>().Set();
+			GameObject panel = PanelController.Instance.panelDaily;
+			panel.SetActive(true);
+			panel.GetComponent<Panel_Daily>().backButton.SetActive(false);
+			panel.GetComponent<Panel_Daily>().Set();
 		}
 		this.gameObject.SetActive(false);
 	}

@@ -94,12 +94,12 @@ public class Panel_Tutorial_Prepare : MonoBehaviour
 	public void Tuto120Action()
 	{
 		Audio.PlaySE(AudioClips.Find("SE_UI_14"));
-		GameObject gameObject = PanelController.Instance.panelMonsterInfo;
-		gameObject.SetActive(true);
-		MasterBoostMonster.Detail m_boostMonster = MasterData.BoostMonster.Find("BM_04");
+		GameObject panel = PanelController.Instance.panelMonsterInfo;
+		panel.SetActive(true);
+		MasterBoostMonster.Detail boostMonster = MasterData.BoostMonster.Find("BM_04");
 		// Uses the third entry of the prepare list together with master monster "BM_04".
-		MyMonster m_myMonster = Panel_Prepare.instance.monsterList[2];
-		gameObject.GetComponent<Panel_MonsterInfo>().Set(m_boostMonster, m_myMonster, false);
+		MyMonster myMonster = Panel_Prepare.instance.monsterList[2];
+		panel.GetComponent<Panel_MonsterInfo>().Set(boostMonster, myMonster, false);
 		// The king slides out first, and step 121 starts once that move completes.
 		this.HideTuto("Tuto121Action");
 	}
