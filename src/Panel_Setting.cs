@@ -38,7 +38,7 @@ public class Panel_Setting : MonoBehaviour
 		// Offline, every listed button is disabled. Nothing in this class enables them again, so
 		// this relies on the list's initial state or other code.
 		if (!HUtil.Onlined)
-			this.allButtonList.ForEach((Action<UIButton>)(item => item.isEnabled = false));
+			this.allButtonList.ForEach(item => item.isEnabled = false);
 		if (HUserData.detail.inReview)
 		{
 			this.serialButton.SetActive(false);
@@ -61,9 +61,7 @@ public class Panel_Setting : MonoBehaviour
 		TweenAlpha.Begin(this.blackBG, 0.25f, 0.75f);
 		this.container.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		PanelController.Instance.ChangeScale(this.container, 1, 0.0f, "ScaleupDone", this.gameObject);
-		string str1 = MasterData.Message.Find("Loc_Menu128");
-		string str2 = HUserData.GetDispCode();
-		this.userIDLabel.text = str1 + " " + str2;
+		this.userIDLabel.text = MasterData.Message.Find("Loc_Menu128") + " " + HUserData.GetDispCode();
 		// Maps the device language to the folder segment of the help page links. Unlisted
 		// languages fall back to "en", the same as the explicit English-group cases.
 		switch (Application.systemLanguage)
@@ -185,7 +183,7 @@ public class Panel_Setting : MonoBehaviour
 		// Disabled before the logout call so it cannot be pressed twice. On failure it stays
 		// disabled until Set runs again.
 		this.fbDisconnetButton.isEnabled = false;
-		Action<HResult> onDone = (Action<HResult>)(result =>
+		Action<HResult> onDone = result =>
 	   {
 		   if (!result.successful)
 			   return;
@@ -193,7 +191,7 @@ public class Panel_Setting : MonoBehaviour
 		   FacebookIcon.instance.SetMyFaceToDefault();
 		   FacebookIcon.instance.DeleteFriendIcons();
 		   Map_FB.instance.Set();
-	   });
+	   };
 		FacebookManager.Logout(onDone);
 	}
 
