@@ -95,15 +95,15 @@ public class EnemyDeployer : SingletonMonoBehaviour<EnemyDeployer> {
 	/// </summary>
 	void CheckAndDeploy(float cameraPositionRight) {
 		var deployEnemies = new List<FieldCharacter>();
-		var deployOffsetY = 0f;
+		var deployDelay = 0f;
 		foreach(var enemy in SingletonMonoBehaviour<EnemyDeployer>.Instance.deployEnemyList) {
 			// Every character whose X is left of the camera's right edge drops in the same frame.
 			// Each one after the first gets 0.02 more delay, so they land one by one.
 			if(enemy.transform.localPosition.x < cameraPositionRight) {
-				enemy.Fall(InitialDeployOffsetY, deployOffsetY);
+				enemy.Fall(InitialDeployOffsetY, deployDelay);
 				deployEnemies.Add(enemy);
 				//1体ずつタイミングずらす
-				deployOffsetY += 0.02f;
+				deployDelay += 0.02f;
 			}
 		}
 
@@ -116,7 +116,7 @@ public class EnemyDeployer : SingletonMonoBehaviour<EnemyDeployer> {
 
 	void InstantiateAllEnemy() {
 		deployEnemyList = new List<FieldCharacter>();
-		var pairL = enemySetList.Count - 1;
+		var lastIndex = enemySetList.Count - 1;
 		for(var i = 0; i < enemySetList.Count; i++) {
 			var info = enemySetList[i];
 			if(info.type == EnemySet.EnemyType.Normal) {
@@ -125,7 +125,7 @@ public class EnemyDeployer : SingletonMonoBehaviour<EnemyDeployer> {
 				// Only the enemy group at the final entry of the stage data is tracked as the last
 				// enemies. If the final entry is a boss, no LastEnemyObserver is created and
 				// lastEnemyObserver stays null.
-				if(i == pairL) { 
+				if(i == lastIndex) { 
 					var lastEnemyParent = new GameObject();
 					lastEnemyObserver = lastEnemyParent.AddComponent<LastEnemyObserver>();
 					lastEnemyObserver.SetLastEnemies(instances);
