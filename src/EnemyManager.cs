@@ -469,8 +469,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager>
 
         FieldCharacter enemy = Instance.currentWave.enemies.Find(delegate(FieldCharacter data)
                                                                  {
-            bool targetBossFlag = true;
-            return data.bossFlag == targetBossFlag;
+            return data.bossFlag;
         });
 
         if (enemy != null)

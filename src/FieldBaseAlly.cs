@@ -144,8 +144,7 @@ public class FieldBaseAlly : FieldBase
 
     private void ReceiveInGameEvent(InGameEvent eventId, object data)
     {
-        InGameEvent inGameEvent = eventId;
-        switch (inGameEvent)
+        switch (eventId)
         {
             case InGameEvent.AppearFieldBaseAllyStart:
                 AppearFieldBaseAlly();

@@ -501,8 +501,7 @@ public class FieldCharacter : PoolBehaviour {
 		FieldCharacter target = targets.Find(
 			delegate(FieldCharacter character) 
 			{
-				bool flag = true;
-				return (character.leaderFlag == flag);
+				return character.leaderFlag;
 			}
 		);
 
