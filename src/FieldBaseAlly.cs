@@ -78,8 +78,8 @@ public class FieldBaseAlly : FieldBase
         base.Awake();
         leaderFlag = true;
         base.transform.localPosition = new Vector3(InitialPosition, 240f, 240f);
-        EventChannel.fieldEventReceiver += new Action<FieldEvent, object>(ReceiveFieldEvent);
-        EventChannel.inGameEventReceiver += new Action<InGameEvent, object>(ReceiveInGameEvent);
+        EventChannel.fieldEventReceiver += ReceiveFieldEvent;
+        EventChannel.inGameEventReceiver += ReceiveInGameEvent;
         canDeploy = true;
         withinMove = false;
         deployingAllys = new List<FieldAlly>();
@@ -97,15 +97,15 @@ public class FieldBaseAlly : FieldBase
         base.Start();
         // Delegates are chained in order: the hit sprite is shown first, then CheckGameOver runs
         // on the same hit.
-        onHit = (Action)Delegate.Combine(onHit, new Action(delegate
+        onHit += delegate
         {
             SetSpriteAll(FieldCharacterState.Die);
-        }));
-        onCompletedHitMotion = (Action)Delegate.Combine(onCompletedHitMotion, new Action(delegate
+        };
+        onCompletedHitMotion += delegate
         {
             SetSpriteAll(FieldCharacterState.Walk);
-        }));
-        onHit = (Action)Delegate.Combine(onHit, new Action(CheckGameOver));
+        };
+        onHit += CheckGameOver;
         baseSpriteName = baseId;
         spriteData = new SpriteData(baseSpriteName, baseSpriteName, baseSpriteName + "_" + "Dth", baseSpriteName);
         SetSprite(FieldCharacterState.Walk);
@@ -138,8 +138,8 @@ public class FieldBaseAlly : FieldBase
     /// </summary>
     private void OnDestroy()
     {
-        EventChannel.fieldEventReceiver -= new Action<FieldEvent, object>(ReceiveFieldEvent);
-        EventChannel.inGameEventReceiver -= new Action<InGameEvent, object>(ReceiveInGameEvent);
+        EventChannel.fieldEventReceiver -= ReceiveFieldEvent;
+        EventChannel.inGameEventReceiver -= ReceiveInGameEvent;
     }
 
     private void ReceiveInGameEvent(InGameEvent eventId, object data)
@@ -173,8 +173,8 @@ public class FieldBaseAlly : FieldBase
             setOnComplete(() => OnCompletedAppearFieldBaseAlly());
         walkValueY = 1.2f;
         walkDirectionY = 1f;
-        updatorInternal = new Action(this.VerticalMotion);
-        updatorBackup = new Action(Nop);
+        updatorInternal = this.VerticalMotion;
+        updatorBackup = Nop;
     }
 
     private void OnCompletedAppearFieldBaseAlly()
@@ -183,8 +183,8 @@ public class FieldBaseAlly : FieldBase
         apperFieldBaseAlly.y = 240f;
         transform.localPosition = apperFieldBaseAlly;
 
-        updatorInternal = new Action(Nop);
-        updatorBackup = new Action(Nop);
+        updatorInternal = Nop;
+        updatorBackup = Nop;
 
         EventChannel.SendNotification(InGameEvent.AppearFieldBaseAllyEnd);
     }
@@ -325,7 +325,7 @@ public class FieldBaseAlly : FieldBase
 			ally.StartDeployMotion();
 			// The completion handler is attached after the motion has started, so the deploy
 			// motion is assumed to take at least one frame.
-			ally.onCompletedDeploy += new Action<FieldAlly>(OnCompletedDeploy);
+			ally.onCompletedDeploy += OnCompletedDeploy;
 			deployingAllys.Add(ally);	
 			count++;
 			TurnChecker.Add(ally);
@@ -455,10 +455,10 @@ public class FieldBaseAlly : FieldBase
 		position.x += 300f;
 		walkValueY = 1.2f;
 		walkDirectionY = 1f;
-		updatorInternal = new Action(this.VerticalMotion);
+		updatorInternal = this.VerticalMotion;
 		// JumpLeader runs when the 300-unit forward move ends; allies are told to move 0.4 seconds
 		// after the move starts.
-		LeanTween.moveX(this.gameObject, position.x, 1.2f).setOnComplete(new Action(this.JumpLeader));
+		LeanTween.moveX(this.gameObject, position.x, 1.2f).setOnComplete(this.JumpLeader);
 		StartCoroutine(WaitAndNotifyMoveAlliesByWin());
 	}
 	
@@ -470,7 +470,7 @@ public class FieldBaseAlly : FieldBase
 	
 	public void JumpLeader()
 	{
-		updatorInternal = new Action(Nop);
+		updatorInternal = Nop;
 		SetSprite(FieldCharacterState.Win);
 		EventChannel.SendNotification(InGameEvent.JumpLeader);
 		Vector3 position = transform.localPosition;
