@@ -77,7 +77,7 @@ public class FieldBaseAlly : FieldBase
         instance = this;
         base.Awake();
         leaderFlag = true;
-        base.transform.localPosition = new Vector3(InitialPosition, 240f, 240f);
+        base.transform.localPosition = new Vector3(InitialPosition, basePositionY, basePositionZ);
         EventChannel.fieldEventReceiver += ReceiveFieldEvent;
         EventChannel.inGameEventReceiver += ReceiveInGameEvent;
         canDeploy = true;
@@ -180,7 +180,7 @@ public class FieldBaseAlly : FieldBase
     private void OnCompletedAppearFieldBaseAlly()
     {
         Vector3 apperFieldBaseAlly = transform.localPosition;
-        apperFieldBaseAlly.y = 240f;
+        apperFieldBaseAlly.y = basePositionY;
         transform.localPosition = apperFieldBaseAlly;
 
         updatorInternal = Nop;
@@ -307,7 +307,7 @@ public class FieldBaseAlly : FieldBase
 				deployRangeEnd -= 30f;
 			}
 			float adjustPositionX = UnityEngine.Random.Range(deployRangeStart, deployRangeEnd);
-            float deployPositionY = transform.localPosition.y + -110f + deploaySpace * (count + 1);
+            float deployPositionY = transform.localPosition.y + deployOffsetY + deploaySpace * (count + 1);
             // Z is set equal to Y so allies lower on screen sort in front of those above.
             Vector3 toPosition = new Vector3(transform.localPosition.x + FieldSettings.DeployPosition + adjustPositionX, deployPositionY, deployPositionY);
 			CubeColor color = detail.color;
