@@ -77,9 +77,9 @@ public class FieldBaseAlly : FieldBase
         instance = this;
         base.Awake();
         leaderFlag = true;
-        base.transform.localPosition = new Vector3(InitialPosition, 240f, 240f);
-        EventChannel.fieldEventReceiver += new Action<FieldEvent, object>(ReceiveFieldEvent);
-        EventChannel.inGameEventReceiver += new Action<InGameEvent, object>(ReceiveInGameEvent);
+        base.transform.localPosition = new Vector3(InitialPosition, basePositionY, basePositionZ);
+        EventChannel.fieldEventReceiver += ReceiveFieldEvent;
+        EventChannel.inGameEventReceiver += ReceiveInGameEvent;
         canDeploy = true;
         withinMove = false;
         deployingAllys = new List<FieldAlly>();
@@ -97,15 +97,15 @@ public class FieldBaseAlly : FieldBase
         base.Start();
         // Delegates are chained in order: the hit sprite is shown first, then CheckGameOver runs
         // on the same hit.
-        onHit = (Action)Delegate.Combine(onHit, new Action(delegate
+        onHit += delegate
         {
             SetSpriteAll(FieldCharacterState.Die);
-        }));
-        onCompletedHitMotion = (Action)Delegate.Combine(onCompletedHitMotion, new Action(delegate
+        };
+        onCompletedHitMotion += delegate
         {
             SetSpriteAll(FieldCharacterState.Walk);
-        }));
-        onHit = (Action)Delegate.Combine(onHit, new Action(CheckGameOver));
+        };
+        onHit += CheckGameOver;
         baseSpriteName = baseId;
         spriteData = new SpriteData(baseSpriteName, baseSpriteName, baseSpriteName + "_" + "Dth", baseSpriteName);
         SetSprite(FieldCharacterState.Walk);
@@ -138,14 +138,13 @@ public class FieldBaseAlly : FieldBase
     /// </summary>
     private void OnDestroy()
     {
-        EventChannel.fieldEventReceiver -= new Action<FieldEvent, object>(ReceiveFieldEvent);
-        EventChannel.inGameEventReceiver -= new Action<InGameEvent, object>(ReceiveInGameEvent);
+        EventChannel.fieldEventReceiver -= ReceiveFieldEvent;
+        EventChannel.inGameEventReceiver -= ReceiveInGameEvent;
     }
 
     private void ReceiveInGameEvent(InGameEvent eventId, object data)
     {
-        InGameEvent inGameEvent = eventId;
-        switch (inGameEvent)
+        switch (eventId)
         {
             case InGameEvent.AppearFieldBaseAllyStart:
                 AppearFieldBaseAlly();
@@ -174,18 +173,18 @@ public class FieldBaseAlly : FieldBase
             setOnComplete(() => OnCompletedAppearFieldBaseAlly());
         walkValueY = 1.2f;
         walkDirectionY = 1f;
-        updatorInternal = new Action(this.VerticalMotion);
-        updatorBackup = new Action(Nop);
+        updatorInternal = this.VerticalMotion;
+        updatorBackup = Nop;
     }
 
     private void OnCompletedAppearFieldBaseAlly()
     {
         Vector3 apperFieldBaseAlly = transform.localPosition;
-        apperFieldBaseAlly.y = 240f;
+        apperFieldBaseAlly.y = basePositionY;
         transform.localPosition = apperFieldBaseAlly;
 
-        updatorInternal = new Action(Nop);
-        updatorBackup = new Action(Nop);
+        updatorInternal = Nop;
+        updatorBackup = Nop;
 
         EventChannel.SendNotification(InGameEvent.AppearFieldBaseAllyEnd);
     }
@@ -308,7 +307,7 @@ public class FieldBaseAlly : FieldBase
 				deployRangeEnd -= 30f;
 			}
 			float adjustPositionX = UnityEngine.Random.Range(deployRangeStart, deployRangeEnd);
-            float deployPositionY = transform.localPosition.y + -110f + deploaySpace * (count + 1);
+            float deployPositionY = transform.localPosition.y + deployOffsetY + deploaySpace * (count + 1);
             // Z is set equal to Y so allies lower on screen sort in front of those above.
             Vector3 toPosition = new Vector3(transform.localPosition.x + FieldSettings.DeployPosition + adjustPositionX, deployPositionY, deployPositionY);
 			CubeColor color = detail.color;
@@ -326,7 +325,7 @@ public class FieldBaseAlly : FieldBase
 			ally.StartDeployMotion();
 			// The completion handler is attached after the motion has started, so the deploy
 			// motion is assumed to take at least one frame.
-			ally.onCompletedDeploy += new Action<FieldAlly>(OnCompletedDeploy);
+			ally.onCompletedDeploy += OnCompletedDeploy;
 			deployingAllys.Add(ally);	
 			count++;
 			TurnChecker.Add(ally);
@@ -456,10 +455,10 @@ public class FieldBaseAlly : FieldBase
 		position.x += 300f;
 		walkValueY = 1.2f;
 		walkDirectionY = 1f;
-		updatorInternal = new Action(this.VerticalMotion);
+		updatorInternal = this.VerticalMotion;
 		// JumpLeader runs when the 300-unit forward move ends; allies are told to move 0.4 seconds
 		// after the move starts.
-		LeanTween.moveX(this.gameObject, position.x, 1.2f).setOnComplete(new Action(this.JumpLeader));
+		LeanTween.moveX(this.gameObject, position.x, 1.2f).setOnComplete(this.JumpLeader);
 		StartCoroutine(WaitAndNotifyMoveAlliesByWin());
 	}
 	
@@ -471,7 +470,7 @@ public class FieldBaseAlly : FieldBase
 	
 	public void JumpLeader()
 	{
-		updatorInternal = new Action(Nop);
+		updatorInternal = Nop;
 		SetSprite(FieldCharacterState.Win);
 		EventChannel.SendNotification(InGameEvent.JumpLeader);
 		Vector3 position = transform.localPosition;
