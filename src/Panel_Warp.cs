@@ -40,8 +40,8 @@ public class Panel_Warp : MonoBehaviour
 	private void MoveArea()
 	{
 		Panel_WorldMap.instance.ClosePanel();
-		Debug.Log((object)("areaNumber:" + (object)this.areaNumber));
-		Debug.Log((object)("areaCount: " + (object)StageData.GetAreaList().Count));
+		Debug.Log("areaNumber:" + this.areaNumber);
+		Debug.Log("areaCount: " + StageData.GetAreaList().Count);
 		string areaId = string.Empty;
 		// Area 1 maps to list index 0, and area n above 1 maps to index n-2. For example, "AR03"
 		// reads index 1. This matches the share panel's ids skipping "AR02".
@@ -93,7 +93,7 @@ public class Panel_Warp : MonoBehaviour
 				this.StartCoroutine("StartLoading");
 			}
 			else
-				this.StartCoroutine("ChangeMap", (object)stageNum);
+				this.StartCoroutine("ChangeMap", stageNum);
 		}
 		else
 		{
@@ -101,7 +101,7 @@ public class Panel_Warp : MonoBehaviour
 				return;
 			if (this.areaNumber <= 11)
 			{
-				this.StartCoroutine("ChangeMap", (object)stageNum);
+				this.StartCoroutine("ChangeMap", stageNum);
 			}
 			else
 			{
@@ -113,13 +113,13 @@ public class Panel_Warp : MonoBehaviour
 
 	public void WarpStart(Vector3 startPosition, Vector3 _endPosition, WarpDoneDele dele = null)
 	{
-		Debug.Log((object)"WarpStart()");
+		Debug.Log("WarpStart()");
 		if (dele != null)
 			this.warpDoneDele = new WarpDoneDele(dele.Invoke);
 		else
-			this.warpDoneDele = (WarpDoneDele)null;
+			this.warpDoneDele = null;
 		this.endPosition = _endPosition;
-		Debug.Log((object)"WarpStart()_2");
+		Debug.Log("WarpStart()_2");
 		this.mask.transform.position = new Vector3(startPosition.x, startPosition.y, -3f);
 		this.mask.transform.localScale = new Vector3(50f, 50f, 1f);
 		this.mask.SetActive(true);
@@ -130,46 +130,46 @@ public class Panel_Warp : MonoBehaviour
 	public void WarpClicked()
 	{
 		if (StageManager.instance.mapNum == StageManager.MapNumberEnum.first)
-			this.WarpStart(StageManager.instance.warpGate01.position, StageManager.instance.warpGate02.position, (WarpDoneDele)null);
+			this.WarpStart(StageManager.instance.warpGate01.position, StageManager.instance.warpGate02.position, null);
 		else if (StageManager.instance.mapNum == StageManager.MapNumberEnum.second)
-			this.WarpStart(StageManager.instance.warpGate02.position, new Vector3(0.0f, 0.0f, -3f), (WarpDoneDele)null);
+			this.WarpStart(StageManager.instance.warpGate02.position, new Vector3(0.0f, 0.0f, -3f), null);
 	}
 
 	public void WarpIn(string onComplete = "OncompleteWarpIn")
 	{
-		Debug.Log((object)"WarpIn()");
+		Debug.Log("WarpIn()");
 		Hashtable args = new Hashtable();
-		args.Add((object)"scale", (object)new Vector3(0.0f, 0.0f, 1f));
-		args.Add((object)"time", (object)2);
-		args.Add((object)"easetype", (object)iTween.EaseType.linear);
-		args.Add((object)"oncomplete", (object)onComplete);
-		args.Add((object)"oncompletetarget", (object)this.gameObject);
+		args.Add("scale", new Vector3(0.0f, 0.0f, 1f));
+		args.Add("time", 2);
+		args.Add("easetype", iTween.EaseType.linear);
+		args.Add("oncomplete", onComplete);
+		args.Add("oncompletetarget", this.gameObject);
 		iTween.ScaleTo(this.mask, args);
 	}
 
 	private void OncompleteWarpIn()
 	{
-		this.StartCoroutine("ChangeMap", (object)0);
+		this.StartCoroutine("ChangeMap", 0);
 	}
 
 	public void WarpOut()
 	{
 		// Uses localPosition here, while WarpStart sets world position.
 		this.mask.transform.localPosition = new Vector3(this.endPosition.x, this.endPosition.y, -3f);
-		Debug.Log((object)"WarpOut()");
+		Debug.Log("WarpOut()");
 		Hashtable args = new Hashtable();
-		args.Add((object)"scale", (object)new Vector3(50f, 50f, 1f));
-		args.Add((object)"time", (object)2);
-		args.Add((object)"easetype", (object)iTween.EaseType.linear);
+		args.Add("scale", new Vector3(50f, 50f, 1f));
+		args.Add("time", 2);
+		args.Add("easetype", iTween.EaseType.linear);
 		if (this.warpDoneDele != null)
 		{
-			args.Add((object)"oncomplete", (object)"Dele");
-			args.Add((object)"oncompletetarget", (object)this.gameObject);
+			args.Add("oncomplete", "Dele");
+			args.Add("oncompletetarget", this.gameObject);
 		}
 		else
 		{
-			args.Add((object)"oncomplete", (object)"DisablePanel");
-			args.Add((object)"oncompletetarget", (object)this.gameObject);
+			args.Add("oncomplete", "DisablePanel");
+			args.Add("oncompletetarget", this.gameObject);
 		}
 		iTween.ScaleTo(this.mask, args);
 	}
@@ -179,12 +179,12 @@ public class Panel_Warp : MonoBehaviour
 		// The callback is cleared after it runs, so a later warp without a callback ends in
 		// DisablePanel. This path leaves the mask and black active.
 		this.warpDoneDele();
-		this.warpDoneDele = (WarpDoneDele)null;
+		this.warpDoneDele = null;
 	}
 
 	private IEnumerator ChangeMap(object param)
 	{
-		Debug.Log((object)"changeMap()");
+		Debug.Log("changeMap()");
 		Loading.Play();
 		// A parameter of 0 is passed from OncompleteWarpIn, and any other value is a stage number
 		// from MoveArea. Both branches forward the same value.
@@ -193,7 +193,7 @@ public class Panel_Warp : MonoBehaviour
 			StageManager.instance.ChangeMap(stageNum);
 		else
 			StageManager.instance.ChangeMap(0);
-		yield return (object)new WaitForSeconds(2f);
+		yield return new WaitForSeconds(2f);
 		Loading.Stop();
 		this.WarpOut();
 	}
@@ -201,7 +201,7 @@ public class Panel_Warp : MonoBehaviour
 	private IEnumerator StartLoading()
 	{
 		Loading.Play();
-		yield return (object)new WaitForSeconds(1f);
+		yield return new WaitForSeconds(1f);
 		Loading.Stop();
 		this.WarpOut();
 	}
