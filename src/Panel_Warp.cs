@@ -60,7 +60,7 @@ public class Panel_Warp : MonoBehaviour
 		{
 			List<StageList.Detail> details = StageData.FindStageAreaId(areaId);
 			int topStageNumber = StageManager.instance.GetNextTopStageNumber();
-			bool flag = false;
+			bool topStageInArea = false;
 			// For an area without saved data, the warp goes to the next top stage if it lies in
 			// this area. Otherwise it goes to the area's first stage, whose 1-based number is the
 			// index plus 1.
@@ -69,11 +69,11 @@ public class Panel_Warp : MonoBehaviour
 				string id = details[index].stageId;
 				if (StageData.FindIndexStage(id) + 1 == topStageNumber)
 				{
-					flag = true;
+					topStageInArea = true;
 					break;
 				}
 			}
-			if (flag)
+			if (topStageInArea)
 			{
 				stageNum = topStageNumber;
 			}

@@ -146,7 +146,7 @@ public class StageLineManager : MonoBehaviour
 		{	
 			// 次のゲートを開けるための前提ステージのクリア状態
 			string thisStageId = item.stageId;
-			string prevStageId = string.Empty;
+			string prevAreaId = string.Empty;
 			string clearStageId = string.Empty;
 			string topStage = HStageData.TopStage();
 			
@@ -160,7 +160,7 @@ public class StageLineManager : MonoBehaviour
 			// thisStageIdが属しているエリアの前のエリア
 			if (StageData.FindPrevArea(item.areaId) != null)
 			{
-				prevStageId = StageData.FindPrevArea(item.areaId).areaId;
+				prevAreaId = StageData.FindPrevArea(item.areaId).areaId;
 			}			
 
 			int thisStageNum = StageData.GetStageNumber(thisStageId);
@@ -239,9 +239,9 @@ public class StageLineManager : MonoBehaviour
 			}
 			else if (clearStageId == thisStageId) 
 			{
-				if (prevStageId != string.Empty) 
+				if (prevAreaId != string.Empty) 
 				{
-					if (HAreaData.Find(prevStageId) != null) 
+					if (HAreaData.Find(prevAreaId) != null) 
 					{
 						if (!isExistResult) 
 						{
