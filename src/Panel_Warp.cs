@@ -27,8 +27,7 @@ public class Panel_Warp : MonoBehaviour
 	{
 		// Expects ids like "AR07", where the text after the first two characters parses as the
 		// area number, here 7. Any other shape throws.
-		string s = areaID.Substring(2);
-		this.areaNumber = int.Parse(s);
+		this.areaNumber = int.Parse(areaID.Substring(2));
 		this.mask.transform.position = new Vector3(0.0f, 0.0f, -3f);
 		this.mask.transform.localScale = new Vector3(50f, 50f, 1f);
 		this.mask.SetActive(true);
