@@ -294,7 +294,7 @@ namespace UnityEngine
 		{
 			if (!includeInactive && !go.activeInHierarchy)
 			{
-				// Unity still looks at the object itself when asked on an inactive one? No: nothing is found.
+				// Asked on an inactive object, Unity finds nothing, not even on the object itself.
 				yield break;
 			}
 			foreach (GameObject g in Subtree(go, includeInactive))

@@ -207,8 +207,7 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, ownLocalScale.x), Div(v.y, ownLocalScale.y), Div(v.z, ownLocalScale.z));
 		}
 
-		// Movement
-
+		// A division that gives 0 for a zero scale.
 		static float Div(float a, float b)
 		{
 			return b == 0f ? 0f : a / b;
