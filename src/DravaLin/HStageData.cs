@@ -545,15 +545,15 @@ namespace DravaLin
 				// With no area given, stars from every stage are summed.
 				return list.Select (d => d.star).Sum ();
 			}
-			IEnumerable<tt<string, string, int>> data;
+			IEnumerable<StageAreaStar> data;
 			var source1 = list;
 			var depts = StageData.GetStageList ();
 			data = source1.Select (x => {
 				// Each stage's area comes from StageData, not from the stored areaId.
 				var y = depts.FirstOrDefault (z => z.stageId == x.stageId);
-				return new tt<string, string, int>(x.stageId, y.areaId, x.star);
+				return new StageAreaStar(x.stageId, y.areaId, x.star);
 				});
-			IEnumerable<tt<string, string, int>> result = data.Where (datum => datum.areaId == areaId);
+			IEnumerable<StageAreaStar> result = data.Where (datum => datum.areaId == areaId);
 
 			return result.Select (d => d.star).Sum ();
 

@@ -3,13 +3,13 @@ namespace DravaLin
 	/// <summary>
 	/// A stage id, its area and its stars, as HStageData.GetSumStar joins them.
 	/// </summary>
-	public class tt<T1, T2, T3>
+	public class StageAreaStar
 	{
-		public T1 stageId;
-		public T2 areaId;
-		public T3 star;
+		public string stageId;
+		public string areaId;
+		public int star;
 
-		public tt(T1 stageId, T2 areaId, T3 star)
+		public StageAreaStar(string stageId, string areaId, int star)
 		{
 			this.stageId = stageId;
 			this.areaId = areaId;
