@@ -546,11 +546,10 @@ namespace DravaLin
 				return list.Select (d => d.star).Sum ();
 			}
 			IEnumerable<StageAreaStar> data;
-			var source1 = list;
-			var depts = StageData.GetStageList ();
-			data = source1.Select (x => {
+			var stageList = StageData.GetStageList ();
+			data = list.Select (x => {
 				// Each stage's area comes from StageData, not from the stored areaId.
-				var y = depts.FirstOrDefault (z => z.stageId == x.stageId);
+				var y = stageList.FirstOrDefault (z => z.stageId == x.stageId);
 				return new StageAreaStar(x.stageId, y.areaId, x.star);
 				});
 			IEnumerable<StageAreaStar> result = data.Where (datum => datum.areaId == areaId);
