@@ -141,7 +141,7 @@ namespace DravaLin
 			var hResult = new HResult();
 			hResult.successful = false;
 
-			var hhttp = new Http ();
+			var http = new Http ();
 
 			var form = new WWWForm ();
 
@@ -152,7 +152,7 @@ namespace DravaLin
 			form.AddField ("inputparam", MiniJSON.Json.Serialize(inputParam));
 			var url = HRequestParam.GetUrl () + "contenue_stage.php";
 
-			hhttp.POST (url, form, (response) => {
+			http.POST (url, form, (response) => {
 				try {
 					
 					Debug.Log (response.Text);
@@ -196,7 +196,7 @@ namespace DravaLin
 				return;
 			}
 			Debug.Log("StageId:" + stageId);
-			var hhttp = new Http ();
+			var http = new Http ();
 
 			var form = new WWWForm ();
 
@@ -219,7 +219,7 @@ namespace DravaLin
 
 			var url = HRequestParam.GetUrl () + "get_stage_ranking.php";
 
-			hhttp.POST (url, form, (response) => {
+			http.POST (url, form, (response) => {
 				try {	
 
 					Debug.Log (response.Text);
@@ -287,7 +287,7 @@ namespace DravaLin
 			if (HUtil.Onlined) {
 				// Successful only when the server started the stage.
 				hResult.successful = false;
-				var hhttp = new Http ();
+				var http = new Http ();
 
 				var form = new WWWForm ();
 
@@ -298,7 +298,7 @@ namespace DravaLin
 				form.AddField ("inputparam", MiniJSON.Json.Serialize(inputParam));
 				var url = HRequestParam.GetUrl () + "start_stage.php";
 
-				hhttp.POST (url, form, (response) => {
+				http.POST (url, form, (response) => {
 					try {
 						Debug.Log (response.Text);
 						var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
@@ -339,7 +339,7 @@ namespace DravaLin
 					// even if the request fails.
 					HStageData.Instance.SaveLocalStageResult(result);
 
-					var hhttp = new Http ();
+					var http = new Http ();
 
 					var form = new WWWForm ();
 
@@ -360,7 +360,7 @@ namespace DravaLin
 					form.AddField ("inputparam", MiniJSON.Json.Serialize(inputParam));
 					var url = HRequestParam.GetUrl () + "end_stage.php";
 
-					hhttp.POST (url, form, (response) => {
+					http.POST (url, form, (response) => {
 						try {
 							Debug.Log (response.Text);
 							var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
@@ -458,7 +458,7 @@ namespace DravaLin
 					targetList = cacheList;
 				}
 			}
-			var hhttp = new Http ();
+			var http = new Http ();
 			var form = new WWWForm ();
 			var inputParam = new Dictionary<string, object> ();
 			var inputArray = new List<Dictionary<string, object>>();
@@ -483,7 +483,7 @@ namespace DravaLin
 			if (inputArray.Count != 0) {
 				form.AddField ("inputarray", MiniJSON.Json.Serialize(inputArray));
 				var url = HRequestParam.GetUrl () + "sync_stage.php";
-				hhttp.POST (url, form, (response) => {
+				http.POST (url, form, (response) => {
 					try {
 						Debug.Log (response.Text);
 						var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);

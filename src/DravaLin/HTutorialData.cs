@@ -40,7 +40,7 @@ namespace DravaLin
 			var hResult = new HResult();
 			hResult.successful = false;
 
-			var hhttp = new Http ();
+			var http = new Http ();
 
 			var form = new WWWForm ();
 
@@ -51,7 +51,7 @@ namespace DravaLin
 
 			var url = HRequestParam.GetUrl () + "wakeup_tutorial.php";
 
-			hhttp.POST (url, form, (response) => {
+			http.POST (url, form, (response) => {
 				try {
 					var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
 					Debug.Log(jsonWrapperCommon.serverStatus);
