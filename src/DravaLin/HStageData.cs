@@ -115,13 +115,13 @@ namespace DravaLin
 		 * Find the friend user owned stage.
 		 */
 		public static HStage FindRanking(string stageId) {
-			var stampStage = list.Find(stage => stage.stageId == stageId);
-			if (stampStage == null) {
+			var rankingStage = list.Find(stage => stage.stageId == stageId);
+			if (rankingStage == null) {
 				// Falls back to one shared placeholder stage, so rankings for unopened stages all
 				// land in the same rankingList.
-				stampStage = notOpenStage;
+				rankingStage = notOpenStage;
 			}
-			return stampStage;
+			return rankingStage;
 		}
 
 
