@@ -44,7 +44,7 @@ public class HAdvancedRegistrationData : Singleton<HAdvancedRegistrationData>
 					HJsonWrapperCommon jres = JsonMapper.ToObject<HJsonWrapperCommon>(response.Text);
 						
 						//サーバーエラーじゃなかったら
-						if ((int)jres.serverStatus == 0) {
+						if (jres.serverStatus == Teltetor.ServerStatus.OK) {
 								
 								//シリアル情報
 								if ( jres.serial != null ){

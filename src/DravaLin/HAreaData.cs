@@ -210,7 +210,7 @@ namespace DravaLin{
 					save();	
 					
 					// Successful only when the server opened the area.
-					result.successful = jres.serverStatus == 0;
+					result.successful = jres.serverStatus == Teltetor.ServerStatus.OK;
 					
 				} catch (Exception err) {
 					Debug.LogError(err);

@@ -159,7 +159,7 @@ namespace DravaLin
 					var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
 					// A serverStatus of 0 means success; any other status still reaches the KPI
 					// call and the callback with successful false.
-					if ( jsonWrapperCommon.serverStatus == 0) {
+					if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 						if (jsonWrapperCommon.user != null) {
 							HUserData.detail = jsonWrapperCommon.user;
 							HUserData.save();
@@ -302,7 +302,7 @@ namespace DravaLin
 					try {
 						Debug.Log (response.Text);
 						var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
-						if ( jsonWrapperCommon.serverStatus == 0) {
+						if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 							if (jsonWrapperCommon.user != null) {
 								HUserData.detail = jsonWrapperCommon.user;
 								HUserData.save();
@@ -364,7 +364,7 @@ namespace DravaLin
 						try {
 							Debug.Log (response.Text);
 							var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
-							if ( jsonWrapperCommon.serverStatus == 0) {
+							if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 								if (jsonWrapperCommon.user != null) {
 									HUserData.detail = jsonWrapperCommon.user;
 									HUserData.save();
@@ -487,7 +487,7 @@ namespace DravaLin
 					try {
 						Debug.Log (response.Text);
 						var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
-						if (jsonWrapperCommon.serverStatus == 0) {
+						if (jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 							if (jsonWrapperCommon.user != null) {
 								HUserData.detail = jsonWrapperCommon.user;
 								HUserData.save ();

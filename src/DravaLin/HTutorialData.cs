@@ -55,7 +55,7 @@ namespace DravaLin
 				try {
 					var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
 					Debug.Log(jsonWrapperCommon.serverStatus);
-					if ( jsonWrapperCommon.serverStatus == 0) {
+					if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 
 						if (jsonWrapperCommon.user != null) {
 							HUserData.detail = jsonWrapperCommon.user;
