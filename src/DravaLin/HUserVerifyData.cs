@@ -56,10 +56,10 @@ namespace DravaLin
 		/// <summary>
 		/// set verifyCode
 		/// </summary>
-		/// <param name="userId">Verify code.</param>
-		public static void SetVerify(string userId)
+		/// <param name="verifyCode">Verify code.</param>
+		public static void SetVerify(string verifyCode)
 		{
-			PlayerPrefs.SetString (HConst.GetPlayerPrefsKeysVerify(), HUtil.Encrypt (userId, HUtil.sKy, HUtil.sIV));
+			PlayerPrefs.SetString (HConst.GetPlayerPrefsKeysVerify(), HUtil.Encrypt (verifyCode, HUtil.sKy, HUtil.sIV));
 		}
 
 		/// <summary>
@@ -79,10 +79,10 @@ namespace DravaLin
 		/// <summary>
 		/// Sets the regist ver.
 		/// </summary>
-		/// <param name="refistVer">Regist ver.</param>
-		public static void SetRegistVer(string refistVer)
+		/// <param name="registVer">Regist ver.</param>
+		public static void SetRegistVer(string registVer)
 		{
-			PlayerPrefs.SetString (HConst.GetPlayerPrefsKeysRegistVer(), HUtil.Encrypt (refistVer, HUtil.sKy, HUtil.sIV));
+			PlayerPrefs.SetString (HConst.GetPlayerPrefsKeysRegistVer(), HUtil.Encrypt (registVer, HUtil.sKy, HUtil.sIV));
 		}
 
 		public delegate void OnComplete();
