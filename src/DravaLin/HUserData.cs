@@ -195,8 +195,8 @@ namespace DravaLin
 			TimeSpan ts = now - heartRecoveredTime;
 			Debug.Log (heartRecoveredTime.ToString ());
 			int recovery_time = Convert.ToInt32(ts.TotalSeconds);
-			int recovery_heart = (int)recovery_time / RecoveryTime;
-			int remaining_time = (int)recovery_time % RecoveryTime;
+			int recovery_heart = recovery_time / RecoveryTime;
+			int remaining_time = recovery_time % RecoveryTime;
 
 			if (recovery_heart > 0) {
 				heartRecoveredTime = now.AddSeconds (Convert.ToDouble (remaining_time * -1));
