@@ -28,12 +28,12 @@ public class RecommendFacebookLogin : SingletonMonoBehaviour<RecommendFacebookLo
 		int displayInterval = 3;
 
 		// 前回の確認日時を確認し、基準の日数分立っていたら、このダイアログを表示する
-		bool isPovertyDialog = false;
+		bool showDialog = false;
 		// With no saved date, this is the first display.
 		if(dateBin == null || dateBin == string.Empty)
 		{
 			// 初回表示
-			isPovertyDialog = true;
+			showDialog = true;
 		}
 		else
 		{
@@ -48,19 +48,19 @@ public class RecommendFacebookLogin : SingletonMonoBehaviour<RecommendFacebookLo
 				// of 3.
 				if(dt.Days >= displayInterval)
 				{
-					isPovertyDialog = true;
+					showDialog = true;
 				}
 				Debug.Log ("ShowedDays:" + dt.Days);
 			}
 			catch(Exception e)
 			{
 				Debug.LogError(e);
-				isPovertyDialog = true;
+				showDialog = true;
 			}
 		}
 
 		// 基準の日数分に満たなかった場合は、表示しない
-		if(isPovertyDialog == false)
+		if(showDialog == false)
 		{
 			return;
 		}
