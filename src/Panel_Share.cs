@@ -34,7 +34,7 @@ public class Panel_Share : MonoBehaviour
 		this.stageNumber = _stageNumber;
 		// friendID still holds the value from the previous Set call here, because it is assigned
 		// later, in the switch.
-		Debug.Log((object)("share panel_Set()_type: " + (object)this.type + " friendId: " + this.friendID));
+		Debug.Log("share panel_Set()_type: " + this.type + " friendId: " + this.friendID);
 		TweenAlpha.Begin(this.blackBG, 0.25f, 0.75f);
 		PanelController.Instance.ChangeScale(this.container, 1, 0.0f, "ScaleUpDone", this.gameObject);
 		// The share and connect buttons are switched only when logged out. When logged in, their
@@ -48,7 +48,7 @@ public class Panel_Share : MonoBehaviour
 		{
 			case Panel_Share.ShareType.Boss:
 				this.descLabel.text = MasterData.Message.Find("Loc_Menu151");
-				this.texture.mainTexture = (Texture)(Resources.Load("art_jiman_01") as Texture2D);
+				this.texture.mainTexture = Resources.Load("art_jiman_01") as Texture2D;
 				// An areaID outside the cases below leaves title empty, and pictureName keeps its
 				// earlier value. For example, "AR02" is not listed. The Find call then receives an
 				// empty key.
@@ -139,13 +139,13 @@ public class Panel_Share : MonoBehaviour
 				this.friendID = _friendID;
 				this.friend = FacebookManager.FindFriend(this.friendID);
 				this.descLabel.text = MasterData.Message.Find("Loc_Menu152");
-				this.texture.mainTexture = (Texture)(Resources.Load("art_jiman_02") as Texture2D);
+				this.texture.mainTexture = Resources.Load("art_jiman_02") as Texture2D;
 				break;
 			case Panel_Share.ShareType.Ranking:
 				this.friendID = _friendID;
 				this.friend = FacebookManager.FindFriend(this.friendID);
 				this.descLabel.text = MasterData.Message.Find("Loc_Menu153");
-				this.texture.mainTexture = (Texture)(Resources.Load("art_jiman_02") as Texture2D);
+				this.texture.mainTexture = Resources.Load("art_jiman_02") as Texture2D;
 				break;
 		}
 		// The twitter objects are turned on only for Boss and never turned off here, so they stay
@@ -174,7 +174,7 @@ public class Panel_Share : MonoBehaviour
 		string text = MasterData.Message.Find("Loc_Menu" + str1);
 		// On success the panel closes. On failure the active buttons are enabled again so the user
 		// can retry.
-		Action<bool> result = (Action<bool>)(isSuccessful =>
+		Action<bool> result = isSuccessful =>
 	   {
 		   if (isSuccessful)
 		   {
@@ -188,7 +188,7 @@ public class Panel_Share : MonoBehaviour
 				   return;
 			   this.twitterButton.GetComponent<UIButton>().isEnabled = true;
 		   }
-	   });
+	   };
 		switch (this.type)
 		{
 			case Panel_Share.ShareType.Boss:
@@ -197,11 +197,11 @@ public class Panel_Share : MonoBehaviour
 			case Panel_Share.ShareType.Map:
 				// friend comes from FacebookManager.FindFriend in Set. This dereference assumes
 				// that lookup found the friend.
-				string name = string.Format(MasterData.Message.Find("Loc_Menu160"), (object)this.friend.fullName);
+				string name = string.Format(MasterData.Message.Find("Loc_Menu160"), this.friend.fullName);
 				FacebookManager.Feed(name, text, "art_share_01.png", KPI.ShareType.Level, result);
 				break;
 			case Panel_Share.ShareType.Ranking:
-				string title = string.Format(MasterData.Message.Find("Loc_Menu161"), (object)this.stageNumber.ToString(), (object)this.friend.fullName);
+				string title = string.Format(MasterData.Message.Find("Loc_Menu161"), this.stageNumber.ToString(), this.friend.fullName);
 				FacebookManager.Feed(title, text, "art_share_01.png", KPI.ShareType.Ranking, result);
 				break;
 		}
@@ -221,11 +221,11 @@ public class Panel_Share : MonoBehaviour
 				TwitterManager.Tweet(this.title);
 				break;
 			case Panel_Share.ShareType.Map:
-				string text = string.Format(MasterData.Message.Find("Loc_Menu160"), (object)this.friend.fullName);
+				string text = string.Format(MasterData.Message.Find("Loc_Menu160"), this.friend.fullName);
 				TwitterManager.Tweet(text);
 				break;
 			case Panel_Share.ShareType.Ranking:
-				string message = string.Format(MasterData.Message.Find("Loc_Menu161"), (object)this.stageNumber.ToString(), (object)this.friend.fullName);
+				string message = string.Format(MasterData.Message.Find("Loc_Menu161"), this.stageNumber.ToString(), this.friend.fullName);
 				TwitterManager.Tweet(message);
 				break;
 		}
@@ -234,13 +234,13 @@ public class Panel_Share : MonoBehaviour
 
 	private void ScaleUpDone()
 	{
-		BackKeyManager.AddEventListener(new Action(this.ClosePanel));
+		BackKeyManager.AddEventListener(this.ClosePanel);
 		BackKeyManager.RemoveEmpty();
 	}
 
 	public void ClosePanel()
 	{
-		BackKeyManager.RemoveEventListener(new Action(this.ClosePanel));
+		BackKeyManager.RemoveEventListener(this.ClosePanel);
 		TweenAlpha.Begin(this.blackBG, 0.25f, 0.0f);
 		PanelController.Instance.ChangeScale(this.container, 0, 0.0f, "DisablePanel", this.gameObject);
 	}
@@ -255,7 +255,7 @@ public class Panel_Share : MonoBehaviour
 	{
 		PanelController.Instance.invisibleCollider.SetActive(true);
 		this.fbConnectButton.SetActive(false);
-		Action<bool> result = (Action<bool>)(isConnected =>
+		Action<bool> result = isConnected =>
 	   {
 		   if (isConnected)
 		   {
@@ -268,7 +268,7 @@ public class Panel_Share : MonoBehaviour
 			   PanelController.Instance.invisibleCollider.SetActive(false);
 			   this.fbConnectButton.SetActive(true);
 		   }
-	   });
+	   };
 		FacebookManager.Login(result, true);
 	}
 
