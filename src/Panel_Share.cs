@@ -53,10 +53,9 @@ public class Panel_Share : MonoBehaviour
 				// earlier value. For example, "AR02" is not listed. The Find call then receives an
 				// empty key.
 				this.title = string.Empty;
-				string str1 = areaID;
-				if (str1 != null)
+				if (areaID != null)
 				{
-					switch (str1)
+					switch (areaID)
 					{
 						case "AR01":
 							this.title = "Loc_Menu162";
@@ -170,8 +169,7 @@ public class Panel_Share : MonoBehaviour
 			this.twitterButton.GetComponent<UIButton>().isEnabled = false;
 		// The int overload of Range excludes the upper bound. It picks 156 to 159, giving keys
 		// "Loc_Menu156" to "Loc_Menu159".
-		string str1 = UnityEngine.Random.Range(156, 160).ToString();
-		string text = MasterData.Message.Find("Loc_Menu" + str1);
+		string text = MasterData.Message.Find("Loc_Menu" + UnityEngine.Random.Range(156, 160));
 		// On success the panel closes. On failure the active buttons are enabled again so the user
 		// can retry.
 		Action<bool> result = isSuccessful =>
