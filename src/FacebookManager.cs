@@ -118,9 +118,6 @@ public class FacebookManager : SingletonGameObject<FacebookManager>
 	{
 		Instance.onCompletedInvite = onCompletedInvite;
 
-		var param = new List<object>();
-		param.Add("app_non_users");
-
 		FB.AppRequest(
 			message,
 			toIds.ToArray(),
