@@ -147,8 +147,8 @@ namespace Teltetor
         public static T GetRandomInList<T>(List<T> list)
         {
             // An empty list throws an exception here.
-            int count = UnityEngine.Random.Range(0, list.Count);
-            return list[count];
+            int index = UnityEngine.Random.Range(0, list.Count);
+            return list[index];
         }
 
         /// <summary>
@@ -166,8 +166,8 @@ namespace Teltetor
 
             while (EqualityComparer<T>.Default.Equals(selected, exclude))
             {
-                int count = UnityEngine.Random.Range(0, list.Count);
-                selected = list[count];
+                int index = UnityEngine.Random.Range(0, list.Count);
+                selected = list[index];
             }
             return selected;
         }
