@@ -114,14 +114,14 @@ namespace GameServerStandIn
 			};
 		}
 
-		/// <summary>
-		/// The JSON answer of an endpoint, or null when there is no such endpoint.
-		/// </summary>
 		public ServerState State
 		{
 			get { return state; }
 		}
 
+		/// <summary>
+		/// The JSON answer of an endpoint, or null when there is no such endpoint.
+		/// </summary>
 		public string Handle(string endpoint, Dictionary<string, string> form)
 		{
 			Func<Dictionary<string, string>, Dictionary<string, object>> handler;
