@@ -72,10 +72,10 @@ namespace HTTP
 						stream.Write(bytes, 0, bytes.Length);
 					}
 				}
-				HttpWebResponse web_response;
+				HttpWebResponse webResponse;
 				try
 				{
-					web_response = (HttpWebResponse)web.GetResponse();
+					webResponse = (HttpWebResponse)web.GetResponse();
 				}
 				catch (WebException e)
 				{
@@ -84,9 +84,9 @@ namespace HTTP
 					{
 						throw;
 					}
-					web_response = (HttpWebResponse)e.Response;
+					webResponse = (HttpWebResponse)e.Response;
 				}
-				response = new Response(web_response);
+				response = new Response(webResponse);
 			}
 			catch (Exception e)
 			{
