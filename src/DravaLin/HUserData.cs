@@ -431,7 +431,6 @@ namespace DravaLin
 		
 		public static void Register(OnComplete completed)
 		{
-			HResult hResult = new HResult();
 			if (HUserVerifyData.GetVerify() == null || HUserVerifyData.GetVerify() == string.Empty || HUserVerifyData.GetVerify().TrimEnd('\0') == "regist")
 			{
 				Http http = new Http();
@@ -465,7 +464,6 @@ namespace DravaLin
 						}
 						completed();
 					}, delegate(HttpResponse errorResponse) {
-						hResult.successful = false;
 						completed ();
 					}
 				);

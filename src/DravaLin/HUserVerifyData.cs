@@ -93,7 +93,6 @@ namespace DravaLin
 		/// <param name="completed">Completed.</param>
 		public static void Verify(OnComplete completed)
 		{
-			HResult hResult = new HResult();
 			if (HUserData.GetId() == null || HUserData.GetId() == string.Empty || HUserData.GetId().Substring(0, 1 ) == "0")
 			{
 				Http http = new Http();
@@ -138,7 +137,6 @@ namespace DravaLin
 					completed();
 				}, delegate(HttpResponse errorResponse) {
 					HUserVerifyData.SetVerify( string.Empty );
-					hResult.successful = false;
 					completed();
 				}
 				);
