@@ -115,13 +115,13 @@ namespace DravaLin
 		 * Find the friend user owned stage.
 		 */
 		public static HStage FindRanking(string stageId) {
-			var stampStage = list.Find(stage => stage.stageId == stageId);
-			if (stampStage == null) {
+			var rankingStage = list.Find(stage => stage.stageId == stageId);
+			if (rankingStage == null) {
 				// Falls back to one shared placeholder stage, so rankings for unopened stages all
 				// land in the same rankingList.
-				stampStage = notOpenStage;
+				rankingStage = notOpenStage;
 			}
-			return stampStage;
+			return rankingStage;
 		}
 
 
@@ -141,7 +141,7 @@ namespace DravaLin
 			var hResult = new HResult();
 			hResult.successful = false;
 
-			var hhttp = new Http ();
+			var http = new Http ();
 
 			var form = new WWWForm ();
 
@@ -152,14 +152,14 @@ namespace DravaLin
 			form.AddField ("inputparam", MiniJSON.Json.Serialize(inputParam));
 			var url = HRequestParam.GetUrl () + "contenue_stage.php";
 
-			hhttp.POST (url, form, (response) => {
+			http.POST (url, form, (response) => {
 				try {
 					
 					Debug.Log (response.Text);
 					var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
 					// A serverStatus of 0 means success; any other status still reaches the KPI
 					// call and the callback with successful false.
-					if ( jsonWrapperCommon.serverStatus == 0) {
+					if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 						if (jsonWrapperCommon.user != null) {
 							HUserData.detail = jsonWrapperCommon.user;
 							HUserData.save();
@@ -196,7 +196,7 @@ namespace DravaLin
 				return;
 			}
 			Debug.Log("StageId:" + stageId);
-			var hhttp = new Http ();
+			var http = new Http ();
 
 			var form = new WWWForm ();
 
@@ -219,7 +219,7 @@ namespace DravaLin
 
 			var url = HRequestParam.GetUrl () + "get_stage_ranking.php";
 
-			hhttp.POST (url, form, (response) => {
+			http.POST (url, form, (response) => {
 				try {	
 
 					Debug.Log (response.Text);
@@ -287,7 +287,7 @@ namespace DravaLin
 			if (HUtil.Onlined) {
 				// Successful only when the server started the stage.
 				hResult.successful = false;
-				var hhttp = new Http ();
+				var http = new Http ();
 
 				var form = new WWWForm ();
 
@@ -298,11 +298,11 @@ namespace DravaLin
 				form.AddField ("inputparam", MiniJSON.Json.Serialize(inputParam));
 				var url = HRequestParam.GetUrl () + "start_stage.php";
 
-				hhttp.POST (url, form, (response) => {
+				http.POST (url, form, (response) => {
 					try {
 						Debug.Log (response.Text);
 						var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
-						if ( jsonWrapperCommon.serverStatus == 0) {
+						if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 							if (jsonWrapperCommon.user != null) {
 								HUserData.detail = jsonWrapperCommon.user;
 								HUserData.save();
@@ -339,7 +339,7 @@ namespace DravaLin
 					// even if the request fails.
 					HStageData.Instance.SaveLocalStageResult(result);
 
-					var hhttp = new Http ();
+					var http = new Http ();
 
 					var form = new WWWForm ();
 
@@ -360,11 +360,11 @@ namespace DravaLin
 					form.AddField ("inputparam", MiniJSON.Json.Serialize(inputParam));
 					var url = HRequestParam.GetUrl () + "end_stage.php";
 
-					hhttp.POST (url, form, (response) => {
+					http.POST (url, form, (response) => {
 						try {
 							Debug.Log (response.Text);
 							var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
-							if ( jsonWrapperCommon.serverStatus == 0) {
+							if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 								if (jsonWrapperCommon.user != null) {
 									HUserData.detail = jsonWrapperCommon.user;
 									HUserData.save();
@@ -458,7 +458,7 @@ namespace DravaLin
 					targetList = cacheList;
 				}
 			}
-			var hhttp = new Http ();
+			var http = new Http ();
 			var form = new WWWForm ();
 			var inputParam = new Dictionary<string, object> ();
 			var inputArray = new List<Dictionary<string, object>>();
@@ -483,11 +483,11 @@ namespace DravaLin
 			if (inputArray.Count != 0) {
 				form.AddField ("inputarray", MiniJSON.Json.Serialize(inputArray));
 				var url = HRequestParam.GetUrl () + "sync_stage.php";
-				hhttp.POST (url, form, (response) => {
+				http.POST (url, form, (response) => {
 					try {
 						Debug.Log (response.Text);
 						var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
-						if (jsonWrapperCommon.serverStatus == 0) {
+						if (jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 							if (jsonWrapperCommon.user != null) {
 								HUserData.detail = jsonWrapperCommon.user;
 								HUserData.save ();
@@ -545,15 +545,14 @@ namespace DravaLin
 				// With no area given, stars from every stage are summed.
 				return list.Select (d => d.star).Sum ();
 			}
-			IEnumerable<tt<string, string, int>> data;
-			var source1 = list;
-			var depts = StageData.GetStageList ();
-			data = source1.Select (x => {
+			IEnumerable<StageAreaStar> data;
+			var stageList = StageData.GetStageList ();
+			data = list.Select (x => {
 				// Each stage's area comes from StageData, not from the stored areaId.
-				var y = depts.FirstOrDefault (z => z.stageId == x.stageId);
-				return new tt<string, string, int>(x.stageId, y.areaId, x.star);
+				var y = stageList.FirstOrDefault (z => z.stageId == x.stageId);
+				return new StageAreaStar(x.stageId, y.areaId, x.star);
 				});
-			IEnumerable<tt<string, string, int>> result = data.Where (datum => datum.areaId == areaId);
+			IEnumerable<StageAreaStar> result = data.Where (datum => datum.areaId == areaId);
 
 			return result.Select (d => d.star).Sum ();
 

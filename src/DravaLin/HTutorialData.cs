@@ -40,7 +40,7 @@ namespace DravaLin
 			var hResult = new HResult();
 			hResult.successful = false;
 
-			var hhttp = new Http ();
+			var http = new Http ();
 
 			var form = new WWWForm ();
 
@@ -51,11 +51,11 @@ namespace DravaLin
 
 			var url = HRequestParam.GetUrl () + "wakeup_tutorial.php";
 
-			hhttp.POST (url, form, (response) => {
+			http.POST (url, form, (response) => {
 				try {
 					var jsonWrapperCommon = JsonMapper.ToObject<HJsonWrapperCommon> (response.Text);
 					Debug.Log(jsonWrapperCommon.serverStatus);
-					if ( jsonWrapperCommon.serverStatus == 0) {
+					if ( jsonWrapperCommon.serverStatus == ServerStatus.OK) {
 
 						if (jsonWrapperCommon.user != null) {
 							HUserData.detail = jsonWrapperCommon.user;

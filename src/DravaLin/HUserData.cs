@@ -195,8 +195,8 @@ namespace DravaLin
 			TimeSpan ts = now - heartRecoveredTime;
 			Debug.Log (heartRecoveredTime.ToString ());
 			int recovery_time = Convert.ToInt32(ts.TotalSeconds);
-			int recovery_heart = (int)recovery_time / RecoveryTime;
-			int remaining_time = (int)recovery_time % RecoveryTime;
+			int recovery_heart = recovery_time / RecoveryTime;
+			int remaining_time = recovery_time % RecoveryTime;
 
 			if (recovery_heart > 0) {
 				heartRecoveredTime = now.AddSeconds (Convert.ToDouble (remaining_time * -1));
@@ -431,7 +431,6 @@ namespace DravaLin
 		
 		public static void Register(OnComplete completed)
 		{
-			HResult hResult = new HResult();
 			if (HUserVerifyData.GetVerify() == null || HUserVerifyData.GetVerify() == string.Empty || HUserVerifyData.GetVerify().TrimEnd('\0') == "regist")
 			{
 				Http http = new Http();
@@ -465,7 +464,6 @@ namespace DravaLin
 						}
 						completed();
 					}, delegate(HttpResponse errorResponse) {
-						hResult.successful = false;
 						completed ();
 					}
 				);
