@@ -3,7 +3,6 @@ using UnityEngine;
 public class StagesMovement : MonoBehaviour
 {
 	public Transform target;
-	private float originY;
 	private float posY;
 	private float targetY;
 	
@@ -13,8 +12,7 @@ public class StagesMovement : MonoBehaviour
 	void Start () 
 	{
 		thisTransform = transform;
-		originY = thisTransform.localPosition.y;
-		posY = originY;
+		posY = thisTransform.localPosition.y;
 		targetY = target.localPosition.y;
 	}
 	
