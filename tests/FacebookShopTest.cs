@@ -97,15 +97,7 @@ public class FacebookShopTest : IDisposable
 	[Fact]
 	public void SendingHeartsInvitingAndAskingForAGateKeySendRequests()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		for (int i = 1; i <= 17; i++)
-		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 1 });
-		}
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(17, 1);
 		Connected(game);
 
 		// Every friend starts checked; Bea is unchecked before sending.

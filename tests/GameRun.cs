@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using DravaLin;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,21 @@ public sealed class GameRun
 	public GameRun(string scene = "title", bool online = true)
 	{
 		Restart(scene, online);
+	}
+
+	/// <summary>Starts the program, saves stages 1 to count (area 1) as won with the given stars and starts it again.</summary>
+	public static GameRun WithStagesCleared(int count, int star)
+	{
+		var game = new GameRun();
+		game.Do("wait 3\n");
+		HStageData.list.Clear();
+		for (int i = 1; i <= count; i++)
+		{
+			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = star });
+		}
+		HStageData.save();
+		game.Restart();
+		return game;
 	}
 
 	/// <summary>Carries out player commands (one a line) and returns what they printed.</summary>

@@ -9,15 +9,7 @@ public class GateTest
 
 	static GameRun ClearedArea1(int star)
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		for (int i = 1; i <= 17; i++)
-		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = star });
-		}
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(17, star);
 		game.Do("wait 3\n");
 		return game;
 	}

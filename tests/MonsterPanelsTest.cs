@@ -42,15 +42,7 @@ public class MonsterPanelsTest
 	[Fact]
 	public void PrepareTakesTheMonstersDroppedOnItsThreeSlots()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		for (int i = 1; i <= 13; i++)
-		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
-		}
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(13, 3);
 		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/14\nwait 3\n");
 		Assert.Contains("Image [sprite icon_BM_01]", game.Do("print UI Root/Panels/Panel_Prepare/Top/ItemPanel/Item/Monster1\n"));
 

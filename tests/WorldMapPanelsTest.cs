@@ -238,15 +238,7 @@ public class WorldMapPanelsTest
 	[Fact]
 	public void GateBeforeItsLastStageIsClearedAsksToGatherStars()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		for (int i = 1; i <= 16; i++)
-		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 2 });
-		}
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(16, 2);
 		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/Gate01\nwait 1\n");
 		Assert.True(Active("Panel_GatherStar"));
 		Assert.False(Active("Panel_Gate_Require"));
@@ -286,15 +278,7 @@ public class WorldMapPanelsTest
 	[Fact]
 	public void PrepareTutorialWakesTheMonsterOnStage11AndOpensTheChangeOnStage13()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		for (int i = 1; i <= 10; i++)
-		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
-		}
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(10, 3);
 		// Stage 11 with the third monster asleep: its info, then the free wake-up.
 		game.Do("wait 3\ntap UI Root/Map/Map01/Stages/Area01/11\nwait 4\ntap " + Panels + "Panel_Tutorial_Prepare/Tut120/button\nwait 3\n");
 		Assert.True(Active("Panel_MonsterInfo"));

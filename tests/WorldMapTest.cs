@@ -40,12 +40,7 @@ public class WorldMapTest
 	[Fact]
 	public void PreparePanelShowsTheStageData()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		HStageData.list.Add(new HStage { stageId = "ST01", areaId = "AR01", star = 1 });
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(1, 1);
 		string shown = game.Do("wait 3\ntap " + Stages + "Area01/1\nwait 2\nprint UI Root/Panels/Panel_Prepare/Top\n");
 		Assert.Contains("StageNumber [label \"STAGE 1\"]", shown);
 		// One star won, the score for the second shown.
@@ -119,15 +114,7 @@ public class WorldMapTest
 	[Fact]
 	public void WorldMapAreaGoesToTheNextStageAtTheEndOfTheArea()
 	{
-		var game = new GameRun();
-		game.Do("wait 3\n");
-		HStageData.list.Clear();
-		for (int i = 1; i <= 16; i++)
-		{
-			HStageData.list.Add(new HStage { stageId = "ST" + i.ToString("00"), areaId = "AR01", star = 3 });
-		}
-		HStageData.save();
-		game.Restart();
+		var game = GameRun.WithStagesCleared(16, 3);
 		game.Do("wait 3\ntap UI Root/Bottom/WorldMap\nwait 2\ntap UI Root/Panels/Panel_WorldMap/Container/ScrollView/Grid/99/Image\nwait 6\n");
 		Transform stage = StageManager.instance.stageList[16];
 		Assert.Equal(-stage.localPosition.y - stage.parent.localPosition.y, Panel_Map.instance.map01_transformScrollView.localPosition.y);
